@@ -1,0 +1,9 @@
+namespace Push.Data.Server
+{
+    public interface IMapValue
+    {
+        object GetValue(object info);
+
+        void SetValue(object info, object value);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Push.Core
+{
+    public interface IMQConsumer
+    {
+        void Received(MQDeliverEventArgs args);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Push.Core
+{
+    public interface IMQFactory
+    {
+        IMQChannel CreateChannel();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Push.Core
+{
+    public class IMSrvSettings
+    {
+        public string Url { get; set; }
+    }
+}

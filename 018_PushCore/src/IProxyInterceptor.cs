@@ -1,0 +1,9 @@
+using System.Reflection;
+
+namespace Push.Core
+{
+    public interface IProxyInterceptor
+    {
+        object Intercept(MethodInfo method, object[] arguments);
+    }
+}

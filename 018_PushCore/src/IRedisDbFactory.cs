@@ -1,0 +1,7 @@
+namespace Push.Core
+{
+    public interface IRedisDbFactory
+    {
+        IRedisDb Get(RedisSettings settings);
+    }
+}

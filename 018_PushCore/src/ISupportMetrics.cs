@@ -1,0 +1,7 @@
+namespace Push.Core
+{
+    public interface ISupportMetrics
+    {
+        MetricsInfo Metrics { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Push.Core
+{
+    public class ProxySrvSettings
+    {
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Runtime.Serialization;
+
+namespace SyraZo
+{
+
+    /// <summary>
+    /// Cell style roles for Excel output, named by EnumMember value.
+    /// </summary>
+    public enum ExcelCellStyle
+    {
+        [EnumMember(Value = "None")]
+        None,
+        [EnumMember(Value = "Header")]
+        Header,
+        [EnumMember(Value = "Footer")]
+        Footer
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyraZo
+{
+    /// <summary>
+    /// Encodes a string into GB2312 bytes.
+    /// </summary>
+    public interface IEncodeHelper
+    {
+        byte[] GetGB2312(string str);
+    }
+}

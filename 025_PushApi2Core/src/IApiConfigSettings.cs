@@ -1,0 +1,7 @@
+namespace Push.Api2.Core
+{
+	public interface IApiConfigSettings
+	{
+		ApiConfigSettings Settings { get; }
+	}
+}

@@ -1,0 +1,13 @@
+namespace Push.Data
+{
+    /// <summary>
+    /// 数据库驱动
+    /// </summary>
+    public enum DbProvider
+    {
+        MsSql,
+        MySql,
+        Oracle,
+        TDengine
+    }
+}

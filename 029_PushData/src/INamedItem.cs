@@ -1,0 +1,10 @@
+namespace Push.Data
+{
+    /// <summary>
+    /// Contract for items identified by a name.
+    /// </summary>
+    public interface INamedItem
+    {
+        string Name { get; }
+    }
+}

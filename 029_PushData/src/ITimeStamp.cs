@@ -1,0 +1,10 @@
+namespace Push.Data
+{
+    /// <summary>
+    /// Contract for records carrying a numeric timestamp.
+    /// </summary>
+    public interface ITimeStamp
+    {
+        long TimeStamp { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Data.Common;
+
+namespace Push.Data
+{
+    /// <summary>
+    /// The value kinds an IValue can hold.
+    /// </summary>
+    public enum VType { Bool, Int, Byte, Short, Long, Decimal, DateTime, String, Binary, Double }
+
+}

@@ -1,0 +1,123 @@
+using common;
+using Global;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MyWebSocket;
+using HttpTransport;
+using NORRAREL.Automation.Model.HttpModel;
+using NORRAREL.Automation.DAL;
+
+namespace NORRAREL.Automation.Business
+{
+    /// <summary>
+    /// 设备数据上传业务
+    /// </summary>
+    public class DeviceStatusUploadBLL
+    {
+       
+        /// <summary>
+        /// webSocket连接状态
+        /// </summary>
+        public static bool bIsWebsocket = false ;
+        /// <summary>
+        /// 设备状态队列
+        /// </summary>
+        public static QueueHelp<CameraInfoRequest> QueueDeviceStatus = new QueueHelp<CameraInfoRequest>();
+        /// <summary>
+        /// 插入
+        /// </summary>
+        /// <param name="cameraInfoRequest"></param>
+        public static void DeviceStatusInfoEnqueue(CameraInfoRequest cameraInfoRequest)
+        {
+            // The status is queued for upload only while the monitor is connected, but it is
+            // always written to SQLite.
+            if (GlobalConfig.bIsMonitorConnect)
+                QueueDeviceStatus.Enqueue(cameraInfoRequest);
+
+            //保存设备状态信息数据
+            InsertDeviceStatusToSqlite(cameraInfoRequest);
+           
+        }
+        /// <summary>
+        /// 设备状态上传
+        /// </summary>
+        public static void DeviceStatusFacade()
+        {
+            try
+            {
+                Task.Factory.StartNew(() =>
+                {
+                    while (true)
+                    {
+                        try
+                        {
+                            var model = QueueDeviceStatus.Dequeue();
+                            if (model == null)
+                            {
+                                Thread.Sleep(500);
+                                continue;
+                            }
+
+
+                            //设备状态信息数据上传
+                            if (MyWebSocketClass.MonitorDeviceDataUpload(model))
+                            {
+                                // curTime is taken as Unix milliseconds: multiplying by 1000 gives
+                                // .NET ticks, and 621355968000000000 is the tick count of
+                                // 1970-01-01. For example, 0 gives 1970-01-01 00:00:00. The result
+                                // is formatted as UTC, not local time.
+                                ExpWayBillCheckDAL.UpdateDeviceStatusStatus("0", new DateTime(model.body.curTime*1000+621355968000000000).ToString("yyyy-MM-dd HH:mm:ss"));
+                            }
+                            else
+                            {
+                                LogHelper.WriteLog("设备状态上传失败！");
+                            }
+
+                            Thread.Sleep(10);
+
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHelper.WriteLog(ex.ToString());
+
+
+                            // Rethrowing ends the upload task, and the outer try around StartNew
+                            // does not catch it, so uploads stop after the first exception.
+                            throw;
+                        }
+                    }
+                });
+               
+            }
+            catch (Exception)
+            {
+               
+            }
+        }
+        /// <summary>
+        /// 插入到现场表中
+        /// </summary>
+        public static void InsertDeviceStatusToSqlite(CameraInfoRequest request)
+        {
+            try
+            {
+                ExpWayBillCheckDAL.InsertDeviceStatusData(new NORRAREL.Automation.Model.DBModel.ExpDeviceStatusModel() 
+                                                                        { 
+                                                                        Id=Guid.NewGuid().ToString(),                                                                         
+                                                                        SaveTime=new DateTime(request.body.curTime * 1000+621355968000000000).ToString("yyyy-MM-dd HH:mm:ss"),
+                                                                        Status=1,
+                                                                        Request=DataConvertHelper.SerializeObject(request),
+                                                                        Response="",
+                                                                        EXTEND1="",
+                                                                        EXTEND2="",
+                                                                        EXTEND3=""
+                                                                        });
+            }
+            catch (Exception)
+            {
+              
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json.Linq;
+
+namespace NORRAREL.Automation.Business
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class ExceptionHandingTimeEntity
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Push.Data;
+using Push.Data.Attributes;
+
+namespace Push.BRAVEREN.Common
+{
+    /// <summary>
+    /// A header record that owns a table of detail lines.
+    /// </summary>
+    public interface ICommonLineInfo<TDInfo> : ISupportDetails where TDInfo: RecordInfo
+    {
+        RecordTable<TDInfo> Details { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using Push.Data;
+using Push.Data.Attributes;
+using Push.Data.DataFlow;
+
+namespace Push.BRAVEREN.Common
+{
+    /// <summary>
+    /// Document settings found by ObjType, DocKind and the operating user.
+    /// </summary>
+    public interface ISupportDocSettingM
+    {
+        /// <summary>
+        /// 哪种业务单据类型
+        /// </summary>
+        int ObjType { get; }
+
+
+        int DocKind { get; }
+
+        string OpUserSign { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using Push.Data;
+using Push.Data.Attributes;
+using Push.Data.DataFlow;
+
+namespace Push.BRAVEREN.Common
+{
+    /// <summary>
+    /// History keyed by document entry.
+    /// </summary>
+    public interface ISupportHistoryD : ISupportHistory
+    {
+        int DocEntry { get; }
+
+        int DocKind { get; }
+
+
+        string DispNum { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using Push.Data;
+using Push.Data.Attributes;
+using Push.Data.DataFlow;
+
+namespace Push.BRAVEREN.Common
+{
+    /// <summary>
+    /// History tied to an approval flow through StgGuid.
+    /// </summary>
+    public interface ISupportHistoryDG : ISupportHistory
+    {
+        string StgGuid { get; }
+
+        PrimaryKey PrimaryKey { get; }
+
+        string KeyTitle { get; }
+
+        VRecordInfo Info { get; }
+    }
+}

@@ -1,0 +1,17 @@
+using Push.Data;
+using Push.Data.Attributes;
+
+namespace Push.BRAVEREN.Common
+{
+    /// <summary>
+    /// ToExport returns the object used for export.
+    /// </summary>
+    public interface ISupportImport
+    {
+        /// <summary>
+        /// 可导出
+        /// </summary>
+        /// <returns></returns>
+        object ToExport();
+    }
+}

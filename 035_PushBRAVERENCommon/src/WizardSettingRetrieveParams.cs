@@ -1,0 +1,6 @@
+namespace Push.BRAVEREN.Common
+{
+    public class WizardSettingRetrieveParams : PageSettingRetrieveParams
+    {
+    }
+}

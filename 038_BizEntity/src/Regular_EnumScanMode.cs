@@ -1,0 +1,115 @@
+using System.Xml.Serialization;
+
+namespace BizEntity
+{
+    /// <summary>
+    /// 表示当前采集机的模式信息，可以多个同时存在，如果传空表示切换为默认，对应表blackwhite定时器更新
+    /// </summary>
+    public enum ModeType
+    {
+        /// <summary>
+        /// 针扫快递单号输出
+        /// </summary>
+        FastHandOutputType = 1,
+        /// <summary>
+        /// 动态称模式
+        /// </summary>
+        DWSOutputType = 2,
+        /// <summary>
+        /// 扫描枪快递单号输出
+        /// </summary>
+        CrazeScanOutputType = 3,
+        /// <summary>
+        /// 手工输入单号
+        /// </summary>
+        ManualScanOutputType = 4,
+        /// <summary>
+        /// 动态称（条码枪联动模式）
+        /// </summary>
+        [XmlEnum("DWSOnlyCode")]
+        DWSOnlyCode = 2,
+        /// <summary>
+        /// 动态称(扫描研称联动)
+        /// </summary>
+        [XmlEnum("DWSCodeAndWeight")]
+        DWSCodeAndWeight = 2,
+        /// <summary>
+        /// 动态称（扫描研称量方）
+        /// </summary>
+        [XmlEnum("DWSCodeAndWeightVol")]
+        DWSCodeAndWeightVol = 2,
+        /// <summary>
+        /// 推分机
+        /// </summary>
+        TunnelMechineType = 5,
+        /// <summary>
+        /// 动态称六面扫模式
+        /// </summary>
+        SixScan = 6
+    }
+    /// <summary>
+    /// 附加模式命令码
+    /// </summary>
+    public enum ModeAddType
+    {
+        /// <summary>
+        /// No extra sorter attached.
+        /// </summary>
+        None = 0,
+        /// <summary>
+        /// Cross-belt sorter.
+        /// </summary>
+        Cross = 1,  //交叉带
+        /// <summary>
+        /// Swing-wheel sorter.
+        /// </summary>
+        Swing = 2,  //摆轮机
+        /// <summary>
+        /// Balance-wheel sorter.
+        /// </summary>
+        BalanceWheelSorter = 3, //平衡轮分拣
+        /// <summary>
+        /// Turns the roller scale module on as a whole.
+        /// </summary>
+        ControlWeight = 4,  //溜棍控制称整个模块的开启
+    }
+    /// <summary>
+    /// 提示音类型
+    /// </summary>
+    public enum NoticeVoiceType
+    {
+        /// <summary>
+        /// Values index the configured notice voices; keep the numbers stable, because saved
+        /// configs store them.
+        /// </summary>
+        OperSuccessVoice = 0,
+        /// <summary>
+        /// Operation failure sound.
+        /// </summary>
+        OperFailVoice = 1,
+        /// <summary>
+        /// Routing failure sound.
+        /// </summary>
+        RouteFailVoice = 2,
+        /// <summary>
+        /// General warning sound.
+        /// </summary>
+        WarnVoice = 3,
+        /// <summary>
+        /// Package-full prompt sound.
+        /// </summary>
+        PackFillVoice = 4,
+        /// <summary>
+        /// Wanted-package alert sound.
+        /// </summary>
+        WantedPackVoice = 5,
+        /// <summary>
+        /// Pause prompt sound.
+        /// </summary>
+        PauseVoice = 6,
+        /// <summary>
+        /// Start prompt sound.
+        /// </summary>
+        StartByDVoice = 7,
+    }
+}

@@ -1,0 +1,7 @@
+namespace Push.Api2.Server
+{
+	public interface IApiServerSettings
+	{
+		ApiServerSettings Settings { get; }
+	}
+}

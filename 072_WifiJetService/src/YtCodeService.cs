@@ -1,0 +1,544 @@
+using common;
+using global::BizEntity;
+using global::Global;
+using HttpTransport;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Dynamic;
+using System.Linq;
+using System.Text;
+using System.Timers;
+using WifiJet.Core;
+using NORRAREL.Automation.Model.HttpModel;
+
+namespace WifiJet.Service
+{
+    /// <summary>
+    /// 运单号服务
+    /// </summary>
+    public static class YtCodeService
+    {
+        /// <summary>
+        /// Raw bytes from the printer, kept across calls so that frames split over several reads
+        /// can be joined. Parsers remove only the frames they consume.
+        /// </summary>
+        private static List<byte> _receiveBytes;
+
+        private static Timer _timer;
+
+        private static log4net.ILog _log;
+
+        /// <summary>
+        /// Printer brand, model number, serial number and IP address, in that order. Stays null
+        /// until a config frame has been parsed, and every upload checks for null first.
+        /// </summary>
+        private static Tuple<string, string, string, string> _penmaConfig;
+
+        private static void WifiJetService_SendCode(string norrarelCode, string pcode)
+        {
+            //主要服务【向喷码机发送运单号】
+            SqlHelper.SendCodeToPenma(norrarelCode, pcode);
+        }
+
+        /// <summary>
+        /// Called with each chunk read from the printer. Chunks are appended to one buffer, and
+        /// each parser below takes at most one frame of its kind per call. A frame that is still
+        /// incomplete stays buffered until more bytes arrive.
+        /// </summary>
+        public static void WifiJetService_ReceiveData(byte[] obj)
+        {
+            YtCodeService._log.Info((object)("收到原始数据：" + BitConverter.ToString(obj)));
+            try
+            {
+                YtCodeService._receiveBytes.AddRange((IEnumerable<byte>)obj);
+                YtCodeService._log.Info((object)("缓存大小：" + (object)YtCodeService._receiveBytes.Count + " byte"));
+                Tuple<string, string, DateTime> norrarelCode = YtCodeService.GetNorrarelCode();
+                if (norrarelCode != null)
+                {
+                    WifiJetService.SendReceiveSuccess();
+                    // This placeholder code is acknowledged to the printer but never stored as a
+                    // print record.
+                    if (norrarelCode.Item1 != "TY0000000000")
+                        SqlHelper.ReceiveData(norrarelCode.Item1, norrarelCode.Item3.ToString("yyyy-MM-dd HH:mm:ss"));
+                    string str = string.Format("获得喷码单号返回结果：{0}----{1}----{2}", (object)norrarelCode.Item1, (object)norrarelCode.Item2, (object)norrarelCode.Item3);
+                    YtCodeService._log.Info((object)str);
+                    MyDebug.WriteLine(str);
+                }
+                // The config is parsed after the print code so that it is cached before the
+                // consumables and fault uploads in this call read it.
+                Tuple<string, string, string, string> config = YtCodeService.GetConfig();
+                if (config != null)
+                {
+                    YtCodeService._penmaConfig = config;
+                    YtCodeService._log.Info((object)("获得喷码机配置：" + config.Item1 + "----" + config.Item2 + "----" + config.Item3 + "----" + config.Item4));
+                }
+                ConsumablesUpload consumables = YtCodeService.GetConsumables();
+                if (consumables != null)
+                {
+                    YtCodeService._log.Info((object)("喷码机耗材上传" + JsonConvert.SerializeObject((object)consumables)));
+                    YtCodeService.PostConsumables(consumables);
+                }
+                ErrorUpload errorUpload = YtCodeService.GetErrorUpload();
+                if (errorUpload != null)
+                {
+                    // Without a known config the fault is not posted. Its frame has already been
+                    // removed from the buffer, so that fault is not reported later.
+                    if (YtCodeService._penmaConfig == null)
+                        return;
+                    var data = new
+                    {
+                        faultCode = errorUpload.ErrorCode.ToString() + (string)null,
+                        compMac = GlobalConfig.LocalMac,
+                        ip = YtCodeService._penmaConfig.Item4,
+                        modelNo = YtCodeService._penmaConfig.Item2,
+                        serialNo = YtCodeService._penmaConfig.Item3,
+                        brand = YtCodeService._penmaConfig.Item1
+                    };
+                    YtCodeService.PostData("/Norrarel_MonitorGateway/inkJetPrinter/addFaultCode", (object)new[]
+                    {
+            data
+                    });
+                    YtCodeService._log.Info((object)string.Format("喷码机错误编号上传{0}", (object)errorUpload.ErrorCode));
+                }
+            }
+            catch (Exception ex)
+            {
+                // The whole buffer is dropped on any parse error, so one malformed frame cannot
+                // make every later call fail. Any partial frames held with it are lost too.
+                YtCodeService._receiveBytes.Clear();
+                YtCodeService._log.Error((object)"喷码机 WifiJetService_ReceiveData error", ex);
+            }
+        }
+
+        private static bool TpcHealthCheck()
+        {
+            // The heartbeat is a fixed 9-byte frame and is removed wherever it occurs in the
+            // buffer.
+            int num = ByteMore.IndexOf(YtCodeService._receiveBytes.ToArray(), new byte[9]
+            {
+        (byte) 22,
+        (byte) 42,
+        (byte) 1,
+        (byte) 2,
+        (byte) 80,
+        (byte) 83,
+        (byte) 83,
+        (byte) 9,
+        (byte) 13
+            }, 0);
+            if (num != -1)
+            {
+                YtCodeService._log.Info((object)"TCP心跳");
+                YtCodeService._receiveBytes.RemoveRange(num, 9);
+                return true;
+            }
+            return false;
+        }
+
+        private static void InitTask()
+        {
+            int result;
+            // TaskInterval is in milliseconds. If it does not parse as an integer, the upload runs
+            // every 60000 ms (one minute).
+            if (int.TryParse(YtCodeServiceConfig.Default.TaskInterval, out result))
+                YtCodeService._timer = new Timer((double)result);
+            else
+                YtCodeService._timer = new Timer(60000.0);
+            YtCodeService._timer.Elapsed += new ElapsedEventHandler(YtCodeService.Timer_Tick);
+            YtCodeService._timer.AutoReset = true;
+            YtCodeService._timer.Enabled = true;
+        }
+
+        private static void PostConsumables(ConsumablesUpload consumables)
+        {
+            if (YtCodeService._penmaConfig == null)
+                return;
+            ConsumablesReq data = new ConsumablesReq()
+            {
+                ChangeInk = consumables.InkItems.Select<ConsumablesItem, ChangeItem>((Func<ConsumablesItem, ChangeItem>)(sourceItem => new ChangeItem()
+                {
+                    ChangeBeforeLeft = sourceItem.Before.ToString() + (string)null,
+                    ChangeAfterLeft = sourceItem.After.ToString() + (string)null,
+                    ChangeTime = sourceItem.TimeMap.GetTimeStamp()
+                })).ToArray<ChangeItem>(),
+                ChangeSolution = consumables.SolventItems.Select<ConsumablesItem, ChangeItem>((Func<ConsumablesItem, ChangeItem>)(sourceItem => new ChangeItem()
+                {
+                    ChangeBeforeLeft = sourceItem.Before.ToString() + (string)null,
+                    ChangeAfterLeft = sourceItem.After.ToString() + (string)null,
+                    ChangeTime = sourceItem.TimeMap.GetTimeStamp()
+                })).ToArray<ChangeItem>(),
+                CompMac = GlobalConfig.LocalMac,
+                Ip = YtCodeService._penmaConfig.Item4,
+                ModelNo = YtCodeService._penmaConfig.Item2,
+                SerialNo = YtCodeService._penmaConfig.Item3,
+                Brand = YtCodeService._penmaConfig.Item1,
+                PowerOffInkLeft = consumables.DownInkRemaining.ToString() + string.Empty,
+                PowerOnInkLeft = consumables.StartInkRemaining.ToString() + string.Empty,
+                PowerOnSolutionLeft = consumables.StartSolventRemaining.ToString() + string.Empty,
+                PowerOffSolutionLeft = consumables.DownSolventRemaining.ToString() + string.Empty,
+                PowerOnTime = consumables.InkSupplyStartTime,
+                PowerOffTime = consumables.DownTime
+            };
+            YtCodeService.PostData("/Norrarel_MonitorGateway/inkJetPrinter/addConsumables", (object)new ConsumablesReq[1]
+            {
+        data
+            });
+        }
+
+        private static void PostData(string url, object value)
+        {
+            string str1 = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
+            string str2 = JsonConvert.SerializeObject(value);
+            // The post result is not used, so a failed consumables or fault post is not retried.
+            int num = HttpHelper.HttpPost<object>(str1 + url, str2, 10000, "").isSuccess ? 1 : 0;
+        }
+
+        private static void Timer_Tick(object sender, ElapsedEventArgs e)
+        {
+            YtCodeService._log.Info((object)"Timer_Tick启动");
+            // Elapsed fires on pool threads while AutoReset is on, so ticks can overlap. TryEnter
+            // skips a tick while the previous one still holds the timer lock.
+            if (!System.Threading.Monitor.TryEnter((object)YtCodeService._timer))
+                return;
+            try
+            {
+                YtCodeService._log.Info((object)"后台开始处理任务 Timer_Tick");
+                if (YtCodeService._penmaConfig == null)
+                {
+                    YtCodeService._log.Info((object)"没有上传配置，无法后续操作");
+                }
+                else
+                {
+                    DataTable upEntity = SqlHelper.GetUpEntity();
+                    if (upEntity.Rows.Count == 0)
+                        return;
+                    // When CloseUpValue is "1", uploading is switched off and the rows stay in the
+                    // local store untouched.
+                    if (YtCodeServiceConfig.Default.CloseUpValue == "1")
+                        return;
+                    List<object> objectList = new List<object>();
+                    foreach (DataRow dataRow in (InternalDataCollectionBase)upEntity.Rows)
+                    {
+                        string str = string.Empty + dataRow["ReceiveTIme"];
+                        dynamic expando = (dynamic)new ExpandoObject();
+                        expando.waybillNo = (string.Empty + dataRow["NorrarelCode"]);
+                        expando.sendTime = (string.Empty + dataRow["SendTime"]);
+                        expando.printTime = (string.Empty + dataRow["ReceiveTime"]);
+                        expando.realNo = (string.Empty + dataRow["RealCode"]);
+                        // A row with no receive time is uploaded as not printed ("0"), and
+                        // otherwise as printed ("1").
+                        expando.printStatus = (string.IsNullOrEmpty(str) ? "0" : "1");
+                        expando.compMac = GlobalConfig.LocalMac;
+                        expando.serialNo = YtCodeService._penmaConfig.Item3;
+                        expando.brand = YtCodeService._penmaConfig.Item1;
+                        expando.ip = YtCodeService._penmaConfig.Item4;
+                        expando.modelNo = YtCodeService._penmaConfig.Item2;
+                        objectList.Add((object)expando);
+                    }
+                    string url = "/Norrarel_MonitorGateway/inkJetPrinter/addPrinter";
+                    string str1 = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
+                    string content = JsonConvert.SerializeObject((object)objectList);
+                    BaseResponse<object> baseResponse = HttpHelper.HttpPost<object>(str1 + url, content, 10000, "");
+                    YtCodeService._log.Info((object)("上传结果：" + JsonConvert.SerializeObject((object)baseResponse)));
+                    // The id list is built before the post result is checked, so exactly the rows
+                    // that were sent are deleted or marked.
+                    EnumerableRowCollection<int> ids = upEntity.AsEnumerable().Select<DataRow, int>((Func<DataRow, int>)(row => Convert.ToInt32(row["id"])));
+                    // Rows are deleted only after the gateway reports success. On failure they are
+                    // marked instead of deleted.
+                    if (baseResponse.isSuccess)
+                        SqlHelper.DeleteById(ids.ToArray<int>());
+                    else
+                        SqlHelper.SetError((IEnumerable<int>)ids);
+                }
+            }
+            catch (Exception ex)
+            {
+                YtCodeService._log.Error((object)"Timer_Tick error", ex);
+                YtCodeService._log.Info((object)"Timer_Tick Exception");
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit((object)YtCodeService._timer);
+                YtCodeService._log.Info((object)"Timer_Tick finally");
+            }
+        }
+
+        private static Tuple<string, string, DateTime> GetNorrarelCode()
+        {
+            byte[] array = YtCodeService._receiveBytes.ToArray();
+            int num1 = ByteMore.IndexOf(array, new byte[6]
+            {
+        (byte) 22,
+        (byte) 42,
+        (byte) 1,
+        (byte) 2,
+        (byte) 80,
+        (byte) 86
+            }, 0);
+            if (num1 == -1)
+            {
+                YtCodeService._log.Info((object)"wifijet start not found");
+                return (Tuple<string, string, DateTime>)null;
+            }
+            int num2 = ByteMore.IndexOf(array, new byte[1]
+            {
+        (byte) 13
+            }, num1);
+            if (num2 == -1)
+            {
+                YtCodeService._log.Info((object)"wifijet end not found");
+                return (Tuple<string, string, DateTime>)null;
+            }
+            int num3 = ByteMore.IndexOf(array, new byte[1]
+            {
+        (byte) 13
+            }, num2 + 1);
+            // If a second terminator sits exactly two bytes after the first, the later one is
+            // taken as the frame end. The byte just before the chosen terminator is the frame
+            // length, counted from the header. For example, with terminators at 40 and 42, the
+            // length is read from index 41.
+            if (num3 - num2 == 2)
+                num2 = num3;
+            byte count = array[num2 - 1];
+            byte[] sourceArray1 = new byte[(int)count];
+            // The frame is copied from the header start for that many bytes, so every offset below
+            // is relative to the header.
+            Array.Copy((Array)array, num1, (Array)sourceArray1, 0, (int)count);
+            // The code length is two bytes read as decimal digits, so bytes 1 and 2 give 12. The
+            // code text starts at offset 10.
+            int length1 = (int)sourceArray1[8] * 10 + (int)sourceArray1[9];
+            byte[] destinationArray1 = new byte[length1];
+            Array.Copy((Array)sourceArray1, 10, (Array)destinationArray1, 0, length1);
+            string str1 = Encoding.ASCII.GetString(destinationArray1);
+            // After marker 241 come a two-digit length, that many ASCII bytes, and then 10 ASCII
+            // digits holding the timestamp. If the marker is missing, the frame is left in the
+            // buffer.
+            int num4 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            {
+        (byte) 241
+            }, 0);
+            if (num4 == -1)
+                return (Tuple<string, string, DateTime>)null;
+            int length2 = (int)sourceArray1[num4 + 1] * 10 + (int)sourceArray1[num4 + 2];
+            byte[] destinationArray2 = new byte[length2];
+            Array.Copy((Array)sourceArray1, num4 + 3, (Array)destinationArray2, 0, length2);
+            string str2 = Encoding.ASCII.GetString(destinationArray2);
+            byte[] destinationArray3 = new byte[10];
+            Array.Copy((Array)sourceArray1, num4 + 3 + length2, (Array)destinationArray3, 0, destinationArray3.Length);
+            DateTime dateTime = Convert.ToInt64(Encoding.ASCII.GetString(destinationArray3)).GetDateTime();
+            // Only the parsed frame is removed. Any bytes before the header stay in the buffer.
+            YtCodeService._receiveBytes.RemoveRange(num1, (int)count);
+            return Tuple.Create<string, string, DateTime>(str1, str2, dateTime);
+        }
+
+        public static Tuple<string, string, string, string> GetConfig()
+        {
+            byte[] array = YtCodeService._receiveBytes.ToArray();
+            int num1 = ByteMore.IndexOf(array, new byte[6]
+            {
+        (byte) 22,
+        (byte) 42,
+        (byte) 1,
+        (byte) 2,
+        (byte) 80,
+        (byte) 83
+            }, 0);
+            if (num1 == -1)
+                return (Tuple<string, string, string, string>)null;
+            int num2 = ByteMore.IndexOf(array, new byte[1]
+            {
+        (byte) 13
+            }, num1);
+            if (num2 == -1 && num2 < num1)
+                return (Tuple<string, string, string, string>)null;
+            // When the byte at header + 53 is a terminator, it is taken as the frame end in place
+            // of the first one found.
+            if (array.Length > num1 + 53 && array[num1 + 53] == (byte)13)
+                num2 = num1 + 53;
+            byte count1 = array[num2 - 1];
+            // A frame whose length byte is 9 carries no settings. It is dropped and the search
+            // repeats, and the recursion stops once no config header is left.
+            if ((int)count1 == 9)
+            {
+                YtCodeService._receiveBytes.RemoveRange(num1, (int)count1);
+                return YtCodeService.GetConfig();
+            }
+            byte[] sourceArray1 = new byte[(int)count1];
+            Array.Copy((Array)array, num1, (Array)sourceArray1, 0, (int)count1);
+            int num3 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            {
+        (byte) 241
+            }, 0);
+            // Markers 241, 243 and 245 each precede a two-digit decimal length and then ASCII
+            // text: brand, model and serial.
+            int length1 = (int)sourceArray1[num3 + 1] * 10 + (int)sourceArray1[num3 + 2];
+            byte[] destinationArray1 = new byte[length1];
+            Array.Copy((Array)sourceArray1, num3 + 3, (Array)destinationArray1, 0, length1);
+            int num4 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            {
+        (byte) 243
+            }, 0);
+            int length2 = (int)sourceArray1[num4 + 1] * 10 + (int)sourceArray1[num4 + 2];
+            byte[] destinationArray2 = new byte[length2];
+            Array.Copy((Array)sourceArray1, num4 + 3, (Array)destinationArray2, 0, length2);
+            int num5 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            {
+        (byte) 245
+            }, 0);
+            int length3 = (int)sourceArray1[num5 + 1] * 10 + (int)sourceArray1[num5 + 2];
+            byte[] destinationArray3 = new byte[length3];
+            Array.Copy((Array)sourceArray1, num5 + 3, (Array)destinationArray3, 0, length3);
+            int index = ByteMore.IndexOf(sourceArray1, new byte[1]
+            {
+        (byte) 247
+            }, 0);
+            int length4 = 4;
+            byte[] destinationArray4 = new byte[length4];
+            Array.Copy((Array)sourceArray1, index + 1, (Array)destinationArray4, 0, length4);
+            string str1 = Encoding.ASCII.GetString(destinationArray1);
+            string str2 = Encoding.ASCII.GetString(destinationArray2);
+            string str3 = Encoding.ASCII.GetString(destinationArray3);
+            string str4 = string.Join<byte>(".", (IEnumerable<byte>)destinationArray4);
+            YtCodeService._receiveBytes.RemoveRange(num1, (int)count1);
+            return Tuple.Create<string, string, string, string>(str1, str2, str3, str4);
+        }
+
+        /// <summary>
+        /// Reads two bytes big-endian. For example, 0x01 and 0x2C give 300. Two zero bytes, or any
+        /// count other than two, give 0.
+        /// </summary>
+        private static int Bytes2Int(params byte[] bs)
+        {
+            if (bs.Length != 2)
+                return 0;
+            if ((int)bs[0] == 0 && (int)bs[1] == 0)
+                return 0;
+            return (int)bs[0] == 0 && (int)bs[1] == 0 ? 0 : Convert.ToInt32("0x" + string.Join("", ((IEnumerable<byte>)bs).Select<byte, string>((Func<byte, string>)(fx => fx.ToString("X2")))).TrimStart('0'), 16);
+        }
+
+        public static ConsumablesUpload GetConsumables()
+        {
+            ConsumablesUpload consumablesUpload1 = new ConsumablesUpload();
+            byte[] array = YtCodeService._receiveBytes.ToArray();
+            int num1 = ByteMore.IndexOf(array, new byte[6]
+            {
+        (byte) 22,
+        (byte) 42,
+        (byte) 1,
+        (byte) 2,
+        (byte) 80,
+        (byte) 84
+            }, 0);
+            if (num1 == -1)
+                return (ConsumablesUpload)null;
+            int num2 = ByteMore.IndexOf(array, new byte[1]
+            {
+        (byte) 13
+            }, num1);
+            if (num2 == -1 && num2 < num1)
+                return (ConsumablesUpload)null;
+            int count1 = num2 - num1;
+            byte[] destinationArray1 = new byte[10];
+            int sourceIndex1 = num1 + 7;
+            Array.Copy((Array)array, sourceIndex1, (Array)destinationArray1, 0, destinationArray1.Length);
+            // Each of the ten bytes holds one digit value, and they are joined as a decimal
+            // number. Multiplying by 1000 turns seconds into milliseconds.
+            long num3 = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)destinationArray1)) * 1000L;
+            byte[] destinationArray2 = new byte[10];
+            Array.Copy((Array)array, num1 + 18, (Array)destinationArray2, 0, destinationArray2.Length);
+            long num4 = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)destinationArray2)) * 1000L;
+            // Four two-byte remaining-level values start at header offsets 29, 32, 35 and 38, with
+            // one byte skipped between each pair.
+            int num5 = YtCodeService.Bytes2Int(array[num1 + 29], array[num1 + 30]);
+            int num6 = YtCodeService.Bytes2Int(array[num1 + 32], array[num1 + 33]);
+            int num7 = YtCodeService.Bytes2Int(array[num1 + 35], array[num1 + 36]);
+            int num8 = YtCodeService.Bytes2Int(array[num1 + 38], array[num1 + 39]);
+            consumablesUpload1.InkSupplyStartTime = num3;
+            consumablesUpload1.DownTime = num4;
+            consumablesUpload1.StartSolventRemaining = num5;
+            consumablesUpload1.DownSolventRemaining = num6;
+            consumablesUpload1.StartInkRemaining = num7;
+            consumablesUpload1.DownInkRemaining = num8;
+            // The solvent change count is at offset 41. Each record is 15 bytes: an index, before
+            // (2 bytes), after (2 bytes), then 10 time-digit bytes.
+            byte num9 = array[num1 + 41];
+            consumablesUpload1.SolventItems = new List<ConsumablesItem>();
+            if (num9 != (byte)0)
+            {
+                for (int index1 = 0; index1 < (int)num9; ++index1)
+                {
+                    ConsumablesItem consumablesItem = new ConsumablesItem();
+                    byte[] destinationArray3 = new byte[15];
+                    Array.Copy((Array)array, num1 + 42 + index1 * destinationArray3.Length, (Array)destinationArray3, 0, destinationArray3.Length);
+                    consumablesItem.Index = destinationArray3[0];
+                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(destinationArray3[1], destinationArray3[2]);
+                    consumablesItem.After = (int)YtCodeService.Bytes2Int(destinationArray3[3], destinationArray3[4]);
+                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)destinationArray3).Skip<byte>(5))).GetDateTime();
+                    consumablesUpload1.SolventItems.Add(consumablesItem);
+                }
+            }
+            // The ink change count follows the solvent records, at offset 42 + 15 × solvent count.
+            // For example, 2 solvent records put it at offset 72.
+            byte num11 = array[num1 + (int)num9 * 15 + 42];
+            consumablesUpload1.InkItems = new List<ConsumablesItem>();
+            if (num11 != (byte)0)
+            {
+                for (int index1 = 0; index1 < (int)num11; ++index1)
+                {
+                    ConsumablesItem consumablesItem = new ConsumablesItem();
+                    byte[] destinationArray3 = new byte[15];
+                    // Ink records start one byte after the ink count, at offset 43 + 15 × solvent
+                    // count.
+                    Array.Copy((Array)array, num1 + 43 + index1 * destinationArray3.Length + (int)num9 * 15, (Array)destinationArray3, 0, destinationArray3.Length);
+                    consumablesItem.Index = destinationArray3[0];
+                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(destinationArray3[1], destinationArray3[2]);
+                    consumablesItem.After = (int)YtCodeService.Bytes2Int(destinationArray3[3], destinationArray3[4]);
+                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)destinationArray3).Skip<byte>(5))).GetDateTime();
+                    consumablesUpload1.InkItems.Add(consumablesItem);
+                }
+            }
+            // The removal covers the terminator as well as the frame.
+            int count2 = count1 + 1;
+            YtCodeService._receiveBytes.RemoveRange(num1, count2);
+            return consumablesUpload1;
+        }
+
+        public static ErrorUpload GetErrorUpload()
+        {
+            ErrorUpload errorUpload1 = new ErrorUpload();
+            byte[] array = YtCodeService._receiveBytes.ToArray();
+            int num1 = ByteMore.IndexOf(array, new byte[6]
+            {
+        (byte) 22,
+        (byte) 42,
+        (byte) 1,
+        (byte) 2,
+        (byte) 80,
+        (byte) 69
+            }, 0);
+            if (num1 == -1)
+                return (ErrorUpload)null;
+            int num2 = ByteMore.IndexOf(array, new byte[1]
+            {
+        (byte) 13
+            }, num1);
+            if (num2 == -1 && num2 < num1)
+                return (ErrorUpload)null;
+            int count = num2 - num1 + 1;
+            // The fault code is the single byte at header offset 6. The frame is removed through
+            // its terminator.
+            byte num3 = array[num1 + 6];
+            errorUpload1.ErrorCode = (int)num3;
+            YtCodeService._receiveBytes.RemoveRange(num1, count);
+            return errorUpload1;
+        }
+
+        static YtCodeService()
+        {
+            YtCodeService._receiveBytes = new List<byte>();
+            YtCodeService._log = log4net.LogManager.GetLogger(typeof(YtCodeService));
+        }
+    }
+}

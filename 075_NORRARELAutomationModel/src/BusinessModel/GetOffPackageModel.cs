@@ -1,0 +1,10 @@
+namespace NORRAREL.Automation.Model.BusinessModel
+{
+    /// <summary>
+    /// Holds only a code string.
+    /// </summary>
+    public class GetOffPackageModel
+    {
+        public string Code { get; set; }
+    }
+}

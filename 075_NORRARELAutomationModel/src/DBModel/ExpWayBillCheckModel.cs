@@ -1,0 +1,73 @@
+namespace NORRAREL.Automation.Model.DBModel
+{
+    /// <summary>
+    /// ExpWayBillCheckModel
+    /// </summary>
+    public class ExpWayBillCheckModel
+    {
+        /// <summary>
+        /// 主键
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// 运单号
+        /// </summary>
+        public string WaybillNo { get; set; }
+
+        /// <summary>
+        /// 操作码
+        /// </summary>
+        public int? OpCode { get; set; }
+
+        /// <summary>
+        /// 请求内容
+        /// </summary>
+        public string Request { get; set; }
+
+        /// <summary>
+        /// 响应内容
+        /// </summary>
+        public string Response { get; set; }
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public int? Status { get; set; }
+
+        /// <summary>
+        /// Nullable so a row can be stored before its executing side is known; non-null values
+        /// match ExecuteSubjectEnum, 0 CodeVision or 1 Task.
+        /// </summary>
+        public int? ExecuteSubject { get; set; }
+
+        /// <summary>
+        /// 修改时间
+        /// </summary>
+        public string ModifyTime { get; set; }
+
+        /// <summary>
+        /// 创建时间
+        /// </summary>
+        public string CreateTime { get; set; }
+
+
+        /// <summary>
+        /// DeviceType and the EXTEND columns carry no fixed meaning in this model; their content is
+        /// set by whoever writes the row.
+        /// </summary>
+        public string DeviceType { get; set; }
+        public string EXTEND1 { get; set; }
+        public string EXTEND2 { get; set; }
+        public string EXTEND3 { get; set; }
+        public string EXTEND4 { get; set; }
+        public string EXTEND5 { get; set; }
+        public string EXTEND6 { get; set; }
+
+        /// <summary>
+        /// 查验协议类型
+        /// </summary>
+        public int? protocolType { get; set; }
+
+    }
+}

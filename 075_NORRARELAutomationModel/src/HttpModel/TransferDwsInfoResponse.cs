@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace NORRAREL.Automation.Model.HttpModel
+{
+    /// <summary>
+    /// Empty response: deserializing into it ignores every returned field.
+    /// </summary>
+    public class TransferDwsInfoResponse
+    {
+    }
+}

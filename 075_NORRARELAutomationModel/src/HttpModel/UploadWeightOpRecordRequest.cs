@@ -1,0 +1,79 @@
+namespace NORRAREL.Automation.Model.HttpModel
+{
+    /// <summary>
+    /// Weight record. roughWeight, tareWeight and suttleWeight are gross, tare and net. All three
+    /// are strings, and nothing here checks that net equals gross minus tare (for example 1200 -
+    /// 300 = 900). When weighingTimeStr is omitted, the server uses the current time.
+    /// </summary>
+    public class UploadWeightOpRecordRequest
+    {   
+        /// <summary>
+        /// 货物状态
+        /// </summary>
+        public string ioStatus { get; set; }
+        /// <summary>
+        /// 集装器编号
+        /// </summary>
+        public string containerNo { get; set; }
+        /// <summary>
+        /// 来源网点编码
+        /// </summary>
+        public string sourceOrgCode { get; set; }
+        /// <summary>
+        /// 来源网点名称
+        /// </summary>
+        public string sourceOrgCodeName { get; set; }
+        /// <summary>
+        /// 线路编码
+        /// </summary>
+        public string lineCode { get; set; }
+        /// <summary>
+        /// 线路编名称
+        /// </summary>
+        public string lineName { get; set; }
+        /// <summary>
+        /// 车牌（允许手动输入内容，限制80字符内）
+        /// </summary>
+        public string carNumber { get; set; }
+        /// <summary>
+        /// 车牌备注（手动输入）
+        /// </summary>
+        public string carNumberExtend { get; set; }
+        /// <summary>
+        /// 无签封件编号
+        /// </summary>
+        public string serialNumber { get; set; }
+        /// <summary>
+        /// 毛重
+        /// </summary>
+        public string roughWeight { get; set; }
+        /// <summary>
+        /// 皮重
+        /// </summary>
+        public string tareWeight { get; set; }
+        /// <summary>
+        /// 净重
+        /// </summary>
+        public string suttleWeight { get; set; }
+        /// <summary>
+        /// 称重时间(YYYY-MM-DD),未传，则取当前时间
+        /// </summary>
+        public string weighingTimeStr { get; set; }
+        /// <summary>
+        /// 落地重量
+        /// </summary>
+        public string unloadingWeight { get; set; }
+        /// <summary>
+        /// 装车重量
+        /// </summary>
+        public string loadingWeight { get; set; }
+        /// <summary>
+        /// 操作员工编号
+        /// </summary>
+        public string opUserCode { get; set; }
+        /// <summary>
+        /// 操作员姓名
+        /// </summary>
+        public string opUserName { get; set; }
+    }
+}
