@@ -1,4 +1,3 @@
-using NORRAREL.Automation.BzEntity;
 
 namespace NORRAREL.Automation.Model.HttpModel
 {

@@ -1,0 +1,41 @@
+// Does the Electron host's part for the plug-ins whose entry is Execute(dynamic p):
+// loads the named plug-in class, calls Execute once per JSON argument (on one instance) and prints every callback.
+// Usage: mono PluginHost.exe <plugin.dll> <Namespace.Class> <json> [<json> ...]   ("-" reads one JSON per line from stdin)
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Reflection;
+using System.Threading.Tasks;
+
+namespace PluginHost
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            if (args.Length < 3)
+            {
+                Console.Error.WriteLine("usage: PluginHost <plugin.dll> <Namespace.Class> <json> [<json> ...] | -");
+                return 2;
+            }
+            var type = Assembly.LoadFrom(args[0]).GetType(args[1], true);
+            dynamic plugin = Activator.CreateInstance(type);
+            var inputs = new List<string>();
+            for (int i = 2; i < args.Length; i++)
+            {
+                if (args[i] != "-") { inputs.Add(args[i]); continue; }
+                string line;
+                while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) inputs.Add(line);
+            }
+            foreach (var json in inputs)
+            {
+                dynamic p = new ExpandoObject();
+                p.data = json;
+                p.callback = (Func<object, Task<object>>)(o => { Console.WriteLine("callback: " + o); return Task.FromResult<object>(null); });
+                object result = ((Task<object>)plugin.Execute(p)).GetAwaiter().GetResult();
+                if (result != null) Console.WriteLine("result: " + result);
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using Push.Core;
+using Xunit;
+
+namespace Push.Tests
+{
+    public interface IGreeter { string Hello(); }
+    public class EnGreeter : IGreeter { public string Hello() => "hello"; }
+    public class FrGreeter : IGreeter { public string Hello() => "bonjour"; }
+
+    public class SampleConfig : BaseConfig
+    {
+        public string Name { get; set; }
+    }
+
+    public class CoreTests
+    {
+        [Fact]
+        public void AppRootResolvesByInterfaceAndSubkey()
+        {
+            AppRoot.Register<IGreeter, EnGreeter>();
+            AppRoot.Register<IGreeter, FrGreeter>("fr");
+
+            Assert.Equal("hello", AppRoot.Get<IGreeter>().Hello());
+            Assert.Equal("bonjour", AppRoot.Get<IGreeter>("fr").Hello());
+            Assert.True(AppRoot.IsRegister<IGreeter>("fr"));
+        }
+
+        [Fact]
+        public void MissingServiceRaisesWarnException()
+        {
+            var ex = Assert.Throws<WarnException>(() => AppRoot.Get<IGreeter>("none"));
+            Assert.Equal(1090002, ex.ErrCode);
+        }
+
+        [Fact]
+        public void TypedConfigAndHashStoreAfterInitEnvir()
+        {
+            AppConfig.InitEnvir(new AppEnvironment { ServiceMode = ServiceMode.Normal, ServiceName = "test" });
+            AppConfig.Register(new SampleConfig { Name = "main" });
+            AppConfig.Register("b", new SampleConfig { Name = "second" });
+
+            Assert.Equal("main", AppConfig.Get<SampleConfig>().Name);
+            Assert.Equal("second", AppConfig.Get<SampleConfig>("b").Name);
+            Assert.Equal("test", AppConfig.Environment.ServiceName);
+
+            var store = new HashStore("t");
+            store.Set("k", 42);
+            var (found, value) = store.Get<int>("k");
+            Assert.True(found);
+            Assert.Equal(42, value);
+            Assert.False(store.Get<int>("other").Item1);
+        }
+    }
+}
