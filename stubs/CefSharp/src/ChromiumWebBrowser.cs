@@ -35,7 +35,10 @@ namespace CefSharp.WinForms
         public IKeyboardHandler KeyboardHandler { get; set; }
         public IDownloadHandler DownloadHandler { get; set; }
 
-        /// <summary>Every IJavascriptCallback.ExecuteAsync and frame script of this browser, in order.</summary>
+        /// <summary>
+        /// Every IJavascriptCallback.ExecuteAsync and frame script of this browser, in order; lock it to read while
+        /// pushes may still come.
+        /// </summary>
         public List<PageCall> PageCalls { get; } = new List<PageCall>();
 
         public event EventHandler<ConsoleMessageEventArgs> ConsoleMessage;
