@@ -1,6 +1,5 @@
 using Push.Utils;
 using Push.Utils.Internals;
-using Quick.Json.Contracts;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
