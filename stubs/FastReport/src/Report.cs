@@ -78,7 +78,7 @@ namespace FastReport
 
         public void LoadFromString(string s)
         {
-            template = XDocument.Parse(s, LoadOptions.PreserveWhitespace);
+            template = XDocument.Parse(s.TrimStart('\uFEFF'), LoadOptions.PreserveWhitespace);
             templateText = s;
             Pages.Clear();
             Dictionary.DataSources.Clear();
