@@ -5,6 +5,11 @@ namespace Push.Core
 {
     public static class R
     {
+        public static string G(int resId)
+        {
+            return G(resId, "");
+        }
+
         public static string G(int resId, string defResContent)
         {
             string resFile = GetResFile(resId);

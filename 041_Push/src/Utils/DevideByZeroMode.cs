@@ -1,0 +1,8 @@
+namespace Push.Utils
+{
+    /// <summary>除零处理方式</summary>
+    public enum DevideByZeroMode
+    {
+        ThrowError
+    }
+}
