@@ -12,6 +12,7 @@ namespace Push.Tests
         public string Name { get; set; }
     }
 
+    [Collection("AppEnvironment")]
     public class CoreTests
     {
         [Fact]
