@@ -54,8 +54,8 @@ namespace Push.Metrics
         }
 
         /// <summary>
-        /// Writes each limit's counter only when it has values. The HELP and TYPE lines carry the
-        /// name push_duration_seconds, not the name of the counter being written.
+        /// Writes each limit's counter only when it has values, under HELP and TYPE lines of that
+        /// counter's name.
         /// </summary>
         public void Output(string companyId, string accountId, string corpId, System.Collections.Generic.List<string> output)
         {
@@ -65,8 +65,8 @@ namespace Push.Metrics
 
                 if(vals.IsNotEmpty())
                 {
-                    output.Add($"# HELP push_duration_seconds BRIVATO-处理时间超2秒计数");
-                    output.Add("# TYPE push_duration_seconds counter");
+                    output.Add($"# HELP {Keys.Metries.push_times_ge2_count} BRIVATO-处理时间超2秒计数");
+                    output.Add($"# TYPE {Keys.Metries.push_times_ge2_count} counter");
                     vals.ForEach(val => output.Add($"{Keys.Metries.push_times_ge2_count}{val.Key} {val.Value:0}"));
                 }
             }
@@ -77,8 +77,8 @@ namespace Push.Metrics
 
                 if (vals.IsNotEmpty())
                 {
-                    output.Add($"# HELP push_duration_seconds BRIVATO-处理时间超5秒计数");
-                    output.Add("# TYPE push_duration_seconds counter");
+                    output.Add($"# HELP {Keys.Metries.push_times_ge5_count} BRIVATO-处理时间超5秒计数");
+                    output.Add($"# TYPE {Keys.Metries.push_times_ge5_count} counter");
                     vals.ForEach(val => output.Add($"{Keys.Metries.push_times_ge5_count}{val.Key} {val.Value:0}"));
                 }
             }
@@ -89,8 +89,8 @@ namespace Push.Metrics
 
                 if (vals.IsNotEmpty())
                 {
-                    output.Add($"# HELP push_duration_seconds BRIVATO-处理时间超15秒计数");
-                    output.Add("# TYPE push_duration_seconds counter");
+                    output.Add($"# HELP {Keys.Metries.push_times_ge15_count} BRIVATO-处理时间超15秒计数");
+                    output.Add($"# TYPE {Keys.Metries.push_times_ge15_count} counter");
                     vals.ForEach(val => output.Add($"{Keys.Metries.push_times_ge15_count}{val.Key} {val.Value:0}"));
                 }
             }
@@ -101,8 +101,8 @@ namespace Push.Metrics
 
                 if (vals.IsNotEmpty())
                 {
-                    output.Add($"# HELP push_duration_seconds BRIVATO-处理时间超30秒计数");
-                    output.Add("# TYPE push_duration_seconds counter");
+                    output.Add($"# HELP {Keys.Metries.push_times_ge30_count} BRIVATO-处理时间超30秒计数");
+                    output.Add($"# TYPE {Keys.Metries.push_times_ge30_count} counter");
                     vals.ForEach(val => output.Add($"{Keys.Metries.push_times_ge30_count}{val.Key} {val.Value:0}"));
                 }
             }

@@ -53,6 +53,8 @@ namespace Push.Tests
             Assert.Contains("push_duration_seconds_count{code=\"400\",type=\"Query\",obj=\"Grid_7\",op=\"Query\"} 1", lines);
             Assert.Contains("push_times_ge2_count{code=\"0\",type=\"Query\",obj=\"Grid\",key=\"7\",op=\"Query\"} 1", lines);
             Assert.DoesNotContain(lines, l => l.StartsWith("push_times_ge5_count"));
+            Assert.Single(lines, "# TYPE push_duration_seconds histogram");
+            Assert.Contains("# TYPE push_times_ge2_count counter", lines);
         }
     }
 }
