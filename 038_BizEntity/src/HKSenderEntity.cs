@@ -361,6 +361,57 @@ namespace BizEntity
         /// 重置状态
         /// </summary>
         Reset = 9,
+        // Each screen names the nine codes its own way, in the same order (067 lists the numbers
+        // 1-9; 064 reports them as Err_101-Err_107). The numbers in 064's names are not the code.
+        NEEDCODE = NeedSuppleCode,
+        需要补码 = NeedSuppleCode,
+        NEED_RECODE = NeedSuppleCode,
+        NEED_SUPPLYCODE = NeedSuppleCode,
+        NO_PACKAGE = NeedSuppleCode,
+        ErrorCode_NocodeandNowei = NeedSuppleCode,
+        MUTIPLECODE = TooMuchCode,
+        多条码 = TooMuchCode,
+        MANY_CODE = TooMuchCode,
+        MULTI_CODE = TooMuchCode,
+        MORE_HAS_NO_CYID = TooMuchCode,
+        ErrorCode_NocodeSCern = TooMuchCode,
+        NOWEIGHT = NoWeight,
+        无重量 = NoWeight,
+        NO_WEIGHT = NoWeight,
+        ErrorCode_NoWeight489 = NoWeight,
+        OVERWEIGHT = OverWeight,
+        超重 = OverWeight,
+        OVER_WEIGHT = OverWeight,
+        WEIGHT_ERROR = OverWeight,
+        ErrorCode_OverWeight490 = OverWeight,
+        NOSIZE = NoVolumn,
+        无体积 = NoVolumn,
+        NO_VOLUME = NoVolumn,
+        ErrorCode_NoCAI491 = NoVolumn,
+        OVERLENGTH = TooLong,
+        体积超长 = TooLong,
+        OVER_LENGTH = TooLong,
+        OVER_VOLUME = TooLong,
+        BAGID_VOLUME_ERROR = TooLong,
+        ErrorCode_ToolongCAI494 = TooLong,
+        TIMEOUT = NoEntry,
+        超时包裹不准入 = NoEntry,
+        OVER_TIME = NoEntry,
+        OVERTIME = NoEntry,
+        ILLEGAL_TIME_EARLY = NoEntry,
+        ErrorCode_PackOverTime = NoEntry,
+        CANCELECODE = ClearState,
+        抛件 = ClearState,
+        INTERRUPT_JF = ClearState,
+        ONE_OR_MORE_CODE = ClearState,
+        SCAN_POINT_DIS = ClearState,
+        ErrorCode_RescanBarcodeOrClear = ClearState,
+        CANCELSUPPLECODE = Reset,
+        恢复正常 = Reset,
+        FILL_PACK = Reset,
+        NO_MORE_CODE = Reset,
+        SUCCESS = Reset,
+        ErrorCode_Reset = Reset,
     }
     /// <summary>
     /// 错误码
@@ -457,6 +508,59 @@ namespace BizEntity
         /// 动态称锁
         /// </summary>
         LockDws = 14,
+
+        // The screens name the same messages their own way; each name below shares the value of
+        // the message its handler reads. Messages with no counterpart above have chosen values
+        // (README, chosen values).
+        CAMERA_STATE = CameraState,
+        ReceiveData_CameraState = CameraState,
+        UPDATE_CAMERA_STATE = CameraState,
+        deviceStatus = CameraState,
+        Mac = CameraState,
+        相机状态上传 = CameraState,
+        收件 = PackageData,
+        SEND_INFOMATION = PackageData,
+        data = PackageData,
+        VisualData = PackageData,
+        SendData = PackageData,
+        大票箱扫描通知 = PackageData,
+        ERROR_CODE = ErrorState,
+        ErrorCode = ErrorState,
+        messBoundleply = ErrorState,
+        错误代码通知 = ErrorState,
+        CODE_CHECK = CodeCheck,
+        CodeData = CodeCheck,
+        条码校验结果 = CodeCheck,
+        条码检测通知 = CodeCheck,
+        ERROR_INFO = ErrorInfo,
+        ErrorMessage = ErrorInfo,
+        Error = ErrorInfo,
+        异常值Log告警 = ErrorInfo,
+        otherErrorInfo = OtherErrorInfo,
+        OtherErrorMessage = OtherErrorInfo,
+        ERROR_INFO_DES_LIMIT = OtherErrorInfo,
+        TimerStamp = PeelBtnInfo,
+        TimeStampInfo = TimeDetail,
+        DROP_LATTICE_DATA = DropLatticeData,
+        溜槽信息 = DropLatticeData,
+        /// <summary>
+        /// 六面扫数据 (SixScan_Data)
+        /// </summary>
+        SixCodeData = 901,
+        SIXSCAN_INFO = SixCodeData,
+        ERROR_INFO_CAMERA = 902,
+        ERROR_INFO_AMS = 903,
+        OutboundGetoff_End = 904,
+        Output_StackInfo_Get_SelectUnloadCarInfoQuery_Web = 905,
+        AIRBUS = 906,
+        PLANE = 907,
+        PLANENO = 908,
+        SUMMSSAGE = 909,
+        GATE = 910,
+        CHECKTABLE = 911,
+        SERVICE = 912,
+        CARUSAGE = 913,
+        FLIGHTAIRPORT = 914,
     }
     /// <summary>
     /// C#发出体的类型
@@ -533,6 +637,86 @@ namespace BizEntity
         /// 强制触发投格信息
         /// </summary>
         ForceStop,
+
+        // The screens name the commands their own way. A name carrying a number has that value;
+        // names sending the same payload for the same purpose share it; the rest have chosen
+        // values (README, chosen values).
+        /// <summary>
+        /// 包裹准入 / 放行 (the valid state or "1")
+        /// </summary>
+        HK10001 = 10001,
+        CodeCheck = HK10001,
+        GetOffCarPass = HK10001,
+        PassState = HK10001,
+        OpenOrClose = HK10001,
+        走E线_PLC信号 = HK10001,
+        /// <summary>
+        /// 需要补码，包裹准入 (the code)
+        /// </summary>
+        HK10002 = 10002,
+        GetOffCarSuppleCode = HK10002,
+        走E线_控制箱补码 = HK10002,
+        CollectAndGetonWaterjet = HK10002,
+        MonitorShow = HK10002,
+        CameraToTrack = HK10002,
+        /// <summary>
+        /// 格口 (code|latticeNo)
+        /// </summary>
+        HK20002 = 20002,
+        AllCodeCheckNoticeAccept = HK20002,
+        走E线_串口发送扫码信息 = HK20002,
+        BigbagLablePrint = HK20002,
+        /// <summary>
+        /// 格口 as a PortData JSON body
+        /// </summary>
+        HK70003 = 70003,
+        /// <summary>
+        /// 格口 with 大头笔 (code|latticeNo|EXTEND5)
+        /// </summary>
+        Photoelectric16 = 16,
+        sixFaceCheckRes = Photoelectric16,
+        /// <summary>
+        /// 拦截 ("2")
+        /// </summary>
+        CallBack_0 = 0,
+        /// <summary>
+        /// 站点信息 (orgCode|orgName|opCode|opName)
+        /// </summary>
+        Logining_8 = 8,
+        UpdateSiteName = Logining_8,
+        通知底层显示或不显示NEW2000 = Logining_8,
+        SoundPlay = Logining_8,
+        UpdateDeviceType = Logining_8,
+        UpDateTableHead = Logining_8,
+        /// <summary>
+        /// 模式配置
+        /// </summary>
+        SendModeMessage_10 = 10,
+        SendThroughConfig = SendModeMessage_10,
+        /// <summary>
+        /// 失败次数过多，停机 ("1")
+        /// </summary>
+        AboutState_11 = 11,
+        走E线_复位及速度同步 = AboutState_11,
+        PlayVoice = AboutState_11,
+        SpecialSharpLatticeNoState = SpecialShapedLitticeNo,
+        /// <summary>
+        /// 相机窗口句柄
+        /// </summary>
+        网络摄像机句柄 = 901,
+        设置密码 = 网络摄像机句柄,
+        CameraState = 网络摄像机句柄,
+        layoutCamera = 网络摄像机句柄,
+        MonitorClear = 902,
+        CurrentEquipmentType = 903,
+        sendtexttoserver = 904,
+        UpdateBdfmStatus = 905,
+        PDA = 906,
+        /// <summary>
+        /// 称重请求 (the default waybill number)
+        /// </summary>
+        Weigh = 907,
+        WeighRequest = Weigh,
     }
     /// <summary>
     /// 六面扫输出体
@@ -1117,6 +1301,12 @@ namespace BizEntity
 		/// <summary>
 		/// Unloading scan.
 		/// </summary>
-		GetOff = 1
+		GetOff = 1,
+		Geton = GetOn,
+		GetonOrGetoff_GetOn = GetOn,
+		Getoff = GetOff,
+		GetonOrGetoff_GetOff = GetOff,
+		_1 = GetOff,
+		下车 = GetOff
     }
 }

@@ -45,7 +45,27 @@ namespace BizEntity
         /// <summary>
         /// 动态称六面扫模式
         /// </summary>
-        SixScan = 6
+        SixScan = 6,
+        // Modes the screens read from the config that the list above lacks; chosen values (README).
+        /// <summary>
+        /// 疯狂模式 (high-throughput sorting), under each screen's spelling
+        /// </summary>
+        Crazy = 7,
+        Crazy_Sort = Crazy,
+        HIGH_PERFORMANCE = Crazy,
+        ModeType_Super = Crazy,
+        疯狂模式 = Crazy,
+        Total = 8,
+        Server = 9,
+        Compare = 10,
+        BatchCodeMode = 11,
+        NoCheckMode = 12,
+        风暴卡 = 13,
+        brCarScan = 14,
+        其它模式 = 15,
+        离线模式 = 16,
+        Model2 = 17,
+        Model3 = 18
     }
     /// <summary>
     /// 附加模式命令码
@@ -72,6 +92,13 @@ namespace BizEntity
         /// Turns the roller scale module on as a whole.
         /// </summary>
         ControlWeight = 4,  //溜棍控制称整个模块的开启
+        Roll = ControlWeight,
+        RollMode = ControlWeight,
+        // Chosen values (README).
+        EAngle = 5,
+        EDot = 6,
+        EFormer = 7,
+        直联动态地磅 = 8,
     }
     /// <summary>
     /// 提示音类型
@@ -111,5 +138,9 @@ namespace BizEntity
         /// Start prompt sound.
         /// </summary>
         StartByDVoice = 7,
+        Successful = OperSuccessVoice,
+        Fail = OperFailVoice,
+        Cuofang = RouteFailVoice,
+        Wanted = WantedPackVoice,
     }
 }

@@ -468,8 +468,7 @@ namespace ScanForOutbound_GetOff
                 DWS_Sort_Return response = new DWS_Sort_Return();
                 request.devMac = m_strMac;
                 request.devType = "0";
-                // Auto mode comes from the configuration for the get-on side (GetonOrGetoff._1),
-                // even though this is the unloading flow.
+                // Auto mode comes from the configuration for the unloading side (GetonOrGetoff._1).
                 request.body.autoMode = ToolsSystemConfig.GetAutoMode(GetonOrGetoff._1).ToString();
                 request.body.wayBillNo = strCode;
                 request.body.mac = m_strMacAndIp;

@@ -9,7 +9,16 @@ namespace NORRAREL.Automation.Model.BusinessModel
     public enum ExecuteSubjectEnum
     {
         CodeVision = 0,
-        Task = 1
+        Task = 1,
+        /// <summary>
+        /// The desktop (WinForms) client is CodeVision: its rows are the ExecuteSubject 0 rows.
+        /// </summary>
+        Desktop = CodeVision,
+        WinForm = CodeVision,
+        /// <summary>
+        /// Chosen value (see README).
+        /// </summary>
+        Monitor = 2
     }
 
 }
