@@ -85,7 +85,7 @@ namespace NORRAREL.Automation.Business
             // threads is not fixed.
             for (int i = 0; i < ToolsNorrarelConfig.OsdThreadCount(); i++)
             {
-                Task.Factory.StartNew(() =>
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     while (true)
                     {

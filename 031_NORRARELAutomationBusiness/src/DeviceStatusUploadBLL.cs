@@ -46,7 +46,7 @@ namespace NORRAREL.Automation.Business
         {
             try
             {
-                Task.Factory.StartNew(() =>
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     while (true)
                     {

@@ -27,7 +27,7 @@ namespace NORRAREL.Automation.Business
         {
             try
             {
-                Task.Factory.StartNew(() =>
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     // One HttpFacade instance is reused for every upload made by this task.
                     HttpFacade httpFacade = new HttpFacade();

@@ -236,7 +236,7 @@ namespace NORRAREL.Automation.Business
             // the loop keeps running.
             for (int i = 0; i < ToolsNorrarelConfig.ExpWayBillCheckThreadCount(); i++)
             {
-                Task.Factory.StartNew(() =>
+                System.Threading.Tasks.Task.Factory.StartNew(() =>
                 {
                     while (true)
                     {

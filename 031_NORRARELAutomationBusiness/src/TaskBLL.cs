@@ -8,11 +8,11 @@ namespace NORRAREL.Automation.Business
         /// <summary>
         /// Created with an empty body and never started here; it only holds a Task reference.
         /// </summary>
-        public static Task ImageUploadEnqueueThread = new Task(() =>
+        public static System.Threading.Tasks.Task ImageUploadEnqueueThread = new System.Threading.Tasks.Task(() =>
         {
         });
 
-        public static List<Task> ImageUploadDequeueThreads = new List<Task>();
+        public static List<System.Threading.Tasks.Task> ImageUploadDequeueThreads = new List<System.Threading.Tasks.Task>();
 
 
         /// <summary>

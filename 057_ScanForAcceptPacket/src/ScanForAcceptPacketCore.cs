@@ -423,11 +423,11 @@ namespace ScanForAcceptPacket
             if (norrarelWebView != null)
             {
                 Dictionary<string, object> dic = new Dictionary<string, object>();
-                dic.Add("avgEfficiency", rankingListEntity.AvgEfficiency);
-                dic.Add("lastHourAvgEfficiency", rankingListEntity.LastHourAvgEfficiency);
-                dic.Add("avgEfficiencyRank", rankingListEntity.AvgEfficiencyRank);
-                dic.Add("frequencyRank", rankingListEntity.FrequencyRank);
-                dic.Add("wholeTopEfficiency", rankingListEntity.WholeTopEfficiency);
+                dic.Add("avgEfficiency", rankingListEntity.avgEfficiency);
+                dic.Add("lastHourAvgEfficiency", rankingListEntity.lastHourAvgEfficiency);
+                dic.Add("avgEfficiencyRank", rankingListEntity.avgEfficiencyRank);
+                dic.Add("frequencyRank", rankingListEntity.frequencyRank);
+                dic.Add("wholeTopEfficiency", rankingListEntity.wholeTopEfficiency);
 
                 // The keys here must match the names in the orders array, in the same order,
                 // because the web page reads the ranking fields by these names. A fresh dictionary
