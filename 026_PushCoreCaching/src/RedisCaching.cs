@@ -1,6 +1,4 @@
 using Push.Utils;
-using Push.Utils.Internals;
-using Quick.Json.Contracts;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

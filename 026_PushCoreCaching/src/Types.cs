@@ -1,5 +1,3 @@
-using Quick.Json;
-using Quick.Json.Contracts;
 using System;
 using System.Collections.Concurrent;
 

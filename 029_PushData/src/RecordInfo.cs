@@ -369,10 +369,10 @@ namespace Push.Data
                             object val = this[i];
                             object loadVal = loadInfo[iLoad];
 
-                            if (settings.Read == LoadRead.Any ||
+                            if (settings.Read == LoadRead.All ||
                                 (settings.Read == LoadRead.IgnoreNull && string.Format("{0}", loadVal).IsNotEmpty()))
                             {
-                                if (settings.Write == LoadWrite.Any ||
+                                if (settings.Write == LoadWrite.All ||
                                     (settings.Write == LoadWrite.IgnoreValue && string.Format("{0}", val).IsEmpty()))
                                     listVals[i] = loadVal;
                             }
@@ -393,10 +393,10 @@ namespace Push.Data
                             object val = cust.Property.GetValue(this);
                             object loadVal = cust.Property.GetValue(loadInfo);
 
-                            if (settings.Read == LoadRead.Any ||
+                            if (settings.Read == LoadRead.All ||
                                 (settings.Read == LoadRead.IgnoreNull && string.Format("{0}", loadVal).IsNotEmpty()))
                             {
-                                if (settings.Write == LoadWrite.Any ||
+                                if (settings.Write == LoadWrite.All ||
                                     (settings.Write == LoadWrite.IgnoreValue && string.Format("{0}", val).IsEmpty()))
                                     cust.Property.SetValue(this, loadVal, null);
                             }

@@ -5,7 +5,7 @@ using System.Reflection;
 namespace Push.Utils
 {
     /// <summary>反射帮助</summary>
-    public class Reflections
+    public static class Reflections
     {
         /// <summary>公共实例变量 </summary>
         public const BindingFlags Public_Instance = BindingFlags.Public | BindingFlags.Instance;
@@ -14,7 +14,7 @@ namespace Push.Utils
         /// <typeparam name="TA">特性类型</typeparam>
         /// <param name="member">成员</param>
         /// <returns>返回成员是否已定义</returns>
-        public static bool IsDefined<TA>(MemberInfo member) where TA : Attribute
+        public static bool IsDefined<TA>(this MemberInfo member) where TA : Attribute
         {
             if (member is not null)
             {
@@ -28,7 +28,7 @@ namespace Push.Utils
         /// <typeparam name="TA">特性类型</typeparam>
         /// <param name="parameter">成员</param>
         /// <returns>返回成员是否已定义</returns>
-        public static bool IsDefined<TA>(ParameterInfo parameter) where TA : Attribute
+        public static bool IsDefined<TA>(this ParameterInfo parameter) where TA : Attribute
         {
             if (parameter != null)
             {
@@ -42,7 +42,7 @@ namespace Push.Utils
         /// <typeparam name="TA">特性类型</typeparam>
         /// <param name="member">成员</param>
         /// <returns>返回成员的特性</returns>
-        public static TA? GetAttribute<TA>(MemberInfo member) where TA : Attribute
+        public static TA? GetAttribute<TA>(this MemberInfo member) where TA : Attribute
         {
             if (member is not null && member.IsDefined(typeof(TA), true))
             {
@@ -56,7 +56,7 @@ namespace Push.Utils
         /// <typeparam name="TA">特性类型</typeparam>
         /// <param name="parameter">成员</param>
         /// <returns>返回成员的特性</returns>
-        public static TA? GetAttribute<TA>(ParameterInfo parameter) where TA : Attribute
+        public static TA? GetAttribute<TA>(this ParameterInfo parameter) where TA : Attribute
         {
             if (parameter != null && parameter.IsDefined(typeof(TA), true))
             {
