@@ -176,7 +176,7 @@ namespace Push.Data
         /// <summary>
         /// 值转换为 bool 类型
         /// </summary>
-        public static bool ToBool(object value) => ToNBool(value) ?? default(bool);
+        public static bool ToBool(this object value) => ToNBool(value) ?? default(bool);
 
         /// <summary>
         /// 值转换为 bool? 类型
@@ -186,12 +186,12 @@ namespace Push.Data
         /// <summary>
         /// 值转换为 int 类型
         /// </summary>
-        public static int ToInt(object value) => ToNInt(value) ?? default(int);
+        public static int ToInt(this object value) => ToNInt(value) ?? default(int);
 
         /// <summary>
         /// 值转换为 int? 类型
         /// </summary>
-        public static int? ToNInt(object value) => (int?)vInt.ChangeType(value);
+        public static int? ToNInt(this object value) => (int?)vInt.ChangeType(value);
 
         /// <summary>
         /// 值转换为 byte 类型
@@ -216,7 +216,7 @@ namespace Push.Data
         /// <summary>
         /// 值转换为 long 类型
         /// </summary>
-        public static long ToLong(object value) => ToNLong(value) ?? default(long);
+        public static long ToLong(this object value) => ToNLong(value) ?? default(long);
 
         /// <summary>
         /// 值转换为 long? 类型
@@ -226,7 +226,7 @@ namespace Push.Data
         /// <summary>
         /// 值转换为 decimal 类型
         /// </summary>
-        public static decimal ToDecimal(object value) => ToNDecimal(value) ?? default(decimal);
+        public static decimal ToDecimal(this object value) => ToNDecimal(value) ?? default(decimal);
 
         /// <summary>
         /// 值转换为 decimal 类型
@@ -251,7 +251,7 @@ namespace Push.Data
         /// <summary>
         /// 值转换为 DateTime? 类型
         /// </summary>
-        public static DateTime? ToNDateTime(object value) => (DateTime?)vDateTime.ChangeType(value);
+        public static DateTime? ToNDateTime(this object value) => (DateTime?)vDateTime.ChangeType(value);
 
         /// <summary>
         /// 值转换为 string 类型

@@ -1,7 +1,6 @@
 using Push.Core;
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Linq;
 
 namespace Push.Data.Query

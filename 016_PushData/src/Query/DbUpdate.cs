@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 using Push.Data.Mapping;
 
 namespace Push.Data.Query

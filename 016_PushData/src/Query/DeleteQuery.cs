@@ -1,6 +1,5 @@
 using Push.Data.Mapping;
 using System;
-using System.Data.Common;
 
 namespace Push.Data.Query
 {

@@ -1,7 +1,6 @@
 using Push.Data.Mapping;
 using System;
 using System.Collections.Generic;
-using System.Data.Common;
 
 namespace Push.Data.Query
 {
