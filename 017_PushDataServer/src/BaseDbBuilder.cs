@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Push.Data.Mapping;
 using Push.Core;
-using Push.Dynamic;
 using Push.Diagnostics;
 using Push.Data.Query;
 
@@ -29,7 +28,7 @@ namespace Push.Data.Server
         protected DbKeyColumn GetDbKey(DbTable dbTable, string keyColName)
         {
             DbKeyColumn dbCol = dbTable.GetDbKey(keyColName);
-            if (dbCol == null)
+            if (dbCol is null)
                 throw new WarnException((int)EnumError.NotExistDbColumn, String.Format(R.G((int)EnumGlossay.TableColumnNotExist), dbTable.Name, keyColName));
 
             return dbCol;
@@ -38,9 +37,9 @@ namespace Push.Data.Server
         protected DbColumn GetDbCol(DbTable dbTable, string colName)
         {
             DbColumn dbCol = dbTable.GetDbCol(colName);
-            if( dbCol == null )
+            if( dbCol is null )
                 dbCol = dbTable.GetDbKey(colName);
-            if (dbCol == null)
+            if (dbCol is null)
                 throw new WarnException((int)EnumError.NotExistDbColumn, String.Format(R.G((int)EnumGlossay.TableColumnNotExist), dbTable.Name, colName));
 
             return dbCol;
@@ -49,7 +48,7 @@ namespace Push.Data.Server
         protected DbColumn GetDyCol(DbTable dbTable, string colName)
         {
             DbColumn dbCol = dbTable.GetDyCol(colName);
-            if (dbCol == null)
+            if (dbCol is null)
                 throw new WarnException((int)EnumError.NotExistDbColumn, String.Format(R.G((int)EnumGlossay.TableColumnNotExist), dbTable.Name, colName));
 
             return dbCol;

@@ -2,7 +2,6 @@ using System;
 using Push.Data.Mapping;
 using Push.Data.Query;
 using Push.Data.Server;
-using Push.Dynamic;
 using Push.Core;
 using Push.Diagnostics;
 

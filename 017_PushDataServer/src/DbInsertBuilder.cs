@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using Push.Data.Mapping;
 using Push.Data.Query;
 using Push.Data.Server;
-using Push.Dynamic;
+using Push.Core;
+using Push.Diagnostics;
 
 namespace Push.Data.Server
 {

@@ -1,6 +1,5 @@
 using Push.Data.Mapping;
 using Push.Data.Query;
-using System.Data.Common;
 
 namespace Push.Data.Server
 {

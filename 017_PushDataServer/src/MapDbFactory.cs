@@ -4,7 +4,6 @@ using Push.Data.Query;
 using Push.Core;
 using Push.Data.Mapping;
 using Push.Utils;
-using System.Data.Common;
 
 namespace Push.Data.Server
 {

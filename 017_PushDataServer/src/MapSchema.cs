@@ -244,7 +244,7 @@ namespace Push.Data.Server
         private static DbKeyColumn GetDbKey(DbTable dbTable, string keyColName)
         {
             var dbKey = dbTable.GetDbKey(keyColName);
-            if (dbKey == null)
+            if (dbKey is null)
                 throw new WarnException(
                     1080002
                     , string.Format(R.G(108001002, "")

@@ -13,6 +13,7 @@ namespace Push.Data
         /// <summary>
         /// 适配
         /// </summary>
-        Fit = 1
+        Fit = 1,
+        Size = Fit
     }
 }

@@ -8,6 +8,7 @@ namespace Push.Data
         Input = 1,
         Output = 2,
         InputOutput = 3,
-        ReturnValue = 6
+        ReturnValue = 6,
+        Return = ReturnValue
     }
 }

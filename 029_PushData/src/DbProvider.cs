@@ -8,6 +8,9 @@ namespace Push.Data
         MsSql,
         MySql,
         Oracle,
-        TDengine
+        TDengine,
+        SqlServer = MsSql,
+        MSSql = MsSql,
+        Mysql = MySql
     }
 }

@@ -286,7 +286,7 @@ namespace Push.Data.MySql
                 var bCriterion = (BinaryCriterion)criterion;
                 var column1 = bCriterion.Value1 as DbColumn;
                 var column2 = bCriterion.Value2 as DbColumn;
-                if (column1 != null && column2 != null)
+                if (column1 is not null && column2 is not null)
                 {
                     // Same table and same column name on both sides is flagged as a column
                     // compared with itself.
@@ -304,7 +304,7 @@ namespace Push.Data.MySql
                 {
                     var vcolumn1 = bCriterion.Value1 as ViewColumn;
                     var vcolumn2 = bCriterion.Value2 as ViewColumn;
-                    if (vcolumn1 != null && vcolumn2 != null)
+                    if (vcolumn1 is not null && vcolumn2 is not null)
                     {
                         if (vcolumn1.Table == vcolumn2.Table && vcolumn1.Name.IsEqual(vcolumn2.Name))
                         {

@@ -19,5 +19,6 @@ namespace Push.Data.Mapping
         /// 自动增长，并返回给客户端
         /// </summary>
         IdentityRead = 2,
+        Default = Customer
     }
 }

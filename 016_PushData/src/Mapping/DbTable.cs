@@ -74,7 +74,7 @@ namespace Push.Data.Mapping
         ///<summary>
         /// 获取主键
         ///</summary>
-        public ICollection DbKeys => listDbKeys;
+        public System.Collections.Generic.ICollection<DbKeyColumn> DbKeys => listDbKeys;
 
         ///<summary>
         /// 新增主键
@@ -152,7 +152,7 @@ namespace Push.Data.Mapping
         /// <summary>
         /// 虚拟（扩充）列集合
         /// </summary>
-        public ICollection DyCols => DyManager.BuildColumns(this);
+        public System.Collections.Generic.ICollection<DbColumn> DyCols => DyManager.BuildColumns(this);
 
         /// <summary>
         /// 是否存在虚拟（扩充）列

@@ -13,6 +13,14 @@ namespace Push.Data.Query
         Greater,
         GreaterEqual,
         Less,
-        LessEqual
+        LessEqual,
+        Equals = Equal,
+        NotEquals = NotEqual,
+        GreaterThan = Greater,
+        GreaterOrEqual = GreaterEqual,
+        GreaterThanOrEquals = GreaterEqual,
+        LessThan = Less,
+        LessOrEqual = LessEqual,
+        LessThanOrEquals = LessEqual
     }
 }

@@ -12,6 +12,8 @@ namespace Push.Data.Query
         Minus,
         Multiply,
         Divide,
-        Modulus,       
+        Modulus,
+        Modulo = Modulus,
+        Module = Modulus       
     }
 }

@@ -11,6 +11,7 @@ namespace Push.Data.Query
         Exact,
         Start,
         End,
-        AnyWhere
+        AnyWhere,
+        StartsWith = Start
     }
 }

@@ -10,6 +10,14 @@ namespace Push.Data.Query
         /// </summary>
         None,
         Share,
-        Update
+        Update,
+        Serializable = Share,
+        Updlock = Update,
+        NoLock = None,
+        ShareLock = Share,
+        UpdateLock = Update,
+        ExclusiveLock = Update,
+        NONE = None,
+        READ = Share
     }
 }

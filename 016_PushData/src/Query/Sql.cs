@@ -120,20 +120,27 @@ namespace Push.Data.Query
         public enum Union
         {
             Union,
-            UnionAll
+            UnionAll,
+            All = UnionAll,
+            Distinct = Union
         }
 
         public enum Junction
         {
             And,
             Or,
+            AND = And,
+            OR = Or
         }
 
         public enum Direction
         {
             Undefined,
             Asc,
-            Desc
+            Desc,
+            None = Undefined,
+            ASC = Asc,
+            DESC = Desc
         }
 
         public enum Join
@@ -141,7 +148,9 @@ namespace Push.Data.Query
             Inner,
             Left,
             Right,
-            Full
+            Full,
+            InnerJoin = Inner,
+            OuterJoin = Full
         }
 
         public enum Not
@@ -172,14 +181,32 @@ namespace Push.Data.Query
             End,
             And,
             On,
-            ConstEqual
+            ConstEqual,
+            Not_Between = NotBetween,
+            Not_In = NotIn,
+            Not_Like = NotLike,
+            Not_Exists = NotExists,
+            Is_Null = IsNull,
+            IsNot_Null = IsNotNull,
+            Equal1 = ConstEqual,
+            NOT_BETWEEN = NotBetween,
+            NOT_IN = NotIn,
+            NOT_LIKE = NotLike,
+            NOT_EXISTS = NotExists,
+            IS_NULL = IsNull,
+            IS_NOT_NULL = IsNotNull,
+            ALL_TRUE = ConstEqual,
+            AND = And
         }
 
         public enum Distinct
         {
             Undefined,
             All,
-            Distinct
+            Distinct,
+            None = Undefined,
+            ALL = All,
+            DISTINCT = Distinct
         }
 
         public enum Functions
@@ -232,7 +259,59 @@ namespace Push.Data.Query
             IsNull,
             IsDate,
             IsNumeric,
-            NewID
+            NewID,
+            GroupConcat,
+            JsonArray,
+            JsonObject,
+            JsonExtract,
+            JsonContains,
+            REPEAT,
+            STDDEV,
+            STATISTIC_SAMP,
+            STATISTIC_POP,
+            CURRENT,
+            CherkObject,
+            Property,
+            Identity,
+            ObjectId,
+            MAX = Max,
+            MIN = Min,
+            AVG = Avg,
+            SUM = Sum,
+            COUNT = Count,
+            VarP = Varp,
+            STDEV = Stdev,
+            StDev = Stdev,
+            StDevp = Stdevp,
+            ASCII = Ascii,
+            CHAR = Char,
+            CHARINDEX = Charindex,
+            LEFT = Left,
+            LEN = Len,
+            LOWER = Lower,
+            LTRIM = LTrim,
+            NCHAR = NChar,
+            PATINDEX = Patindex,
+            REPLACE = Replace,
+            REVERSE = Reverse,
+            RIGHT = Right,
+            RTRIM = Rtrim,
+            SPACE = Space,
+            STUFF = Stuff,
+            SUBSTRING = Substring,
+            UNICODE = Unicode,
+            UPPER = Upper,
+            ABS = Abs,
+            CEILING = Ceiling,
+            FLOOR = Floor,
+            SIGN = Sign,
+            GETUTCDATE = GetUtcDate,
+            DAY = Day,
+            MONTH = Month,
+            YEAR = Year,
+            ISNULL = IsNull,
+            ISNUMERIC = IsNumeric,
+            NEWID = NewID
         }
     }
 

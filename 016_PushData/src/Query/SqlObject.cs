@@ -11,6 +11,7 @@ namespace Push.Data.Query
         Function,
         Procedure,
         Table,
-        View
+        View,
+        Sp = Procedure
     }
 }

@@ -16,6 +16,22 @@ namespace Push.Data.Query
         CondAlwaysYN,
         TableNotFound,
         FieldNotFound,
-        NullCond
+        NullCond,
+        OtherError,
+        JoinNoOn = SqlJoinNoOn,
+        ExistCrossJoin = SqlJoinNoOn,
+        ALLColumn = SqlNoField,
+        Select_Column = SqlNoField,
+        WrongSelectionColumn = SqlNoTop1FQ,
+        SELECTTOP1WARNING = SqlNoTop1FQ,
+        JudgeColumnFieldWrong = CondSameField,
+        CRITERIONISALLWAYS = CondSameField,
+        JudgeColumnFieldTypeWrong = CondDiffType,
+        CRITERIONTYPISNOTSAME = CondDiffType,
+        ConstantComparisonWrong = CondAlwaysYN,
+        CRITERIONISCONSTANT = CondAlwaysYN,
+        TheNullIsWrong = NullCond,
+        CRITERIONISNULL = NullCond,
+        Select_Column_NotInTable = TableNotFound
     }
 }
