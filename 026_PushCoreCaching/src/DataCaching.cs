@@ -61,9 +61,7 @@ namespace Push.Core.Caching
         protected void ThisUpdate(TData cacheData)
         {
             var cacheKey = cacheData.GetKey();
-            // TryUpdate replaces the value only when the stored one equals cacheData by the
-            // comparer; it never inserts a key that is absent.
-            hashCaches.TryUpdate(cacheKey, cacheData, cacheData);
+            hashCaches[cacheKey] = cacheData;
         }
     }
 }
