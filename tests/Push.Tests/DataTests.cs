@@ -44,6 +44,12 @@ namespace Push.Tests
         }
     }
 
+    public class NoDDHelper : IDDHelper
+    {
+        public void Apply(string dbTable, RecordSchema schema, DDApplyField[] fields, RecordField[] dyFields) { }
+        public void ApplyV(string dbTable, RecordSchema recordSchema, RecordField[] dbKeys, RecordField[] dbFields, RecordField[] dyFields) { }
+    }
+
     [Collection("AppConfig")]
     public class DataTests
     {
@@ -131,6 +137,25 @@ namespace Push.Tests
             Assert.Equal("BAK_T_Order", bak.Name);
             var ex = Assert.Throws<WarnException>(() => DbModel.GetTable("T_None"));
             Assert.Equal(1030001, ex.ErrCode);
+        }
+
+        [Fact]
+        public void ChildAndVirtualTablesAreBuiltByPushDataMappingByName()
+        {
+            AppRoot.Register<IReflector, Reflector>();
+            AppRoot.Register<IDDHelper, NoDDHelper>();
+            DbModel.ClearTables();
+            DbModel.InitTables(typeof(T_Order));
+
+            var lines = new OrderInfo(OrderInfo.NewSchema()).Multiples.Get<OrderInfo>();
+            Assert.Equal(new[] { "DocEntry", "CardName", "Qty" }, lines.Schema.Select(f => f.Name).ToArray());
+
+            var vInfo = VInfoCreater.NewInfo("T_Order");
+            vInfo["Qty"] = 2.5m;
+            Assert.Equal(2.5m, vInfo["Qty"]);
+            var vLines = vInfo.Details["T_Order"];
+            Assert.Equal("T_Order", vLines.DbTable);
+            Assert.Equal(new[] { "DocEntry" }, vLines.DbKeys);
         }
 
         [Fact]
