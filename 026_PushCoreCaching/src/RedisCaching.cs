@@ -1,5 +1,4 @@
 using Push.Utils;
-using Push.Utils.Internals;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
