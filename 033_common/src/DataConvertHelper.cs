@@ -1,0 +1,36 @@
+using Newtonsoft.Json;
+
+namespace common
+{
+    /// <summary>
+    /// JSON conversions used for logging, mapping gateway data onto local types and copying requests.
+    /// </summary>
+    public static class DataConvertHelper
+    {
+        public static string SerializeObject(object obj)
+        {
+            return JsonConvert.SerializeObject(obj);
+        }
+
+        public static T DeserializeObject<T>(string json)
+        {
+            return JsonConvert.DeserializeObject<T>(json);
+        }
+
+        /// <summary>
+        /// Copies an object of one shape onto type T through its JSON form.
+        /// </summary>
+        public static T Map<T>(object source)
+        {
+            return source == null ? default(T) : JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
+        }
+
+        /// <summary>
+        /// A full copy of the object, of its own type.
+        /// </summary>
+        public static object DeepClone(object source)
+        {
+            return source == null ? null : JsonConvert.DeserializeObject(JsonConvert.SerializeObject(source), source.GetType());
+        }
+    }
+}
