@@ -7,6 +7,9 @@ namespace common
     /// </summary>
     public static class DataConvertHelper
     {
+        // A copy gets new lists, not the defaults its constructor made with the items added.
+        private static readonly JsonSerializerSettings copySettings = new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace };
+
         public static string SerializeObject(object obj)
         {
             return JsonConvert.SerializeObject(obj);
@@ -22,7 +25,7 @@ namespace common
         /// </summary>
         public static T Map<T>(object source)
         {
-            return source == null ? default(T) : JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
+            return source == null ? default(T) : JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source), copySettings);
         }
 
         /// <summary>
@@ -30,7 +33,7 @@ namespace common
         /// </summary>
         public static object DeepClone(object source)
         {
-            return source == null ? null : JsonConvert.DeserializeObject(JsonConvert.SerializeObject(source), source.GetType());
+            return source == null ? null : JsonConvert.DeserializeObject(JsonConvert.SerializeObject(source), source.GetType(), copySettings);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace common
     /// The suite's log: each kind of message goes to its own file under Logs\ beside the program
     /// (the folder the log upload in MyWebSocket collects).
     /// </summary>
-    public static class LogHelper
+    public static partial class LogHelper
     {
         private static readonly ConcurrentDictionary<string, log4net.ILog> loggers = new ConcurrentDictionary<string, log4net.ILog>();
 
