@@ -11,5 +11,7 @@ namespace common
         public static string orgName;
         public static string userCode;
         public static string userName;
+        /// <summary>The link to the three-segment-code gateway, when one is open.</summary>
+        public static common.Tcp.TcpChannel ThreeCodeChenel;
     }
 }

@@ -5,7 +5,12 @@ namespace common.Models
     /// </summary>
     public class ModeNewItem
     {
+        /// <summary>When the parcel was scanned (text).</summary>
+        public string CreateTime { get; set; }
+        /// <summary>Environment.TickCount when the request was sent.</summary>
         public int StartTime { get; set; }
+        /// <summary>Environment.TickCount when the answer came.</summary>
+        public int EndTime { get; set; }
         public object Request { get; set; }
         public object Response { get; set; }
     }
