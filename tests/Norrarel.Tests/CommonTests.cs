@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,10 @@ using System.Xml.Serialization;
 using BizEntity;
 using common;
 using Newtonsoft.Json;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using common.Tcp;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -204,6 +209,75 @@ namespace Norrarel.Tests
             Assert.ThrowsAny<JsonException>(() => DataConvertHelper.DeserializeObject<Target>("{code:"));
             Assert.Equal(0, "12a".ToInt());
             Assert.Equal(-1, "".ToInt(-1));
+        }
+        [Fact]
+        public void HttpPostReadsTheGatewayAnswerOrGivesMinus999()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var http = new HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            http.Start();
+            string received = null;
+            var server = Task.Run(() =>
+            {
+                var ctx = http.GetContext();
+                received = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                var body = Encoding.UTF8.GetBytes("{\"respcode\":\"000\",\"respMessage\":\"\",\"data\":\"saved\"}");
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            });
+            try
+            {
+                var ok = HttpHelper.HttpPost<string>("http://127.0.0.1:" + port + "/Norrarel_MonitorGateway/device/saveCalibrateScaleRecord", "{\"weight\":1}", 5000);
+                Assert.True(server.Wait(5000));
+                Assert.Equal("{\"weight\":1}", received);
+                Assert.True(ok.isSuccess);
+                Assert.Equal("saved", ok.data);
+            }
+            finally
+            {
+                http.Close();
+            }
+            var down = HttpHelper.HttpPost<object>("http://127.0.0.1:" + port + "/x", "{}", 2000);
+            Assert.Equal("-999", down.respcode);
+        }
+
+        [Fact]
+        public void TcpChannelSplitsJsonMessagesAndSendsObjects()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var channel = new TcpChannel("127.0.0.1", port, "test") { HasNewLine = false };
+            var messages = new BlockingCollection<string>();
+            var connected = new ManualResetEventSlim();
+            channel.StateChanged += (s, e) => { if (e.Connected) connected.Set(); };
+            channel.DataArrived += (s, e) => messages.Add(e.Data);
+            channel.Connect();
+            using (var peer = listener.AcceptTcpClient())
+            {
+                Assert.True(connected.Wait(5000));
+                var stream = peer.GetStream();
+                var frames = Encoding.UTF8.GetBytes("{\"mty\":\"8001\",\"s\":\"a}\\\"b\"}{\"mty\":\"8103\",\"d\":{\"w\":1}}");
+                stream.Write(frames, 0, 10);
+                stream.Flush();
+                Thread.Sleep(50);
+                stream.Write(frames, 10, frames.Length - 10);
+                Assert.True(messages.TryTake(out var first, 5000));
+                Assert.Equal("8001", Newtonsoft.Json.Linq.JObject.Parse(first)["mty"].ToString());
+                Assert.Equal("a}\"b", Newtonsoft.Json.Linq.JObject.Parse(first)["s"].ToString());
+                Assert.True(messages.TryTake(out var second, 5000));
+                Assert.Equal("{\"mty\":\"8103\",\"d\":{\"w\":1}}", second);
+
+                channel.SendObject(new { mty = "8000" });
+                var buffer = new byte[64];
+                int n = stream.Read(buffer, 0, buffer.Length);
+                Assert.Equal("{\"mty\":\"8000\"}", Encoding.UTF8.GetString(buffer, 0, n));
+            }
+            listener.Stop();
         }
     }
 }

@@ -1,0 +1,42 @@
+using Newtonsoft.Json;
+using NORRAREL.Automation.Model.HttpModel;
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace common
+{
+    public static class HttpHelper
+    {
+        /// <summary>
+        /// POSTs the JSON body and reads the gateway's answer; when the gateway cannot be reached
+        /// the answer is respcode "-999" with the error as respMessage.
+        /// </summary>
+        public static BaseResponse<T> HttpPost<T>(string url, string json, int timeout = 100000)
+        {
+            try
+            {
+                var request = (HttpWebRequest)WebRequest.Create(url);
+                request.Method = "POST";
+                request.ContentType = "application/json;charset=UTF-8";
+                request.Timeout = timeout;
+                var body = Encoding.UTF8.GetBytes(json ?? "");
+                using (var stream = request.GetRequestStream())
+                {
+                    stream.Write(body, 0, body.Length);
+                }
+                using (var response = request.GetResponse())
+                using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                {
+                    return JsonConvert.DeserializeObject<BaseResponse<T>>(reader.ReadToEnd());
+                }
+            }
+            catch (WebException ex) when (ex.Response == null)
+            {
+                LogHelper.WriteLog("HttpPost失败：" + url + " " + ex.Message);
+                return new BaseResponse<T> { respcode = "-999", respMessage = ex.Message };
+            }
+        }
+    }
+}
