@@ -1,8 +1,6 @@
 using DalreNo;
-using DalreNo.DB;
 using FENBEVIA.Protocol;
-using FENBEVIA.Protocol.DbScan;
-using FENBEVIA.View.FormHeap;
+using static FENBEVIA.Protocol.DbScan;
 using Dos.ORM;
 using NLog;
 using StackExchange.Redis;
@@ -33,7 +31,7 @@ namespace FENBEVIA
 		{
 			try
 			{
-				List<string> list = DalreNo.DB.Context.From<tab_rfidscan_history>("").Where(tab_rfidscan_history._.scanTime >= startTime && tab_rfidscan_history._.scanTime <= endTime && tab_rfidscan_history._.scanType == scanType).Select(tab_rfidscan_history._.rfid)
+				List<string> list = DalreNo.DB.Context.From<tab_rfidscan_history>("").Where(tab_rfidscan_history.Columns.scanTime >= startTime && tab_rfidscan_history.Columns.scanTime <= endTime && tab_rfidscan_history.Columns.scanType == scanType).Select(tab_rfidscan_history.Columns.rfid)
 					.ToList<string>();
 				foreach (string item in list)
 				{

@@ -1,10 +1,7 @@
 using DalreNo;
-using DalreNo.DB;
-using DalreNo.DB.Entity;
 using FENBEVIA.Protocol;
-using FENBEVIA.Protocol.DbBasic;
-using FENBEVIA.Protocol.DbScan;
-using FENBEVIA.View.FormWaypool;
+using static FENBEVIA.Protocol.DbBasic;
+using static FENBEVIA.Protocol.DbScan;
 using FENBEVIA.View.Vo;
 using FENBEVIA.Vo;
 using Dos.ORM;

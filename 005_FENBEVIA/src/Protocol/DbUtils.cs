@@ -6,7 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using DalreNo;
-using DalreNo.DB;
+using static DalreNo.DB;
 using Dos.ORM;
 using Newtonsoft.Json.Linq;
 using NLog;
@@ -116,11 +116,11 @@ namespace FENBEVIA.Protocol
                     // Paged 100 rows at a time; scan types 22 to 25 are excluded from heap
                     // contents.
                     var res = Context.From<tab_rfidscan>()
-                        .Where(tab_rfidscan._.heapNumber == heapName
-                               & tab_rfidscan._.del == 0
+                        .Where(tab_rfidscan.ColumnFields.heapNumber == heapName
+                               & tab_rfidscan.ColumnFields.del == 0
                                & "scanType not in ('22', '23', '24','25')")
                         .Page(pageSize, pageNum)
-                        .Select(tab_rfidscan._.rfid)
+                        .Select(tab_rfidscan.ColumnFields.rfid)
                         .ToList<string>();
                     pageNum += 1;
 

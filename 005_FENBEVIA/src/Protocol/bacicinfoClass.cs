@@ -1,5 +1,4 @@
 using FENBEVIA.Protocol;
-using DbUtils;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using System;

@@ -1,5 +1,3 @@
-using DalreNo.Temp;
-using DalreNo.Util;
 using ServiceStack.OrmLite;
 using System;
 
