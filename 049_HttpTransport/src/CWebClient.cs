@@ -1,4 +1,4 @@
-using HttpTransport.DataService.HttpHelp;
+using static HttpTransport.DataService.HttpHelp;
 using System;
 using System.IO;
 using System.Text;

@@ -18,7 +18,7 @@ namespace HttpTransport
         {
             // Reads straight through to the MyHttpTransport field, in the form ip:port.
             get { return MyHttpTransport.strServerIpAndPort; }
-            private set { }
+            private set { MyHttpTransport.strServerIpAndPort = value; }
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace HttpTransport
         public static string DwsSortQueryIp
         {
             get { return MyHttpTransport.strDwsSortQueryIpAndPort; }
-            private set { }
+            private set { MyHttpTransport.strDwsSortQueryIpAndPort = value; }
         }
 
         /// <summary>
@@ -141,6 +141,12 @@ namespace HttpTransport
                 { ServiceInterfaceEnum.stowCabinetTestPing, "/wcs/test/ping"},
                 { ServiceInterfaceEnum.queryValidCqExpiredInfo,"/Norrarel_BusiGateway/client/query/validCqExpiredInfo"}, //查询产品时效
                 { ServiceInterfaceEnum.QueryShuttleBoarding, "/Norrarel_BusiGateway/cv/shuttleBoarding"}, //接驳报文上传
+                { ServiceInterfaceEnum.getAutoCreatedCarCode, "/Norrarel_BusiGateway/client/query/getAutoCreatedCarCode"}, //自动生成车签号
+                { ServiceInterfaceEnum.autoCameraApply, "/Norrarel_BusiGateway/client/camera/autoCameraApply"}, //相机申请
+                { ServiceInterfaceEnum.thirdDeviceApply, "/Norrarel_BusiGateway/client/camera/thirdDeviceApply"}, //第三方相机申请
+                { ServiceInterfaceEnum.tranWhs, "/Norrarel_BusiGateway/client/tranWhs"}, //短驳
+                { ServiceInterfaceEnum.monitorQueryConfig, "/mty/process"}, //监控配置（mty报文）
+                { ServiceInterfaceEnum.LatticeDropUpload, "/Norrarel_BusiGateway/cloud/process/1"}, //落格上传（mty报文）
 
             };
         }

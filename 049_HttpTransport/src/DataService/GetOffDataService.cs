@@ -29,7 +29,7 @@ namespace HttpTransport.DataService
                 };
 
                 var path = "/Norrarel_BusiGateway/client/query/newQueryLattice";
-                var getResult = (JObject)HttpHelp.WcsServerHttpClient.Post(path, operationReq);
+                var getResult = (JObject)HttpHelp.Post(HttpHelp.WcsServerHttpClient, path, operationReq, true);
                 // The null-conditional sends a null reply to the failure branch.
                 if ("000".Equals(getResult?.Value<string>("respcode")))
                 {
@@ -57,7 +57,7 @@ namespace HttpTransport.DataService
                     };
 
                     path = "/Norrarel_BusiGateway/client/query/newQueryLattice";
-                    getResult = (JObject)HttpHelp.WcsServerHttpClient.Post(path, operationReq2);
+                    getResult = (JObject)HttpHelp.Post(HttpHelp.WcsServerHttpClient, path, operationReq2, true);
                     // Only respcode "100" forbids special-shape sorting. Any other code, including
                     // an error code, allows it, while an exception forbids it.
                     if ("100".Equals(getResult?.Value<string>("respcode")))
