@@ -54,7 +54,8 @@ namespace HttpTransport
             try
             {
                 JObject answer = JObject.Parse(text);
-                result = answer.ToObject<T>();
+                // The structs cannot hold a null; a null in the answer leaves the field as it is.
+                result = answer.ToObject<T>(JsonSerializer.Create(new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }));
                 return answer.Value<string>("respcode") == "000" ? "OK" : answer.Value<string>("respMessage");
             }
             catch (Exception ex)
