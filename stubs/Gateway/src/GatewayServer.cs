@@ -165,7 +165,7 @@ namespace Gateway
                 Uploads.Add(upload);
                 if (!string.IsNullOrEmpty(UploadLogPath))
                 {
-                    File.AppendAllText(UploadLogPath, JsonConvert.SerializeObject(upload, Formatting.None) + Environment.NewLine, Encoding.UTF8);
+                    File.AppendAllText(UploadLogPath, JsonConvert.SerializeObject(upload, Formatting.None) + Environment.NewLine, new UTF8Encoding(false));
                 }
             }
             return upload;
