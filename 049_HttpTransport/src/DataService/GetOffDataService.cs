@@ -28,7 +28,7 @@ namespace HttpTransport.DataService
                     {"type",1} //获取异常格口和不合格格口的标识
                 };
 
-                var path = "/Norrarel_BusiGateway/client/query/newQueryLattice";
+                var path = "Norrarel_BusiGateway/client/query/newQueryLattice";
                 var getResult = (JObject)HttpHelp.Post(HttpHelp.WcsServerHttpClient, path, operationReq, true);
                 // The null-conditional sends a null reply to the failure branch.
                 if ("000".Equals(getResult?.Value<string>("respcode")))
@@ -56,7 +56,7 @@ namespace HttpTransport.DataService
                         {"type",2} //获取是否允许异形件分拣的标识
                     };
 
-                    path = "/Norrarel_BusiGateway/client/query/newQueryLattice";
+                    path = "Norrarel_BusiGateway/client/query/newQueryLattice";
                     getResult = (JObject)HttpHelp.Post(HttpHelp.WcsServerHttpClient, path, operationReq2, true);
                     // Only respcode "100" forbids special-shape sorting. Any other code, including
                     // an error code, allows it, while an exception forbids it.

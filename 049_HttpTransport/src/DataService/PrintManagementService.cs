@@ -194,10 +194,7 @@ namespace HttpTransport.DataService
         {
             try
             {
-                // This path starts with a slash and the other endpoints do not. Whether HttpHelp
-                // joins both forms the same way depends on how ServerHttpClient's base address is
-                // set.
-                var ger = "/Norrarel_BusiGateway/api/addBusiness";
+                var ger = "Norrarel_BusiGateway/api/addBusiness";
 
                 string businessId = null;
 
