@@ -43,7 +43,7 @@ namespace HttpTransport
         /// <summary>
         /// 接口地址 http://ip:port/path
         /// </summary>
-        public static string GetUrl(ServiceInterfaceEnum service)
+        private static string GetUrl(ServiceInterfaceEnum service)
         {
             return GetUrl(ServiceConfigHelper.ServiceInterfacePathList[service]);
         }
