@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace Norrarel.Tests
+{
+    // Serial devices through a socat pseudo-terminal pair, and plug-ins run as the Electron host runs them (examples/PluginHost).
+    internal static class DeviceStandIns
+    {
+        private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+        // socat links one end of a pty pair at `link`; the other end is `peer` (EXEC:cat echoes, SYSTEM:... feeds frames).
+        public static Process StartSerialDevice(string link, string peer)
+        {
+            var p = Process.Start(new ProcessStartInfo("socat", $"PTY,link={link},raw,echo=0 \"{peer}\"") { UseShellExecute = false });
+            for (int i = 0; i < 100 && !File.Exists(link); i++) Thread.Sleep(20);
+            return p;
+        }
+
+        public static void Stop(Process p)
+        {
+            try { if (!p.HasExited) p.Kill(); p.WaitForExit(2000); } catch { }
+        }
+
+        // Runs PluginHost under mono with the pty ioctl shim preloaded; returns every callback the plug-in made.
+        public static List<string> RunPluginHost(string dll, string cls, params string[] json)
+        {
+            var psi = new ProcessStartInfo("mono", "PluginHost.exe " + dll + " " + cls + " -")
+            {
+                UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Bin,
+            };
+            psi.EnvironmentVariables["LD_PRELOAD"] = Path.Combine(Bin, "ptyshim.so");
+            using (var p = Process.Start(psi))
+            {
+                foreach (var j in json) p.StandardInput.WriteLine(j);
+                p.StandardInput.Close();
+                var calls = new List<string>();
+                string line;
+                while ((line = p.StandardOutput.ReadLine()) != null)
+                    if (line.StartsWith("callback: ")) calls.Add(line.Substring(10));
+                p.WaitForExit(10000);
+                return calls;
+            }
+        }
+    }
+}

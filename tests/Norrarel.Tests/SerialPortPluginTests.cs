@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    public class SerialPortPluginTests
+    {
+        private const string Port = "/dev/ttyUSB71";
+        private const string Init = "\"SerialInitParam\":{\"PortName\":\"" + Port + "\",\"BaudRate\":9600}";
+
+        [Fact]
+        public void OpenWriteReadCloseAgainstEchoDevice()
+        {
+            var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");
+            try
+            {
+                var r = DeviceStandIns.RunPluginHost("SerialPortPlugin.dll", "SerialPortPlugin.SerialPlugin",
+                    "{\"OpType\":\"Init\",\"InitCallback\":\"onInit\"," + Init + "}",
+                    "{\"OpType\":\"Send\",\"SendCallback\":\"onSend\"," + Init + ",\"SerialExecParam\":{\"Data\":\"W12.50#\",\"EndSym\":\"#\",\"WaitMs\":2000}}",
+                    "{\"OpType\":\"Send\",\"SendCallback\":\"onHex\"," + Init + ",\"SerialExecParam\":{\"Mode\":\"HEX\",\"Data\":\"41 0x42 23\",\"EndSym\":\"#\",\"WaitMs\":2000}}",
+                    "{\"OpType\":\"Close\",\"CloseCallback\":\"onClose\"," + Init + "}");
+                Assert.Equal(4, r.Count);
+                Assert.StartsWith("window['onInit']({\"Success\":true", r[0]);
+                Assert.Contains("\"Response\":\"W12.50#\"", r[1]);
+                Assert.Contains("\"Response\":\"AB#\"", r[2]);
+                Assert.Contains("\"Success\":true", r[3]);
+            }
+            finally { DeviceStandIns.Stop(dev); }
+        }
+
+        [Fact]
+        public void OddHexFrameAndUnlistedPortAreRefused()
+        {
+            var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");
+            try
+            {
+                var r = DeviceStandIns.RunPluginHost("SerialPortPlugin.dll", "SerialPortPlugin.SerialPlugin",
+                    "{\"OpType\":\"Init\",\"InitCallback\":\"i\",\"SerialInitParam\":{\"PortName\":\"/dev/ttyUSB79\",\"BaudRate\":9600}}",
+                    "{\"OpType\":\"Init\",\"InitCallback\":\"i\"," + Init + "}",
+                    "{\"OpType\":\"Send\",\"SendCallback\":\"s\"," + Init + ",\"SerialExecParam\":{\"Mode\":\"HEX\",\"Data\":\"ABC\",\"WaitMs\":10}}");
+                Assert.Contains("\"Success\":false", r[0]);
+                Assert.Contains("串口不存在", r[0]);
+                Assert.Contains("{\"Success\":false,\"ErrorCode\":\"TIMEOUT\",\"Response\":\"HEX 长度错误\"}", r[2]);
+            }
+            finally { DeviceStandIns.Stop(dev); }
+        }
+    }
+}
