@@ -157,7 +157,7 @@ namespace BTWeighPlugin
             }
             else
             {
-                bleBluetooth.Disconnect();
+                bleBluetooth.DisConnectedDevice();
                 ViewResetConn();
             }
         }
@@ -213,7 +213,7 @@ namespace BTWeighPlugin
             formClosing = true;
             if (bleBluetooth != null && bleBluetooth.BleConn)
             {
-                bleBluetooth.Disconnect();
+                bleBluetooth.DisConnectedDevice();
                 e.Cancel = true;
             }
         }

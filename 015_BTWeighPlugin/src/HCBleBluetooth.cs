@@ -193,6 +193,19 @@ namespace BTWeighPlugin
             this.form.BeginInvoke(CallbackData, BluetoothInfo.MsgTypes.BluetoothStatus, "", BluetoothInfo.BluetoothState.Scanning);
         }
 
+        public void StopBleDeviceWatcher()
+        {
+            if (deviceWatcher == null) return;
+            deviceWatcher.Added -= DeviceWatcher_Added;
+            deviceWatcher.Updated -= DeviceWatcher_Updated;
+            deviceWatcher.Removed -= DeviceWatcher_Removed;
+            deviceWatcher.EnumerationCompleted -= DeviceWatcher_EnumerationCompleted;
+            deviceWatcher.Stopped -= DeviceWatcher_Stopped;
+            deviceWatcher.Stop();
+            deviceWatcher = null;
+            this.form.BeginInvoke(CallbackData, BluetoothInfo.MsgTypes.BluetoothStatus, "", BluetoothInfo.BluetoothState.Scanned);
+        }
+
         private void DeviceWatcher_Stopped(DeviceWatcher sender, object args)
         {
             // Events from a replaced watcher instance are ignored by comparing the sender with the

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace PluginHost
@@ -32,7 +33,14 @@ namespace PluginHost
                 dynamic p = new ExpandoObject();
                 p.data = json;
                 p.callback = (Func<object, Task<object>>)(o => { Console.WriteLine("callback: " + o); return Task.FromResult<object>(null); });
-                object result = ((Task<object>)plugin.Execute(p)).GetAwaiter().GetResult();
+                var task = (Task<object>)plugin.Execute(p);
+                // A plug-in that shows a form (015, 028) awaits on the form's thread: run its messages until it is done.
+                while (!task.IsCompleted && Array.Exists(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetName().Name == "System.Windows.Forms"))
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    Thread.Sleep(5);
+                }
+                object result = task.GetAwaiter().GetResult();
                 if (result != null) Console.WriteLine("result: " + result);
             }
             return 0;

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using BTWeighPlugin;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    // The BLE scale is the Windows stand-in (stubs/Windows): present while $BLE_SCALE names a file; its last line is the weight.
+    public class BTWeighPluginTests
+    {
+        // Scans, connects and returns the first notification (hex text) the scale sends, with every message type seen.
+        private static string ReceiveFrame(string scaleLine, List<BluetoothInfo.MsgTypes> seen)
+        {
+            var file = Path.Combine(Path.GetTempPath(), "ble_scale_test.txt");
+            File.WriteAllText(file, scaleLine + "\n");
+            Environment.SetEnvironmentVariable("BLE_SCALE", file);
+            string frame = null;
+            var t = new Thread(() =>
+            {
+                var form = new Form();
+                var handle = form.Handle;
+                var ble = new HCBleBluetooth(form);
+                string id = null;
+                ble.SetListener((type, str, data) =>
+                {
+                    seen.Add(type);
+                    if (type == BluetoothInfo.MsgTypes.BluetoothDevice) id = (string)data;
+                    if (type == BluetoothInfo.MsgTypes.BluetoothData && frame == null) frame = (string)data;
+                });
+                Func<Func<bool>, bool> pump = done =>
+                {
+                    for (int i = 0; i < 300 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
+                    return done();
+                };
+                ble.FindAdapter();
+                pump(() => HCBleBluetooth.mBluetoothAdapter != null);
+                Thread.Sleep(50);
+                ble.StartBleDeviceWatcher();
+                if (pump(() => id != null))
+                {
+                    ble.StopBleDeviceWatcher();
+                    ble.Connect(id);
+                    pump(() => frame != null);
+                    ble.DisConnectedDevice();
+                    pump(() => !ble.BleConn);
+                }
+                form.Dispose();
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            t.Join();
+            return frame;
+        }
+
+        [Fact]
+        public void ScaleWeightArrivesAndParsesStable()
+        {
+            var seen = new List<BluetoothInfo.MsgTypes>();
+            var hex = ReceiveFrame("12.45", seen);
+            Assert.Equal("3D 35 34 2E 32 31 66 44 41 31 AA", hex);
+            var weigh = ManagerHelper.Parse(hex, WeighSettingData.Default());
+            Assert.Equal(12.45m, weigh.Weight);
+            Assert.True(weigh.Stable);
+            Assert.Equal("A1", weigh.Name);
+            Assert.Contains(BluetoothInfo.MsgTypes.BluetoothStatus, seen);
+        }
+
+        [Fact]
+        public void ShortFrameGivesNoWeight()
+        {
+            var hex = ReceiveFrame("3D 35 34", new List<BluetoothInfo.MsgTypes>());
+            Assert.Equal("3D 35 34", hex);
+            Assert.Null(ManagerHelper.Parse(hex, WeighSettingData.Default()));
+        }
+    }
+}
