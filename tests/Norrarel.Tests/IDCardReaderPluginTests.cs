@@ -28,7 +28,8 @@ namespace Norrarel.Tests
             File.WriteAllBytes(Path.Combine(dir, "p.jpg"), new byte[] { 0xFF, 0xD8, 0xFF });
             File.WriteAllText(Path.Combine(dir, "card.txt"),
                 "name=张三\nsex=男\nnation=汉\nbirthday=19900101\naddress=北京市东城区1号\nidcode=110101199001011234\n" +
-                "department=北京市公安局\nstartdate=20200101\nenddate=20300101\nphoto=" + Path.Combine(dir, "p.jpg") + "\n");
+                "department=北京市公安局\nstartdate=20200101\nenddate=20300101\nphoto=" + Path.Combine(dir, "p.jpg") + "\n" +
+                "front=" + Path.Combine(dir, "p.jpg") + "\n");
             var plugin = new IDCardReaderPlugin.IDCardReaderPlugin();
 
             Environment.SetEnvironmentVariable("TERMB_CARD", Path.Combine(dir, "no-card.txt"));
@@ -43,6 +44,12 @@ namespace Norrarel.Tests
             Assert.Contains("\"name\":\"张三\",\"sex\":\"男\",\"nation\":\"汉\",\"birthday\":\"19900101\",\"address\":\"北京市东城区1号\"," +
                 "\"idNumber\":\"110101199001011234\",\"department\":\"北京市公安局\"", r[0]);
             Assert.Contains("\"photoBase64\":\"/9j/\"", r[0]);
+
+            r = await Run(plugin, "{\"Action\":\"readFrontAndBack\",\"CallbackName\":\"onFB\",\"NoJudge\":false}");
+            Assert.Contains("\"data\":{\"frontBase64\":\"/9j/\"", r[0]);
+
+            r = await Run(plugin, "{\"Action\":\"status\"}");
+            Assert.Equal("{\"success\":true,\"code\":1,\"msg\":\"状态正常\"}", r[0]);
 
             r = await Run(plugin, "{\"Action\":\"close\",\"CallbackName\":\"onClose\"}");
             Assert.Contains("\"success\":true", r[0]);

@@ -17,12 +17,16 @@ namespace Norrarel.Tests
                     "{\"OpType\":\"Init\",\"InitCallback\":\"onInit\"," + Init + "}",
                     "{\"OpType\":\"Send\",\"SendCallback\":\"onSend\"," + Init + ",\"SerialExecParam\":{\"Data\":\"W12.50#\",\"EndSym\":\"#\",\"WaitMs\":2000}}",
                     "{\"OpType\":\"Send\",\"SendCallback\":\"onHex\"," + Init + ",\"SerialExecParam\":{\"Mode\":\"HEX\",\"Data\":\"41 0x42 23\",\"EndSym\":\"#\",\"WaitMs\":2000}}",
+                    "{\"OpType\":\"IsOpen\",\"ConnectCallback\":\"onIsOpen\"," + Init + "}",
+                    "{\"OpType\":\"List\",\"ListCallback\":\"onList\"}",
                     "{\"OpType\":\"Close\",\"CloseCallback\":\"onClose\"," + Init + "}");
-                Assert.Equal(4, r.Count);
+                Assert.Equal(6, r.Count);
                 Assert.StartsWith("window['onInit']({\"Success\":true", r[0]);
                 Assert.Contains("\"Response\":\"W12.50#\"", r[1]);
                 Assert.Contains("\"Response\":\"AB#\"", r[2]);
-                Assert.Contains("\"Success\":true", r[3]);
+                Assert.Contains("\"IsOpen\":true", r[3]);
+                Assert.Contains("\"" + Port + "\"", r[4]);
+                Assert.Contains("\"Success\":true", r[5]);
             }
             finally { DeviceStandIns.Stop(dev); }
         }
