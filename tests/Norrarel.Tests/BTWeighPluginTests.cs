@@ -69,6 +69,54 @@ namespace Norrarel.Tests
             Assert.Contains(BluetoothInfo.MsgTypes.BluetoothStatus, seen);
         }
 
+        private static dynamic Field(object o, string name)
+            => o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+        // As the user does on the plug-in's form: 搜索蓝牙 → 开始搜索 → pick the scale → 确定 → 连接称重仪; then GetWeigh.
+        [Fact]
+        public void WeighFormConnectsAndGetsStableWeight()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "ble_scale_form.txt");
+            File.WriteAllText(file, "3.5\n");
+            Environment.SetEnvironmentVariable("BLE_SCALE", file);
+            WeighResult weigh = null;
+            Exception error = null;
+            var t = new Thread(() =>
+            {
+              try {
+                var form = new BTWeighForm();
+                form.Show();
+                for (int i = 0; i < 100 && HCBleBluetooth.mBluetoothAdapter == null; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                Thread.Sleep(50);
+                bool started = false;
+                var ui = new System.Windows.Forms.Timer { Interval = 50 };
+                ui.Tick += (s, e) =>
+                {
+                    var search = Application.OpenForms.OfType<BTSearchForm>().FirstOrDefault();
+                    if (search == null) return;
+                    if (!started) { started = true; Field(search, "startsearch").PerformClick(); return; }
+                    DataGridView grid = Field(search, "devicegrid");
+                    if (grid.Rows.Count == 0) return;
+                    ui.Stop();
+                    grid.Rows[0].Selected = true;
+                    Field(search, "okbtn").PerformClick();
+                };
+                ui.Start();
+                Field(form, "searchbt").PerformClick();
+                Field(form, "linkbtn").PerformClick();
+                for (int i = 0; i < 300 && !form.GetWeigh().Stable; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                weigh = form.GetWeigh();
+                form.Dispose();
+              } catch (Exception ex) { error = ex; }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            t.Join();
+            Assert.Null(error);
+            Assert.True(weigh.Stable);
+            Assert.Equal(3.5m, weigh.Weight);
+        }
+
         [Fact]
         public void ShortFrameGivesNoWeight()
         {
