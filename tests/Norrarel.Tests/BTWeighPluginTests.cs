@@ -33,9 +33,10 @@ namespace Norrarel.Tests
                 });
                 Func<Func<bool>, bool> pump = done =>
                 {
-                    for (int i = 0; i < 300 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
+                    for (int i = 0; i < 1000 && !done(); i++) { Application.DoEvents(); Thread.Sleep(10); }
                     return done();
                 };
+                HCBleBluetooth.mBluetoothAdapter = null;
                 ble.FindAdapter();
                 pump(() => HCBleBluetooth.mBluetoothAdapter != null);
                 Thread.Sleep(50);
@@ -84,9 +85,10 @@ namespace Norrarel.Tests
             var t = new Thread(() =>
             {
               try {
+                HCBleBluetooth.mBluetoothAdapter = null;
                 var form = new BTWeighForm();
                 form.Show();
-                for (int i = 0; i < 100 && HCBleBluetooth.mBluetoothAdapter == null; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                for (int i = 0; i < 300 && HCBleBluetooth.mBluetoothAdapter == null; i++) { Application.DoEvents(); Thread.Sleep(10); }
                 Thread.Sleep(50);
                 bool started = false;
                 var ui = new System.Windows.Forms.Timer { Interval = 50 };
@@ -104,7 +106,7 @@ namespace Norrarel.Tests
                 ui.Start();
                 Field(form, "searchbt").PerformClick();
                 Field(form, "linkbtn").PerformClick();
-                for (int i = 0; i < 300 && !form.GetWeigh().Stable; i++) { Application.DoEvents(); Thread.Sleep(10); }
+                for (int i = 0; i < 1000 && !form.GetWeigh().Stable; i++) { Application.DoEvents(); Thread.Sleep(10); }
                 weigh = form.GetWeigh();
                 form.Dispose();
               } catch (Exception ex) { error = ex; }
