@@ -21,7 +21,8 @@ namespace Norrarel.Tests
 
         public static void Stop(Process p)
         {
-            try { if (!p.HasExited) p.Kill(); p.WaitForExit(2000); } catch { }
+            // SIGTERM, so that socat removes its link.
+            try { if (!p.HasExited) Process.Start("kill", p.Id.ToString()).WaitForExit(); p.WaitForExit(2000); } catch { }
         }
 
         // Runs PluginHost under mono with the pty ioctl shim preloaded; returns every callback the plug-in made.
