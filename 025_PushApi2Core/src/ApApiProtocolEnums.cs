@@ -40,7 +40,12 @@ namespace Push.Api2.Core
 		/// <summary>
 		/// SaaS服务器
 		/// </summary>
-		SaasServer
+		SaasServer,
+		Digest,
+		Sign,
+		Origin,
+		CustOrigin,
+		Notify
 	}
 
 	public enum ApiMethod
@@ -52,6 +57,10 @@ namespace Push.Api2.Core
 		Delete,
 		HEAD,
 		Websocket,
-		MessageQueue
+		MessageQueue,
+		GET = Get,
+		POST = Post,
+		DELETE = Delete,
+		MQPost = MessageQueue
 	}
 }

@@ -39,7 +39,7 @@ namespace Push.Api2.Core
         {
             string url = this.Url;
             url += (url.EndsWith("/") ? "" : "/") + this.Protocol.ToString();
-            if (this.Protocol != ApiProtocol.Json)
+            if (this.Protocol != ApiProtocol.Grant)
             {
                 url += "/" + this.Service;
                 url += "/" + this.Method;

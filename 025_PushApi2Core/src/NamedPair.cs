@@ -1,4 +1,5 @@
 using System;
+using Push.Data;
 
 namespace Push.Api2.Core
 {
@@ -6,7 +7,7 @@ namespace Push.Api2.Core
 	/// API 调用之接口参数
 	/// </summary>
 	[Serializable]
-	public class ApiParameter
+	public class ApiParameter : INamedItem
 	{
 		#region 构造函数
 		/// <summary>
@@ -39,7 +40,7 @@ namespace Push.Api2.Core
 	/// Url header.
 	/// </summary>
 	[Serializable]
-	public class ApiValue
+	public class ApiValue : INamedItem
 	{
 		#region 构造函数
 
