@@ -26,7 +26,7 @@ namespace Push.Api2.Client
             //根据配置信息产生访问授权所需的访问请求
             ApiWebRequest request = new ApiWebRequest();
             request.Route.Url = CalcAppUrl(outer);
-            request.Route.Protocol = ApiProtocol.HTTP;
+            request.Route.Protocol = ApiProtocol.Grant;
 
             ApiNativeConfig native = ApiConfig.Native;
             ApiGrant para = new ApiGrant();
@@ -85,7 +85,7 @@ namespace Push.Api2.Client
             ApiLinkOutConfig outer = ApiConfig.GetOut(apiToken.OutAppID);
             ApiWebRequest request = new ApiWebRequest();
             request.Route.Url = CalcAppUrl(outer);
-            request.Route.Protocol = ApiProtocol.POST;
+            request.Route.Protocol = ApiProtocol.Sign;
             request.Route.Service = service;
             request.Route.Method = method;
             request.Method = httpMethod;
@@ -106,7 +106,7 @@ namespace Push.Api2.Client
             ApiLinkOutConfig outer = ApiConfig.GetOut(apiToken.OutAppID);
             ApiWebRequest request = new ApiWebRequest();
             request.Route.Url = CalcAppUrl(outer);
-            request.Route.Protocol = ApiProtocol.POST;
+            request.Route.Protocol = ApiProtocol.Sign;
             request.Route.Service = service;
             request.Route.Method = method;
             request.Method = httpMethod;

@@ -9,6 +9,7 @@ using System.Text;
 using Push.Utils;
 
 using Push.Core;
+using Push.Data;
 using Push.Api2.Core;
 using Push.Metrics;
 
@@ -340,7 +341,7 @@ namespace Push.Api2.Server
         {
             ApiImplServiceInfo service = GetService(apiService);
             ApiImplInfo impl = GetImpl(service.ImplName);
-            Type type = LocalOS.Reflector.GetType(impl.Namespace, service.ClassName, impl.Assembly);
+            Type type = AppRoot.Get<IReflector>().GetType(impl.Namespace, service.ClassName, impl.Assembly);
             if (type == null)
                 throw new WarnException(1130006, string.Format(R.G(113003008, "{0}Api服务实现类型丢失"), service.Name));
             return Activator.CreateInstance(type);
@@ -352,7 +353,7 @@ namespace Push.Api2.Server
         public static object CreateInstance(ApiImplServiceInfo service, ApiImplMethodInfo method)
         {
             ApiImplInfo impl = GetImpl(service.ImplName);
-            Type type = LocalOS.Reflector.GetType(impl.Namespace, service.ClassName, impl.Assembly);
+            Type type = AppRoot.Get<IReflector>().GetType(impl.Namespace, service.ClassName, impl.Assembly);
             if (type == null)
                 throw new WarnException(1130006, string.Format(R.G(113003008, "{0}Api服务实现类型丢失"), service.Name));
             object instance = Activator.CreateInstance(type);
@@ -378,7 +379,7 @@ namespace Push.Api2.Server
                 if (request.Method == ApiMethod.Get && result is IDataETag)
                 {
                     IDataETag data = result as IDataETag;
-                    response.AddData<ApiETag>(new ApiETag() { ETag = data.ETag, LastModified = data.LastModified });
+                    response.AddData(new ApiETag() { ETag = data.ETag, LastModified = data.LastModified });
                 }
             }
             response.Result.Data = result;
