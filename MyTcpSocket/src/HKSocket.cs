@@ -10,7 +10,7 @@ using System.Threading;
 namespace MyTcpSocket
 {
     /// <summary>
-    /// 与本机DWS/相机服务程序的TCP连接（地址在 Config\NorrarelSetting.ini 的 [HKSocket] ip、port）。
+    /// 与本机DWS/相机服务程序的TCP连接（地址为 SettingDoc_New.xml 的 DwsTcpConfig）。
     /// 报文为一行一条的UTF-8 JSON：
     ///   服务→客户端消息 {"ReceiveDataType":n,"data":{...}}，由 OnReceiveData 送出；
     ///   客户端→服务指令 {"SendDataType":n,"id":k,"data":"...","other":...}，服务以 {"reply":k,"ok":true} 应答；
@@ -30,7 +30,7 @@ namespace MyTcpSocket
         /// <summary>
         /// 指令等待应答的毫秒数
         /// </summary>
-        public int ReplyTimeout { get; set; }
+        public int ReplyTimeout { get; set; } = 3000;
 
         /// <summary>
         /// 收到底层消息
@@ -57,18 +57,16 @@ namespace MyTcpSocket
             {
                 if (hkSocket == null)
                 {
-                    string ip = NorrarelSetting.Instance.Get("HKSocket", "ip", "127.0.0.1");
-                    int port = int.Parse(NorrarelSetting.Instance.Get("HKSocket", "port", "40100"));
-                    hkSocket = new HKSocket(ip, port);
+                    var config = ToolsSystemConfig.GetConfig().DwsTcpConfig;
+                    hkSocket = new HKSocket(config.DWStcpIP, int.Parse(config.DWStcpPort), config.DWStcpName);
                 }
                 return hkSocket;
             }
         }
 
-        private HKSocket(string ip, int port)
+        private HKSocket(string ip, int port, string name)
         {
-            ReplyTimeout = int.Parse(NorrarelSetting.Instance.Get("HKSocket", "replytimeout", "3000"));
-            channel = new TcpChannel(ip, port, "HKSocket");
+            channel = new TcpChannel(ip, port, name);
             channel.DataArrived += Channel_DataArrived;
             channel.StateChanged += Channel_StateChanged;
             // Handlers run on their own thread, in arrival order, so one that sends a command and

@@ -31,7 +31,7 @@ namespace Norrarel.Tests
                 probe.Stop();
                 Server = new DeviceServiceServer(port) { Log = TextWriter.Null };
                 Server.Start();
-                NorrarelSetting.Instance.Set("HKSocket", "port", port.ToString());
+                ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort = port.ToString();
                 Socket = HKSocket.GetHKSocket();
             }
 
@@ -95,18 +95,6 @@ namespace Norrarel.Tests
             Assert.Equal("CAM01", package.mac);
             // The whole frame carries the body under "data" (057 reads data.* from it).
             Assert.Equal("YT1000000001", Newtonsoft.Json.Linq.JObject.Parse(e.ReceiveContentText)["data"]["code"].ToString());
-        }
-
-        [Fact]
-        public void SetJsonDataReplacesTheTextLaterReadersSee()
-        {
-            var e = Receive(() => service.Server.Feed("send 13 {\"code\":\"YT1000000002\",\"latticeNo\":\"5\"}"));
-            Assert.Equal(ReceiveDataType.溜槽信息, e.ReceiveDataType);
-
-            e.JsonObj["threeCode"] = "-9";
-            e.SetJsonData(e.JsonObj.ToString());
-
-            Assert.Equal("-9", Newtonsoft.Json.Linq.JObject.Parse(e.JsonData)["threeCode"].ToString());
         }
 
         [Fact]

@@ -7,12 +7,12 @@ namespace DeviceService
     public static class Program
     {
         /// <summary>
-        /// DeviceService.exe [--port N] [--file FILE]: listens on 127.0.0.1:N (default 40100, the
-        /// client's default), sends the lines of FILE once a client has connected, then the lines typed on standard input.
+        /// DeviceService.exe [--port N] [--file FILE]: listens on 127.0.0.1:N (default 9000, the
+        /// client's DwsTcpConfig), sends the lines of FILE once a client has connected, then the lines typed on standard input.
         /// </summary>
         public static int Main(string[] args)
         {
-            int port = 40100;
+            int port = 9000;
             string file = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
