@@ -85,6 +85,8 @@ namespace Push.Export
 
         public bool InTransaction { get; private set; }
 
+        public IsolationLevel TransactionLevel => InTransaction ? Transaction.IsolationLevel : IsolationLevel.Unspecified;
+
         /// <summary>
         /// Writes run under ReadCommitted; the watch started here enforces the options' time limit
         /// on later commands.
@@ -155,6 +157,19 @@ namespace Push.Export
             object value = sqlCommand.ExecuteScalar();
             CopyParamValues(command, sqlCommand);
             return value;
+        }
+
+        public IDataReader ExecuteReader(DbCommand command)
+        {
+            var sqlCommand = MySqlHelper.ToCommand(command);
+            sqlCommand.Connection = Connection;
+            if (InTransaction)
+            {
+                sqlCommand.Transaction = Transaction;
+                TransactionWatch.CheckTimeout();
+                TransactionWatch.ResetCommandTimeOut(sqlCommand);
+            }
+            return sqlCommand.ExecuteReader();
         }
 
         public DataTable ExecuteDataTable(DbCommand command)

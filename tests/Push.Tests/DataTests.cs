@@ -50,7 +50,7 @@ namespace Push.Tests
         public void ApplyV(string dbTable, RecordSchema recordSchema, RecordField[] dbKeys, RecordField[] dbFields, RecordField[] dyFields) { }
     }
 
-    [Collection("AppConfig")]
+    [Collection("AppEnvironment")]
     public class DataTests
     {
         private readonly ITestOutputHelper output;
@@ -143,7 +143,7 @@ namespace Push.Tests
         public void ChildAndVirtualTablesAreBuiltByPushDataMappingByName()
         {
             AppRoot.Register<IReflector, Reflector>();
-            AppRoot.Register<IDDHelper, NoDDHelper>();
+            if (!AppRoot.IsRegister<IDDHelper>()) AppRoot.Register<IDDHelper, NoDDHelper>();
             DbModel.ClearTables();
             DbModel.InitTables(typeof(T_Order));
 

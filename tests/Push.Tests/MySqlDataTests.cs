@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Push.Core;
+using Push.Data;
+using Push.Data.Mapping;
+using Push.Data.MySql;
+using Push.Data.Query;
+using Push.Data.Server;
+using Push.Export;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Push.Tests
+{
+    [Table("T_Parcel")]
+    public class ParcelInfo : RecordInfo
+    {
+        public ParcelInfo(RecordSchema schema) : base(schema) { }
+        [KeyProperty]
+        public int ParcelId { get { return this["ParcelId"].ToInt(); } set { this["ParcelId"] = value; } }
+        [Property]
+        public string BarCode { get { return VHelper.ToString(this["BarCode"]); } set { this["BarCode"] = value; } }
+        [Property]
+        public decimal Weight { get { return this["Weight"].ToDecimal(); } set { this["Weight"] = value; } }
+    }
+
+    public class T_Parcel : DbTable
+    {
+        public T_Parcel() : base("T_Parcel", "Default")
+        {
+            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.Customer);
+            AddDbCol("BarCode", DType.NVarChar, 50);
+            AddDbCol("Weight", DType.Money, 16);
+        }
+    }
+
+    public class ListLog : IFlog
+    {
+        public readonly List<string> Lines = new List<string>();
+        public bool IsFatal => true;
+        public bool IsWarn => true;
+        public bool IsInfo => true;
+        public bool IsDebug => true;
+        public bool IsError => true;
+        public void Debug(string message) => Lines.Add(message);
+        public void Debug(string message, Exception ex) => Lines.Add(message);
+        public void Info(string message) => Lines.Add(message);
+        public void Info(string message, Exception ex) => Lines.Add(message);
+        public void Warn(string message) => Lines.Add(message);
+        public void Warn(string message, Exception ex) => Lines.Add(message);
+        public void Error(string message) => Lines.Add(message);
+        public void Error(string message, Exception ex) => Lines.Add(message);
+        public void Fatal(string message) => Lines.Add(message);
+        public void Fatal(string message, Exception ex) => Lines.Add(message);
+    }
+
+    /// <summary>
+    /// Push.Data.Server with the MySQL dialect against the MariaDB that .ci/run starts on 127.0.0.1
+    /// (connection string in PUSH_TEST_MYSQL).
+    /// </summary>
+    [Collection("AppEnvironment")]
+    public class MySqlDataTests
+    {
+        private readonly ITestOutputHelper output;
+
+        private static readonly object initLock = new object();
+        private static bool initialized;
+
+        public MySqlDataTests(ITestOutputHelper output)
+        {
+            this.output = output;
+            AppConfig.InitEnvir(new AppEnvironment { ServiceMode = ServiceMode.Normal, ServiceName = "test" });
+            var log = new ListLog();
+            lock (initLock)
+            {
+                // The dialects are registered once per process, as the program's start does.
+                if (!initialized)
+                {
+                    if (AppRoot.IsRegister<IDDHelper>()) AppRoot.UnRegister<IDDHelper>();
+                    DbInitializer.Initialize(log, new Push.Data.Server.DbSettings
+                    {
+                        ConnectionBuilders = new IDbConnectionBuilder[] { new MySqlConnectionBuilder() },
+                        SqlFormatterBuilders = new ISqlFormatterBuilder[] { new MySqlFormatterBuilder() },
+                        SqlParserBuilders = new ISqlParserBuilder[] { new MySqlParserBuilder() },
+                        SqlBuilders = new ISqlBuilder[] { new MySqlBuilder() },
+                        SqlSchemas = new ISqlSchema[] { new MySqlSchema() },
+                        VersionManager = new DbMemoryVersionManager(),
+                        Logger = new DbNoneLogger(),
+                        DDHelper = new NoDDHelper()
+                    });
+                    initialized = true;
+                }
+            }
+            string connStr = Environment.GetEnvironmentVariable("PUSH_TEST_MYSQL")
+                ?? "Server=127.0.0.1;Port=3306;Database=push_test;Uid=push_test;Pwd=push_test";
+            var connBuilder = DbHelper.BuildConnectionBuilder(DbProvider.MySql);
+            var conn = new DbConnectionConfig
+            {
+                ConfigKey = DbConfig.DefaultKey,
+                Provider = DbProvider.MySql,
+                Database = "push_test",
+                ConnectionString = connBuilder.NormalizeConnectionString(connStr)
+            };
+            DbConfig.Initialize(log, new DbConfigState(), new[] { conn });
+            DbModel.ClearTables();
+            DbModel.InitTables(typeof(T_Parcel));
+            CreateTable("T_Parcel");
+        }
+
+        /// <summary>
+        /// Drops and creates the table from its DbTable mapping, the way 037 creates export tables.
+        /// Columns are NOT NULL: MariaDB reports the default of a nullable column as the text 'NULL',
+        /// which MySqlSchema (written for MySQL) cannot read as a decimal (README).
+        /// </summary>
+        private static void CreateTable(string name)
+        {
+            var t = DbModel.GetTable(name);
+            var cols = t.Columns.Cast<DbColumn>().Select(c => new SqlColumn { Name = c.Name, Type = c.Type, Size = c.Size, Nullable = false }).ToArray();
+            var pk = new SqlPrimaryKey { Name = "PK_" + name, Columns = t.DbKeys.Select(c => c.Name).ToArray() };
+            DbManager.Execute(dbConn =>
+            {
+                var builder = DbHelper.GetSqlBuilder(dbConn.Provider);
+                dbConn.ExecuteNonQuery(new DbCommand("DROP TABLE IF EXISTS `" + name + "`"));
+                dbConn.ExecuteNonQuery(new DbCommand(builder.CreateTable(name, pk, cols)));
+            });
+        }
+
+        private static ParcelInfo NewParcel(int id, string barCode, decimal weight)
+        {
+            var p = InfoCreater.NewInfo<ParcelInfo>();
+            p.ParcelId = id;
+            p.BarCode = barCode;
+            p.Weight = weight;
+            return p;
+        }
+
+        private static string Show(ParcelInfo p) => string.Format("{0} {1} {2:0.##}", p.ParcelId, p.BarCode, p.Weight);
+
+        [Fact]
+        public void CreatedTableReadsBackThroughTheSchema()
+        {
+            var columns = DbHelper.GetColumns(DbConfig.DefaultKey, "T_Parcel");
+            foreach (var c in columns) output.WriteLine("{0} {1} {2} key={3}", c.ColumnName, c.ColumnType, c.Length, c.IsKey);
+            Assert.Equal(new[] { "ParcelId", "BarCode", "Weight" }, columns.Select(c => c.ColumnName).ToArray());
+            Assert.Equal(new[] { true, false, false }, columns.Select(c => c.IsKey).ToArray());
+            Assert.Equal(50, columns[1].Length);
+
+            SqlIndex[] indexes = null;
+            DbManager.Execute(dbConn =>
+            {
+                var index = new SqlIndex { Name = "IX_BarCode", IsUnique = true };
+                index.Columns.Add(new SqlIndexColumn { Name = "BarCode", IsDesc = true });
+                dbConn.ExecuteNonQuery(new DbCommand(DbHelper.GetSqlBuilder(dbConn.Provider).CreateIndex("T_Parcel", index)));
+                indexes = DbHelper.GetIndexes(dbConn, "T_Parcel");
+            });
+            var read = Assert.Single(indexes);
+            Assert.Equal("IX_BarCode", read.Name);
+            Assert.True(read.IsUnique);
+            Assert.Equal("BarCode", Assert.Single(read.Columns).Name);
+        }
+
+        [Fact]
+        public void InsertUpdateSelectAndDeleteRecords()
+        {
+            Assert.Equal(1, DbFactory.Create(NewParcel(1, "JT0001", 1.25m)));
+            Assert.Equal(1, DbFactory.Create(NewParcel(2, "JT0002", 3.5m)));
+            Assert.True(DbFactory.Exists<ParcelInfo>(2));
+
+            var p = DbFactory.FindByPrimaryKey<ParcelInfo>(2);
+            output.WriteLine("found: " + Show(p));
+            Assert.Equal("JT0002", p.BarCode);
+            Assert.Equal(3.5m, p.Weight);
+
+            p.Weight = 4.75m;
+            Assert.Equal(1, DbFactory.Update(p, "Weight"));
+
+            var t = DbModel.GetTable("T_Parcel");
+            var all = DbFactory.FindAll<ParcelInfo>(new[] { Order.Asc(t["ParcelId"]) }, t["Weight"] > 1);
+            foreach (var row in all) output.WriteLine("selected: " + Show(row));
+            Assert.Equal(new[] { "1 JT0001 1.25", "2 JT0002 4.75" }, all.Select(Show).ToArray());
+
+            Assert.Equal(1, DbFactory.Delete(p));
+            Assert.False(DbFactory.Exists<ParcelInfo>(2));
+            Assert.Equal(1, DbFactory.Count<ParcelInfo>());
+        }
+
+        [Fact]
+        public void TransactionRollsBackOnError()
+        {
+            var ex = Assert.Throws<ShellException>(() => DbManager.Transaction(dbConn =>
+            {
+                DbFactory.Create(NewParcel(7, "JT0007", 2m));
+                Assert.Equal(1, DbFactory.Count<ParcelInfo>());
+                throw new InvalidOperationException("stop");
+            }));
+            Assert.IsType<InvalidOperationException>(ex.InnerException);
+            Assert.Equal(0, DbFactory.Count<ParcelInfo>());
+        }
+
+        [Fact]
+        public void PagingReturnsTheRequestedPage()
+        {
+            for (int i = 1; i <= 5; i++) DbFactory.Create(NewParcel(i, "JT000" + i, i));
+            var t = DbModel.GetTable("T_Parcel");
+            var query = new SelectQuery().From(t).Select(t["ParcelId"], t["BarCode"]).Where(t["Weight"] > 0);
+
+            var fmt = DbHelper.BuildFormatter(DbProvider.MySql);
+            var dbParams = new DbParameterCollection();
+            string sql = query.ToNoOrderSql(dbParams, fmt);
+            string order = new Order(query.AsTable().As("S0")["ParcelId"], SqlKeys.Direction.Desc).ToSqlString(dbParams, fmt);
+            string paging = DbHelper.GetSqlBuilder(DbProvider.MySql).Paging(sql, order, 1, 2);
+            output.WriteLine(paging);
+
+            DataTable dt = DbManager.ExecuteDataTable(new DbCommand(paging, dbParams.ToArray()));
+            Assert.Equal(new object[] { 4, 3 }, dt.Rows.Cast<DataRow>().Select(r => (object)Convert.ToInt32(r["ParcelId"])).ToArray());
+        }
+
+        [Fact]
+        public void ParserResolvesTablesAndReportsUnknownOnes()
+        {
+            var parser = DbHelper.BuildSelectParser(DbProvider.MySql);
+            parser.Inject("Select ParcelId, BarCode From T_Parcel Where Weight > 2 Order By ParcelId", new SqlParserInput());
+            parser.Resolve();
+            var dbParams = new DbParameterCollection();
+            string sql = parser.Query.ToSqlString(dbParams, DbHelper.BuildFormatter(DbProvider.MySql));
+            output.WriteLine(sql);
+            DbFactory.Create(NewParcel(3, "JT0003", 3m));
+            DataTable dt = DbManager.ExecuteDataTable(new DbCommand(sql, dbParams.ToArray()));
+            Assert.Equal("JT0003", dt.Rows.Cast<DataRow>().Single()["BarCode"]);
+
+            var bad = DbHelper.BuildSelectParser(DbProvider.MySql);
+            bad.Inject("Select BarCode From T_None", new SqlParserInput());
+            var ex = Assert.Throws<WarnException>(() => bad.Resolve());
+            output.WriteLine(ex.Message);
+        }
+    }
+}
