@@ -4,6 +4,7 @@ using System.Linq;
 using Push.Data.SqlServer;
 using Push.Data.Query;
 using static Push.Data.Query.SqlKeys;
+using Functions = Push.Data.Query.SqlKeys.Functions;
 
 namespace Push.Data.SqlServer
 {

@@ -14,48 +14,6 @@ using Xunit.Abstractions;
 
 namespace Push.Tests
 {
-    [Table("T_Parcel")]
-    public class ParcelInfo : RecordInfo
-    {
-        public ParcelInfo(RecordSchema schema) : base(schema) { }
-        [KeyProperty]
-        public int ParcelId { get { return this["ParcelId"].ToInt(); } set { this["ParcelId"] = value; } }
-        [Property]
-        public string BarCode { get { return VHelper.ToString(this["BarCode"]); } set { this["BarCode"] = value; } }
-        [Property]
-        public decimal Weight { get { return this["Weight"].ToDecimal(); } set { this["Weight"] = value; } }
-    }
-
-    public class T_Parcel : DbTable
-    {
-        public T_Parcel() : base("T_Parcel", "Default")
-        {
-            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.Customer);
-            AddDbCol("BarCode", DType.NVarChar, 50);
-            AddDbCol("Weight", DType.Money, 16);
-        }
-    }
-
-    public class ListLog : IFlog
-    {
-        public readonly List<string> Lines = new List<string>();
-        public bool IsFatal => true;
-        public bool IsWarn => true;
-        public bool IsInfo => true;
-        public bool IsDebug => true;
-        public bool IsError => true;
-        public void Debug(string message) => Lines.Add(message);
-        public void Debug(string message, Exception ex) => Lines.Add(message);
-        public void Info(string message) => Lines.Add(message);
-        public void Info(string message, Exception ex) => Lines.Add(message);
-        public void Warn(string message) => Lines.Add(message);
-        public void Warn(string message, Exception ex) => Lines.Add(message);
-        public void Error(string message) => Lines.Add(message);
-        public void Error(string message, Exception ex) => Lines.Add(message);
-        public void Fatal(string message) => Lines.Add(message);
-        public void Fatal(string message, Exception ex) => Lines.Add(message);
-    }
-
     /// <summary>
     /// Push.Data.Server with the MySQL dialect against the MariaDB that .ci/run starts on 127.0.0.1
     /// (connection string in PUSH_TEST_MYSQL).
@@ -65,47 +23,13 @@ namespace Push.Tests
     {
         private readonly ITestOutputHelper output;
 
-        private static readonly object initLock = new object();
-        private static bool initialized;
-
         public MySqlDataTests(ITestOutputHelper output)
         {
             this.output = output;
-            AppConfig.InitEnvir(new AppEnvironment { ServiceMode = ServiceMode.Normal, ServiceName = "test" });
-            var log = new ListLog();
-            lock (initLock)
-            {
-                // The dialects are registered once per process, as the program's start does.
-                if (!initialized)
-                {
-                    if (AppRoot.IsRegister<IDDHelper>()) AppRoot.UnRegister<IDDHelper>();
-                    DbInitializer.Initialize(log, new Push.Data.Server.DbSettings
-                    {
-                        ConnectionBuilders = new IDbConnectionBuilder[] { new MySqlConnectionBuilder() },
-                        SqlFormatterBuilders = new ISqlFormatterBuilder[] { new MySqlFormatterBuilder() },
-                        SqlParserBuilders = new ISqlParserBuilder[] { new MySqlParserBuilder() },
-                        SqlBuilders = new ISqlBuilder[] { new MySqlBuilder() },
-                        SqlSchemas = new ISqlSchema[] { new MySqlSchema() },
-                        VersionManager = new DbMemoryVersionManager(),
-                        Logger = new DbNoneLogger(),
-                        DDHelper = new NoDDHelper()
-                    });
-                    initialized = true;
-                }
-            }
+            var log = DbSetup.Init();
             string connStr = Environment.GetEnvironmentVariable("PUSH_TEST_MYSQL")
                 ?? "Server=127.0.0.1;Port=3306;Database=push_test;Uid=push_test;Pwd=push_test";
-            var connBuilder = DbHelper.BuildConnectionBuilder(DbProvider.MySql);
-            var conn = new DbConnectionConfig
-            {
-                ConfigKey = DbConfig.DefaultKey,
-                Provider = DbProvider.MySql,
-                Database = "push_test",
-                ConnectionString = connBuilder.NormalizeConnectionString(connStr)
-            };
-            DbConfig.Initialize(log, new DbConfigState(), new[] { conn });
-            DbModel.ClearTables();
-            DbModel.InitTables(typeof(T_Parcel));
+            DbSetup.Connect(log, DbProvider.MySql, "push_test", DbHelper.BuildConnectionBuilder(DbProvider.MySql).NormalizeConnectionString(connStr));
             CreateTable("T_Parcel");
         }
 

@@ -1,0 +1,91 @@
+using System.Linq;
+using Push.Data;
+using Push.Data.Mapping;
+using Push.Data.Query;
+using Push.Data.Server;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Push.Tests
+{
+    /// <summary>
+    /// The SQL Server dialect (044): no server runs here, so its jobs are checked on the T-SQL that
+    /// Push.Data.Server's builders produce with it.
+    /// </summary>
+    [Collection("AppEnvironment")]
+    public class MsSqlTextTests
+    {
+        private readonly ITestOutputHelper output;
+        private readonly MapParameter pa;
+
+        public MsSqlTextTests(ITestOutputHelper output)
+        {
+            this.output = output;
+            DbSetup.Connect(DbSetup.Init(), DbProvider.MsSql, "push_test", "Server=127.0.0.1;Database=push_test");
+            pa = new MapParameter(typeof(ParcelInfo));
+        }
+
+        private static ParcelInfo NewParcel()
+        {
+            var p = InfoCreater.NewInfo<ParcelInfo>();
+            p.ParcelId = 2;
+            p.BarCode = "JT0002";
+            p.Weight = 3.5m;
+            return p;
+        }
+
+        private string Text(ISqlQuery query) => Text(pa, query);
+
+        private string Text(MapParameter pa, ISqlQuery query)
+        {
+            DbCommand command = pa.BuildCommand(query);
+            output.WriteLine(command.CommandText);
+            foreach (DbParameter p in command.Parameters) output.WriteLine("{0} = {1}", p.Name, p.Value);
+            return OneLine(command.CommandText);
+        }
+
+        private static string OneLine(string sql) => System.Text.RegularExpressions.Regex.Replace(sql, @"\s+", " ");
+
+        [Fact]
+        public void InsertAndUpdate()
+        {
+            pa.Fmt.TableRenamed = false;
+            var info = NewParcel();
+            string insert = Text(new DbInsertBuilder(pa.Schema, pa.Parameters, pa.Fmt).Build(info));
+            Assert.Equal("Insert Into [T_Parcel]([ParcelId], [BarCode], [Weight]) Values (@ParcelId, @BarCode, @Weight)", insert);
+            Assert.Equal(new object[] { 2, "JT0002", 3.5m }, pa.Parameters.Cast<DbParameter>().Select(p => p.Value).ToArray());
+
+            var pu = new MapParameter(typeof(ParcelInfo));
+            pu.Fmt.TableRenamed = false;
+            string update = Text(pu, new DbUpdateBuilder(pu.Schema, pu.Parameters, pu.Fmt).BuildByColumns(info, "Weight"));
+            Assert.Equal("Update [T_Parcel] Set [Weight] = @Weight Where [ParcelId] = @ParcelId", update);
+        }
+
+        [Fact]
+        public void SelectWithPaging()
+        {
+            var fmt = DbHelper.BuildFormatter(DbProvider.MsSql);
+            var t = DbModel.GetTable("T_Parcel");
+            var query = new SelectQuery().From(t).Select(t["ParcelId"], t["BarCode"]).Where(t["Weight"] > 1);
+            var dbParams = new DbParameterCollection();
+            string sql = query.ToNoOrderSql(dbParams, fmt);
+            string order = new Order(query.AsTable().As("S0")["ParcelId"], SqlKeys.Direction.Desc).ToSqlString(dbParams, fmt);
+            string paging = DbHelper.GetSqlBuilder(DbProvider.MsSql).Paging(sql, order, 20, 10);
+            output.WriteLine(paging);
+            Assert.Equal("Select S1.* From ( Select ROW_NUMBER() OVER (Order By [S0].[ParcelId] Desc) RowNum, S0.* From ( "
+                + "Select [ParcelId], [BarCode] From [T_Parcel] Where [Weight] > @P0 ) S0 ) S1 "
+                + "Where S1.RowNum > 20 And S1.RowNum <= 30 Order By S1.RowNum", OneLine(paging));
+            Assert.Equal(1, Assert.Single(dbParams).Value);
+        }
+
+        [Fact]
+        public void LockingReadTakesAnUpdateLock()
+        {
+            pa.Fmt.TableRenamed = true;
+            var query = (SelectQuery)new DbSelectBuilder(pa.Schema, pa.Parameters, pa.Fmt, FindOptions.Default).FindByKey(PrimaryKey.Build("ParcelId", 2));
+            query.SetLock(LockMode.ExclusiveLock);
+            Assert.Equal("Select [T0].[ParcelId], [T0].[BarCode], [T0].[Weight] From [T_Parcel] [T0] With(UpdLock) "
+                + "Where [T0].[ParcelId] = @ParcelId", Text(query));
+        }
+    }
+}
