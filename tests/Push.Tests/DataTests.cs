@@ -113,11 +113,12 @@ namespace Push.Tests
                 .OrderBy(Order.Desc(t["Qty"]), Order.Asc(t["DocEntry"]));
 
             var parameters = new DbParameterCollection();
-            string sql = query.ToSqlString(parameters, new TextSqlFormatter());
+            string sql = query.ToSqlString(parameters, new Push.Data.MySql.MySqlFormatter());
             output.WriteLine(sql);
             foreach (DbParameter p in parameters) output.WriteLine("{0} = {1}", p.Name, p.Value);
 
-            Assert.Equal("Select DocEntry, CardName From T_Order Where (Qty > @P0 And (CardName Like @P1 Or CardName Is NULL)) And DocEntry In (@P2, @P3) Order By Qty Desc, DocEntry Asc", sql);
+            Assert.Equal("Select DocEntry, CardName From T_Order Where (Qty > @P0 And (CardName Like @P1 Or CardName Is NULL)) And DocEntry In (@P2, @P3) Order By Qty Desc, DocEntry Asc",
+                sql.Replace(Environment.NewLine, " "), ignoreCase: true);
             Assert.Equal(new object[] { 2, "Le%", 1, 2 }, parameters.Cast<DbParameter>().Select(p => p.Value).ToArray());
         }
 

@@ -105,6 +105,12 @@ namespace Push.Tests
             foreach (var row in all) output.WriteLine("selected: " + Show(row));
             Assert.Equal(new[] { "1 JT0001 1.25", "2 JT0002 4.75" }, all.Select(Show).ToArray());
 
+            var partial = DbFactory.FindAll<ParcelInfo>(FindOptions.Default,
+                ByCriterias.Build(ByFields.Build("T_Parcel", "BarCode"), new[] { Order.Desc(t["ParcelId"]) }, t["Weight"] > 1));
+            output.WriteLine("partial: " + string.Join(", ", partial.Select(r => r.BarCode)));
+            Assert.Equal(new[] { "JT0002", "JT0001" }, partial.Select(r => r.BarCode).ToArray());
+            Assert.Equal(new[] { "BarCode" }, partial.Schema.Select(f => f.Name).ToArray());
+
             Assert.Equal(1, DbFactory.Delete(p));
             Assert.False(DbFactory.Exists<ParcelInfo>(2));
             Assert.Equal(1, DbFactory.Count<ParcelInfo>());
