@@ -100,9 +100,9 @@ namespace LogisticsBaseCSharp
                             LogisticsAPIStruct.VslbSingleCodeInfo singleCodeInfo = (LogisticsAPIStruct.VslbSingleCodeInfo)Marshal.PtrToStructure((IntPtr)singleCodeInfos.codeInfos + i * Marshal.SizeOf(typeof(LogisticsAPIStruct.VslbSingleCodeInfo)), typeof(LogisticsAPIStruct.VslbSingleCodeInfo));
                             newcodeinfo.CodesInfo[i] = new SingleCodeInfo();
                             newcodeinfo.CodesInfo[i].Code = singleCodeInfo.szCodeStr;
-                            // Only the exact type string "1D" maps to Bar. Every other value,
-                            // including an empty one, is classified as QR.
-                            newcodeinfo.CodesInfo[i].CodeTypeP = singleCodeInfo.szTypeStr == "1D" ? SingleCodeInfo.CodeType.Bar : SingleCodeInfo.CodeType.QR;
+                            // Only the exact type string "1D" maps to Barcode. Every other value,
+                            // including an empty one, is classified as Datacode.
+                            newcodeinfo.CodesInfo[i].CodeTypeP = singleCodeInfo.szTypeStr == "1D" ? SingleCodeInfo.CodeType.Barcode : SingleCodeInfo.CodeType.Datacode;
                             newcodeinfo.CodesInfo[i].Position = singleCodeInfo.szDireStr;
                             // Unlike the rectangle areas above, the code area uses the native
                             // pointNum and is not closed by repeating the first point.
