@@ -6,7 +6,7 @@ using System.Net.NetworkInformation;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using IxraNia.Tools;
+using Tools;
 
 namespace IxraNia
 {

@@ -1,6 +1,5 @@
 using IxraNia;
 using Tools;
-using PritaRel.camera;
 using PritaRel;
 
 namespace IxraNia
