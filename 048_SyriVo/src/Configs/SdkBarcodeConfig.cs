@@ -2,9 +2,6 @@ namespace SyriVo.Configs
 {
     using System;
     using System.IO;
-    using Nice3point.TinyConfigs;
-    using Nice3point.TinyConfigs.Abstractions;
-    using Nice3point.TinyConfigs.Serialization;
 
     /// <summary>
     /// Settings stored in SdkConfigs/SdkBarcodeConfig.xml under the working directory, so the file

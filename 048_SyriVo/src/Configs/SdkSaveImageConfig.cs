@@ -1,8 +1,5 @@
 namespace SyriVo.Configs
 {
-    using Nice3point.TinyConfigs;
-    using Nice3point.TinyConfigs.Abstractions;
-    using Nice3point.TinyConfigs.Serialization;
     using System;
     using System.IO;
 
