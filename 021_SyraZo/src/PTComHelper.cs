@@ -1,3 +1,4 @@
+using Push;
 using Push.Core;
 using Push.Utils;
 using System;

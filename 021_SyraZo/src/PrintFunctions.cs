@@ -97,7 +97,7 @@ namespace SyraZo {
 
 
         private static readonly string str1 = R.G(5019314, "零壹贰叁肆伍陆柒捌玖");
-        private static readonly string str2 = R.G(5019315, "元拾佰仟万拾佰仟亿拾佰仟");
+        private static readonly string str2 = R.G(5019315, "分角元拾佰仟万拾佰仟亿拾佰仟万");
 
         public static string DateToChinese(DateTime date, string format) {
             var temp1 = new string[] { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
