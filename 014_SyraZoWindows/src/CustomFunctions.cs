@@ -1,6 +1,5 @@
 using System;
 using Push.Data;
-using Push.BRAVEREN.Template;
 using FastReport;
 
 namespace SyraZo.Windows

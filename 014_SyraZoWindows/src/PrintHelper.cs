@@ -20,19 +20,19 @@ namespace SyraZo.Windows
 		
 		public byte[] GetFpxVal(PrintType type, string reportName, byte[] frxVal, DataSet set)
 		{
-			if (type == PrintType.Fast) return WinPrintHelper.GetFpxVal(reportName, frxVal, set);
+			if (type == PrintType.FastReport) return WinPrintHelper.GetFpxVal(reportName, frxVal, set);
 			else return new byte[0];
 		}
 
 		public byte[] GetPDF(PrintType type, byte[] frxVal, DataSet set, string embeddingFonts, string printOptimized, string jpegCompression)
 		{
-			if (type == PrintType.Fast) return WinPrintHelper.GetPDF(frxVal, set, embeddingFonts, printOptimized, jpegCompression);
+			if (type == PrintType.FastReport) return WinPrintHelper.GetPDF(frxVal, set, embeddingFonts, printOptimized, jpegCompression);
 			else return new byte[0];
 		}
 
 		public byte[] GetExcel(PrintType type, byte[] frxVal, DataSet set)
 		{
-			if (type == PrintType.Fast) return WinPrintHelper.GetExcel(frxVal, set);
+			if (type == PrintType.FastReport) return WinPrintHelper.GetExcel(frxVal, set);
 			else return new byte[0];
 		}
 		
@@ -187,6 +187,9 @@ namespace SyraZo.Windows
                         using (XmlDocument doc = new XmlDocument())
                         {
                             doc.Load(stream);
+                            string baseReport = doc.Root.GetProp("BaseReport");
+                            string dir = string.IsNullOrEmpty(report.Report.FileName) ? "" : Path.GetDirectoryName(report.Report.FileName);
+                            current = baseReport != "" && File.Exists(Path.Combine(dir, baseReport)) ? File.ReadAllText(Path.Combine(dir, baseReport), Encoding.UTF8) : string.Empty;
                         }
                     }
                 }

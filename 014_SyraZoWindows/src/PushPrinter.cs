@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Data;
-using MI = Push.Core.MyImage;
+using Push;
 using Push.Core;
 using Push.BRAVEREN.Json;
 using Push.Data;

@@ -1,3 +1,4 @@
+using Push;
 using FastReport;
 using FastReport.Export.Pdf;
 using FastReport.Export.OoXML;

@@ -22,6 +22,9 @@ namespace PrintPlugin
             // the toolbar or language chosen here; passes the PrintType default rather than a
             // specific type.
             SyraZo.Windows.PrintHelper.I.Init(default(SyraZo.PrintType));
+            // 平台服务：LocalOS.PrintHelper、LocalOS.Serializer
+            if (!Push.Core.AppRoot.IsRegister<IPrintHelper>()) Push.Core.AppRoot.Register<IPrintHelper>(SyraZo.Windows.PrintHelper.I);
+            if (!Push.Core.AppRoot.IsRegister<IPackSerializer>()) Push.Core.AppRoot.Register<IPackSerializer>(new MsgSerializer());
             // Classic toolbar preview, so the button set from GetPreviewButton applies.
             FastReport.Utils.Config.UseRibbon = false;
             //预览工具栏模式

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Push.Tests
 {
+    [Collection("AppEnvironment")]
     public class SyraZoTests
     {
         [Fact]

@@ -115,6 +115,14 @@ namespace FastReport.Utils
             return item;
         }
 
+        /// <summary>The value of the named property; empty when the item has none.</summary>
+        public string GetProp(string name)
+        {
+            foreach (var p in Properties)
+                if (p.Key == name) return p.Value;
+            return string.Empty;
+        }
+
         internal void SetProp(string name, string value)
         {
             Properties.RemoveAll(p => p.Key == name);
