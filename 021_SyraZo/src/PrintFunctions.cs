@@ -60,7 +60,7 @@ namespace SyraZo {
                             result = result.Substring(0, result.Length - 1);
                         }
                     }
-                    if (digit == R.G(5015704, "元") || (digit == R.G(5015705, "万") && !result.EndsWith(R.G(5015704, "元"))) || digit == R.G(5015706, "亿")) {
+                    if (digit == R.G(5015704, "元") || (digit == R.G(5015705, "万") && !result.EndsWith(R.G(5015706, "亿"))) || digit == R.G(5015706, "亿")) {
                         result += digit;
                     } else {
                         var beforeIsZeroFlag = result != null && result.EndsWith(R.G(5015703, "零"));

@@ -40,6 +40,8 @@ namespace Push.Tests
         [InlineData(0, "零元整")]
         [InlineData(1234.56, "壹仟贰佰叁拾肆元伍角陆分")]
         [InlineData(10000, "壹万元")]
+        [InlineData(100000000, "壹亿元")]
+        [InlineData(100010000, "壹亿零壹万元")]
         [InlineData(-0.5, "金额小于零伍角")]
         public void AmountInChineseCapitals(double amount, string words)
         {
