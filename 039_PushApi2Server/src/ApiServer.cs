@@ -10,6 +10,7 @@ using Push.Utils;
 
 using Push.Core;
 using Push.Data;
+using SyraZo;
 using Push.Api2.Core;
 using Push.Metrics;
 
@@ -341,7 +342,7 @@ namespace Push.Api2.Server
         {
             ApiImplServiceInfo service = GetService(apiService);
             ApiImplInfo impl = GetImpl(service.ImplName);
-            Type type = AppRoot.Get<IReflector>().GetType(impl.Namespace, service.ClassName, impl.Assembly);
+            Type type = LocalOS.Reflector.GetType(impl.Namespace, service.ClassName, impl.Assembly);
             if (type == null)
                 throw new WarnException(1130006, string.Format(R.G(113003008, "{0}Api服务实现类型丢失"), service.Name));
             return Activator.CreateInstance(type);
@@ -353,7 +354,7 @@ namespace Push.Api2.Server
         public static object CreateInstance(ApiImplServiceInfo service, ApiImplMethodInfo method)
         {
             ApiImplInfo impl = GetImpl(service.ImplName);
-            Type type = AppRoot.Get<IReflector>().GetType(impl.Namespace, service.ClassName, impl.Assembly);
+            Type type = LocalOS.Reflector.GetType(impl.Namespace, service.ClassName, impl.Assembly);
             if (type == null)
                 throw new WarnException(1130006, string.Format(R.G(113003008, "{0}Api服务实现类型丢失"), service.Name));
             object instance = Activator.CreateInstance(type);
