@@ -9,6 +9,7 @@ namespace Norrarel.Tests
 {
     // LogisticsWrapper is a process-wide singleton over the native library: the stand-in libLogisticsBase64.so
     // delivers what is appended to its feed file ($VSLB_FEED) through the callbacks the wrapper registers.
+    [Collection("LogisticsWrapper")]
     public class LogisticsWrapperTests
     {
         [Fact]
