@@ -15,7 +15,17 @@ namespace Camera
         /// <summary>
         /// 相机在线
         /// </summary>
-        public bool OK { get; set; }
+        public bool Alive { get; set; }
+
+        /// <summary>
+        /// 相机正常
+        /// </summary>
+        public bool OK { get { return Alive; } }
+
+        /// <summary>
+        /// 相机类型
+        /// </summary>
+        public string CameraType { get; set; }
 
         /// <summary>
         /// 相机设备信息（CodeReader.GetTheCamera 读取）

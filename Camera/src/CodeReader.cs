@@ -146,7 +146,7 @@ namespace Camera
                 yield return new CameraState
                 {
                     CameraKey = tags.key,
-                    OK = tags.isOnline,
+                    Alive = tags.isOnline,
                     CameraPtr = DevicePtr(tags.key, new CameraDeviceInfo
                     {
                         chUserDefinedName = tags.deviceUserID,
