@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -26,6 +30,37 @@ namespace Norrarel.Tests
             {
                 Environment.SetEnvironmentVariable("THRIDLIBRAY_DEVICES", null);
                 File.Delete(file);
+            }
+        }
+
+        // Type 2: the cameras that answer the ONVIF discovery probe (a responder on loopback in place of the multicast group).
+        [Fact]
+        public void Type2CamerasAreThoseAnsweringTheDiscoveryProbe()
+        {
+            var saved = common.Server.zk.ZkEnumerator.ProbeAddress;
+            using (var camera = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                var answer = Task.Run(() =>
+                {
+                    IPEndPoint from = null;
+                    string probe = Encoding.UTF8.GetString(camera.Receive(ref from));
+                    if (!probe.Contains("NetworkVideoTransmitter")) return;
+                    byte[] match = Encoding.UTF8.GetBytes("<s:Envelope><s:Body><d:ProbeMatches><d:ProbeMatch><d:Scopes>onvif://www.onvif.org/type/video_encoder "
+                        + "onvif://www.onvif.org/name/ZK%20Gate</d:Scopes><d:XAddrs>http://127.0.0.1/onvif/device_service</d:XAddrs></d:ProbeMatch></d:ProbeMatches></s:Body></s:Envelope>");
+                    camera.Send(match, match.Length, from);
+                });
+                common.Server.zk.ZkEnumerator.ProbeAddress = (IPEndPoint)camera.Client.LocalEndPoint;
+                try
+                {
+                    var cam = DHCarmerManage.ManageCarmer.FindLocalCarmerInfo("2").Single();
+                    Assert.Equal("127.0.0.1", cam.ModelName);
+                    Assert.Equal("127.0.0.1", cam.SerialNumber);
+                    Assert.Equal("ZK Gate", cam.UserDefinedName);
+                }
+                finally
+                {
+                    common.Server.zk.ZkEnumerator.ProbeAddress = saved;
+                }
             }
         }
     }
