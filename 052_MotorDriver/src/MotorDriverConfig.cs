@@ -20,6 +20,7 @@ namespace MotorDriver
 
         bool _customer;
 		
+        [common.NorrarelSettingAttribute]
         public bool Customer
 		{
             [Log]

@@ -127,7 +127,7 @@ namespace RollerWeightHelper
         {
             Dispose(true);
         }
-        private readonly static string Apppath = Application.StartupPath + "\\Module\\";
+        private readonly static string Apppath = Path.Combine(Application.StartupPath, "Module");
 
         public static void DriveRun()
         {
@@ -139,7 +139,7 @@ namespace RollerWeightHelper
                 string strSetCmd = "";
                 // The marker file picks the direction: if Module\direction.txt exists the roller
                 // turns left, otherwise right.
-                if (!File.Exists(Apppath+"direction.txt"))
+                if (!File.Exists(Path.Combine(Apppath, "direction.txt")))
                 {
 
                     strSetCmd = strTurnRight;

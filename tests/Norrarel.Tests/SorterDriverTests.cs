@@ -1,0 +1,164 @@
+using AlteFen;
+using common;
+using SorterController;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    // The serial sorter drivers against the controller stand-in (stubs/SorterController) on a socat pty pair; the
+    // test host runs with the pty ioctl shim (Norrarel.Tests.runsettings). One class: the drivers share
+    // VoiceLayerHelper.PlaySoundFloorEnd, the driver registry and their open ports.
+    public class SorterDriverTests
+    {
+        private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+        static SorterDriverTests()
+        {
+            // CommonTests writes the settings file before the settings are first read (052 reads Customer from them).
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
+            // As the screens' driver start registers them.
+            DriverService.AddDrivder("智物达", MotorDriver.Drivers.Init);
+            DriverService.AddDrivder("星辰", GarvoVel.Drivers.Init);
+        }
+
+        // The controller on the far end of a pty pair whose near end is linked at `port`.
+        private sealed class Controller : IDisposable
+        {
+            private readonly Process socat;
+            private readonly FileStream line;
+            public readonly SorterControllerDevice Device = new SorterControllerDevice { Log = null };
+
+            public Controller(string port)
+            {
+                var far = port + ".ctl";
+                socat = Process.Start(new ProcessStartInfo("socat", $"PTY,link={port},raw,echo=0 PTY,link={far},raw,echo=0") { UseShellExecute = false });
+                for (int i = 0; i < 100 && !(File.Exists(port) && File.Exists(far)); i++) Thread.Sleep(20);
+                line = new FileStream(far, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+                new Thread(() => Device.Run(line, line)) { IsBackground = true }.Start();
+            }
+
+            public List<string> WaitFor(int count)
+            {
+                for (int i = 0; i < 150 && Device.Commands.Count < count; i++) Thread.Sleep(20);
+                lock (Device.Commands) return Device.Commands.ToList();
+            }
+
+            public void Dispose()
+            {
+                DeviceStandIns.Stop(socat);
+                line.Dispose();
+            }
+        }
+
+        private static string ReadLog(string name)
+        {
+            using (var s = new FileStream(Path.Combine(Bin, "Logs", name + ".log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var r = new StreamReader(s)) return r.ReadToEnd();
+        }
+
+        private static int Count(string text, string part) => text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
+
+        [Fact]
+        public void MotorDriverStartsFromTheRegistryAndSendsTheChannelsMoves()
+        {
+            // The shipped Config/124.json: 智物达 one-to-four box on /dev/ttyUSB8, floor 3 on channel 3.
+            Assert.Equal("/dev/ttyUSB8", FsConfig.ReadConfig().ComName);
+            // No box on the port: Open throws out of Init to the caller.
+            Assert.ThrowsAny<IOException>(() => DriverService.Init());
+
+            using (var box = new Controller("/dev/ttyUSB8"))
+            {
+                DriverService.Init();
+                VoiceLayerHelper.PlaySoundFloor("3");
+                Assert.Equal(new[]
+                {
+                    "set 85-01-3C-00-32-04-00-0B motor 1 forward speed 60 pause 0",
+                    "run 8A-01-00-00-00-00-00-01 motors 01",
+                    "set 85-43-3C-00-32-04-00-49 motor 3 reverse speed 60 pause 0",
+                    "run 8A-04-00-00-00-00-00-04 motors 04",
+                }, box.WaitFor(4));
+
+                // Customer on ([MotorDriverConfig] of the settings): the floor's own commands, a pause between.
+                NorrarelSetting.Instance.Set("MotorDriverConfig", "Customer", "True");
+                NorrarelSetting.Instance.Set("MotorDriverConfig", "F1", "85 01 3C 00 32 04 00 0B,20,8A 01 00 00 00 00 00 01");
+                try { VoiceLayerHelper.PlaySoundFloor("1"); }
+                finally { NorrarelSetting.Instance.Set("MotorDriverConfig", "Customer", "False"); }
+                Assert.Equal(new[]
+                {
+                    "set 85-01-3C-00-32-04-00-0B motor 1 forward speed 60 pause 0",
+                    "run 8A-01-00-00-00-00-00-01 motors 01",
+                }, box.WaitFor(6).Skip(4));
+            }
+        }
+
+        [Fact]
+        public void GarvoVelSendsSetAndRunForTheFloorsChannel()
+        {
+            var config = FsConfig.ReadConfig();
+            config.SupplierType = "星辰";
+            config.ComName = "/dev/ttyUSB82";
+            // No sorter on the port: [AutoCatch] logs the failed open.
+            var errors = Count(ReadLog("Error"), "Drivers.Init 异常");
+            GarvoVel.Drivers.Init(config);
+            Assert.Equal(errors + 1, Count(ReadLog("Error"), "Drivers.Init 异常"));
+
+            using (var sorter = new Controller("/dev/ttyUSB82"))
+            {
+                GarvoVel.Drivers.Init(config);
+                VoiceLayerHelper.PlaySoundFloor("2");
+                Assert.Equal(new[]
+                {
+                    "set 85-41-3C-00-3C-00-00-41 motor 1 reverse speed 60 pause 0",
+                    "run 8A-1F-00-00-00-00-00-1F motors 1F",
+                }, sorter.WaitFor(2));
+            }
+        }
+    
+        [Fact]
+        public void RollerScaleTurnsAndRunsOnEachFloor()
+        {
+            var mode = ToolsSystemConfig.GetConfig().ModeInfo;
+            var saved = (mode.ModeAdd_Type, mode.CommunicationMode, mode.RollWeightCom, mode.RollWeightBaudrate);
+            mode.ModeAdd_Type = BizEntity.ModeAddType.直联动态地磅;
+            mode.CommunicationMode = "1";
+            mode.RollWeightCom = "/dev/ttyUSB83";
+            mode.RollWeightBaudrate = "9600";
+            try
+            {
+                // No roller on the port: Load throws, and a drive is only logged.
+                Assert.ThrowsAny<IOException>(() => RollerWeightHelper.Module.Load());
+                var refused = Count(ReadLog("Log"), "串口初始化失败，请检查串口配置");
+                RollerWeightHelper.RollerWeight.DriveRun();
+                Assert.Equal(refused + 1, Count(ReadLog("Log"), "串口初始化失败，请检查串口配置"));
+
+                using (var roller = new Controller("/dev/ttyUSB83"))
+                {
+                    RollerWeightHelper.Module.Load();
+                    VoiceLayerHelper.PlaySoundFloor("1");
+                    Assert.Equal(new[]
+                    {
+                        "set 85-01-3C-00-3C-00-00-01 motor 1 forward speed 60 pause 0",
+                        "run 8A-1F-00-00-00-00-00-1F motors 1F",
+                    }, roller.WaitFor(2));
+                    // Module/direction.txt beside the program turns it the other way.
+                    var marker = Path.Combine(System.Windows.Forms.Application.StartupPath, "Module", "direction.txt");
+                    Directory.CreateDirectory(Path.GetDirectoryName(marker));
+                    File.WriteAllText(marker, "");
+                    try { VoiceLayerHelper.PlaySoundFloor("1"); }
+                    finally { File.Delete(marker); }
+                    Assert.Equal("set 85-41-3C-00-3C-00-00-41 motor 1 reverse speed 60 pause 0", roller.WaitFor(4)[2]);
+                }
+            }
+            finally
+            {
+                (mode.ModeAdd_Type, mode.CommunicationMode, mode.RollWeightCom, mode.RollWeightBaudrate) = saved;
+            }
+        }
+    }
+}
