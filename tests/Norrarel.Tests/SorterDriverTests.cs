@@ -12,7 +12,7 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // The serial sorter drivers against the controller stand-in (stubs/SorterController) on a socat pty pair; the
-    // test host runs with the pty ioctl shim (Norrarel.Tests.runsettings). One class: the drivers share
+    // test host runs with the pty ioctl shim (obj/pty.runsettings, written by the build). One class: the drivers share
     // VoiceLayerHelper.PlaySoundFloorEnd, the driver registry and their open ports.
     public class SorterDriverTests
     {
