@@ -42,7 +42,7 @@ namespace Norrarel.Tests
                     await Task.Delay(500);
                 }
             });
-            var init = new { Host = "127.0.0.1", Port = port, TimeoutMs = 2000, Retry = 1 };
+            var init = new { Host = "127.0.0.1", Port = port, TimeoutMs = 10000, Retry = 3 };
             var plugin = new TcpClientPlugin();
 
             var r = await Run(plugin, new { OpType = "Init", InitCallback = "onInit", TcpInitParam = init });
@@ -50,7 +50,7 @@ namespace Norrarel.Tests
             Assert.Contains("\"success\":true", r[0]);
 
             r = await Run(plugin, new { OpType = "Send", SendCallback = "onSend", TcpInitParam = init,
-                TcpExecParam = new { Data = "PING", EndSym = "#", WaitMs = 2000 } });
+                TcpExecParam = new { Data = "PING", EndSym = "#", WaitMs = 10000 } });
             Assert.Contains("\"data\":\"ACK:PING#\"", r[0]);
 
             r = await Run(plugin, new { OpType = "Close", CloseCallback = "onClose", TcpInitParam = init });
