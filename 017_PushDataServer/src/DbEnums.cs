@@ -27,7 +27,11 @@ namespace Push.Data.Server
         /// <summary>
         /// 只读
         /// </summary>
-        ReadOnly
+        ReadOnly,
+        /// <summary>
+        /// 读已提交
+        /// </summary>
+        ReadCommitted
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ namespace Push.Data
         /// <summary>
         /// 反序列化
         /// </summary>
-        public static T Deserialize<T>(string dataStr) => (T)iSerializer.Deserialize(dataStr, typeof(T));
+        public static T Deserialize<T>(this string dataStr) => (T)iSerializer.Deserialize(dataStr, typeof(T));
 
         /// <summary>
         /// 反序列化

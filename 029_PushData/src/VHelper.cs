@@ -37,6 +37,7 @@ namespace Push.Data
                     val = new VDecimal();
                     break;
                 case VType.Double:
+                case VType.Float:
                     val = new VDouble();
                     break;
                 case VType.DateTime:
@@ -93,7 +94,7 @@ namespace Push.Data
                 return vLong.GetNotNullDefault();
             else if (vType == VType.Decimal)
                 return vDecimal.GetNotNullDefault();
-            else if (vType == VType.Double)
+            else if (vType == VType.Double || vType == VType.Float)
                 return vDouble.GetNotNullDefault();
             else if (vType == VType.DateTime)
                 return vDateTime.GetNotNullDefault();
@@ -136,7 +137,7 @@ namespace Push.Data
                 case VType.Short: return typeof(short);
                 case VType.Long: return typeof(long);
                 case VType.Decimal: return typeof(decimal);
-                case VType.Double: return typeof(double);
+                case VType.Double: case VType.Float: return typeof(double);
                 case VType.DateTime: return typeof(DateTime);
                 case VType.String: return typeof(string);
                 case VType.Binary: return typeof(byte[]);
@@ -161,7 +162,7 @@ namespace Push.Data
                 return vLong.ChangeType(value);
             else if (vType == VType.Decimal)
                 return vDecimal.ChangeType(value);
-            else if (vType == VType.Double)
+            else if (vType == VType.Double || vType == VType.Float)
                 return vDouble.ChangeType(value);
             else if (vType == VType.DateTime)
                 return vDateTime.ChangeType(value);

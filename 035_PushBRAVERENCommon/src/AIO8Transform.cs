@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Push.BRAVEREN.Common.AIO75;
 using Push.Api2.Core;
 using Push.Api2.Server;
 using Push.Core;

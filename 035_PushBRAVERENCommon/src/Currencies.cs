@@ -6,7 +6,6 @@ using Push.Utils;
 using StringExtensions = Push.StringExternsions;
 using ArrayExtensions = Push.ArrayExternsions;
 
-using Push.Utils.Fast_JSON.Annotations;
 using Newtonsoft.Json;
 
 namespace Push.BRAVEREN.Common

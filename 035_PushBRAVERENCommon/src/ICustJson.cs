@@ -1,6 +1,5 @@
 using Push.Core;
 using Push.Data;
-using Push.Data.Attributes;
 using System;
 
 namespace Push.BRAVEREN.Common

@@ -1,6 +1,4 @@
 using Push.Data;
-using Push.Data.Attributes;
-using Push.Data.DataFlow;
 
 namespace Push.BRAVEREN.Common
 {

@@ -1,5 +1,4 @@
 using Push.Data;
-using Push.Data.Attributes;
 
 namespace Push.BRAVEREN.Common
 {

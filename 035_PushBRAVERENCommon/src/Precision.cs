@@ -4,7 +4,6 @@ using Push.Data;
 using Push.Data.Query;
 using StringExtensions = Push.StringExternsions;
 
-using Push.Utils.Fast_JSON.Annotations;
 using Newtonsoft.Json;
 
 namespace Push.BRAVEREN.Common

@@ -2,9 +2,8 @@ using Push.Core;
 using Push.Core.Caching;
 using Push.Utils;
 using System;
-using Push.Utils.Fast_JSON.Annotations;
 using ObjectExtensions = Push.ObjectExternsions;
-using DecimalExtensions = Push.Decimal_Externsions;
+using DecimalExtensions = Push.DecimalExternsions;
 using Newtonsoft.Json;
 
 namespace Push.BRAVEREN.Common

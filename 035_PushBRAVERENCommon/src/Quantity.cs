@@ -2,9 +2,8 @@ using System;
 using Push.Core;
 using Push.Core.Caching;
 using Push.Utils;
-using Push.Utils.Fast_JSON.Annotations;
 using ObjectExtensions = Push.ObjectExternsions;
-using DecimalExtensions = Push.Decimal_Externsions;
+using DecimalExtensions = Push.DecimalExternsions;
 
 namespace Push.BRAVEREN.Common
 {

@@ -18,7 +18,7 @@ namespace Push.BRAVEREN.Common
 		{
 			var table = DbModel.GetTable(tableId);
 			var sqlColumns = new List<SqlColumn>();
-			foreach(var column in table.Columns)
+			foreach(DbColumn column in table.Columns)
 			{
 				var c = new SqlColumn();
 				c.Name = column.Name;

@@ -36,7 +36,7 @@ namespace Push.BRAVEREN.Common
             //否则调用ISysDataProvider进行初始化，并进行缓存。
 
             return CustCachingFactory.Speed_GetOrCreate(
-                    MethodBase.GetCurrentMethod().GetClassMethod(),   // mainKey
+                    Reflections.GetClassMethod(MethodBase.GetCurrentMethod()),   // mainKey
                     R.Envir(115011001, "系统数据"), // subKey
                     provider)      // ICachingVersion 
                 .GetOrCreate<TData>(

@@ -3,7 +3,6 @@ using Push.Core;
 using Push.Utils;
 using Push.Data;
 using Push.Data.Query;
-using Push.Utils.Fast_JSON;
 using Newtonsoft.Json;
 
 using StringExtensions = Push.StringExternsions;
