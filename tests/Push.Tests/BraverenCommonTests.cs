@@ -117,6 +117,20 @@ namespace Push.Tests
         public bool Contains(string key) { lock (Items) return Items.ContainsKey(key); }
     }
 
+    /// <summary>The ERP model's code table, as the ERP server registers it in DbModel (by class name).</summary>
+    public class ABHshA : DbTable
+    {
+        public ABHshA() : base("ABHshA", "Default")
+        {
+            AddDbKey("HashField", DType.NVarChar, 30, DbKeyRule.Customer);
+            AddDbKey("HashKey", DType.NVarChar, 30, DbKeyRule.Customer);
+            AddDbKey("VID", DType.NVarChar, 30, DbKeyRule.Customer);
+            AddDbCol("VName", DType.NVarChar, 50);
+            AddDbCol("VLang", DType.NVarChar, 200);
+            AddDbCol("LineNum", DType.Int, 4);
+        }
+    }
+
     /// <summary>An ERP service built on a common contract, as the ERP server declares it.</summary>
     [ApiService("ParcelSync", "1.0")]
     public interface IApiParcelSync : IApiSyncData
@@ -141,6 +155,7 @@ namespace Push.Tests
             string connStr = Environment.GetEnvironmentVariable("PUSH_TEST_MYSQL")
                 ?? "Server=127.0.0.1;Port=3306;Database=push_test;Uid=push_test;Pwd=push_test";
             DbSetup.Connect(log, DbProvider.MySql, "push_test", DbHelper.BuildConnectionBuilder(DbProvider.MySql).NormalizeConnectionString(connStr));
+            DbModel.InitTables(typeof(ABHshA));
             Reg<IStringSerializer>(new NewtonsoftSerializer());
             Reg<ISessionService>(session);
             Reg<ISysDataProvider>(new ErpSysDataProvider());
@@ -156,20 +171,25 @@ namespace Push.Tests
 
         private static void NewParcelTable(params (int id, string code, decimal weight)[] rows)
         {
-            var t = DbModel.GetTable("T_Parcel");
-            var cols = t.Columns.Cast<DbColumn>().Select(c => new SqlColumn { Name = c.Name, Type = c.Type, Size = c.Size, Nullable = false }).ToArray();
-            var pk = new SqlPrimaryKey { Name = "PK_T_Parcel", Columns = t.DbKeys.Select(c => c.Name).ToArray() };
-            DbManager.Execute(dbConn =>
-            {
-                dbConn.ExecuteNonQuery(new DbCommand("DROP TABLE IF EXISTS `T_Parcel`"));
-                dbConn.ExecuteNonQuery(new DbCommand(DbHelper.GetSqlBuilder(dbConn.Provider).CreateTable("T_Parcel", pk, cols)));
-            });
+            NewTable("T_Parcel");
             foreach (var r in rows)
             {
                 var p = InfoCreater.NewInfo<ParcelInfo>();
                 p.ParcelId = r.id; p.BarCode = r.code; p.Weight = r.weight;
                 DbFactory.Create(p);
             }
+        }
+
+        private static void NewTable(string name)
+        {
+            var t = DbModel.GetTable(name);
+            var cols = t.Columns.Cast<DbColumn>().Select(c => new SqlColumn { Name = c.Name, Type = c.Type, Size = c.Size, Nullable = false }).ToArray();
+            var pk = new SqlPrimaryKey { Name = "PK_" + name, Columns = t.DbKeys.Select(c => c.Name).ToArray() };
+            DbManager.Execute(dbConn =>
+            {
+                dbConn.ExecuteNonQuery(new DbCommand("DROP TABLE IF EXISTS `" + name + "`"));
+                dbConn.ExecuteNonQuery(new DbCommand(DbHelper.GetSqlBuilder(dbConn.Provider).CreateTable(name, pk, cols)));
+            });
         }
 
         private static RecordInfo NewRecord(params RecordField[] fields) => new RecordInfo(new RecordSchema(fields));
@@ -272,6 +292,24 @@ namespace Push.Tests
             var ado = new SQLSettings { Syntax = SQLSyntax.ADO, SqlText = "select BarCode from T_Parcel where ParcelId = @Id" };
             ado.Parameters.Add(new ValueParameter("Id", VType.Int) { Value = 2 });
             Assert.Equal("JT0002", SQLHelper.ExecuteScalar(ado));
+        }
+
+        // J7: a code table read as a dropdown lookup (value, text) in its line order.
+        [Fact]
+        public void CodeTableLookupListsItsValuesInLineOrder()
+        {
+            NewTable("ABHshA");
+            foreach (var row in new[] { ("PCS", "Piece", 2), ("BOX", "Box", 1), ("KG", "Kilo", 3) })
+            {
+                DbManager.ExecuteNonQuery(new DbCommand("insert into ABHshA (HashField, HashKey, VID, VName, VLang, LineNum) values (@f, @k, @v, @n, '', @l)",
+                    new[] { new DbParameter("@f", DType.NVarChar, "Unit"), new DbParameter("@k", DType.NVarChar, row.Item1 == "KG" ? "W" : "DF"),
+                        new DbParameter("@v", DType.NVarChar, row.Item1), new DbParameter("@n", DType.NVarChar, row.Item2), new DbParameter("@l", DType.Int, row.Item3) }));
+            }
+
+            var lookup = LookupFactory.Create("Unit");
+            Assert.Equal(new[] { "BOX", "PCS" }, lookup.Data.Rows.Cast<DataRow>().Select(r => (string)r["VID"]).ToArray());
+            Assert.Equal("Piece", lookup.GetTextByValue("PCS"));
+            Assert.Equal("Kilo", LookupFactory.Create("Unit", "W").GetTextByValue("KG"));
         }
 
         // J3: key criteria built from the table and a key value, then a delete by them.
