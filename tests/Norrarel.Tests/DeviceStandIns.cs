@@ -38,11 +38,12 @@ namespace Norrarel.Tests
                 foreach (var j in json) p.StandardInput.WriteLine(j);
                 p.StandardInput.Close();
                 var calls = new List<string>();
-                string line;
-                while ((line = p.StandardOutput.ReadLine()) != null)
-                    if (line.StartsWith("callback: ")) calls.Add(line.Substring(10));
-                p.WaitForExit(10000);
-                return calls;
+                p.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("callback: ")) lock (calls) calls.Add(e.Data.Substring(10)); };
+                p.BeginOutputReadLine();
+                // A plug-in that leaves its window open keeps the host running, as under Electron: stop it after a while.
+                if (!p.WaitForExit(8000)) Stop(p);
+                p.WaitForExit(5000);
+                lock (calls) return new List<string>(calls);
             }
         }
     }
