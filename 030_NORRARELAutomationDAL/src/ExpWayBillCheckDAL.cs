@@ -108,7 +108,7 @@ namespace NORRAREL.Automation.DAL
                 new SQLiteParameter("@EXTEND5", dataUpload.EXTEND5),
                 new SQLiteParameter("@EXTEND6", dataUpload.EXTEND6),
                 new SQLiteParameter("@protocolType", dataUpload.protocolType),
-                new SQLiteParameter("@retryCount", 0)
+                new SQLiteParameter("@retryCount", (object)0)
             };
             int result =  SQLiteHelper.ExecuteNonQuery(sql, parameters);
             int tickCountAfter = Environment.TickCount;
@@ -806,7 +806,7 @@ namespace NORRAREL.Automation.DAL
                 // skipped.
                 if (bNeedDelete)
                 {
-                    string strDbFileFullName = ConfigurationManager.AppSettings["ConfigRelativePath"].ToString() + "data\\codevision_newest.db";
+                    string strDbFileFullName = (ConfigurationManager.AppSettings["ConfigRelativePath"].ToString() + "data\\codevision_newest.db").Replace('\\', Path.DirectorySeparatorChar);
                     if (File.Exists(strDbFileFullName))
                     {
                         File.Delete(strDbFileFullName);

@@ -46,6 +46,8 @@ namespace NORRAREL.Automation.DAL
                     dbDirectory = ConfigurationManager.AppSettings["ConfigRelativePath"].ToString() + dbDirectory;
                     dbPath = ConfigurationManager.AppSettings["ConfigRelativePath"].ToString() + dbPath;
                 }
+                dbDirectory = dbDirectory.Replace('\\', Path.DirectorySeparatorChar);
+                dbPath = dbPath.Replace('\\', Path.DirectorySeparatorChar);
 
                 //创建目录
                 if (!Directory.Exists(dbDirectory))

@@ -82,6 +82,8 @@ namespace NORRAREL.Automation.DAL
                     dbDirectoryPath = ConfigurationManager.AppSettings["ConfigRelativePath"].ToString() + dbDirectoryPath;
                     dbFilePath = ConfigurationManager.AppSettings["ConfigRelativePath"].ToString() + dbFilePath;
                 }
+                dbDirectoryPath = dbDirectoryPath.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+                dbFilePath = dbFilePath.Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 //如果不存在数据库目录，则创建一个
                 if (!System.IO.Directory.Exists(dbDirectoryPath))
                 {

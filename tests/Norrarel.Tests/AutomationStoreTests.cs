@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using NORRAREL.Automation.DAL;
+using NORRAREL.Automation.Model.DBModel;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    // The local SQLite store (030) in a folder made afresh for the run: the program's own
+    // ConfigRelativePath setting (App.config) puts data/codevision_newest.db under it. One static
+    // connection: all in one collection.
+    [CollectionDefinition("AutomationStore")]
+    public class AutomationStoreCollection { }
+
+    [Collection("AutomationStore")]
+    public class AutomationStoreTests
+    {
+        public static readonly string Folder = Path.GetFullPath(ConfigurationManager.AppSettings["ConfigRelativePath"].Replace('\\', Path.DirectorySeparatorChar));
+
+        static AutomationStoreTests()
+        {
+            if (Directory.Exists(Folder))
+            {
+                Directory.Delete(Folder, true);
+            }
+            SQLiteHelper.Init();
+        }
+
+        public static ExpWayBillCheckModel Row(string waybillNo, int opCode, int executeSubject, DateTime created)
+        {
+            string time = created.ToString("yyyy-MM-dd HH:mm:ss.fff");
+            return new ExpWayBillCheckModel
+            {
+                Id = Guid.NewGuid().ToString(), WaybillNo = waybillNo, OpCode = opCode, Request = "{}", Status = 0, Response = "",
+                ExecuteSubject = executeSubject, ModifyTime = time, CreateTime = time, DeviceType = "0", EXTEND1 = "0", EXTEND6 = "", protocolType = 0
+            };
+        }
+
+        [Fact]
+        public void TheStoreIsOneFileInTheDataFolderUnderTheRelativePath()
+        {
+            Assert.True(File.Exists(Path.Combine(Folder, "data", "codevision_newest.db")));
+            Assert.Equal(1, SQLiteHelper.SearchResult("select count(*) from sqlite_master where name = 't_exp_waybill_check_9'"));
+        }
+
+        [Fact]
+        public void ABagLabelPrintedOnceIsFoundAsPrinted()
+        {
+            string bagNo = "B" + DateTime.Now.Ticks;
+            Assert.False(ExpWayBillCheckDAL.IsBagNoPrinted(bagNo));
+
+            Assert.True(ExpWayBillCheckDAL.InsertBagPrintDetail(bagNo, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), 1, 1, "虚拟包签打印成功"));
+
+            Assert.True(ExpWayBillCheckDAL.IsBagNoPrinted(bagNo));
+            Assert.False(ExpWayBillCheckDAL.IsBagNoPrinted("O'" + bagNo));
+        }
+
+        [Fact]
+        public void ABagPrintCountIsKeptOncePerOrgPackageAndProductType()
+        {
+            string org = "S" + DateTime.Now.Ticks;
+            ExpBagPrintNumber Count(int n) => new ExpBagPrintNumber { UnbagOrgCode = org, UnbagOrgName = "上海", PackageName = "大包", PackageType = "1", ProductType = "P1", KeyData = "k", FirstCode = "9", PrintNum = n };
+
+            ExpWayBillCheckDAL.InsertBagPrintNumberRecord(new List<ExpBagPrintNumber> { Count(3) });
+            ExpWayBillCheckDAL.InsertBagPrintNumberRecord(new List<ExpBagPrintNumber> { Count(5) });
+
+            var found = ExpWayBillCheckDAL.SearchBagPrintNumberRecord(new List<ExpBagPrintNumber> { Count(0), new ExpBagPrintNumber { UnbagOrgCode = "none", PackageType = "1", ProductType = "P1" } });
+            Assert.Equal(5, Assert.Single(found).PrintNum);
+        }
+
+        [Fact]
+        public void AWaitingCheckRowIsRetriedUntilItsStatusChanges()
+        {
+            string waybillNo = DateTime.Now.Ticks + "7";
+            var row = Row(waybillNo, 171, 0, DateTime.Now.AddMinutes(-10));
+            Assert.Equal(1, ExpWayBillCheckDAL.InsertExpWayBillCheck(row));
+            Assert.Equal(0, ExpWayBillCheckDAL.InsertExpWayBillCheck(Row(waybillNo, 171, 0, DateTime.Now)));
+            var young = Row(DateTime.Now.Ticks + "7", 171, 0, DateTime.Now);
+            ExpWayBillCheckDAL.InsertExpWayBillCheck(young);
+
+            var waiting = ExpWayBillCheckDAL.QueryCompensate(7);
+            Assert.Contains(waiting, r => r.Id == row.Id);
+            Assert.DoesNotContain(waiting, r => r.Id == young.Id);
+
+            row.Status = 1;
+            row.ModifyTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
+            Assert.Equal(1, ExpWayBillCheckDAL.UpdateExpWayBillCheck(row));
+            Assert.DoesNotContain(ExpWayBillCheckDAL.QueryCompensate(7), r => r.Id == row.Id);
+        }
+
+        [Fact]
+        public void ADeviceStatusWaitsForUploadUntilMarkedSent()
+        {
+            string saveTime = DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd HH:mm:ss");
+            Assert.Equal(1, ExpWayBillCheckDAL.InsertDeviceStatusData(new ExpDeviceStatusModel { Id = Guid.NewGuid().ToString(), SaveTime = saveTime, Status = 1, Request = "{}", Response = "" }));
+            Assert.Contains(ExpWayBillCheckDAL.QueryCompensateForDeviceStatus(), r => r.SaveTime == saveTime);
+
+            ExpWayBillCheckDAL.UpdateDeviceStatusStatus("0", saveTime);
+
+            Assert.DoesNotContain(ExpWayBillCheckDAL.QueryCompensateForDeviceStatus(), r => r.SaveTime == saveTime);
+        }
+    }
+}
