@@ -10,15 +10,13 @@ using System.Web.Script.Serialization;
 using BizEntity;
 using common;
 using HttpTransport;
+using R02TZService = HttpTransport.R02TZService;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NORRAREL.Automation.DAL;
 using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.DBModel;
 using NORRAREL.Automation.Model.HttpModel;
-using NORRAREL.Automation.Model.Model;
-using NORRAREL.Automation.Model.OCXModel;
-using NORRAREL.Automation.Model.OCXResultModel;
 
 namespace NORRAREL.Automation.Business
 {
@@ -71,6 +69,10 @@ namespace NORRAREL.Automation.Business
             ExpWayBillCheckQueue = new QueueHelp<ExpWayBillCheckQueueEntity>();
             InitSoundPath();
             DequeueFacade();
+            OperationCountBLL.OperationCountFacade();
+            ExceptionBLL.ExceptionFacade();
+            ExceptionHandingTimeBLL.ExceptionHandingTimeFacade();
+            DeviceStatusUploadBLL.DeviceStatusFacade();
         }
 
         /// <summary>
@@ -616,7 +618,7 @@ namespace NORRAREL.Automation.Business
                                 Request = DataConvertHelper.SerializeObject(dataUploadQueueEntity.Request),
                                 WaybillNo = dataUploadQueueEntity.WaybillNo,
                                 Response = "",
-                                Status = (int) LocalOpStatus.NotUpload,
+                                Status = (int) UploadStateEnum.NotUpload,
                                 OpCode = (int) dataUploadQueueEntity.OpCode,
                                 DeviceType = dataUploadQueueEntity.devType,
                                 protocolType = GlobalCommonConfig.isCrossBelt ? int.Parse(dataUploadQueueEntity.protocolType) : 0,
@@ -640,7 +642,7 @@ namespace NORRAREL.Automation.Business
                                 Id = dataUploadQueueEntity.Id,
                                 ModifyTime = DateTime.Now.ToStringByDateTimeFFF(),
                                 Response = DataConvertHelper.SerializeObject(model.Response),
-                                Status = model?.Code == "-999" ? (int)LocalOpStatus.NotUpload : (int)LocalOpStatus.Fail,
+                                Status = model?.Code == "-999" ? (int)UploadStateEnum.NotUpload : (int)UploadStateEnum.Fail,
                                 DeviceType = dataUploadQueueEntity.devType
                             };
 

@@ -40,7 +40,7 @@ namespace NORRAREL.Automation.Business
                     Request = DataConvertHelper.SerializeObject(baseOperationCountEntity.request),//参数：对象类型：{xsd:string} 请求内容
                     WaybillNo = baseOperationCountEntity.request.waybillNo,//参数：对象类型：{xsd:string} 订单号
                     Response = "",//参数：对象类型：{xsd:string} 响应内容
-                    Status = (int)UploadTaskStatus.waitted,//参数：对象类型：{xsd:byte} 任务状态（0 等待上报 1 上报成功 2 任务异常 3 异常达到上限）
+                    Status = (int)UploadStateEnum.Wait,//参数：对象类型：{xsd:byte} 任务状态（0 等待上报 1 上报成功 2 任务异常 3 异常达到上限）
                     OpCode = baseOperationCountEntity.request.opCode,//参数：对象类型：{xsd:int} 操作码
                     DeviceType = baseOperationCountEntity.request.devType,//参数：对象类型：{xsd:byte} 设备类型（0pc 1pad）
                     protocolType = 0,//参数：对象类型：{xsd:int unbounded} 协议类型
@@ -107,7 +107,7 @@ namespace NORRAREL.Automation.Business
                                         Request = DataConvertHelper.SerializeObject(baseOperationCountEntity.request),//参数：对象类型：{xsd:string} 请求内容
                                         WaybillNo = baseOperationCountEntity.request.waybillNo,//参数：对象类型：{xsd:string} 订单号
                                         Response = "",//参数：对象类型：{xsd:string} 响应内容
-                                        Status = (int)UploadTaskStatus.waitted,//参数：对象类型：{xsd:byte} 任务状态（0 等待上报 1 上报成功 2 任务异常 3 异常达到上限）
+                                        Status = (int)UploadStateEnum.Wait,//参数：对象类型：{xsd:byte} 任务状态（0 等待上报 1 上报成功 2 任务异常 3 异常达到上限）
                                         OpCode = baseOperationCountEntity.request.opCode,//参数：对象类型：{xsd:int} 操作码
                                         DeviceType = baseOperationCountEntity.request.devType,//参数：对象类型：{xsd:byte} 设备类型（0pc 1pad）
                                         protocolType = 0,//参数：对象类型：{xsd:int unbounded} 协议类型

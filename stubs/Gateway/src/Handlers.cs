@@ -73,6 +73,8 @@ namespace Gateway
             {
                 Handle(path, req => { Store(path, req); return Ok(new JObject { { "serverTime", Now() } }); });
             }
+            // The exception report is answered as the client reads it (BaseResponse<string>): the server time as text.
+            Handle("/Norrarel_Monitor/automation/unusualExpress", req => { Store("/Norrarel_Monitor/automation/unusualExpress", req); return Ok(Now().ToString()); });
         }
 
         private static JObject Body(JToken request)
