@@ -20,9 +20,8 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // The upload queues (031) against the gateway stand-in in-process on a free port, with the local
-    // store of AutomationStoreTests. The gateway addresses, the operator and the store are static
-    // state: same collection (HttpTransportTests sets the same addresses).
-    [Collection("AutomationStore")]
+    // store of AutomationStoreTests.
+    [Collection("Gateway")]
     public class AutomationBusinessTests : IDisposable
     {
         private const string OperationTotals = "/Norrarel_Monitor/Adapter/operationTotals";

@@ -9,13 +9,14 @@ using Xunit;
 
 namespace Norrarel.Tests
 {
-    // The local SQLite store (030) in a folder made afresh for the run: the program's own
-    // ConfigRelativePath setting (App.config) puts data/codevision_newest.db under it. One static
-    // connection: all in one collection.
-    [CollectionDefinition("AutomationStore")]
-    public class AutomationStoreCollection { }
+    // Static state shared by the gateway client and the upload queues: the gateway addresses, the
+    // operator, the clock offset and the local store. Their test classes run one after another.
+    [CollectionDefinition("Gateway")]
+    public class GatewayCollection { }
 
-    [Collection("AutomationStore")]
+    // The local SQLite store (030) in a folder made afresh for the run: the program's own
+    // ConfigRelativePath setting (App.config) puts data/codevision_newest.db under it.
+    [Collection("Gateway")]
     public class AutomationStoreTests
     {
         public static readonly string Folder = Path.GetFullPath(ConfigurationManager.AppSettings["ConfigRelativePath"].Replace('\\', Path.DirectorySeparatorChar));
