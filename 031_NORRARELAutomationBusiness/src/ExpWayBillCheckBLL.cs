@@ -86,7 +86,7 @@ namespace NORRAREL.Automation.Business
                 // under the Sound folder of the application base directory. A missing config entry
                 // yields just that folder path, which is not empty, so the IsNullOrEmpty checks in
                 // the Play methods will not catch it.
-                string localPath = System.AppDomain.CurrentDomain.BaseDirectory + "Sound\\";
+                string localPath = (System.AppDomain.CurrentDomain.BaseDirectory + "Sound\\").Replace('\\', Path.DirectorySeparatorChar);
                 // 获取声音路径
                 if (!File.Exists(ToolsSystemConfig.GetConfig().NoticeVoiceConifg.NoticeVoices.SingleOrDefault(m => m.NoticeVoice_Type == NoticeVoiceType.Successful)?.NoticeVoicePath))
                 {
