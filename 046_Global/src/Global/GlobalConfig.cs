@@ -3,8 +3,9 @@ namespace Global
     using common;
     using HttpTransport;
     using HttpTransport.DataService;
-    using HttpTransport.DataService.GetOffDataService;
-    using HttpTransport.DataService.PrintManagementService;
+    using static HttpTransport.DataService.GetOffDataService;
+    using static HttpTransport.DataService.PrintManagementService;
+    using DalreNo.TcpClient;
     using Microsoft.CSharp.RuntimeBinder;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
@@ -23,6 +24,7 @@ namespace Global
     /// Process-wide static settings for the station. Every member is static and unsynchronised, and
     /// the static constructor sets defaults and then loads the local address and paths.
     /// </summary>
+    [GlobalDataAspect]
     public class GlobalConfig
     {
         private static string _LocalMac;
