@@ -4,7 +4,6 @@ using MyWebSocket;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
-using NORRAREL.Automation.Model.BLL;
 using NORRAREL.Automation.Model.HttpModel;
 
 namespace MyWebSocket
@@ -27,6 +26,7 @@ namespace MyWebSocket
         [Obsolete("4.1.7版本正式删除")]
         public static void DeviceStatusInfoEnqueue(CameraInfoRequest cameraInfoRequest)
         {
+            QueueDeviceStatus.Enqueue(cameraInfoRequest);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace MyWebSocket
 
         private WebSocket wsThreeSegmentCodeSocket;
         private WebSocket ThreeSegmentMainMonitorSocket;
-        private MyTcpSocket _myTcpSocket;
+        private DalreNo.TcpClient.MyTcpSocket _myTcpSocket;
 
         private string SessionID_ThreeSegmentCode = ""; //websocket链接后返回的ID来自打包网关
         private DateTime tsDateTimeSend = DateTime.Now;
@@ -414,7 +414,7 @@ namespace MyWebSocket
 
         /// <summary>
         /// TCP variant of the three-segment-code heartbeat. It lazily creates the socket from
-        /// GlobalData.ThreeCodeIpAndPort and returns early until that is available.
+        /// GlobalConfig.WcsGatewayIpPort and returns early until that is available.
         /// </summary>
         private void ThreeSegmentCodeQueryJGConnectState_V2()
         {
@@ -432,13 +432,13 @@ namespace MyWebSocket
 
                     if (_myTcpSocket == null)
                     {
-                        if (GlobalData.ThreeCodeIpAndPort == null)
+                        if (GlobalConfig.WcsGatewayIpPort == null)
                         {
                             LogHelper.WriteLog("三段码网关心跳数据缺失，暂时无法处理心跳");
                             return;
                         }
 
-                        _myTcpSocket = new MyTcpSocket(GlobalData.ThreeCodeIpAndPort);
+                        _myTcpSocket = new DalreNo.TcpClient.MyTcpSocket(GlobalConfig.WcsGatewayIpPort);
                         _myTcpSocket.Title = "三段码";
                         _myTcpSocket.ReceiveData = (str) =>
                         {
@@ -453,7 +453,7 @@ namespace MyWebSocket
                         {
                             SetThreeSegmentCodeConnectStatus(2);
                         };
-                        _myTcpSocket.Init();
+                        _myTcpSocket.Connect();
                     }
 
                     var info = new

@@ -118,6 +118,13 @@ namespace MyWebSocket
     }
 
     /// <summary>
+    /// 心跳消息体（心跳不带内容）
+    /// </summary>
+    public struct Get_Connect_Body
+    {
+    }
+
+    /// <summary>
     /// 连接返回数据
     /// </summary>
     public struct Get_Connect_Return

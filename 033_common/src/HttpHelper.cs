@@ -38,5 +38,21 @@ namespace common
                 return new BaseResponse<T> { respcode = "-999", respMessage = ex.Message };
             }
         }
+
+        /// <summary>
+        /// The gateway address (ip:port) a service goes to: the monitor gateway for the monitor
+        /// server, otherwise the business gateway in use (main or backup).
+        /// </summary>
+        public static string GetServerIP(ServiceInterfaceEnum service)
+        {
+            var config = ToolsSystemConfig.GetConfig();
+            if (service == ServiceInterfaceEnum.ProjectMonitorSAP)
+            {
+                return config.MonitorConfig.MonitorIP + ":" + config.MonitorConfig.MonitorPort;
+            }
+            return config.ServerConfig.ServerState == 1
+                ? config.ServerConfig.ServerIP + ":" + config.ServerConfig.ServerPort
+                : config.ServerConfig.ServerBackIP + ":" + config.ServerConfig.ServerBackPort;
+        }
     }
 }

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
+using WebSocketSharp.Net;
 using System.Text;
 using System.Threading;
 
@@ -36,6 +36,7 @@ namespace Gateway
         {
             Data = data;
             RegisterHandlers();
+            RegisterSockets();
         }
 
         /// <summary> A server over the seed data file. </summary>
@@ -69,6 +70,7 @@ namespace Gateway
                 listener.Close();
             }
             listeners.Clear();
+            CloseSockets();
         }
 
         private void Serve(HttpListener listener)
@@ -84,7 +86,7 @@ namespace Gateway
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                ThreadPool.QueueUserWorkItem(_ => { if (!AcceptSocket(context)) Answer(context); });
             }
         }
 
