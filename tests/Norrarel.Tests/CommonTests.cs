@@ -18,6 +18,7 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // Static state (log files, settings singletons, clock offset): all in one class.
+    [Collection("Gateway settings")]
     public class CommonTests
     {
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;

@@ -170,8 +170,6 @@ namespace Gateway
                 sockets.Add(socket);
             }
             Console.WriteLine("{0:HH:mm:ss.fff} websocket {1}", DateTime.Now, socket.Path);
-            // The session starts with the answer a heartbeat gets, which gives the client its session id.
-            Send(socket, HeartbeatAnswer(socket));
             return true;
         }
 
@@ -180,13 +178,16 @@ namespace Gateway
             return new JObject { { "mac", socket.Mac }, { "type", 2 }, { "gatewayType", socket.GatewayType }, { "sessionId", socket.SessionId }, { "data", new JObject { { "serverConnectFlag", "1" } } } };
         }
 
-        /// <summary> A heartbeat (type 2) is answered; anything else (device status…) is stored under the socket's path. </summary>
+        /// <summary>
+        /// A heartbeat (type 2) is answered with the socket's session id, which the client sends
+        /// back in its next heartbeat; anything else (device status…) is stored under the socket's path.
+        /// </summary>
         private void Received(ClientSocket socket, string text)
         {
             try
             {
                 var message = JObject.Parse(text);
-                if (string.Concat(message["type"]) == "2")
+                if (message.Value<string>("type") == "2")
                 {
                     socket.Heartbeats++;
                     socket.LastHeartbeat = message;
