@@ -42,6 +42,7 @@ namespace Norrarel.Tests
             config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
             config.ServerConfig.ServerState = 1;
             MyHttpTransport.RefreshServerIpAndPort();
+            ServiceConfigHelper.InitServerMonitorIP();
         }
 
         public void Dispose()
@@ -216,6 +217,42 @@ namespace Norrarel.Tests
             Assert.Equal("AA-04", sent.Value<string>("mac"));
             Assert.Equal(1765600000000, sent["body"].Value<long>("curTime"));
             Assert.Equal("CC-01", sent["body"]["camList"][0].Value<string>("camMac"));
+        }
+
+        [Fact]
+        public void LogNamesAndTheChosenLogsAreUploadedWhenTheMonitorGatewayAsks()
+        {
+            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "upload-" + Guid.NewGuid().ToString("N") + ".log");
+            File.WriteAllText(log, "a log line");
+            string cwd = Environment.CurrentDirectory;
+            // The program runs in its own folder; the log folders are named relative to it.
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try
+            {
+                var client = NewClient();
+                client.RegisterDeviceMonitorConnectCallBack(connected => { });
+                client.StartDeviceMonitorWebSocket(Url("AA-06", 3), "AA-06");
+                Socket("AA-06", 3);
+
+                gateway.Push("AA-06", 0, new JObject { { "mac", "AA-06" }, { "type", 11 }, { "data", new JObject { { "status", "1" } } } }, 3);
+                WaitFor(() => gateway.UploadsOf("/Norrarel_MonitorServer/log/uploadNames").Count == 1);
+                gateway.Push("AA-06", 0, new JObject { { "mac", "AA-06" }, { "type", 11 }, { "data", new JObject { { "status", "2" }, { "fileNames", log + ",/etc/passwd" } } } }, 3);
+                WaitFor(() => gateway.UploadsOf("/Norrarel_MonitorServer/log/uploadZip").Count == 1);
+
+                var names = gateway.UploadsOf("/Norrarel_MonitorServer/log/uploadNames")[0].Body;
+                Assert.Contains(Path.GetFileName(log), names.Value<string>("fileNames"));
+                var zip = gateway.UploadsOf("/Norrarel_MonitorServer/log/uploadZip")[0].Body;
+                Assert.Equal("1", zip.Value<string>("deviceType"));
+                Assert.Equal("logs.zip", zip["file"].Value<string>("fileName"));
+                // Only files of the log listing go into the zip.
+                Assert.Single(zip["file"]["entries"]);
+                Assert.EndsWith(Path.GetFileName(log), zip["file"]["entries"][0].Value<string>());
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                File.Delete(log);
+            }
         }
 
         [Fact]

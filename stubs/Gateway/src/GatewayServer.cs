@@ -86,7 +86,7 @@ namespace Gateway
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => { if (!AcceptSocket(context)) Answer(context); });
+                ThreadPool.QueueUserWorkItem(_ => { if (!AcceptSocketOrForm(context)) Answer(context); });
             }
         }
 

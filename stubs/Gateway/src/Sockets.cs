@@ -141,10 +141,15 @@ namespace Gateway
             return targets.Count;
         }
 
-        /// <summary> Takes a websocket request on a client path; false for a plain HTTP request. </summary>
-        private bool AcceptSocket(HttpListenerContext context)
+        /// <summary> Takes a websocket request on a client path or a form upload; false for a JSON request. </summary>
+        private bool AcceptSocketOrForm(HttpListenerContext context)
         {
             requestPort = context.Request.Url.Port;
+            if ((context.Request.ContentType ?? "").StartsWith("multipart/form-data"))
+            {
+                AnswerForm(context);
+                return true;
+            }
             if (!context.Request.IsWebSocketRequest)
             {
                 return false;
@@ -236,6 +241,54 @@ namespace Gateway
                 tcpClients.ForEach(c => c.Close());
                 tcpClients.Clear();
             }
+        }
+
+        /// <summary>
+        /// A multipart form upload (the log zip): its fields are stored under the path, a file as
+        /// its name, size and, for a zip, the names of the files in it.
+        /// </summary>
+        private void AnswerForm(HttpListenerContext context)
+        {
+            var latin1 = Encoding.GetEncoding(28591);
+            string boundary = "--" + context.Request.ContentType.Split(new[] { "boundary=" }, StringSplitOptions.None)[1].Trim('"');
+            string text;
+            using (var reader = new System.IO.StreamReader(context.Request.InputStream, latin1))
+            {
+                text = reader.ReadToEnd();
+            }
+            var form = new JObject();
+            foreach (var part in text.Split(new[] { boundary }, StringSplitOptions.None).Skip(1).Where(p => !p.StartsWith("--")))
+            {
+                int split = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                string head = part.Substring(0, split);
+                byte[] content = latin1.GetBytes(part.Substring(split + 4, part.Length - split - 6));
+                string name = Regex.Match(head, "name=\"([^\"]*)\"").Groups[1].Value;
+                var file = Regex.Match(head, "filename=\"([^\"]*)\"");
+                if (!file.Success)
+                {
+                    form[name] = Encoding.UTF8.GetString(content);
+                    continue;
+                }
+                var entries = new JArray();
+                try
+                {
+                    using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(content)))
+                    {
+                        zip.Entries.ToList().ForEach(e => entries.Add(e.FullName));
+                    }
+                }
+                catch (Exception)
+                {
+                }
+                form[name] = new JObject { { "fileName", file.Groups[1].Value }, { "size", content.Length }, { "entries", entries } };
+            }
+            Store(context.Request.Url.AbsolutePath, form);
+            var bytes = Encoding.UTF8.GetBytes(Ok(new JObject { { "serverTime", Now() } }).ToString(Formatting.None));
+            context.Response.ContentType = "application/json;charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+            Console.WriteLine("{0:HH:mm:ss.fff} form {1} -> 000", DateTime.Now, context.Request.Url.AbsolutePath);
         }
 
         #region TCP channels
