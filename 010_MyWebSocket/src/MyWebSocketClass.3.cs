@@ -612,7 +612,7 @@ namespace MyWebSocket
             // triggers the first device upload nor reports connected.
             if (string.Concat(jsData["type"], string.Empty) == "8")
             {
-                string displayAreaNew = string.Concat(jsData["electronicScreenFieldValue"]);
+                string displayAreaNew = string.Concat(jsData["electronicScreenFieldValue"], string.Empty);
                 RankingListEntity displayRankAreaNew = new RankingListEntity();
                 foreach (JProperty item in ((JObject)JsonConvert.DeserializeObject(strMessage)).Value<JObject>("data").Properties())
                 {

@@ -18,7 +18,7 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // Static state (log files, settings singletons, clock offset): all in one class.
-    [Collection("Gateway settings")]
+    [Collection("Station state")]
     public class CommonTests
     {
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;

@@ -8,6 +8,7 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // 046 Global: process-wide static state, all in one class.
+    [Collection("Station state")]
     public class GlobalTests
     {
         [Fact]

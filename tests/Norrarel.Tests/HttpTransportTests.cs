@@ -12,7 +12,7 @@ namespace Norrarel.Tests
 {
     // The client's gateway calls (049) against the gateway stand-in, started in-process on a free
     // port. The gateway address is static state: all in one class.
-    [Collection("Gateway settings")]
+    [Collection("Station state")]
     public class HttpTransportTests : IDisposable
     {
         private readonly GatewayServer gateway;

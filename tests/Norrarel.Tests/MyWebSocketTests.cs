@@ -18,8 +18,9 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // The gateway links (010) against the gateway stand-in, started in-process on free ports. The
-    // gateway settings, the server flags and the screen hooks are static: all in one collection.
-    [Collection("Gateway settings")]
+    // gateway settings, the server flags, the screen hooks, the station's mac and the working folder
+    // are static: one collection with the other tests that touch them.
+    [Collection("Station state")]
     public class MyWebSocketTests : IDisposable
     {
         private readonly GatewayServer gateway;
@@ -65,6 +66,8 @@ namespace Norrarel.Tests
             config.ServerConfig.ServerState = 1;
             MyWebSocketClass.DisplayUnloader = null;
             MyWebSocketClass.WebSocketDataSend = null;
+            MyWebSocketClass.DisplayOrder = null;
+            MyWebSocketClass.DisplayRankList = null;
         }
 
         private static int FreePort()
@@ -156,6 +159,84 @@ namespace Norrarel.Tests
             var layer = Take(layers);
             Assert.Equal("YT1000000001", layer.wayBillNo);
             Assert.Equal("1", layer.soundFloor);
+        }
+
+        [Fact]
+        public void RankAfterAnOperationAndKickOutAfterALoginElsewhereReachTheirCallbacks()
+        {
+            var ranks = new BlockingCollection<RankInfo>();
+            var kickOuts = new BlockingCollection<KickOutResult>();
+            string mac = "AA-07";
+            Global.GlobalConfig.LocalMac = mac;
+            var client = NewClient();
+            client.RegisterRankCallBack(ranks.Add);
+            client.RegisterKickOutCallback(kickOuts.Add);
+            client.StartWebSocket(Url(mac), mac);
+            Socket(mac);
+            var facade = new HttpFacade();
+
+            facade.HttpPostCommon<BaseRequest<JObject>, BaseResponse<JObject>>(new BaseRequest<JObject> { devMac = mac, devType = "0", body = new JObject { { "waybillNo", "YT1000000001" }, { "opCode", "131" }, { "userName", "zhangsan" } } }, ServiceInterfaceEnum.Aboard);
+            var rank = Take(ranks);
+            Assert.Equal(1, rank.sumTotal);
+            Assert.Equal(1, rank.rank);
+            Assert.Equal("zhangsan", rank.clientName);
+
+            Assert.True(facade.Login(new BaseRequest<LoginRequest> { devMac = mac, devType = "0", body = new LoginRequest { userName = "zhangsan", password = "123456", mac = mac } }).isSuccess);
+            Assert.True(facade.Login(new BaseRequest<LoginRequest> { devMac = "BB-99", devType = "0", body = new LoginRequest { userName = "zhangsan", password = "123456", mac = "BB-99" } }).isSuccess);
+            var kickOut = Take(kickOuts);
+            Assert.Equal(mac, kickOut.mac);
+            Assert.Equal("BB-99", kickOut.data.deviceNo);
+        }
+
+        [Fact]
+        public void ThreeSegmentCodeLinkKeepsItsSessionAndTakesTheChute()
+        {
+            var states = new BlockingCollection<int>();
+            var chutes = new BlockingCollection<Return_Port_Websocket>();
+            var client = NewClient();
+            client.RegisterThreeSegmentCodeConnectCallBack(states.Add);
+            client.ThreeSegmentCodeRegisterPortCallBack(chutes.Add);
+            client.StartThreeSegmentCodeWebSocket(Url("AA-08", 2), "AA-08");
+            var socket = Socket("AA-08", 2);
+
+            client.ThreeSegmentCodeQueryJGConnectState(null, null);
+            Assert.Equal(0, Take(states));
+            client.ThreeSegmentCodeQueryJGConnectState(null, null);
+            WaitFor(() => socket.Heartbeats == 2);
+            Assert.Equal(socket.SessionId, socket.LastHeartbeat.Value<string>("sessionId"));
+            Assert.Equal(2, socket.LastHeartbeat.Value<int>("gatewayType"));
+
+            new HttpFacade().DwsSortQueryNew(new BaseRequest<DwsSortQueryRequest> { devMac = "AA-08", devType = "0", body = new DwsSortQueryRequest { wayBillNo = "YT1000000002" } });
+            var chute = Take(chutes);
+            Assert.Equal("YT1000000002", chute.data.wayBillNo);
+            Assert.Equal(21, chute.data.latticeNo);
+        }
+
+        [Fact]
+        public void ScreenPushOfTheMonitorGatewayShowsOrdersAndTheRanking()
+        {
+            var orders = new BlockingCollection<string>();
+            var rankings = new BlockingCollection<Tuple<NORRAREL.Automation.Model.BusinessModel.RankingListEntity, string>>();
+            MyWebSocketClass.DisplayOrder = orders.Add;
+            MyWebSocketClass.DisplayRankList = (entity, field) => rankings.Add(Tuple.Create(entity, field));
+            var client = NewClient();
+            client.RegisterDeviceMonitorConnectCallBack(connected => { });
+            client.StartDeviceMonitorWebSocket(Url("AA-09", 3), "AA-09");
+            Socket("AA-09", 3);
+
+            gateway.Push("AA-09", 0, new JObject
+            {
+                { "mac", "AA-09" }, { "type", 8 }, { "electronicScreenFieldValue", "avgEfficiency" },
+                { "data", new JObject { { "0", "1号口 苏-南京 12件" }, { "avgEfficiency", "320" }, { "avgEfficiencyRank", "3" }, { "wholeTopEfficiency", "oops" } } }
+            }, 3);
+
+            Assert.Equal("1号口 苏-南京 12件", Take(orders));
+            var ranking = Take(rankings);
+            Assert.Equal(320, ranking.Item1.avgEfficiency);
+            Assert.Equal(3, ranking.Item1.avgEfficiencyRank);
+            // A value that is no number leaves only its own field empty.
+            Assert.Equal(0, ranking.Item1.wholeTopEfficiency);
+            Assert.Equal("avgEfficiency", ranking.Item2);
         }
 
         [Fact]
