@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Collections.Concurrent;
 using PostSharp.Aspects.Serialization;
 
-namespace InboundVirtualPacketPrint
+namespace MvvmExtension
 {
     public abstract class BindingBase : INotifyPropertyChanged
     {
