@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using NorrarelControl;
-using NORRAREL.Automation.Log;
 
 namespace CommonUserControl
 {

@@ -44,7 +44,7 @@ namespace CommonUserControl
         /// </summary>
         private void RestoreSelection()
         {
-            GridView.SelectionChanged -= GridView_SelectionChanged;
+            GridView.SelectionChanged -= OnGridSelectionChanged;
             GridView.DataSource = Models;
             GridView.SuspendLayout();
             GridView.ClearSelection();
@@ -59,7 +59,7 @@ namespace CommonUserControl
                 }
             }
             GridView.ResumeLayout();
-            GridView.SelectionChanged += GridView_SelectionChanged;
+            GridView.SelectionChanged += OnGridSelectionChanged;
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace CommonUserControl
                         // Selection events are detached while the grid is rebound and reselected.
                         // Otherwise ClearSelection would fire OnGridSelectionChanged and replace
                         // ID with whatever row binds first, losing the previous choice.
-                        GridView.SelectionChanged -= GridView_SelectionChanged;
+                        GridView.SelectionChanged -= OnGridSelectionChanged;
                         GridView.DataSource = Models;
                         GridView.SuspendLayout();
                         GridView.ClearSelection();
@@ -175,7 +175,7 @@ namespace CommonUserControl
                             }
                         }
                         GridView.ResumeLayout();
-                        GridView.SelectionChanged += GridView_SelectionChanged;
+                        GridView.SelectionChanged += OnGridSelectionChanged;
                     }));
 
                 }
@@ -217,7 +217,7 @@ namespace CommonUserControl
 
                     System.Windows.Forms.Application.OpenForms[0].Invoke(new System.Action(() =>
                     {
-                        GridView.SelectionChanged -= GridView_SelectionChanged;
+                        GridView.SelectionChanged -= OnGridSelectionChanged;
                         GridView.DataSource = Models;
                         GridView.SuspendLayout();
                         GridView.ClearSelection();
@@ -232,7 +232,7 @@ namespace CommonUserControl
                             }
                         }
                         GridView.ResumeLayout();
-                        GridView.SelectionChanged += GridView_SelectionChanged;
+                        GridView.SelectionChanged += OnGridSelectionChanged;
                     }));
 
                 }
@@ -271,7 +271,7 @@ namespace CommonUserControl
 
                     System.Windows.Forms.Application.OpenForms[0].Invoke(new System.Action(() =>
                     {
-                        GridView.SelectionChanged -= GridView_SelectionChanged;
+                        GridView.SelectionChanged -= OnGridSelectionChanged;
                         GridView.DataSource = Models;
                         GridView.SuspendLayout();
                         GridView.ClearSelection();
@@ -286,7 +286,7 @@ namespace CommonUserControl
                             }
                         }
                         GridView.ResumeLayout();
-                        GridView.SelectionChanged += GridView_SelectionChanged;
+                        GridView.SelectionChanged += OnGridSelectionChanged;
                     }));
 
                 }
@@ -320,7 +320,7 @@ namespace CommonUserControl
 
                     System.Windows.Forms.Application.OpenForms[0].Invoke(new System.Action(() =>
                     {
-                        GridView.SelectionChanged -= GridView_SelectionChanged;
+                        GridView.SelectionChanged -= OnGridSelectionChanged;
                         GridView.DataSource = Models;
                         GridView.SuspendLayout();
                         GridView.ClearSelection();
@@ -335,7 +335,7 @@ namespace CommonUserControl
                             }
                         }
                         GridView.ResumeLayout();
-                        GridView.SelectionChanged += GridView_SelectionChanged;
+                        GridView.SelectionChanged += OnGridSelectionChanged;
 
                     }));
                 }
@@ -345,6 +345,32 @@ namespace CommonUserControl
                     pages = 1;
                 }
             }
+        }
+        /// <summary>
+        /// Shows every camera the monitoring platform sent (osdDataList), unfiltered and unpaged.
+        /// </summary>
+        private void LoadOsdData()
+        {
+            GridView.DataSource = null;
+            Models = new List<OsdData>();
+            foreach (JToken jToken in osdDataList)
+            {
+                Models.Add(new OsdData()
+                {
+                    ID = jToken["ip"]?.ToString(),
+                    cameraOrgName = jToken["safeProtectName"]?.ToString(),
+                    ip = jToken["ip"]?.ToString(),
+                    port = jToken["port"]?.ToString(),
+                    x = jToken["x"]?.ToString(),
+                    y = jToken["y"]?.ToString(),
+                    tunnelOrder = jToken["tunnelOrder"]?.ToString(),
+                    cameraCode = jToken["cameraCode"]?.ToString(),
+                    cameraSupplier = jToken["cameraSupplier"]?.ToString(),
+                    password = jToken["password"]?.ToString(),
+                    userName = jToken["userName"]?.ToString()
+                });
+            }
+            GridView.DataSource = Models;
         }
         #endregion
 
@@ -464,8 +490,8 @@ namespace CommonUserControl
                                 cameraOrgName = jToken["safeProtectName"]?.ToString(),
                                 ip = jToken["ip"]?.ToString(),
                                 port = jToken["port"]?.ToString(),
-                                ExtraValueX = jToken["x"]?.ToString(),
-                                ExtraValueY = jToken["y"].ToString(),
+                                x = jToken["x"]?.ToString(),
+                                y = jToken["y"].ToString(),
                                 tunnelOrder = jToken["tunnelOrder"]?.ToString(),
                                 cameraCode = jToken["cameraCode"].ToString(),
                                 cameraSupplier = jToken["cameraSupplier"].ToString(),
@@ -517,8 +543,8 @@ namespace CommonUserControl
                             cameraOrgName = jToken["safeProtectName"]?.ToString(),
                             ip = jToken["ip"]?.ToString(),
                             port = jToken["port"]?.ToString(),
-                            ExtraValueX = jToken["x"]?.ToString(),
-                            ExtraValueY = jToken["y"].ToString(),
+                            x = jToken["x"]?.ToString(),
+                            y = jToken["y"].ToString(),
                             tunnelOrder = jToken["tunnelOrder"]?.ToString(),
                             cameraCode = jToken["cameraCode"].ToString(),
                             cameraSupplier = jToken["cameraSupplier"].ToString(),

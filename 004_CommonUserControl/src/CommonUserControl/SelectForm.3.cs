@@ -88,7 +88,7 @@ namespace CommonUserControl
             this.panel2.Name = "panel2";
             this.panel2.Size = new Size(597, 44);
             this.panel2.TabIndex = 2;
-            this.panel2.Click += new EventHandler(this.panel2_Click);
+            this.panel2.Click += new EventHandler(this.OnHeaderClicked);
             // 
             // FilterTextBox
             // 
@@ -104,9 +104,9 @@ namespace CommonUserControl
             this.FilterTextBox.TabIndex = 6;
             // The filter box handles three events: leaving the box, key preview before normal key
             // processing, and every text change.
-            this.FilterTextBox.Leave += new EventHandler(this.FilterTextBox_Leave);
-            this.FilterTextBox.PreviewKeyDown += new PreviewKeyDownEventHandler(this.FilterTextBox_PreviewKeyDown);
-            this.FilterTextBox.TextChanged += new EventHandler(this.FilterTextBox_TextChanged);
+            this.FilterTextBox.Leave += new EventHandler(this.OnFilterChanged);
+            this.FilterTextBox.PreviewKeyDown += new PreviewKeyDownEventHandler(this.OnFilterKeyDown);
+            this.FilterTextBox.TextChanged += new EventHandler(this.OnFilterTextChanged);
             // 
             // label2
             // 
@@ -146,7 +146,7 @@ namespace CommonUserControl
             this.CancelBtn.TabIndex = 56;
             this.CancelBtn.Text = "取消";
             this.CancelBtn.UseVisualStyleBackColor = false;
-            this.CancelBtn.Click += new EventHandler(this.CancelBtn_Click);
+            this.CancelBtn.Click += new EventHandler(this.OnCancelClicked);
             // 
             // OkBtn
             // 
@@ -163,7 +163,7 @@ namespace CommonUserControl
             this.OkBtn.TabIndex = 55;
             this.OkBtn.Text = "确定";
             this.OkBtn.UseVisualStyleBackColor = false;
-            this.OkBtn.Click += new EventHandler(this.OkBtn_Click);
+            this.OkBtn.Click += new EventHandler(this.OnOkClicked);
             // 
             // panel3
             // 
@@ -238,7 +238,7 @@ namespace CommonUserControl
             this.GridView.Size = new Size(599, 297);
             this.GridView.TabIndex = 0;
             this.GridView.CellDoubleClick += new DataGridViewCellEventHandler(this.GridView_CellDoubleClick);
-            this.GridView.SelectionChanged += new EventHandler(this.GridView_SelectionChanged);
+            this.GridView.SelectionChanged += new EventHandler(this.OnGridSelectionChanged);
             // 
             // ID_Col
             // 
@@ -281,8 +281,8 @@ namespace CommonUserControl
             this.TtilePanle.Name = "TtilePanle";
             this.TtilePanle.Size = new Size(603, 37);
             this.TtilePanle.TabIndex = 4;
-            this.TtilePanle.MouseDown += new MouseEventHandler(this.TtilePanle_MouseDown);
-            this.TtilePanle.MouseMove += new MouseEventHandler(this.TtilePanle_MouseMove);
+            this.TtilePanle.MouseDown += new MouseEventHandler(this.OnTitleMouseDown);
+            this.TtilePanle.MouseMove += new MouseEventHandler(this.OnTitleMouseMove);
             // 
             // CloseBtn
             // 
@@ -295,7 +295,7 @@ namespace CommonUserControl
             this.CloseBtn.SizeMode = PictureBoxSizeMode.StretchImage;
             this.CloseBtn.TabIndex = 65;
             this.CloseBtn.TabStop = false;
-            this.CloseBtn.Click += new EventHandler(this.CloseBtn_Click);
+            this.CloseBtn.Click += new EventHandler(this.OnCloseClicked);
             // 
             // pictureBox35
             // 
@@ -356,6 +356,10 @@ namespace CommonUserControl
         {
             public string ID { get; set; }
             public string Name { get; set; }
+            protected string cameraSupplierValue;
+            protected string cameraCodeValue;
+            protected string extraTextThree;
+            protected string extraTextFour;
         }
 
         private partial class Line : Model

@@ -1,14 +1,8 @@
 using System;
 using System.Windows.Forms;
-using Norrarel.Automation.Caching;
-using Norrarel.Transactions;
-using NorrarelLogger;
 using Newtonsoft.Json;
 using common;
 using System.Runtime.Remoting.Messaging;
-using Norrarel.Automation.Model;
-using NORRAREL.Automation.Business.Manager;
-using HttpTransport.NORRAREL.Automation.OsdApiClient;
 using Global;
 using NORRAREL.Automation.Model;
 

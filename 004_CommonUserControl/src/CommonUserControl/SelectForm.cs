@@ -50,7 +50,7 @@ namespace CommonUserControl
             // Stored before InitializeComponent, so the raw request is available once the designer
             // controls exist.
             currentContentType = contentType;
-            InitializeComponent();
+            InitializeComponent2();
             ApplyTheme();
             // Subscribed before any loader runs, so page changes made while loading reach the
             // handler.
@@ -106,7 +106,7 @@ namespace CommonUserControl
                     });
                     // The loader is stored and run through RefreshData, so it can be run again
                     // when the filter or page changes.
-                    action = LoadLineData;
+                    action = LoadLines;
                     pageSelect1.Show();
                     break;
                 case "OrgCode":
@@ -125,7 +125,7 @@ namespace CommonUserControl
                         HeaderText = "组织名称",
                         ReadOnly = true
                     });
-                    action = LoadOrgCodeData;
+                    action = LoadOrgCodes;
                     pageSelect1.Show();
                     break;
                 case "ShowData":
@@ -149,7 +149,7 @@ namespace CommonUserControl
                         // from a single row's shape.
                         break;
                     }
-                    action = ShowData;
+                    action = LoadOrgCodesDynamic;
                     pageSelect1.Show();
                     break;
                 // Camera data is loaded once here and is not paged. No loader is assigned to
@@ -224,7 +224,7 @@ namespace CommonUserControl
                         HeaderText = "员工姓名",
                         ReadOnly = true
                     });
-                    action = LoadPdaUser;
+                    action = LoadPdaUsers;
                     pageSelect1.Show();
                     break;
             }
@@ -281,7 +281,7 @@ namespace CommonUserControl
         #endregion
         private void LineSelectForm_Load(object sender, EventArgs e)
         {
-            LoadData();
+            SyncPageCount();
         }
 
         private void RefreshData()

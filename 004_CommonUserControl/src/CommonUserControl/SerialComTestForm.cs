@@ -368,13 +368,13 @@ namespace CommonUserControl
                 // bytes, and the buffer is searched for a start marker followed by an end marker.
                 weightBuffers.AddRange(buffers);
 
-                var startIndex = ByteMore.IndexOf(weightBuffers, WeightStart, 0);
+                var startIndex = ByteMore.IndexOf(weightBuffers.ToArray(), WeightStart, 0);
 
                 var endIndex = -1;
 
                 if (startIndex >= 0)
                 {
-                    endIndex = ByteMore.IndexOf(weightBuffers, WeightEnd, startIndex);
+                    endIndex = ByteMore.IndexOf(weightBuffers.ToArray(), WeightEnd, startIndex);
                     if (endIndex > 0)
                     {
                         // This moves past the two-byte end marker so the slice includes it. For

@@ -1,4 +1,3 @@
-using EnumConst;
 using Global;
 using Newtonsoft.Json.Linq;
 using PostSharp.Patterns.Model;

@@ -30,7 +30,7 @@ namespace ElroLin.Aspects
             return this.ConfigName + this.TagName + this.TagAttribute;
         }
 
-        [Aspects.DebuggerNonUserCode]
+        [System.Diagnostics.DebuggerNonUserCode]
         public override void OnGetValue(LocationInterceptionArgs args)
         {
             if (configDictionary.ContainsKey(GetKey()))
@@ -55,7 +55,6 @@ namespace ElroLin.Aspects
                     // A missing node always yields null and is not cached, so the file is read on
                     // every access.
                     args.Value = null;
-                    args.ProceedGetValue();
                     return;
                 }
                 var value = "";

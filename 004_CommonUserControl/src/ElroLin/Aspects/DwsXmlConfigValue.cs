@@ -24,7 +24,7 @@ namespace ElroLin.Aspects
         public string Xpath { get; set; }
         private Dictionary<string, object> configDictionary = new Dictionary<string, object>();
 
-        [Aspects.DebuggerNonUserCode]
+        [System.Diagnostics.DebuggerNonUserCode]
         public override void OnGetValue(LocationInterceptionArgs args)
         {
             // The cache key is the path alone, so two properties naming the same file get the

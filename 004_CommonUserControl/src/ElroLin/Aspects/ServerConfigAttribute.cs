@@ -31,7 +31,7 @@ namespace ElroLin.Aspects
             TagAttribute = tagAttribute;
         }
 
-        [Aspects.DebuggerNonUserCode]
+        [System.Diagnostics.DebuggerNonUserCode]
         public override void OnGetValue(LocationInterceptionArgs args)
         {
             if (configDictionary.ContainsKey(GetKey()))
@@ -60,7 +60,6 @@ namespace ElroLin.Aspects
                 if (xmldocument == null)
                 {
                     args.Value = DefaultValue;
-                    args.ProceedGetValue();
                     return;
                 }
 
@@ -68,7 +67,6 @@ namespace ElroLin.Aspects
                 if (nodegroup == null)
                 {
                     args.Value = DefaultValue;
-                    args.ProceedGetValue();
                     return;
                 }
                 var value = "";

@@ -35,21 +35,19 @@ namespace ElroLin.Aspects
             ConfigPath = configPath;
         }
 
-        [Aspects.DebuggerNonUserCode]
+        [System.Diagnostics.DebuggerNonUserCode]
         public override void OnGetValue(LocationInterceptionArgs args)
         {
-            // ConfigPath is overwritten with the resolved path; Path.Combine returns a rooted
-            // second argument unchanged, so later reads keep the first resolved path even after
-            // the base folder changes.
-            ConfigPath =Path.GetFullPath(Path.Combine(BasePath, ConfigPath));
-            if (configDictionary.ContainsKey(ConfigPath))
+            // Resolved under the current base folder on every read.
+            var fullPath =Path.GetFullPath(Path.Combine(BasePath, ConfigPath));
+            if (configDictionary.ContainsKey(fullPath))
             {
-                args.SetNewValue(configDictionary[ConfigPath]);
+                args.SetNewValue(configDictionary[fullPath]);
             }
             else
             {
-                var obj = ParseToObj(this.ConfigPath, args.Location.LocationType);
-                configDictionary[ConfigPath] = obj;
+                var obj = ParseToObj(fullPath, args.Location.LocationType);
+                configDictionary[fullPath] = obj;
                 args.SetNewValue(obj);
             }
             base.OnGetValue(args);

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using CommonUserControl;
+using ElroLin;
+using ElroLin.Aspects;
+using Gateway;
+using HttpTransport;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    public class ScaleSettings
+    {
+        public string PortName { get; set; }
+    }
+
+    public static class XmlConfigured
+    {
+        [XmlConfig("scale.xml")]
+        public static ScaleSettings Scale { get; set; }
+    }
+
+    // 004: the config-file properties (static caches: one class) and the pick-list dialog.
+    public class CommonUserControlTests
+    {
+        [Fact]
+        public void AutoSaveConfigPropertyIsSavedAndReadBack()
+        {
+            new EditConfig().DwsLineNo = 7;
+
+            string ini = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "NorrarelSetting.ini"));
+            Assert.Contains("[EditConfig]", ini);
+            Assert.Contains("BaibiPlcType=7", ini);
+            Assert.Equal(7, new EditConfig().DwsLineNo);
+        }
+
+        [Fact]
+        public void XmlConfigPropertyIsReadFromItsFileAndReReadAfterTheBasePathChanges()
+        {
+            string first = Folder("COM1");
+            string second = Folder("COM2");
+            try
+            {
+                XmlConfigAttribute.SetBasePath(first);
+                Assert.Equal("COM1", XmlConfigured.Scale.PortName);
+                XmlConfigAttribute.SetBasePath(second);
+                Assert.Equal("COM2", XmlConfigured.Scale.PortName);
+            }
+            finally
+            {
+                XmlConfigAttribute.ClearBasePath();
+                Directory.Delete(first, true);
+                Directory.Delete(second, true);
+            }
+        }
+
+        private static string Folder(string port)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "xmlconfig-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "scale.xml"), "<ScaleSettings><PortName>" + port + "</PortName></ScaleSettings>");
+            return dir;
+        }
+    }
+
+    [CollectionDefinition("gateway address", DisableParallelization = true)]
+    public class GatewayAddressCollection
+    {
+    }
+
+    // The line pick-list reads its pages from the gateway (stand-in, with lines given here); the
+    // gateway address is static, so this runs apart from the other tests.
+    [Collection("gateway address")]
+    public class SelectFormTests
+    {
+        [Fact]
+        public void LinePickListShowsTheGatewaysLinesAndReturnsThePickedOne()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "select-lines-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(data, "{\"lines\":[" +
+                "{\"lineNo\":\"L0001\",\"lineName\":\"North-South\",\"transType\":\"road\"}," +
+                "{\"lineNo\":\"L0002\",\"lineName\":\"East-West\",\"transType\":\"air\"}]}");
+            var gateway = GatewayServer.Load(data);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            gateway.Start(port);
+            MyHttpTransport.strServerIpAndPort = "127.0.0.1:" + port;
+            string[] listed = null;
+            DialogResult result = DialogResult.None;
+            try
+            {
+                Exception error = null;
+                var thread = new Thread(() =>
+                {
+                    try
+                    {
+                    using (var form = new SelectForm("", "Line"))
+                    {
+                        form.Shown += (s, e) =>
+                        {
+                            var grid = All(form).OfType<DataGridView>().Single();
+                            listed = grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+                            grid.ClearSelection();
+                            grid.Rows[1].Selected = true;
+                            All(form).OfType<Button>().Single(b => b.Name == "OkBtn").PerformClick();
+                        };
+                        result = form.ShowDialog();
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                Assert.True(thread.Join(30000), "the pick-list did not close");
+                Assert.Null(error);
+            }
+            finally
+            {
+                gateway.Stop();
+                File.Delete(data);
+            }
+
+            Assert.Equal(new[] { "L0001|North-South|road", "L0002|East-West|air" }, listed);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("L0002", common.GlobalCommonConfig.osdDataInfo.GetType().GetProperty("ID").GetValue(common.GlobalCommonConfig.osdDataInfo));
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (var d in All(c))
+                    yield return d;
+            }
+        }
+    }
+}
