@@ -29,17 +29,6 @@ namespace Norrarel.Tests
     public class CommonUserControlTests
     {
         [Fact]
-        public void AutoSaveConfigPropertyIsSavedAndReadBack()
-        {
-            new EditConfig().DwsLineNo = 7;
-
-            string ini = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "NorrarelSetting.ini"));
-            Assert.Contains("[EditConfig]", ini);
-            Assert.Contains("BaibiPlcType=7", ini);
-            Assert.Equal(7, new EditConfig().DwsLineNo);
-        }
-
-        [Fact]
         public void XmlConfigPropertyIsReadFromItsFileAndReReadAfterTheBasePathChanges()
         {
             string first = Folder("COM1");
@@ -59,6 +48,43 @@ namespace Norrarel.Tests
             }
         }
 
+        [Fact]
+        public void DeviceStripShowsEachCameraAndItemState()
+        {
+            using (var strip = new DeviceStateControl())
+            {
+                Assert.Null(strip.DeviceState);
+                strip.RefreshState(new BizEntity.Camera_State
+                {
+                    cameraState = new BizEntity.Camera_State_Out
+                    {
+                        camList = new System.Collections.Generic.List<BizEntity.Camera_State_Body>
+                        {
+                            new BizEntity.Camera_State_Body { camNo = "0", camStatus = "1" },
+                            new BizEntity.Camera_State_Body { camNo = "1", camStatus = "0" },
+                        }
+                    }
+                });
+                strip.UpdateSate(1, 1);
+                strip.AddOrUpdateDriver("tcp", false);
+
+                Assert.NotNull(strip.DeviceState);
+                Assert.Equal(new[] { 0, 1 }, strip.ListItemState);
+                var lights = All(strip).OfType<Label>().Select(l => l.Text + ":" + (l.BackColor == System.Drawing.Color.LimeGreen ? "up" : "down")).ToArray();
+                Assert.Equal(new[] { "设备1:up", "设备2:down", "1:down", "2:up", "tcp:down" }, lights);
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (var d in All(c))
+                    yield return d;
+            }
+        }
+
         private static string Folder(string port)
         {
             string dir = Path.Combine(Path.GetTempPath(), "xmlconfig-" + Guid.NewGuid().ToString("N"));
@@ -68,16 +94,28 @@ namespace Norrarel.Tests
         }
     }
 
-    [CollectionDefinition("gateway address", DisableParallelization = true)]
-    public class GatewayAddressCollection
+    // Run apart from (after) the other tests: they share the station settings singleton and the gateway address.
+    [CollectionDefinition("alone", DisableParallelization = true)]
+    public class AloneCollection
     {
     }
 
-    // The line pick-list reads its pages from the gateway (stand-in, with lines given here); the
-    // gateway address is static, so this runs apart from the other tests.
-    [Collection("gateway address")]
-    public class SelectFormTests
+    // The settings saved by [AutoSaveConfig]; the line pick-list reading its pages from the gateway
+    // (stand-in, with lines given here).
+    [Collection("alone")]
+    public class SettingsAndPickListTests
     {
+        [Fact]
+        public void AutoSaveConfigPropertyIsSavedAndReadBack()
+        {
+            new EditConfig().DwsLineNo = 7;
+
+            string ini = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "NorrarelSetting.ini"));
+            Assert.Contains("[EditConfig]", ini);
+            Assert.Contains("BaibiPlcType=7", ini);
+            Assert.Equal(7, new EditConfig().DwsLineNo);
+        }
+
         [Fact]
         public void LinePickListShowsTheGatewaysLinesAndReturnsThePickedOne()
         {

@@ -7,7 +7,9 @@ using Xunit;
 
 namespace Norrarel.Tests
 {
-    // 046 Global: process-wide static state, all in one class.
+    // 046 Global: process-wide static state, all in one class; InitialConfig reads from the working
+    // folder, so these run apart from the other tests.
+    [Collection("alone")]
     public class GlobalTests
     {
         [Fact]

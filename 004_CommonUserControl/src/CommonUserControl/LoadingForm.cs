@@ -1,0 +1,74 @@
+using System;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace CommonUserControl
+{
+    /// <summary>
+    /// The "please wait" window shown while a screen waits on the gateway; it runs on its own thread, so
+    /// ShowForm returns at once and HideForm closes it from any thread.
+    /// </summary>
+    public class LoadingForm : Form
+    {
+        private static readonly object locker = new object();
+        private static LoadingForm current;
+
+        private LoadingForm()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+            StartPosition = FormStartPosition.CenterScreen;
+            ShowInTaskbar = false;
+            TopMost = true;
+            ClientSize = new Size(200, 60);
+            Controls.Add(new Label { Text = "...", Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+        }
+
+        public static void ShowForm()
+        {
+            lock (locker)
+            {
+                if (current != null)
+                {
+                    return;
+                }
+                current = new LoadingForm();
+            }
+            var form = current;
+            var thread = new Thread(() => Application.Run(form)) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        public static void HideForm()
+        {
+            LoadingForm form;
+            lock (locker)
+            {
+                form = current;
+                current = null;
+            }
+            if (form == null)
+            {
+                return;
+            }
+            // The form may not be up yet: it closes as soon as it is.
+            form.closeRequested = true;
+            if (form.IsHandleCreated)
+            {
+                form.BeginInvoke(new Action(form.Close));
+            }
+        }
+
+        private volatile bool closeRequested;
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            if (closeRequested)
+            {
+                Close();
+            }
+        }
+    }
+}
