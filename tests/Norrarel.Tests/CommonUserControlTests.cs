@@ -75,6 +75,15 @@ namespace Norrarel.Tests
             }
         }
 
+        [Fact]
+        public void LoadingWindowShowsOnItsOwnThreadAndHides()
+        {
+            LoadingForm.ShowForm();
+            Assert.True(SpinWait.SpinUntil(() => Application.OpenForms.OfType<LoadingForm>().Any(f => f.Visible), 10000), "not shown");
+            LoadingForm.HideForm();
+            Assert.True(SpinWait.SpinUntil(() => !Application.OpenForms.OfType<LoadingForm>().Any(), 10000), "not hidden");
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
