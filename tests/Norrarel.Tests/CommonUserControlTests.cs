@@ -84,6 +84,33 @@ namespace Norrarel.Tests
             Assert.True(SpinWait.SpinUntil(() => !Application.OpenForms.OfType<LoadingForm>().Any(), 10000), "not hidden");
         }
 
+        [Fact]
+        public void PrivacyPolicyShowsTheDatedTextUntilOk()
+        {
+            string text = null;
+            var thread = new Thread(() =>
+            {
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    var frm = Application.OpenForms.OfType<PrivacyPolicyFrm>().FirstOrDefault();
+                    if (frm != null && frm.Visible)
+                    {
+                        timer.Stop();
+                        text = All(frm).OfType<RichTextBox>().Single().Text;
+                        All(frm).OfType<Button>().Single(b => b.Name == "btn_OK").PerformClick();
+                    }
+                };
+                timer.Start();
+                PrivacyPolicyFrm.NoticeFrmShow();
+                timer.Dispose();
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(20000), "the privacy policy did not close");
+            Assert.Contains("2026年 04 月 08 日", text);
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)
