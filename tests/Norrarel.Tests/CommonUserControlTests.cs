@@ -25,7 +25,9 @@ namespace Norrarel.Tests
         public static ScaleSettings Scale { get; set; }
     }
 
-    // 004: the config-file properties (static caches: one class) and the pick-list dialog.
+    // 004: the config-file properties (static caches: one class) and the controls and windows (Mono's
+    // Windows Forms runs one message loop at a time reliably: these run apart).
+    [Collection("alone")]
     public class CommonUserControlTests
     {
         [Fact]
@@ -130,7 +132,8 @@ namespace Norrarel.Tests
         }
     }
 
-    // Run apart from (after) the other tests: they share the station settings singleton and the gateway address.
+    // Run apart from (after) the other tests, one at a time: the station settings singleton, the gateway
+    // address, the working folder and the windows shown.
     [CollectionDefinition("alone", DisableParallelization = true)]
     public class AloneCollection
     {

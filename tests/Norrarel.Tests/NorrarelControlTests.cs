@@ -7,6 +7,7 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // The shared notice box, shown modally under Xvfb and closed by a click on one of its buttons.
+    [Collection("alone")]
     public class NorrarelControlTests
     {
         private static DialogResult ShowAndClick(string button, System.Func<DialogResult> show)
