@@ -676,7 +676,7 @@ namespace RaltaTix
 
         private void taskUploadJob()
         {
-            string fileSavePath = AppDomain.CurrentDomain.BaseDirectory + @"SystemLog\";
+            string fileSavePath = AppDomain.CurrentDomain.BaseDirectory + "SystemLog";
             var strAED = ConfigurationManager.AppSettings["norrarelDataPostUrl"].ToString();
 
             if (string.IsNullOrEmpty(strAED))

@@ -73,6 +73,7 @@ namespace Gateway
             {
                 Handle(path, req => { Store(path, req); return Ok(new JObject { { "serverTime", Now() } }); });
             }
+            RegisterClientMonitorHandlers();
         }
 
         private static JObject Body(JToken request)
