@@ -80,9 +80,9 @@ namespace WifiJet.Core
         }
         public static void InitTcp(int port)
         {
-            WifiJetTcpHelper.SendDataLog = SendDataLog;
-            WifiJetTcpHelper.ReceiveDataLog = ReceiveDataLog;
-            WifiJetTcpHelper.CreateTcpServer(port);
+            WifiJetTcpHelper.SendDataLog += SendDataLog;
+            WifiJetTcpHelper.ReceiveDataLog += ReceiveDataLog;
+            WifiJetTcpHelper.Init(port);
             ScanForOutboundGetOffCore.ScanForOutbound_GetOffFormLoad += Form1_ScanForOutbound_TcpGetOffFormLoad;
         }
 
