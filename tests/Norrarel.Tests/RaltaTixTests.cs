@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -13,8 +12,9 @@ namespace Norrarel.Tests
 {
     // MainMonitor.OnStart as the station starts it, against the gateway stand-in on the address of App.config
     // (127.0.0.1:18653): the first collection runs at once and uploads the inventory; the first heartbeat fetches the
-    // commands queued for the org (gateway-data.json: "hostname" for 310000), runs them through cmd.exe (stubs/cmd,
-    // first on PATH) and uploads and feeds back the answer.
+    // commands queued for the org (gateway-data.json: "hostname" for 310000), runs them through cmd.exe (stubs/cmd, in
+    // the test folder, the current directory) and uploads and feeds back the answer.
+    [Collection("RunAlone")]
     public class RaltaTixTests : IClassFixture<RaltaTixTests.Started>
     {
         public class Started : IDisposable
@@ -23,9 +23,6 @@ namespace Norrarel.Tests
 
             public Started()
             {
-                var cmd = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cmd");
-                Process.Start("chmod", "+x " + Path.Combine(cmd, "cmd.exe")).WaitForExit();
-                Environment.SetEnvironmentVariable("PATH", cmd + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
                 Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
                 Gateway.Start(18653);
                 MainMonitor.OnStart("", "zhangsan", "codevision", "310000", "上海转运中心", "");
@@ -82,5 +79,12 @@ namespace Norrarel.Tests
             Assert.Equal("1", (string)feedback["status"]);
             Assert.Equal((string)heartbeat["macAddress"], (string)feedback["macAddress"]);
         }
+    }
+
+    // Run after the parallel tests, on their own: the collector forks processes and reads every process and interface
+    // of the machine, and the shared-memory reads force a full collection; the timing of the device tests suffers.
+    [CollectionDefinition("RunAlone", DisableParallelization = true)]
+    public class RunAloneCollection
+    {
     }
 }

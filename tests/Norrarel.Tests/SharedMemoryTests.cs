@@ -6,6 +6,7 @@ namespace Norrarel.Tests
 {
     // The station and the NVOCC program each hold a ShareMem; what one writes under the fixed names the other reads
     // back through the named mapping (stubs/Kernel32 under Mono: POSIX shared memory).
+    [Collection("RunAlone")]
     public class SharedMemoryTests
     {
         // Each side keeps its ShareMem for the whole run, as a program does: its finalizer unmaps the last view

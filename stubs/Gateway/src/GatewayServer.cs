@@ -94,7 +94,7 @@ namespace Gateway
             {
                 string path = context.Request.Url.AbsolutePath;
                 string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                using (var reader = new StreamReader(context.Request.InputStream, Latin1IfForm(context.Request.ContentType)))
                 {
                     body = reader.ReadToEnd();
                 }
@@ -105,7 +105,9 @@ namespace Gateway
                 }
                 else if (handlers.TryGetValue(path, out var handler))
                 {
-                    JToken request = string.IsNullOrWhiteSpace(body) ? new JObject() : JToken.Parse(body);
+                    JToken request = string.IsNullOrWhiteSpace(body) ? new JObject()
+                        : (context.Request.ContentType ?? "").StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
+                        ? FormFields(context.Request.ContentType, body) : JToken.Parse(body);
                     answer = handler(request);
                 }
                 else
