@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
+using WebSocketSharp.Net;
 using System.Text;
 using System.Threading;
 
@@ -36,6 +36,7 @@ namespace Gateway
         {
             Data = data;
             RegisterHandlers();
+            RegisterSockets();
         }
 
         /// <summary> A server over the seed data file. </summary>
@@ -69,6 +70,7 @@ namespace Gateway
                 listener.Close();
             }
             listeners.Clear();
+            CloseSockets();
         }
 
         private void Serve(HttpListener listener)
@@ -84,7 +86,7 @@ namespace Gateway
                 {
                     return;
                 }
-                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+                ThreadPool.QueueUserWorkItem(_ => { if (!AcceptSocketOrForm(context)) Answer(context); });
             }
         }
 
@@ -94,7 +96,7 @@ namespace Gateway
             {
                 string path = context.Request.Url.AbsolutePath;
                 string body;
-                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                using (var reader = new StreamReader(context.Request.InputStream, Latin1IfForm(context.Request.ContentType)))
                 {
                     body = reader.ReadToEnd();
                 }
@@ -105,7 +107,9 @@ namespace Gateway
                 }
                 else if (handlers.TryGetValue(path, out var handler))
                 {
-                    JToken request = string.IsNullOrWhiteSpace(body) ? new JObject() : JToken.Parse(body);
+                    JToken request = string.IsNullOrWhiteSpace(body) ? new JObject()
+                        : (context.Request.ContentType ?? "").StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
+                        ? FormFields(context.Request.ContentType, body) : JToken.Parse(body);
                     answer = handler(request);
                 }
                 else
