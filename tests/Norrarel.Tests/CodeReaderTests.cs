@@ -94,5 +94,36 @@ namespace Norrarel.Tests
             Assert.Equal("stand-in", cam.ModelName);
             Assert.Equal("192.168.7.33", cam.UserDefinedName);
         }
+
+        private class Screen : ICameraDisplay
+        {
+            public readonly AutoResetEvent Shown = new AutoResetEvent(false);
+            public System.Drawing.Bitmap Image;
+            public void Display(System.Drawing.Image image) { Image = (System.Drawing.Bitmap)image; Shown.Set(); }
+        }
+
+        [Fact]
+        public void ALiveImageFromACameraIsShownOnTheScreen()
+        {
+            var reader = Reader();
+            string grey = Path.Combine(Path.GetTempPath(), "codereader_img_" + Guid.NewGuid().ToString("N") + ".raw");
+            File.WriteAllBytes(grey, new byte[] { 0, 50, 100, 150, 200, 250, 30, 60 });
+            var screen = new Screen();
+            CodeReader.CameraDisplay = screen;
+            try
+            {
+                File.AppendAllText(Feed, "image 192.168.7.31 4 2 " + grey + "\n");
+                Assert.True(screen.Shown.WaitOne(5000));
+                Assert.Equal(4, screen.Image.Width);
+                Assert.Equal(2, screen.Image.Height);
+                Assert.Equal(System.Drawing.Color.FromArgb(150, 150, 150).ToArgb(), screen.Image.GetPixel(3, 0).ToArgb());
+                Assert.Equal(System.Drawing.Color.FromArgb(200, 200, 200).ToArgb(), screen.Image.GetPixel(0, 1).ToArgb());
+            }
+            finally
+            {
+                CodeReader.CameraDisplay = null;
+                File.Delete(grey);
+            }
+        }
     }
 }
