@@ -14,6 +14,9 @@ namespace ElectronicScreen {
         Pink = 5,
         Cyan = 6,
         White = 7,
+        RedText = Red,
+        WhiteText = White,
+        IndigoText = Blue,
     }
 
     public enum TextAlign : int {
