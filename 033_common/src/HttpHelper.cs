@@ -3,6 +3,7 @@ using NORRAREL.Automation.Model.HttpModel;
 using System;
 using System.IO;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 
 namespace common
@@ -36,6 +37,22 @@ namespace common
             {
                 LogHelper.WriteLog("HttpPost失败：" + url + " " + ex.Message);
                 return new BaseResponse<T> { respcode = "-999", respMessage = ex.Message };
+            }
+        }
+
+        /// <summary>
+        /// 报文签名：请求内容的MD5（小写十六进制），同 HttpFacade.GetSignature
+        /// </summary>
+        public static string GetSignature(string content)
+        {
+            using (var md5 = MD5.Create())
+            {
+                var sb = new StringBuilder();
+                foreach (var b in md5.ComputeHash(Encoding.UTF8.GetBytes(content ?? "")))
+                {
+                    sb.Append(b.ToString("x2"));
+                }
+                return sb.ToString();
             }
         }
 

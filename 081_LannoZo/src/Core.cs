@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using CefSharp;
 
 using NORRAREL.Automation.Business;
-using NORRAREL.Automation.Business.CommonBLL;
+using static NORRAREL.Automation.Business.CommonBLL;
 using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.HttpModel;
 

@@ -77,26 +77,26 @@ namespace LannoZo
             var p = JObject.FromObject(pDic);
             gatewayUtils.Merge(p);
             var value = JsonConvert.SerializeObject(gatewayUtils);
-            var content = HttpHelper.HttpPost<JObject>(string.Format("http://{0}/Norrarel_BusiGateway/client/automation/get171Container", ServiceConfigHelper.ServerIP), value, 10000, "");
+            var content = HttpHelper.HttpPost<JObject>(string.Format("http://{0}/Norrarel_BusiGateway/client/automation/get171Container", ServiceConfigHelper.ServerIP), value, 10000);
             return JsonConvert.SerializeObject(content);
         }
     }
 
     public static class DWSInject
     {
-        public static CodeReaderCore BindCodeReaderCore(this NorrarelWebView webView)
+        public static DWSCore BindDWSCore(this NorrarelWebView webView)
         {
-            var manager = new CodeReaderCore();
-            webView.BindObj("obj_CodeReader_Core", manager);
+            var manager = new DWSCore();
+            webView.BindObj("obj_DWS_Core", manager);
             return manager;
         }
 
         /// <summary>
-        ///     绑定CodeReader的API与Web.
+        ///     绑定DWS的API与Web.
         /// </summary>
-        public static void BindCodeReaderCore(this NorrarelWebView webView, CodeReaderCore core)
+        public static void BindDWSCore(this NorrarelWebView webView, DWSCore core)
         {
-            webView.BindObj("obj_CodeReader_Core", core);
+            webView.BindObj("obj_DWS_Core", core);
         }
     }
 }

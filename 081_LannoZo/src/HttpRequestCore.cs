@@ -14,7 +14,7 @@ using System.Net.Sockets;
 using System.Text;
 using NORRAREL.Automation.AcceptData;
 using NORRAREL.Automation.Business;
-using NORRAREL.Automation.Business.ExceptionBLL;
+using static NORRAREL.Automation.Business.ExceptionBLL;
 using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.HttpModel;
 
@@ -82,9 +82,9 @@ namespace LannoZo
                         string NorrarelCode = relist["waybillNo"].Value<string>();
                         // AbnormalList is locked here, so any other code touching it must take the
                         // same lock.
-                        lock (Managers.AbnormalManager.AbnormalList)
+                        lock (common.Managers.AbnormalManager.AbnormalList)
                         {
-                            Managers.AbnormalManager.AbnormalList.Add(new AbnormalItem
+                            common.Managers.AbnormalManager.AbnormalList.Add(new AbnormalItem
                             {
                                 NorrarelCode = NorrarelCode,
                                 AbnormalInfo = relist,
@@ -131,7 +131,7 @@ namespace LannoZo
         /// signature. The signature is computed after any rewrite, so a cleared body is signed as
         /// an empty string.
         /// </summary>
-        public static string GetTotalUrl(string url, ref string requestStr, bool tokenSignatureFlag, bool isSortingGataWay)
+        public static string GetTotalUrl(string url, ref string requestStr, bool tokenSignatureFlag = true, bool isSortingGataWay = false)
         {
             string ServerIP = ServiceConfigHelper.ServerIP;
             if (requestStr.Contains("T_EXP_BAG_RULE"))
@@ -150,7 +150,7 @@ namespace LannoZo
             var totalUrl = "http://" + ServerIP + url;
             if (tokenSignatureFlag)
             {
-                totalUrl = "http://" + ServerIP + url + "?token=Token&signature=" + HttpTransport.HttpHelper.GetSignature(requestStr);
+                totalUrl = "http://" + ServerIP + url + "?token=Token&signature=" + HttpHelper.GetSignature(requestStr);
             }
 
             // versionNo is appended with "&", which assumes the query string built above. With

@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.IO;
 using ElectronicScreen;
+using ScanForAcceptPacketGetOn;
 
 namespace LannoZo
 {

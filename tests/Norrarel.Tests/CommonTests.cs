@@ -27,6 +27,8 @@ namespace Norrarel.Tests
         {
             // The station settings file as a site would have it: a subject with one of its keys set.
             File.WriteAllText(Path.Combine(Bin, "Config", "NorrarelSetting.ini"), "[Norrarel]\nExpWayBillCheckRetainDay=7\n[StationConfig]\nName=fromfile\n");
+            // Read afresh even when a test before this one has opened the settings.
+            typeof(NorrarelSetting).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
         public class StationConfig

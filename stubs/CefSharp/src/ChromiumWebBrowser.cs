@@ -43,6 +43,9 @@ namespace CefSharp.WinForms
 
         public event EventHandler<ConsoleMessageEventArgs> ConsoleMessage;
 
+        /// <summary>Raised when a frame has finished loading, after the load handler's OnFrameLoadEnd.</summary>
+        public event EventHandler<FrameLoadEndEventArgs> FrameLoadEnd;
+
         public IBrowser GetBrowser() => browser;
 
         public void Load(string url)
@@ -113,7 +116,9 @@ namespace CefSharp.WinForms
             {
                 LoadHandler?.OnLoadError(this, new LoadErrorEventArgs(browser, browser, "ERR_FAILED", url));
             }
-            LoadHandler?.OnFrameLoadEnd(this, new FrameLoadEndEventArgs(browser, browser, url, status));
+            var loadEnd = new FrameLoadEndEventArgs(browser, browser, url, status);
+            LoadHandler?.OnFrameLoadEnd(this, loadEnd);
+            FrameLoadEnd?.Invoke(this, loadEnd);
             LoadHandler?.OnLoadingStateChange(this, new LoadingStateChangedEventArgs(browser, false));
         }
 

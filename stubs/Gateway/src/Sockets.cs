@@ -16,7 +16,7 @@ namespace Gateway
 {
     public partial class GatewayServer
     {
-        private static readonly Regex SocketPath = new Regex(@"^/Norrarel_(BusiGateway|MonitorGateway)/client/ws/([^/]+)/(\d+)$", RegexOptions.IgnoreCase);
+        private static readonly Regex SocketPath = new Regex(@"^/Norrarel_(BusiGateway|MonitorGateway)/client/ws/([^/]*)/(\d+)$", RegexOptions.IgnoreCase);
         private readonly List<ClientSocket> sockets = new List<ClientSocket>();
         private readonly List<TcpListener> tcpListeners = new List<TcpListener>();
         private readonly List<TcpClient> tcpClients = new List<TcpClient>();
