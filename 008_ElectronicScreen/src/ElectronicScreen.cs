@@ -14,6 +14,9 @@ namespace ElectronicScreen {
         Pink = 5,
         Cyan = 6,
         White = 7,
+        RedText = 8,
+        IndigoText = 9,
+        WhiteText = 10,
     }
 
     public enum TextAlign : int {

@@ -1,4 +1,3 @@
-using Common.UnhandleExeption;
 using System.Collections.Concurrent;
 using System.IO.Ports;
 

@@ -181,7 +181,7 @@ namespace SerialPortHelper
                             // Reversing puts the newest reading first, so the window always holds
                             // the latest count samples; readings at or below minWeight are dropped
                             // before the count check.
-                            array = ParseWeight(s).Reverse().Take(count).Skip(0)
+                            array = ParseWeight(s).AsEnumerable().Reverse().Take(count).Skip(0)
                                 .Where(f => f > minWeight && f <= decimal.MaxValue)
                                 .ToArray();
 
@@ -273,7 +273,7 @@ namespace SerialPortHelper
 
             LogHelper.WeighWriteLog("新算法串口数据：" + str);
 
-            var items = str?.Split("=".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).Reverse();
+            var items = str?.Split("=".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).AsEnumerable().Reverse();
             var strs = items?.Where(f => weightRegex.IsMatch(f)).Select(f => new string(f.Reverse().ToArray())).Select(decimal.Parse)
                 .Where(fx => fx >= minWeight)
                 .Take(samplesCount);

@@ -14,11 +14,17 @@ namespace SerialPortHelper
         /// </summary>
         internal static WeightConfig Default => _default ?? (_default = new WeightConfig());
 
+        [common.NorrarelSetting]
         public int Parity { get; set; }//奇偶校验
+        [common.NorrarelSetting]
         public int DataBits { get; set; }//数据位
+        [common.NorrarelSetting]
         public int StopBits { get; set; }//停止位
+        [common.NorrarelSetting]
         public string WeightRegex { get; set; }//称重数据解析规则
+        [common.NorrarelSetting]
         public string SkipFirst { get; set; }//跳过开头字符
+        [common.NorrarelSetting]
         public string ReverseWeight { get; set; }//重量反算法
     }
 }

@@ -338,7 +338,7 @@ namespace SecurityCheckMachine
         /// <returns></returns>
         public string GetNgLatticeNo()
         {
-            const string url = "/Norrarel_BusiGateway/client/query/newQueryLattice";
+            const string url = "Norrarel_BusiGateway/client/query/newQueryLattice";
             var reqobj = new Newtonsoft.Json.Linq.JObject();
             reqobj.Add("operationMac", Global.GlobalConfig.LocalMac);
             reqobj.Add("type", 3);
