@@ -219,6 +219,7 @@ namespace WifiJet
             // The return value of Socket.Send is logged, and the send is not retried if fewer
             // bytes went out.
             var realLength = client.Client.Send(cmd);
+            SendDataLog?.Invoke(cmd);
             if (realLength > 0)
             {
                 logAction?.Invoke("发送数据" + BitConverter.ToString(cmd) + ";发送成功字节数：" + realLength.ToString());
@@ -245,6 +246,7 @@ namespace WifiJet
         private static void OnReceiveData(byte[] obj)
         {
             ReceiveData?.Invoke(obj);
+            ReceiveDataLog?.Invoke(obj);
         }
 
         private static void OnSendCode(string arg1, string arg2)

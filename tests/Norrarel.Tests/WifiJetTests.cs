@@ -33,7 +33,10 @@ namespace Norrarel.Tests
             probe.Stop();
 
             var received = new BlockingCollection<byte[]>();
+            var logged = new BlockingCollection<byte[]>();
             WifiJetTcpHelper.ReceiveData = bytes => received.Add(bytes);
+            // 071's coder service listens on the log events; the answers go on from there to the upload service (072).
+            WifiJetTcpHelper.ReceiveDataLog += logged.Add;
             WifiJetTcpHelper.Init(port);
             coder = new TcpClient();
             for (int i = 0; !coder.Connected; i++)
@@ -61,6 +64,8 @@ namespace Norrarel.Tests
             stream.Write(answer, 0, answer.Length);
             Assert.True(received.TryTake(out var got, 5000));
             Assert.Equal(answer, got);
+            Assert.True(logged.TryTake(out var gotLogged, 5000));
+            Assert.Equal(answer, gotLogged);
         }
     }
 }
