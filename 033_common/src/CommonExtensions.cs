@@ -34,11 +34,11 @@ namespace common
         }
 
         /// <summary>
-        /// Local time of a millisecond timestamp.
+        /// Local time of a timestamp in seconds (the coder's 10-digit times).
         /// </summary>
         public static DateTime GetDateTime(this long timeStamp)
         {
-            return UnixEpoch.AddMilliseconds(timeStamp).ToLocalTime();
+            return UnixEpoch.AddSeconds(timeStamp).ToLocalTime();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using common;
 using System;
 
 namespace WifiJet.Core
@@ -11,9 +12,13 @@ namespace WifiJet.Core
             get { return _default ?? (_default = new WifiJetServiceConfig()); }
         }
 
+        [NorrarelSetting]
         public string Skip { get; set; }
+        [NorrarelSetting]
         public string ServerPort { get; set; }
+        [NorrarelSetting]
         public string PCodeRegex { get; set; }
+        [NorrarelSetting]
         public string UseCom { get; set; }
 
         public string[] GetSkip()

@@ -38,9 +38,9 @@ namespace WifiJet.Service
             // inserted one.
             int line = SQLiteHelper.ExecuteNonQuery("delete from t_exp_hardware_penmaentity where NorrarelCode = @code;" +
                                                     $"insert into main.t_exp_hardware_penmaentity (NorrarelCode, SendTime, ReceiveTime, RealCode) values (@code, @date, null, @realCode);",
-                                                    new SQLiteParameter("@code", code),
+                                                    new[] { new SQLiteParameter("@code", code),
                                                     new SQLiteParameter("@date", sql),
-                                                new SQLiteParameter("@realCode", realCode));
+                                                new SQLiteParameter("@realCode", realCode) });
             return line;
 
 
@@ -51,8 +51,8 @@ namespace WifiJet.Service
             try
             {
                 int iret = SQLiteHelper.ExecuteNonQuery("update t_exp_hardware_penmaentity set ReceiveTime = @time where NorrarelCode = @code",
-                                               new SQLiteParameter("@time", time),
-                                               new SQLiteParameter("@code", code));
+                                               new[] { new SQLiteParameter("@time", time),
+                                               new SQLiteParameter("@code", code) });
                 return iret;
             }
             catch(Exception ex)
@@ -169,8 +169,8 @@ namespace WifiJet.Service
         public static void AddColumns(string tbName, string columnName, string columnType, string @default)
         {
             if (SQLiteHelper.ExecuteScalar("SELECT COUNT(*) AS CNTREC FROM pragma_table_info(@tbName) WHERE name=@columnName",
-                                           new SQLiteParameter("@tbName", tbName),
-                                           new SQLiteParameter("@columnName", columnName)) == 1)
+                                           new[] { new SQLiteParameter("@tbName", tbName),
+                                           new SQLiteParameter("@columnName", columnName) }) == 1)
                 return;
 
             // Table, column, type and default are spliced in as text because ALTER TABLE does not

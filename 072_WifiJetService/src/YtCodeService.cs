@@ -36,6 +36,17 @@ namespace WifiJet.Service
         /// </summary>
         private static Tuple<string, string, string, string> _penmaConfig;
 
+        /// <summary>
+        /// 初始化：建表，接上喷码机服务（WifiJetService）发出的单号和喷码机的返回，开启定时上传
+        /// </summary>
+        public static void Init()
+        {
+            SqlHelper.Init();
+            WifiJetService.SendCode += WifiJetService_SendCode;
+            WifiJetService.ReceiveData += WifiJetService_ReceiveData;
+            InitTask();
+        }
+
         private static void WifiJetService_SendCode(string norrarelCode, string pcode)
         {
             //主要服务【向喷码机发送运单号】
@@ -53,6 +64,7 @@ namespace WifiJet.Service
             try
             {
                 YtCodeService._receiveBytes.AddRange((IEnumerable<byte>)obj);
+                YtCodeService.TpcHealthCheck();
                 YtCodeService._log.Info((object)("缓存大小：" + (object)YtCodeService._receiveBytes.Count + " byte"));
                 Tuple<string, string, DateTime> norrarelCode = YtCodeService.GetNorrarelCode();
                 if (norrarelCode != null)
@@ -192,7 +204,7 @@ namespace WifiJet.Service
             string str1 = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
             string str2 = JsonConvert.SerializeObject(value);
             // The post result is not used, so a failed consumables or fault post is not retried.
-            int num = HttpHelper.HttpPost<object>(str1 + url, str2, 10000, "").isSuccess ? 1 : 0;
+            int num = HttpHelper.HttpPost<object>(str1 + url, str2, 10000).isSuccess ? 1 : 0;
         }
 
         private static void Timer_Tick(object sender, ElapsedEventArgs e)
@@ -240,7 +252,7 @@ namespace WifiJet.Service
                     string url = "/Norrarel_MonitorGateway/inkJetPrinter/addPrinter";
                     string str1 = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
                     string content = JsonConvert.SerializeObject((object)objectList);
-                    BaseResponse<object> baseResponse = HttpHelper.HttpPost<object>(str1 + url, content, 10000, "");
+                    BaseResponse<object> baseResponse = HttpHelper.HttpPost<object>(str1 + url, content, 10000);
                     YtCodeService._log.Info((object)("上传结果：" + JsonConvert.SerializeObject((object)baseResponse)));
                     // The id list is built before the post result is checked, so exactly the rows
                     // that were sent are deleted or marked.
@@ -530,7 +542,7 @@ namespace WifiJet.Service
             // The fault code is the single byte at header offset 6. The frame is removed through
             // its terminator.
             byte num3 = array[num1 + 6];
-            errorUpload1.ErrorCode = (int)num3;
+            errorUpload1.ErrorCode = num3;
             YtCodeService._receiveBytes.RemoveRange(num1, count);
             return errorUpload1;
         }

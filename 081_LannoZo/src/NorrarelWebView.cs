@@ -69,6 +69,15 @@ namespace LannoZo
             // instance's core.
             ElectronicScreenUdp.DisplayElectronicScreenUdp += _electronicScreenCore.DisPlayElectronicScreenState;
             ElectronicScreenTcp.DisplayElectronicScreenTcp+=_electronicScreenCore.DisPlayElectronicScreenState;
+            // With the board in use, connect it: UDP in communication mode 0, TCP otherwise.
+            var screen = NorrarelCommonConfig.Default;
+            if (screen.IsElectronicScreenUsing == "1")
+            {
+                if (screen.ElectronocScreenCommunicationMode == 0)
+                    ElectronicScreenUdp.Init(screen.ElectronicScreenIp, screen.ElectronicScreenPort);
+                else
+                    ElectronicScreenTcp.Init(screen.ElectronicScreenIp, screen.ElectronicScreenPort);
+            }
         }
 
         /// <summary>

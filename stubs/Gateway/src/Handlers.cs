@@ -29,6 +29,8 @@ namespace Gateway
             "/Norrarel_MonitorGateway/device/saveCalibrateScaleRecord", Busi + "/newPrint/bagPrintUpload",
             "/Norrarel_MonitorServer/software/osdLoginUpload", "/Norrarel_MonitorServer/log/uploadNames",
             Busi + "/client/camera/autoCameraApply", Busi + "/client/camera/thirdDeviceApply", "/wcs/process",
+            "/Norrarel_MonitorGateway/inkJetPrinter/addPrinter", "/Norrarel_MonitorGateway/inkJetPrinter/addConsumables",
+            "/Norrarel_MonitorGateway/inkJetPrinter/addFaultCode",
         };
 
         private void RegisterHandlers()
