@@ -4,7 +4,8 @@ namespace Push.Core
     {
         Normal = 1,
         Saas = 2,
-        LocalSaas = 3
+        LocalSaas = 3,
+        Client = 4
     }
 
     public enum ServiceStatus

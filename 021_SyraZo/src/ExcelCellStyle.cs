@@ -13,6 +13,12 @@ namespace SyraZo
         [EnumMember(Value = "Header")]
         Header,
         [EnumMember(Value = "Footer")]
-        Footer
+        Footer,
+        [EnumMember(Value = "Sum")]
+        Sum,
+        [EnumMember(Value = "TDHDSum")]
+        TDHDSum,
+        // 037 ExcelHelper2: the sheet's title row
+        Title = Header
     }
 }

@@ -14,6 +14,12 @@ namespace SyraZo
         [EnumMember(Value = "Numeric")]
         Numeric,
         [EnumMember(Value = "String")]
-        String
+        String,
+        // 037 (ExcelHelper/ExcelHelper2) names the same kinds
+        STRING = String,
+        TEXT = String,
+        NUMBER = Numeric,
+        Number = Numeric,
+        DATETIME = Date
     }
 }

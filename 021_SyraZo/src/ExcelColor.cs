@@ -106,6 +106,54 @@ namespace SyraZo
         [EnumMember(Value = "Violet")]
         Violet,
         [EnumMember(Value = "Automatic")]
-        Automatic
+        Automatic,
+        [EnumMember(Value = "Cyan")]
+        Cyan,
+        [EnumMember(Value = "LavenderOrange")]
+        LavenderOrange,
+        [EnumMember(Value = "MarinerBlue")]
+        MarinerBlue,
+        [EnumMember(Value = "MarinerGray")]
+        MarinerGray,
+        [EnumMember(Value = "MarinerGreen")]
+        MarinerGreen,
+        [EnumMember(Value = "MarinerTeal")]
+        MarinerTeal,
+        [EnumMember(Value = "MarinerRed")]
+        MarinerRed,
+        [EnumMember(Value = "MarinerOrange")]
+        MarinerOrange,
+        [EnumMember(Value = "MarinerYellow")]
+        MarinerYellow,
+        [EnumMember(Value = "Mulberry")]
+        Mulberry,
+        [EnumMember(Value = "PowderBlue")]
+        PowderBlue,
+        [EnumMember(Value = "PowderGreen")]
+        PowderGreen,
+        [EnumMember(Value = "PowderOliveGreen")]
+        PowderOliveGreen,
+        [EnumMember(Value = "PowderOrange")]
+        PowderOrange,
+        [EnumMember(Value = "PowderPink")]
+        PowderPink,
+        [EnumMember(Value = "PowderRoseGold")]
+        PowderRoseGold,
+        [EnumMember(Value = "PowderYellow")]
+        PowderYellow,
+        [EnumMember(Value = "Salmon")]
+        Salmon,
+        [EnumMember(Value = "TanYellow")]
+        TanYellow,
+        [EnumMember(Value = "MoneyGray")]
+        MoneyGray,
+        [EnumMember(Value = "Periwinkle")]
+        Periwinkle,
+        // 037 spells the greys Gray; Olive is the palette's olive green,
+        Gray25Percent = Grey25Percent,
+        Gray40Percent = Grey40Percent,
+        Gray50Percent = Grey50Percent,
+        Gray80Percent = Grey80Percent,
+        Olive = OliveGreen
     }
 }

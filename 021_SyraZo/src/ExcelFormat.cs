@@ -19,6 +19,16 @@ namespace SyraZo
         [EnumMember(Value = "Numeric")]
         Numeric,
         [EnumMember(Value = "Percent")]
-        Percent
+        Percent,
+        [EnumMember(Value = "Currency")]
+        CURRENCY,
+        [EnumMember(Value = "String")]
+        String,
+        // 037 (ExcelHelper/ExcelHelper2) names the same formats
+        PERCENT = Percent,
+        DATE = Date,
+        TIME = Time,
+        DATETIME = DateTime,
+        Number = Numeric
     }
 }

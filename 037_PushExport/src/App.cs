@@ -1,4 +1,5 @@
 using Push.Api2.Client;
+using Push.BRAVEREN.Json;
 using Push.Core;
 using Push.Data;
 using Push.Data.Mapping;
@@ -11,6 +12,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
+using DbSettings = Push.Data.Server.DbSettings;
 
 
 namespace Push.Export

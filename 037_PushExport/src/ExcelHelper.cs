@@ -116,7 +116,7 @@ namespace Push.Export
             else
             {
                 if (!extension.IsEqual(".xls"))
-                    throw new Core.WarnException(1720001u, string.Format(Core.R.G(172001001u), fileName));
+                    throw new Core.WarnException(1720001, string.Format(Core.R.G(172001001), fileName));
                 workbook = new HSSFWorkbook(fileStream);
             }
             ISheet sheet = workbook.GetSheetAt(0);
@@ -161,7 +161,7 @@ namespace Push.Export
                                     {
                                         RowIndex = cell.RowIndex,
                                         ColumnIndex = cell.ColumnIndex,
-                                        Address = cell.Address.FormatAsString(),
+                                        Address = new CellReference(cell).FormatAsString(),
                                         Type = ExcelCellType.STRING
                                     };
                                     if (cell.CellType == CellType.Formula)
@@ -298,7 +298,7 @@ namespace Push.Export
             else
             {
                 if (!extension.IsEqual(".xls"))
-                    throw new Core.WarnException(1720001u, string.Format(Core.R.G(172001001u), filePath));
+                    throw new Core.WarnException(1720001, string.Format(Core.R.G(172001001), filePath));
                 workbook = new HSSFWorkbook();
             }
             ISheet sheet2 = workbook.CreateSheet(sheet.Title);
@@ -388,7 +388,7 @@ namespace Push.Export
             else
             {
                 if (!extension.IsEqual(".xls"))
-                    throw new Core.WarnException(1720001u, string.Format(Core.R.G(172001001u), filePath));
+                    throw new Core.WarnException(1720001, string.Format(Core.R.G(172001001), filePath));
                 iWorkbook = new HSSFWorkbook();
             }
             sheets.ForEach(delegate (ExcelSheet sheet)
@@ -652,7 +652,7 @@ namespace Push.Export
                 else
                 {
                     if (!extension.IsEqual(".xls"))
-                        throw new Core.WarnException(1720001u, string.Format(Core.R.G(172001001u), filePath));
+                        throw new Core.WarnException(1720001, string.Format(Core.R.G(172001001), filePath));
                     workbook = new HSSFWorkbook(fileStream);
                 }
                 ISheet sheetAt = workbook.GetSheetAt(0);

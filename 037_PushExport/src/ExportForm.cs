@@ -1,5 +1,6 @@
 using NPOI.XSSF.UserModel;
 using Push.Export.Properties;
+using Push.BRAVEREN.Json;
 using SyraZo;
 using Push.Utils;
 using System;

@@ -26,7 +26,8 @@ namespace Push.Export
             {
                 var form = new ExportForm();
                 form.Init(data);
-                form.Show();
+                // Init closes (and so disposes) the form when the setup fails.
+                if (!form.IsDisposed) form.Show();
             }
 
             await Task.CompletedTask;

@@ -1,5 +1,6 @@
 using Castle.DynamicProxy;
 using Push.Core;
+using IProxyGenerator = Push.Core.IProxyGenerator;
 
 namespace Push.Export
 {
