@@ -96,16 +96,18 @@ namespace Push.Tests
                 },
                 OutConfigs = new[] { new ApiLinkOutConfig { AppID = "SRV", AppSecret = "cli-secret", AppUrl = url } }
             });
-            ApiServerInitializer.Initialize(log, new ApiServerSettings
-            {
-                Container = new ApiMemoryContainer(),
-                TokenStorage = new ApiTokenNoneStorage(),
-                TradeStorage = new ApiTradeMemoryStorage(),
-                Logger = new ApiNoneLogger(),
-                Monitor = new ApiNoneMonitor(),
-                Authorizes = new IApiAuthorize[] { new ApiSignAuthorize(), new ApiDigestAuthorize(), new ApiAgentAuthorize() },
-                Filters = new IApiFilter[] { new ApiVersionFilter(), new ApiFreqFilter() }
-            });
+            // The ExportApi stand-in (ExportTests) may have set up the one server of the process already.
+            if (!AppRoot.IsRegister<IApiContainer>())
+                ApiServerInitializer.Initialize(log, new ApiServerSettings
+                {
+                    Container = new ApiMemoryContainer(),
+                    TokenStorage = new ApiTokenNoneStorage(),
+                    TradeStorage = new ApiTradeMemoryStorage(),
+                    Logger = new ApiNoneLogger(),
+                    Monitor = new ApiNoneMonitor(),
+                    Authorizes = new IApiAuthorize[] { new ApiSignAuthorize(), new ApiDigestAuthorize(), new ApiAgentAuthorize() },
+                    Filters = new IApiFilter[] { new ApiVersionFilter(), new ApiFreqFilter() }
+                });
             ApiServer.RegisterImpls(new ApiImplInfo("Tests", "Push.Tests", "Push.Tests"));
             ApiServer.RegisterServices(typeof(ApiTests).Assembly);
 

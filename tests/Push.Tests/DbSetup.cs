@@ -68,7 +68,8 @@ namespace Push.Tests
             var log = new ListLog();
             lock (initLock)
             {
-                if (!initialized)
+                // 037 App.InitServices (ExportTests) may have registered the dialects already.
+                if (!initialized && !AppRoot.IsRegister<IDbVersionManager>())
                 {
                     if (AppRoot.IsRegister<IDDHelper>()) AppRoot.UnRegister<IDDHelper>();
                     DbInitializer.Initialize(log, new Push.Data.Server.DbSettings
