@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Dynamic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ExportApi;
 using NPOI.XSSF.UserModel;
@@ -206,6 +208,19 @@ namespace Push.Tests
             Assert.Contains("系统异常: " + dialogs[0], log.Log);
             Assert.False(form.IsDisposed);
             form.Dispose();
+        }
+
+        [Fact]
+        public void AFailedSetupShowsTheErrorAndOpensNoForm()
+        {
+            dynamic p = new ExpandoObject();
+            p.data = "{\"ApiUrl\":\"http://127.0.0.1:1/Api\",\"UserName\":\"tester\"}";
+            var plugin = new ExportPlugin();
+
+            var dialogs = AnswerDialogs(() => ((Task<object>)plugin.Execute(p)).GetAwaiter().GetResult());
+
+            Assert.Single(dialogs);
+            Assert.Empty(Application.OpenForms.Cast<Form>().OfType<ExportForm>());
         }
     }
 }
