@@ -130,7 +130,7 @@ namespace CtrlMissingScanForGetOn
 
         public static void Init()
         {
-            Ini ini = new Ini(System.Windows.Forms.Application.StartupPath + "\\Config\\MissMode.ini");
+            Ini ini = new Ini(System.IO.Path.Combine(System.Windows.Forms.Application.StartupPath, "Config", "MissMode.ini"));
             string ss = ini.GetValue("type", "Mode");
             if (string.IsNullOrEmpty(ss))
                 return;

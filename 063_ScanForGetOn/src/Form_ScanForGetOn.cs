@@ -59,6 +59,7 @@ namespace ScanForGetOn
 
             core = new ScanForGetOnCore(deviceItemCore);
             core.codeReaderCore = codeReaderCore;
+            core.norrarelWebView = webView;
             webView.BindObj("obj_ScanForGetOn", core);
 
             commonSearch = new VueCommonFunction();
@@ -242,6 +243,8 @@ namespace ScanForGetOn
             // GetMode is called after nCurrentDeviceType has been assigned.
             core.routeNextOrgCode = core.GetMode();
             core.showDataModel.contentType = "ShowData";
+            MissingScanForGetOn.ReslutForCtrlGetOn = ResultForCom;
+            MissingScanForGetOn.Init(NorrarelCommonConfig.Default.ComForGetOn, NorrarelCommonConfig.Default.PortForGetOn, "8");
         }
 
         public void SaveDeviceStatus(object source, System.Timers.ElapsedEventArgs e)

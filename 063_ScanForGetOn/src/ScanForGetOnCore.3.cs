@@ -40,7 +40,7 @@ namespace ScanForGetOn
             // Only forwards to ScanForGetOn_bll101; this wrapper exists so the exception and
             // user-operation aspects run around the call, and the bool from the helper comes back
             // unchanged.
-            return ScanForGetOn_bll101.SetConfigData(stSoundPath, iSysType, strSystemType);
+            return LoadSoundConfig(stSoundPath, iSysType, strSystemType);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace ScanForGetOn
         {
             // Private check that forwards to ScanForGetOn_bll102; its aspect lists only the
             // loading and unloading upload type.
-            return ScanForGetOn_bll102.CheckMainData();
+            return ValidateScanInput();
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace ScanForGetOn
         {
             // Builds the server request through ScanForGetOn_bll103; the entity is passed on as
             // given.
-            return ScanForGetOn_bll103.GetDataUploadRequest(package_Data);
+            return BuildGetOnRequest(package_Data);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace ScanForGetOn
         private int UploadDataFromDgvToServer(QueueGetOnEntity entity)
         {
             // The int result comes straight from ScanForGetOn_bll104 without any change.
-            return ScanForGetOn_bll104.UploadDataFromDgvToServer(entity);
+            return DeleteGetOnRecord(entity);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace ScanForGetOn
         {
             // Forwards to ScanForGetOn_bll105, so this wrapper only adds the aspects around the
             // clearing.
-            ScanForGetOn_bll105.clearData();
+            checkWantedCode.Clear();
         }
 
         #region 追加分拨和分配 上传禁止道口
@@ -105,7 +105,7 @@ namespace ScanForGetOn
         {
             // The three optional values default to null and are handed on as they are;
             // exceptionCode, when given, is meant to match an ExceptionCodeEnum value.
-            return ScanForGetOn_bll106.GetAbnormalMovingPartUploadRequest(code, strInfo, strIoTypeName, exceptionCode);
+            return BuildAbnormalMovingPartRequest(code, strInfo, strIoTypeName, exceptionCode);
         }
 
         /// <param name="strCode"></param>
@@ -117,7 +117,7 @@ namespace ScanForGetOn
         {
             // Optional values go through unchanged, so a caller that omits strIoTypeName or
             // exceptionCode sends null for them to the helper.
-            ScanForGetOn_bll107.AbnormalMovingPartUpload(strCode, strInfo, strIoTypeName, exceptionCode);
+            UploadAbnormalMovingPart(strCode, strInfo, strIoTypeName, exceptionCode);
         }
         #endregion
 
@@ -128,7 +128,7 @@ namespace ScanForGetOn
         {
             // This is the only wrapper whose aspect names just the waybill operation type, and it
             // forwards to ScanForGetOn_blib108 rather than a bll helper.
-            ScanForGetOn_blib108.GetCarNumInfoByCQ(carcode);
+            LoadCarNumInfo(carcode);
         }
 
         /// <param name="packageCode">包牌码</param>
@@ -139,7 +139,7 @@ namespace ScanForGetOn
         {
             // Unlike the methods around it, this one also lists video inspection results as an
             // upload type on its aspect, so leave that attribute as it is.
-            return ScanForGetOn_bll109.CheckAgainForPackage(operationCode, packageCode);
+            return CheckAgainPackageWeight(operationCode, packageCode);
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace ScanForGetOn
         {
             // The code is passed along with the weight, so the check can depend on which code is
             // being weighed.
-            return ScanForGetOn_bll110.checkWeight(weight, code);
+            return CheckWeightDifference(weight, code);
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace ScanForGetOn
         public bool setPackageData(Package_DataByQueueGetOn stPackageData)
         {
             // The result of adding to the queue is returned unchanged for the caller to act on.
-            return ScanForGetOn_bll111.setPackageData(stPackageData);
+            return ProcessScannedPackage(stPackageData);
         }
 
 #region 检查格口InsertDataToList
@@ -179,7 +179,7 @@ namespace ScanForGetOn
         {
             // Also marked with video inspection results as an upload type, the same as
             // CheckAgainForPackage.
-            ScanForGetOn_bll112.InsertDataToList(package_DataByQueue);
+            InsertDataHistory(package_DataByQueue);
         }
         #endregion
 
@@ -198,7 +198,7 @@ namespace ScanForGetOn
             // The bIsBagCode flag is passed through as given; the private SetPackageQueueModel
             // wrapper defaults it to false, so a caller that means a bag code has to set it
             // explicitly.
-            ScanForGetOn_bll113.FacadeEnqueue(stPackageData, bIsBagCode);
+            EnqueuePackageForUpload(stPackageData, bIsBagCode);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace ScanForGetOn
         {
             // Defaults bIsBagCode to false, so a call with one argument builds the queue entity as
             // a non-bag record.
-            return ScanForGetOn_bll114.SetPackageQueueModel(query, bIsBagCode);
+            return CreateQueueEntity(query, bIsBagCode);
         }
         #endregion
 
@@ -227,7 +227,7 @@ namespace ScanForGetOn
             // Reply handling for uploads lives in ScanForGetOn_bll115; the aspect here tags every
             // reply with the waybill, sack-code and focus-code operation types, whatever kind of
             // record it answers.
-            ScanForGetOn_bll115.DataUploadCallBack(callBackEntity);
+            HandleUploadCallBack(callBackEntity);
         }
     }
 }

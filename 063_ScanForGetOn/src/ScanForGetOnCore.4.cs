@@ -25,7 +25,7 @@ namespace ScanForGetOn
     {
         public string getRouteNextOrgCode()
         {
-            return Operator.getRouteNextOrgCode();
+            return GetRouteNextOrgCode();
         }
 
         /// <summary>
@@ -33,12 +33,12 @@ namespace ScanForGetOn
         /// </summary>
         private void label_scanReturnError_MouseHover(object sender, EventArgs e)
         {
-            pictureBox2.Visible = false;
+            ShowLabelToolTip(sender, e);
         }
 
         private void label_scanReturnError_MouseLeave(object sender, EventArgs e)
         {
-            pictureBox2.Visible = false;
+            HideToolTip(sender, e);
         }
 
         private void checkBox_recvTypeLock_CheckedChanged(object sender, EventArgs e)
@@ -48,7 +48,7 @@ namespace ScanForGetOn
 
         private void button_Cancel_Click(object sender, EventArgs e)
         {
-            this.Close();
+            norrarelWebView?.FindForm()?.Close();
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace ScanForGetOn
             // picture never brings the screen down.
             try
             {
-                if (pctBx_imgShow != null)
+                if (sender is PictureBox pctBx_imgShow)
                 {
                     Image img = pctBx_imgShow.Image;
                     // A picture box with no image loaded is ignored instead of opening an empty
@@ -87,7 +87,7 @@ namespace ScanForGetOn
 
         public void DeleteDataHistory(QueueGetOnEntity queueGetOnEntity)
         {
-          
+            RemoveDataHistoryItem(queueGetOnEntity);
         }
         /// <summary>
         /// Accepts an id only when it is non-blank and 8 to 30 characters long, both ends
@@ -110,7 +110,7 @@ namespace ScanForGetOn
 
         public void panel_line_ValueChanged(string id, string content)
         {
-          
+            SelectLine(id, content);
         }
         private void dataGridView1_CellPainting(object sender, System.Windows.Forms.DataGridViewCellPaintingEventArgs e)
         {
@@ -123,7 +123,7 @@ namespace ScanForGetOn
             // throw, so only data rows reach Deal.
             if (e.RowIndex > -1)
             {
-                Deal(dataGridView1.Rows[e.RowIndex]);
+                OnDataGridCellMouseEvent(sender, e);
             }
         }
 
@@ -133,8 +133,9 @@ namespace ScanForGetOn
         }
 
 
-        private void sC_NextorgSelect_ValueChanged(string id, string content)
+        public void sC_NextorgSelect_ValueChanged(string id, string content)
         {
+            SetNextOrgSelection(id, content);
         }
 
         /// <summary>
@@ -143,7 +144,7 @@ namespace ScanForGetOn
         /// </summary>
         private void cbIsCheckBagWeight_CheckedChanged(object sender, EventArgs e)
         {
-            if (cbIsCheckBagWeight.Checked == false)
+            if (SCANOBJECT.checked_IsCheckBagWeight == false)
             {
                 MessageBox.Show("请求取消寄件袋重量称重比对验证，请填写授权信息，有YTO.Common.LogWriter.LogWriteByEntity完整的审批流程");
             }

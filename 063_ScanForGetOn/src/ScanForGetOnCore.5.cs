@@ -46,61 +46,7 @@ namespace ScanForGetOn
 
         public void LoadCameraEvent(bool loading)
         {
-            if (loading)
-            {
-                WebUtils.LoadImg(this.norrarelWebView);
-
-                if (Global.GlobalConfig.DeviceStatusValid)
-                {
-                    Camera.CameraDebugHelper.SetCaptureMode(Global.GlobalConfig.CaptureMode);
-                    // The handler is added each time this runs with loading true. A second call
-                    // leaves two handlers, and every capture result is then handled twice.
-                    Camera.CameraDebugHelper.P_captureresult += (imgs, text, result) =>
-                    {
-                        List<Image> imgMethods = new List<Image>();
-                        if (Global.GlobalConfig.IsCaptureFoucus)
-                        {
-                            try
-                            {
-                                ConcurrentDictionary<byte, Image> datas = Camera.CameraDebugHelper.Clarities(imgs);
-                                // The clarity-ranked image stored under key 1 is placed first. If
-                                // Clarities throws or has no key 1, imgMethods falls back to the
-                                // raw list.
-                                imgMethods.Add(datas[1]);
-                            }
-                            catch (Exception ex)
-                            {
-                                imgMethods = imgs;
-                                LogHelper.WriteLog($"{System.Reflection.MethodBase.GetCurrentMethod().DeclaringType?.FullName}.{System.Reflection.MethodBase.GetCurrentMethod()?.Name}执行失败:{ex}");
-                            }
-                        }
-                        // The raw images are always appended, even after the clarity pick. If the
-                        // fallback in the catch made imgMethods the same list as imgs, this loop
-                        // would add to the list it is enumerating.
-                        foreach (Image img in imgs)
-                        {
-                            imgMethods.Add(img);
-                        }
-                        // The camera event arrives off the UI thread, so the control updates and
-                        // the Tag assignment are marshalled with Invoke.
-                        this.Invoke(new Action(() =>
-                        {
-                            imgPicMethods.Refresh();
-                            resultTabControl1.SelectedTab = tabPage1;
-                            right_dgv.Hide();
-
-                            ShowResult(text, result == NORRAREL.Automation.Model.Enum.BarcodeResult.Success);
-                            timer1.Start();
-
-                            ImageModel model = new ImageModel();
-                            model.Images = imgMethods;
-                            model.Code = text;
-                            model.Result = result == NORRAREL.Automation.Model.Enum.BarcodeResult.Success;
-                            imgPicMethods.Tag = model;
-                        }));
-                    };
-                }
-            }
+            ToggleCameraEvents(loading);
         }
 
         public string GetAutoCarCode(string nextOrgCode)
@@ -125,7 +71,7 @@ namespace ScanForGetOn
                 try
                 {
                     //22.0 重量扫描录入
-                    Movetoinput("130");
+                    OnInputKeyPress(sender, e);
                 }
                 catch (Exception ex)
                 {
@@ -141,7 +87,7 @@ namespace ScanForGetOn
                 try
                 {
                     //22.0 重量扫描录入
-                    Movetoinput("130");
+                    OnInputKeyPress(sender, e);
                     // Only this handler marks Enter as handled. In txbWeight_KeyPress the default
                     // Enter behaviour still runs after the weight is entered.
                     e.Handled = true;   // 屏蔽了回车默认触发事件
@@ -153,7 +99,7 @@ namespace ScanForGetOn
             }
         }
 
-        public class ConfigData
+        public partial class ConfigData
         {
             public bool python_scan_parse_noline;
             public int gateway_max_retry_count;
@@ -172,7 +118,7 @@ namespace ScanForGetOn
         public ConfigData GetScanForGetOnConfig()
         {
             ConfigData model = new ConfigData();
-            Assembly assembly = typeof(MainForm).Assembly;
+            Assembly assembly = typeof(ScanForGetOnCore).Assembly;
             Stream stream = assembly.GetManifestResourceStream("ScanForGetOn.ScanForGetOn.config");
             if (stream == null)
             {
@@ -430,12 +376,12 @@ namespace ScanForGetOn
 
         private void SetDataHistory(BindingList<QueueGetOnEntity> value)
         {
-            dataHistoryItems = value;
+            DataHistory = value;
         }
 
         private BindingList<QueueGetOnEntity> GetDataHistory()
         {
-            return dataHistoryItems;
+            return DataHistory;
         }
 
         #region 相机初始
@@ -601,7 +547,7 @@ namespace ScanForGetOn
                 });
             }
             List<ArmDetailInfo> armList = new List<ArmDetailInfo>();
-            CameraInfo body = new CameraInfo
+            MyWebSocket.CameraInfo body = new MyWebSocket.CameraInfo
             {
                 compMac = GlobalConfig.LocalMac,
                 devType = nCurrentDeviceType.ToString(),

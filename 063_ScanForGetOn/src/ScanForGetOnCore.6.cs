@@ -280,7 +280,7 @@ namespace ScanForGetOn
 				scanForGetOn_Input.body.opRecord.customData.extend2 = "0";
 				// The final argument and entity.IsPackage are passed straight to the transport. A
 				// non-"OK" result leaves the server's message in the error label.
-				if (new MyHttpTransport().GetOn(scanForGetOn_Input, out return_Common, entity.IsPackage, 1) != "OK")
+				if (new MyHttpTransport().GetOn(scanForGetOn_Input, ref return_Common, entity.IsPackage, 1) != "OK")
 				{
 					label_scanReturnError = return_Common.respMessage;
 					if (return_Common.respcode == "101")
@@ -651,7 +651,7 @@ namespace ScanForGetOn
 			{
 				CallBack = new Action<ExpWayBillCheckCallBackEntity>(HandleUploadCallBack),
 				Id = Guid.NewGuid().ToString(),
-				Request = BuildGetOnRequest(package_Data),
+				Request = JObject.FromObject(BuildGetOnRequest(package_Data)),
 				WaybillNo = package_Data.code,
 				devType = nMode.ToString(),
 				bIsPackageCode = bIsBagCode,
@@ -850,7 +850,7 @@ namespace ScanForGetOn
 						{
 							// Tries to resolve the returned next-org code to a display name. If
 							// the lookup is not "000", the raw code is shown instead.
-							var result = JsonConvert.DeserializeObject<Code_Check_Return_Data>(NextWebPoint_KeyPress(return_Common?.data.opRecord.nextOrgCode));
+							var result = JsonConvert.DeserializeObject<Code_Check_Return_Data>(CheckNextOrgCode(return_Common?.data.opRecord.nextOrgCode));
 							if (result.respcode == "000")
 							{
 								queueGetOnEntity.NextWebPoint = result.data.nextOrgCodeName;
@@ -876,7 +876,7 @@ namespace ScanForGetOn
 		/// <summary>
 		/// 上车页面播放失败声音
 		/// </summary>
-		private void PlayFailSound2()
+		private void PlayFailSound()
 		{
 			// Errors are swallowed so that a missing sound file never interrupts scanning.
 			try
@@ -890,7 +890,7 @@ namespace ScanForGetOn
 			}
 		}
 
-		private void PlayWantedPackSound()
+		private void PlayWantedSound()
 		{
 			try
 			{

@@ -35,7 +35,7 @@ namespace ScanForGetOn
 {
     public partial class ScanForGetOnCore
     {
-        private void PlaySuccessSound2()
+        private void PlaySuccessSound()
         {
             try
             {
@@ -160,7 +160,7 @@ namespace ScanForGetOn
             {
                 if (!Regex.Match(scanAreaContent, @"^[A-Za-z0-9]+$").Success)
                 {
-                    NorrarelControl.MessageFrm.NoticeFrmShow("输入数据非法，只能输入数字和字母", "", "");
+                    NorrarelControl.MessageFrm.NoticeFrmShow("输入数据非法，只能输入数字和字母", "", "", true);
                     return;
                 }
                 label_scanReturnError = "";
@@ -236,13 +236,13 @@ namespace ScanForGetOn
                                     if (result.Type == "CODE0018")
                                     {
                                         isCarInfoCode = true;
-                                        scanAreaContent = DoWithCarInfoCode(scanAreaContent);
+                                        scanAreaContent = QueryCarPlateByCarInfo(scanAreaContent);
                                         // An empty result here means the lookup failed or threw,
                                         // since DoWithCarInfoCode's result is the only source; the
                                         // scan stops and the operator is asked to rescan.
                                         if (string.IsNullOrEmpty(scanAreaContent))
                                         {
-                                            NorrarelControl.MessageFrm.NoticeFrmShow("  未查询到车签号，请重扫或直接扫描车\r\n签号条码！", "", "");
+                                            NorrarelControl.MessageFrm.NoticeFrmShow("  未查询到车签号，请重扫或直接扫描车\r\n签号条码！", "", "", true);
                                             return;
                                         }
                                         GetCarNumInfoByCQ(scanAreaContent);
@@ -460,7 +460,7 @@ namespace ScanForGetOn
                                     if (routeNextOrgCode == "1")
                                     {
                                         //查询网点信息
-                                        string str = NextWebPoint_KeyPress(data.data.queryNo);
+                                        string str = CheckNextOrgCode(data.data.queryNo);
                                         HttpTransport.Code_Check_Return_Data resData = JsonConvert.DeserializeObject<HttpTransport.Code_Check_Return_Data>(str);
                                         if (resData.respcode == "000")
                                         {
@@ -573,14 +573,14 @@ namespace ScanForGetOn
         {
             Label label = (Label)sender;
             // 当鼠标悬停时，创建动态创建ToolTips
-            labelToolTip.SetToolTip(label, label.Text);
+            tslb.SetToolTip(label, label.Text);
         }
 
         private void HideToolTip(object sender, EventArgs e)
         {
             // 当鼠标离开悬停区域时，ToolTips的Visable属性为false，
             // 这个属性的设置必须放在这个区域
-            labelToolTip.ShowAlways = false;
+            tslb.ShowAlways = false;
         }
 
         private void OnPanelResize(object sender, EventArgs e)

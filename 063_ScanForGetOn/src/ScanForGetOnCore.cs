@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System.Collections.Generic;
 using System.ComponentModel;
 using NorrarelControl;
-using LogHelper;
 using BizEntity;
 using CommonUserControl;
 using HttpTransport;
@@ -50,22 +49,22 @@ namespace ScanForGetOn
         /// <summary>
         /// 出错的原因
         /// </summary>
-        public string label_scanReturnError { get { return scanReturnError; } set { scanReturnError = value; } }
+        public string label_scanReturnError { get { return scanReturnError; } set { SetScanReturnError(value); } }
 
         /// <summary>
         /// 总揽件数
         /// </summary>
-        public string label_totalScanNum { get { return totalscannum; } set { totalscannum = value; } }
+        public string label_totalScanNum { get { return totalscannum; } set { SetTotalScanNum(value); } }
 
         /// <summary>
         /// 包裹数 
         /// </summary>
-        public string label_PackageNumInCar { get { return packagenumincar; } set { packagenumincar = value; } }
+        public string label_PackageNumInCar { get { return packagenumincar; } set { SetPackageNumInCar(value); } }
 
         /// <summary>
         /// 总重量
         /// </summary>
-        public string label_SumWeight { get { return sumweight; } set { sumweight = value; } }
+        public string label_SumWeight { get { return sumweight; } set { SetSumWeight(value); } }
         #endregion
         #region 变量、类型申明
         private string stopCmd = "88 87 00 00 16";
@@ -353,19 +352,8 @@ namespace ScanForGetOn
         /// </summary>
         public void VueLoaded()
         {
-            //解决其它界面挡住扫描主界面
-            dispatchMessage("ScanForGetOn:", new object[] { norrarelWebView.GetMainForm(), 1 });
-
-            // Fill makes the browser cover its parent's whole client area and resize with it.
-            norrarelWebView.GetHostObj().browser.Dock = System.Windows.Forms.DockStyle.Fill;
-            // Runs after the dispatch above, so the main form ends up in front even if that
-            // message raised another window.
-            norrarelWebView.GetMainForm().BringToFront();
-            //初始化二维码核心模块
-            codeReaderCore = new LannoZo.CodeReaderCore();
-            // Runs last, once the browser is docked and codeReaderCore exists. Each call to
-            // VueLoaded creates a new codeReaderCore, and the earlier one is dropped.
-            StartLoading(this._deviceItemsCore);
+            CheckDeviceStatus();
+            InitializeCameras();
         }
 
 

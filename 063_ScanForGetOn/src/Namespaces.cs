@@ -1,0 +1,32 @@
+// Namespaces 063's files import and use nothing of.
+
+namespace common.OtherSpecialBLL { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.ControlHelper { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.CallbackControl { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.BusiinessLog { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.ProjectBusiness.Business { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.ProjectBusiness.Managers { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.Log { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.SmartTip { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.Control.UserControls { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.Global { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.Model.Enum { internal static class NamespaceHolder { } }
+namespace NORRAREL.Automation.Model.BusinessModel.Request { internal static class NamespaceHolder { } }
+namespace NORRAREL.Common.WCFClient { internal static class NamespaceHolder { } }
+namespace MyTcpSocket.Protocol { internal static class NamespaceHolder { } }
+namespace BizHelper { internal static class NamespaceHolder { } }
+namespace PlayVoice { internal static class NamespaceHolder { } }
+namespace GlobalPublicClass { internal static class NamespaceHolder { } }
+namespace CommonTools { internal static class NamespaceHolder { } }
+namespace CefClient { internal static class NamespaceHolder { } }
+namespace HttpList { internal static class NamespaceHolder { } }
+namespace Models { internal static class NamespaceHolder { } }
+namespace MyWebSocketMessage { internal static class NamespaceHolder { } }
+namespace norrarel.WebViewApi.Model { internal static class NamespaceHolder { } }
+namespace NorsaVexAutoFramework { internal static class NamespaceHolder { } }
+namespace ScanForGetOn.CacheData { internal static class NamespaceHolder { } }
+namespace ScanForGetOn.UploadData { internal static class NamespaceHolder { } }
+namespace ScanForGetOn.Controls { internal static class NamespaceHolder { } }
+namespace ScanForGetOn.BLL { internal static class NamespaceHolder { } }
+namespace ScanForGetOn.Dal { internal static class NamespaceHolder { } }
+namespace ScanForGetOn.Tools { internal static class NamespaceHolder { } }
