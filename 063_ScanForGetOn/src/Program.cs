@@ -5,7 +5,7 @@ using LannoZo;
 
 namespace ScanForGetOn
 {
-    internal static class Program
+    public static class Program
     {
         /// <summary>
         /// 应用程序的主入口点。

@@ -84,15 +84,15 @@ namespace ScanForGetOn
 
             return carCode;
         }
-        private void SetScanObject(InputDataModel scanobject)
+        public void SetScanObject(InputDataModel scanobject)
         {
             SCANOBJECT = scanobject;
         }
-        void SetNextOrgsCallback(IJavascriptCallback callback)
+        public void SetNextOrgsCallback(IJavascriptCallback callback)
         {
             callbackdic["nextorgscallback"] = callback;
         }
-        private void SetRankListUpdateCallback(IJavascriptCallback callback)
+        public void SetRankListUpdateCallback(IJavascriptCallback callback)
         {
             callbackdic["ranklistupdatecallback"] = callback;
         }
@@ -101,7 +101,7 @@ namespace ScanForGetOn
             callbackdic["ranklistupdatecallback"]?.ExecuteAsync(rankingListEntity);
 
         }
-        private void SetDeviceStateCallback(IJavascriptCallback callback)
+        public void SetDeviceStateCallback(IJavascriptCallback callback)
         {
             callbackdic["getdevicestatecallback"] = callback;
             if (CAMERA_STATE.cameraState.camList != null)
@@ -109,34 +109,34 @@ namespace ScanForGetOn
                 RefreshState(CAMERA_STATE);
             }
         }
-        private void SetScanAreaCallback(IJavascriptCallback callback)
+        public void SetScanAreaCallback(IJavascriptCallback callback)
         {
             callbackdic["scanareacallback"] = callback;
         }
-        void SetErrorMsgCallback(IJavascriptCallback callback)
+        public void SetErrorMsgCallback(IJavascriptCallback callback)
         {
             callbackdic["errormsgcallback"] = callback;
         }
-        void SetErrorMsgShowCallback(IJavascriptCallback callback)
+        public void SetErrorMsgShowCallback(IJavascriptCallback callback)
         {
             callbackdic["errormsgshowcallback"] = callback;
         }
 
-        void SetSuccessMsgShowCallback(IJavascriptCallback callback)
+        public void SetSuccessMsgShowCallback(IJavascriptCallback callback)
         {
             callbackdic["successmsgshowcallback"] = callback;
         }
-        void SetDataHistoryCallback(IJavascriptCallback callback)
+        public void SetDataHistoryCallback(IJavascriptCallback callback)
         {
             callbackdic["datahistorycallback"] = callback;
         }
-        void SetStatisticalDataCallback(IJavascriptCallback callback)
+        public void SetStatisticalDataCallback(IJavascriptCallback callback)
         {
             callbackdic["statisticaldatacallback"] = callback;
         }
 
         //输入库存文号进行回车处理
-        void ProcessScanInput(InputDataModel inputDataModel)
+        public void ProcessScanInput(InputDataModel inputDataModel)
         {
             label_scanReturnError = "";
             checkWantedCode.Clear();

@@ -1,0 +1,270 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CefSharp.WinForms;
+using common;
+using CtrlMissingScanForGetOn;
+using DeviceService;
+using Gateway;
+using LannoZo;
+using MyTcpSocket;
+using MyWebSocket;
+using Newtonsoft.Json.Linq;
+using RaltaTix;
+using ScanForGetOn;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    // 063 上车 through its Program and the shared screen start against the gateway and device-service stand-ins
+    // in-process; the page's calls go through the CefSharp stand-in, the belt PLC (045) is stubs/SerialDevice/belt-plc.sh
+    // on a socat pty. One screen for the class, in the station's collection (gateway settings, HKSocket, login).
+    [Collection("Station state")]
+    public class ScanForGetOnTests : IClassFixture<ScanForGetOnTests.Screen>
+    {
+        public class Screen : IDisposable
+        {
+            private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+            public readonly GatewayServer Gateway;
+            public readonly DeviceServiceServer Device;
+            public readonly Form_ScanForGetOn Form;
+            public readonly NorrarelWebView View;
+            public readonly string BeltFrames = Path.Combine(Bin, "belt_frames.txt"), BeltReceived = Path.Combine(Bin, "belt_received.bin");
+            private readonly System.Diagnostics.Process belt;
+            private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedCom, savedBaud;
+            private readonly object savedHandlers;
+            private static readonly FieldInfo ReceiveHandlers = typeof(HKSocket).GetField("OnReceiveData", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            public Screen()
+            {
+                File.WriteAllText(BeltFrames, "");
+                File.WriteAllText(BeltReceived, "");
+                var link = Path.Combine(Bin, "ttyBelt");
+                belt = DeviceStandIns.StartSerialDevice(link, "SYSTEM:sh " + Path.Combine(Bin, "belt-plc.sh") + " " + BeltFrames + " " + BeltReceived);
+                savedCom = NorrarelCommonConfig.Default.ComForGetOn;
+                savedBaud = NorrarelCommonConfig.Default.PortForGetOn;
+                NorrarelCommonConfig.Default.ComForGetOn = link;
+                NorrarelCommonConfig.Default.PortForGetOn = "9600";
+
+                int port = FreePort();
+                Gateway = GatewayServer.Load(Path.Combine(Bin, "gateway-data.json"));
+                Gateway.Start(port);
+                var config = ToolsSystemConfig.GetConfig();
+                savedServer = config.ServerConfig.ServerPort;
+                savedBack = config.ServerConfig.ServerBackPort;
+                savedWcs = config.WscConfig.WcsPort;
+                savedMonitor = config.MonitorConfig.MonitorPort;
+                config.ServerConfig.ServerState = 1;
+                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
+                if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
+                {
+                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
+                }
+                Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
+                Device.Start();
+                // The device socket is the process's: this screen alone takes its messages while it runs.
+                savedHandlers = ReceiveHandlers.GetValue(HKSocket.GetHKSocket());
+                ReceiveHandlers.SetValue(HKSocket.GetHKSocket(), null);
+
+                Form = (Form_ScanForGetOn)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForGetOnFrm(),
+                    url => ScanForGetOn.Program.CreateForm(new NorrarelWebView(url)), ScanForGetOn.Program.RegisterCallBacks);
+                View = Form.Controls.OfType<NorrarelWebView>().Single();
+                Form.Show();
+            }
+
+            public void Dispose()
+            {
+                ReceiveHandlers.SetValue(HKSocket.GetHKSocket(), savedHandlers);
+                Form.Close();
+                Form.Dispose();
+                MainMonitor.OnStop();
+                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
+                {
+                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
+                }
+                typeof(MissingScanForGetOn).GetField("bIsRollInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                Thread.Sleep(100);
+                (typeof(MissingScanForGetOn).GetField("spComForGetOn", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as System.IO.Ports.SerialPort)?.Close();
+                MissingScanForGetOn.ReslutForCtrlGetOn = null;
+                DeviceStandIns.Stop(belt);
+                NorrarelCommonConfig.Default.ComForGetOn = savedCom;
+                NorrarelCommonConfig.Default.PortForGetOn = savedBaud;
+                Device.Stop();
+                Gateway.Stop();
+                var config = ToolsSystemConfig.GetConfig();
+                config.ServerConfig.ServerPort = savedServer;
+                config.ServerConfig.ServerBackPort = savedBack;
+                config.WscConfig.WcsPort = savedWcs;
+                config.MonitorConfig.MonitorPort = savedMonitor;
+            }
+        }
+
+        private const string Core = "obj_ScanForGetOn";
+        private const string Loading = "/Norrarel_BusiGateway/cv/truckLoading";
+        private readonly Screen screen;
+
+        public ScanForGetOnTests(Screen screen)
+        {
+            this.screen = screen;
+            // The page registers its callbacks and asks for the receive types once it is loaded.
+            foreach (var name in new[] { "ErrorMsg", "DataHistory", "StatisticalData", "ScanArea" })
+            {
+                Page("set" + name + "Callback", new JArray("on" + name).ToString());
+            }
+            Page("initIoTypes", "[\"onIoTypes\"]");
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+        {
+            var until = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > until)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        private object Page(string method, string jsonArguments = "[]")
+        {
+            return screen.View.webBrowser.JavascriptObjectRepository.Invoke(Core, method, jsonArguments);
+        }
+
+        private List<JArray> PageCalls(string function)
+        {
+            lock (screen.View.webBrowser.PageCalls)
+            {
+                return screen.View.webBrowser.PageCalls.Where(c => c.Name == function).Select(c => JArray.Parse(c.Json)).ToList();
+            }
+        }
+
+        /// <summary> What the page's scan box holds with a car, its line and next station chosen. </summary>
+        private static JObject Form(string code, string car = "9000000001")
+        {
+            return new JObject
+            {
+                { "input_CarLabel", car }, { "input_PanelLine", "L310000320100" }, { "input_PanelLineName", "上海-南京" },
+                { "input_NextWebPoint", "320100" }, { "input_NextorgSelect", "320100" }, { "input_RecvType", "正常" }, { "input_ScanCode", code }
+            };
+        }
+
+        private List<GatewayServer.Upload> Uploads(string path, string waybillNo)
+        {
+            lock (screen.Gateway.Uploads)
+            {
+                return screen.Gateway.Uploads.Where(u => u.Path == path && GatewayServer.Find(u.Body, "waybillNo") == waybillNo).ToList();
+            }
+        }
+
+        private JObject HistoryEntry(string code)
+        {
+            var last = PageCalls("onDataHistory").LastOrDefault();
+            return last?[0]?.FirstOrDefault(e => (string)e["code"] == code) as JObject;
+        }
+
+        [Fact]
+        public void AParcelScannedOnThePageIsUploadedAsALoadAndShownInTheHistory()
+        {
+            Page("processScanInput", new JArray(Form("YT1000000001")).ToString());
+
+            Assert.True(WaitFor(() => Uploads(Loading, "YT1000000001").Count == 1), "no load upload reached the gateway");
+            var record = Uploads(Loading, "YT1000000001")[0].Body["body"]["opRecord"];
+            Assert.Equal(131, (int)record["opCode"]);
+            Assert.Equal("9000000001", (string)record["containerNo"]);
+            Assert.Equal("320100", (string)record["nextOrgCode"]);
+            Assert.Equal("L310000320100", (string)record["lineNo"]);
+            Assert.Equal("1", (string)record["ioType"]);
+            Assert.Equal("310000", (string)record["orgCode"]);
+
+            Assert.True(WaitFor(() => (int?)HistoryEntry("YT1000000001")?["UploadStateCode"] == (int)UploadStateEnum.UploadSuccess), "the history shows no uploaded entry");
+            Assert.Contains(PageCalls("onStatisticalData"), c => c[0].Any(p => (string)p["Key"] == "totalScanCount" && (string)p["Value"] != "0"));
+        }
+
+        [Fact]
+        public void ACarTagScannedOnThePageSetsTheCarAndItsLine()
+        {
+            Page("processScanInput", new JArray(new JObject { { "input_RecvType", "正常" }, { "input_ScanCode", "9000000002" } }).ToString());
+
+            Assert.True(WaitFor(() => PageCalls("onScanArea").Any(c => (string)c[0]["input_CarLabel"] == "9000000002" && (string)c[0]["input_PanelLine"] == "L310000330100")),
+                "the scan box did not get the car and its line");
+        }
+
+        [Fact]
+        public void AnUnknownCodeIsRefusedWithTheGatewaysMessage()
+        {
+            int before = PageCalls("onErrorMsg").Count;
+            Page("processScanInput", new JArray(Form("YT9999999999")).ToString());
+
+            Assert.Contains(PageCalls("onErrorMsg").Skip(before), c => ((string)c[0]).Contains("YT9999999999"));
+            Thread.Sleep(300);
+            Assert.Empty(Uploads(Loading, "YT9999999999"));
+        }
+
+        [Fact]
+        public void AWantedParcelIsReportedStopsTheBeltAndIsStillLoaded()
+        {
+            // The PLC reports the belt started: the screen reads codes.
+            File.AppendAllText(screen.BeltFrames, "\\0210\\01\\0\\0\\026\n");
+            Assert.True(WaitFor(() => ScanForGetOnCore.isReadCode), "the belt start did not reach the screen");
+
+            // A wanted parcel from the device service (camera read): the belt is told to stop, the exception is
+            // reported to the gateway and the parcel is still loaded.
+            Assert.True(WaitFor(() => screen.Device.ClientCount == 1), "HKSocket is not connected");
+            screen.Device.SendScan("YT1000000009", "2.5", "30", "20", "10", "CAM01");
+            Assert.True(WaitFor(() => Uploads("/Norrarel_BusiGateway/client/uploadAbnormalOpRecord", "YT1000000009").Count == 1), "the wanted parcel was not reported");
+            Assert.True(WaitFor(() => Hex(File.ReadAllBytes(screen.BeltReceived)).Contains("8887000016")), "the belt was not told to stop");
+            Assert.True(WaitFor(() => Uploads(Loading, "YT1000000009").Count == 1), "the wanted parcel was not loaded");
+
+            // The PLC reports the belt stopped: the screen stops reading and acknowledges.
+            File.AppendAllText(screen.BeltFrames, "\\0210\\03\\0\\0\\026\n");
+            Assert.True(WaitFor(() => !ScanForGetOnCore.isReadCode && Hex(File.ReadAllBytes(screen.BeltReceived)).Contains("8883000016")), "the belt stop was not handled");
+        }
+
+        [Fact]
+        public void ALoadTheGatewayRefusesIsShownAsFailedWithItsMessage()
+        {
+            Page("processScanInput", new JArray(Form("YT1000000002")).ToString());
+            Assert.True(WaitFor(() => (int?)HistoryEntry("YT1000000002")?["UploadStateCode"] == (int)UploadStateEnum.UploadSuccess));
+
+            // The same parcel again: the gateway answers 101 (scanned twice).
+            Page("processScanInput", new JArray(Form("YT1000000002")).ToString());
+            Assert.True(WaitFor(() => (int?)HistoryEntry("YT1000000002")?["UploadStateCode"] == (int)UploadStateEnum.UploadFailed), "the refused load is not shown as failed");
+            Assert.Contains("重复扫描", (string)HistoryEntry("YT1000000002")["Info"]);
+        }
+
+        [Fact]
+        public void TheDeviceStatusReachesTheMonitorGateway()
+        {
+            screen.Form.core.DeviceStatusEnqueue();
+            Assert.True(WaitFor(() => screen.Gateway.Sockets.Any(s => s.GatewayType == 3)), "the monitor websocket did not open");
+            ScreenStart.WebSocket.DeviceStateDetailUpload();
+
+            Assert.True(WaitFor(() => { lock (screen.Gateway.Uploads) return screen.Gateway.Uploads.Any(u => (string)u.Body?["body"]?["compMac"] != null && (string)u.Body["type"] == "1"); }),
+                "no device status reached the monitor gateway");
+        }
+
+        private static string Hex(byte[] bytes)
+        {
+            return string.Concat(bytes.Select(b => b.ToString("x2")));
+        }
+    }
+}
