@@ -262,6 +262,18 @@ namespace Norrarel.Tests
                 "no device status reached the monitor gateway");
         }
 
+        [Fact]
+        public void TheRankingTheMonitorGatewayPushesReachesThePage()
+        {
+            screen.View.webBrowser.JavascriptObjectRepository.Invoke("obj_RankingList_Core", "registerJavaScriptCallback", "[\"RankingListRefreshState\", \"onRank\"]");
+            Assert.True(WaitFor(() => screen.Gateway.Sockets.Any(s => s.GatewayType == 3)), "the monitor websocket did not open");
+            string mac = screen.Gateway.Sockets.First(s => s.GatewayType == 3).Mac;
+
+            screen.Gateway.Push(mac, 0, new JObject { { "type", 8 }, { "electronicScreenFieldValue", "" }, { "data", new JObject { { "avgEfficiencyRank", 3 }, { "frequencyRank", 5 } } } }, 3);
+
+            Assert.True(WaitFor(() => PageCalls("onRank").Any(c => (int)c[0]["avgEfficiencyRank"] == 3 && (int)c[0]["frequencyRank"] == 5)), "the ranking did not reach the page");
+        }
+
         private static string Hex(byte[] bytes)
         {
             return string.Concat(bytes.Select(b => b.ToString("x2")));
