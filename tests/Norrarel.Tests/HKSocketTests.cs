@@ -29,10 +29,17 @@ namespace Norrarel.Tests
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
+                // A screen's tests may have made the socket already (one per process): serve the port it uses.
+                if (typeof(HKSocket).GetField("hkSocket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null) != null)
+                {
+                    port = int.Parse(ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort);
+                }
                 Server = new DeviceServiceServer(port) { Log = TextWriter.Null };
                 Server.Start();
                 ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort = port.ToString();
                 Socket = HKSocket.GetHKSocket();
+                // Handlers left by screens closed before (one socket per process) would stop the event at the first.
+                typeof(HKSocket).GetField("OnReceiveData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Socket, null);
             }
 
             public void Dispose()

@@ -16,6 +16,8 @@ using LannoZo;
 using MyTcpSocket;
 using MyWebSocket;
 using Newtonsoft.Json.Linq;
+using NORRAREL.Automation.Business;
+using NORRAREL.Automation.Model.HttpModel;
 using RaltaTix;
 using ScanForGetOn;
 using Xunit;
@@ -39,10 +41,14 @@ namespace Norrarel.Tests
             private readonly System.Diagnostics.Process belt;
             private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedCom, savedBaud;
             private readonly object savedHandlers;
+            private readonly Camera.ICameraDisplay savedDisplay;
             private static readonly FieldInfo ReceiveHandlers = typeof(HKSocket).GetField("OnReceiveData", BindingFlags.NonPublic | BindingFlags.Instance);
 
             public Screen()
             {
+                // The code reader (one per process) is made by its own tests' set-up, on their feed.
+                typeof(CodeReaderTests).GetMethod("Reader", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                savedDisplay = Camera.CodeReader.CameraDisplay;
                 File.WriteAllText(BeltFrames, "");
                 File.WriteAllText(BeltReceived, "");
                 var link = Path.Combine(Bin, "ttyBelt");
@@ -81,6 +87,13 @@ namespace Norrarel.Tests
             public void Dispose()
             {
                 ReceiveHandlers.SetValue(HKSocket.GetHKSocket(), savedHandlers);
+                Camera.CodeReader.CameraDisplay = savedDisplay;
+                // A device message the form was handed last may wait for the window's thread (Invoke): let it finish.
+                for (int i = 0; i < 25; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
                 Form.Close();
                 Form.Dispose();
                 MainMonitor.OnStop();
@@ -272,6 +285,35 @@ namespace Norrarel.Tests
             screen.Gateway.Push(mac, 0, new JObject { { "type", 8 }, { "electronicScreenFieldValue", "" }, { "data", new JObject { { "avgEfficiencyRank", 3 }, { "frequencyRank", 5 } } } }, 3);
 
             Assert.True(WaitFor(() => PageCalls("onRank").Any(c => (int)c[0]["avgEfficiencyRank"] == 3 && (int)c[0]["frequencyRank"] == 5)), "the ranking did not reach the page");
+        }
+
+        [Fact]
+        public void AScanIsQueuedForTheCamerasOverlayWhenTheOverlayIsOn()
+        {
+            // CameraBLL is first used here with the overlay off (as the other scans run): no drain takes the queue.
+            var osd = ToolsSystemConfig.GetConfig().OSDConfig;
+            bool startup = osd.Startup, login = Global.GlobalConfig.MonitorLoginStatus;
+            var types = Global.GlobalConfig.MonitorTypeList;
+            int before = CameraBLL.OsdQueueCount(OpCodeEnum.上车);
+            try
+            {
+                osd.Startup = true;
+                Global.GlobalConfig.MonitorLoginStatus = true;
+                Global.GlobalConfig.MonitorTypeList = new List<int> { Global.GlobalConfig.MonitorType };
+                Page("processScanInput", new JArray(Form("YT8888888888")).ToString());
+                Assert.Equal(before + 1, CameraBLL.OsdQueueCount(OpCodeEnum.上车));
+            }
+            finally
+            {
+                osd.Startup = startup;
+                Global.GlobalConfig.MonitorLoginStatus = login;
+                Global.GlobalConfig.MonitorTypeList = types;
+                var queue = typeof(CameraBLL).GetField("OsdQueue", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                while (CameraBLL.OsdQueueCount(OpCodeEnum.上车) > before)
+                {
+                    queue.GetType().GetMethod("Dequeue").Invoke(queue, null);
+                }
+            }
         }
 
         private static string Hex(byte[] bytes)
