@@ -35,7 +35,7 @@ namespace ScanForGetOn
 {
     public partial class ScanForGetOnCore
     {
-        private void PlaySuccessSound2()
+        private void PlaySuccessSound()
         {
             try
             {
@@ -84,15 +84,15 @@ namespace ScanForGetOn
 
             return carCode;
         }
-        private void SetScanObject(InputDataModel scanobject)
+        public void SetScanObject(InputDataModel scanobject)
         {
             SCANOBJECT = scanobject;
         }
-        void SetNextOrgsCallback(IJavascriptCallback callback)
+        public void SetNextOrgsCallback(IJavascriptCallback callback)
         {
             callbackdic["nextorgscallback"] = callback;
         }
-        private void SetRankListUpdateCallback(IJavascriptCallback callback)
+        public void SetRankListUpdateCallback(IJavascriptCallback callback)
         {
             callbackdic["ranklistupdatecallback"] = callback;
         }
@@ -101,7 +101,7 @@ namespace ScanForGetOn
             callbackdic["ranklistupdatecallback"]?.ExecuteAsync(rankingListEntity);
 
         }
-        private void SetDeviceStateCallback(IJavascriptCallback callback)
+        public void SetDeviceStateCallback(IJavascriptCallback callback)
         {
             callbackdic["getdevicestatecallback"] = callback;
             if (CAMERA_STATE.cameraState.camList != null)
@@ -109,34 +109,34 @@ namespace ScanForGetOn
                 RefreshState(CAMERA_STATE);
             }
         }
-        private void SetScanAreaCallback(IJavascriptCallback callback)
+        public void SetScanAreaCallback(IJavascriptCallback callback)
         {
             callbackdic["scanareacallback"] = callback;
         }
-        void SetErrorMsgCallback(IJavascriptCallback callback)
+        public void SetErrorMsgCallback(IJavascriptCallback callback)
         {
             callbackdic["errormsgcallback"] = callback;
         }
-        void SetErrorMsgShowCallback(IJavascriptCallback callback)
+        public void SetErrorMsgShowCallback(IJavascriptCallback callback)
         {
             callbackdic["errormsgshowcallback"] = callback;
         }
 
-        void SetSuccessMsgShowCallback(IJavascriptCallback callback)
+        public void SetSuccessMsgShowCallback(IJavascriptCallback callback)
         {
             callbackdic["successmsgshowcallback"] = callback;
         }
-        void SetDataHistoryCallback(IJavascriptCallback callback)
+        public void SetDataHistoryCallback(IJavascriptCallback callback)
         {
             callbackdic["datahistorycallback"] = callback;
         }
-        void SetStatisticalDataCallback(IJavascriptCallback callback)
+        public void SetStatisticalDataCallback(IJavascriptCallback callback)
         {
             callbackdic["statisticaldatacallback"] = callback;
         }
 
         //输入库存文号进行回车处理
-        void ProcessScanInput(InputDataModel inputDataModel)
+        public void ProcessScanInput(InputDataModel inputDataModel)
         {
             label_scanReturnError = "";
             checkWantedCode.Clear();
@@ -160,7 +160,7 @@ namespace ScanForGetOn
             {
                 if (!Regex.Match(scanAreaContent, @"^[A-Za-z0-9]+$").Success)
                 {
-                    NorrarelControl.MessageFrm.NoticeFrmShow("输入数据非法，只能输入数字和字母", "", "");
+                    NorrarelControl.MessageFrm.NoticeFrmShow("输入数据非法，只能输入数字和字母", "", "", true);
                     return;
                 }
                 label_scanReturnError = "";
@@ -236,13 +236,13 @@ namespace ScanForGetOn
                                     if (result.Type == "CODE0018")
                                     {
                                         isCarInfoCode = true;
-                                        scanAreaContent = DoWithCarInfoCode(scanAreaContent);
+                                        scanAreaContent = QueryCarPlateByCarInfo(scanAreaContent);
                                         // An empty result here means the lookup failed or threw,
                                         // since DoWithCarInfoCode's result is the only source; the
                                         // scan stops and the operator is asked to rescan.
                                         if (string.IsNullOrEmpty(scanAreaContent))
                                         {
-                                            NorrarelControl.MessageFrm.NoticeFrmShow("  未查询到车签号，请重扫或直接扫描车\r\n签号条码！", "", "");
+                                            NorrarelControl.MessageFrm.NoticeFrmShow("  未查询到车签号，请重扫或直接扫描车\r\n签号条码！", "", "", true);
                                             return;
                                         }
                                         GetCarNumInfoByCQ(scanAreaContent);
@@ -460,7 +460,7 @@ namespace ScanForGetOn
                                     if (routeNextOrgCode == "1")
                                     {
                                         //查询网点信息
-                                        string str = NextWebPoint_KeyPress(data.data.queryNo);
+                                        string str = CheckNextOrgCode(data.data.queryNo);
                                         HttpTransport.Code_Check_Return_Data resData = JsonConvert.DeserializeObject<HttpTransport.Code_Check_Return_Data>(str);
                                         if (resData.respcode == "000")
                                         {
@@ -573,14 +573,14 @@ namespace ScanForGetOn
         {
             Label label = (Label)sender;
             // 当鼠标悬停时，创建动态创建ToolTips
-            labelToolTip.SetToolTip(label, label.Text);
+            tslb.SetToolTip(label, label.Text);
         }
 
         private void HideToolTip(object sender, EventArgs e)
         {
             // 当鼠标离开悬停区域时，ToolTips的Visable属性为false，
             // 这个属性的设置必须放在这个区域
-            labelToolTip.ShowAlways = false;
+            tslb.ShowAlways = false;
         }
 
         private void OnPanelResize(object sender, EventArgs e)
