@@ -23,12 +23,6 @@ namespace Norrarel.Tests
     {
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
 
-        static CommonTests()
-        {
-            // The station settings file as a site would have it: a subject with one of its keys set.
-            File.WriteAllText(Path.Combine(Bin, "Config", "NorrarelSetting.ini"), "[Norrarel]\nExpWayBillCheckRetainDay=7\n[StationConfig]\nName=fromfile\n");
-        }
-
         public class StationConfig
         {
             [NorrarelSetting]
@@ -126,21 +120,40 @@ namespace Norrarel.Tests
             }
         }
 
+        // The settings singleton reads its file once, whichever test touches it first: drop it so that the next
+        // use reads the file as it is now.
+        private static void ReloadSettings()
+            => typeof(NorrarelSetting).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+
         [Fact]
         public void SettingsFillAConfigFromTheFileAndKeepDefaultsForMissingKeys()
         {
-            var config = new StationConfig();
-            Assert.Equal("fromfile", config.Name);
-            Assert.Equal(47000, config.Port);
-            Assert.Equal("7", NorrarelSetting.Instance.Get("Norrarel", "ExpWayBillCheckRetainDay", null));
-            Assert.Null(NorrarelSetting.Instance.Get("Norrarel", "NoSuchKey", null));
+            // The station settings file as a site would have it: a subject with one of its keys set. The shipped
+            // file is put back afterwards.
+            var file = Path.Combine(Bin, "Config", "NorrarelSetting.ini");
+            var shipped = File.ReadAllText(file);
+            File.WriteAllText(file, "[Norrarel]\nExpWayBillCheckRetainDay=7\n[StationConfig]\nName=fromfile\n");
+            ReloadSettings();
+            try
+            {
+                var config = new StationConfig();
+                Assert.Equal("fromfile", config.Name);
+                Assert.Equal(47000, config.Port);
+                Assert.Equal("7", NorrarelSetting.Instance.Get("Norrarel", "ExpWayBillCheckRetainDay", null));
+                Assert.Null(NorrarelSetting.Instance.Get("Norrarel", "NoSuchKey", null));
 
-            config.Port = 47001;
-            NorrarelSetting.Instance.Save();
-            var text = File.ReadAllText(Path.Combine(Bin, "Config", "NorrarelSetting.ini"));
-            Assert.Contains("[StationConfig]", text);
-            Assert.Contains("Port=47001", text);
-            Assert.Equal(47001, new StationConfig().Port);
+                config.Port = 47001;
+                NorrarelSetting.Instance.Save();
+                var text = File.ReadAllText(file);
+                Assert.Contains("[StationConfig]", text);
+                Assert.Contains("Port=47001", text);
+                Assert.Equal(47001, new StationConfig().Port);
+            }
+            finally
+            {
+                File.WriteAllText(file, shipped);
+                ReloadSettings();
+            }
         }
 
         [Fact]
