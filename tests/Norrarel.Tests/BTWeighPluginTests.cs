@@ -15,7 +15,8 @@ namespace Norrarel.Tests
         // Scans, connects and returns the first notification (hex text) the scale sends, with every message type seen.
         private static string ReceiveFrame(string scaleLine, List<BluetoothInfo.MsgTypes> seen)
         {
-            var file = Path.Combine(Path.GetTempPath(), "ble_scale_test.txt");
+            // A scale file of this call's own: no other run's or test's weight reaches it.
+            var file = Path.Combine(Path.GetTempPath(), "ble_scale_" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(file, scaleLine + "\n");
             Environment.SetEnvironmentVariable("BLE_SCALE", file);
             string frame = null;
@@ -54,6 +55,7 @@ namespace Norrarel.Tests
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
             t.Join();
+            File.Delete(file);
             return frame;
         }
 
@@ -77,7 +79,7 @@ namespace Norrarel.Tests
         [Fact]
         public void WeighFormConnectsAndGetsStableWeight()
         {
-            var file = Path.Combine(Path.GetTempPath(), "ble_scale_form.txt");
+            var file = Path.Combine(Path.GetTempPath(), "ble_scale_" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(file, "3.5\n");
             Environment.SetEnvironmentVariable("BLE_SCALE", file);
             WeighResult weigh = null;
@@ -114,6 +116,7 @@ namespace Norrarel.Tests
             t.SetApartmentState(ApartmentState.STA);
             t.Start();
             t.Join();
+            File.Delete(file);
             Assert.Null(error);
             Assert.True(weigh.Stable);
             Assert.Equal(3.5m, weigh.Weight);
