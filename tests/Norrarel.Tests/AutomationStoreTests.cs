@@ -14,8 +14,8 @@ namespace Norrarel.Tests
     [CollectionDefinition("Gateway")]
     public class GatewayCollection { }
 
-    // The local SQLite store (030) in a folder made afresh for the run: the program's own
-    // ConfigRelativePath setting (App.config) puts data/codevision_newest.db under it.
+    // The local SQLite store (030), emptied for the run: the program's own ConfigRelativePath setting
+    // (App.config) puts data/codevision_newest.db under it.
     [Collection("Gateway")]
     public class AutomationStoreTests
     {
@@ -23,11 +23,13 @@ namespace Norrarel.Tests
 
         static AutomationStoreTests()
         {
-            if (Directory.Exists(Folder))
-            {
-                Directory.Delete(Folder, true);
-            }
+            // The store opens once per process, from whichever test reaches it first (the monitor socket's
+            // device status too): its rows are cleared rather than its folder removed from under it.
             SQLiteHelper.Init();
+            foreach (System.Data.DataRow table in SQLiteHelper.QueryDataTable("select name from sqlite_master where type = 'table'").Rows)
+            {
+                SQLiteHelper.ExecuteNonQuery("delete from " + table[0]);
+            }
         }
 
         public static ExpWayBillCheckModel Row(string waybillNo, int opCode, int executeSubject, DateTime created)
