@@ -15,14 +15,16 @@ namespace Norrarel.Tests
         public static Process StartSerialDevice(string link, string peer)
         {
             var p = Process.Start(new ProcessStartInfo("socat", $"PTY,link={link},raw,echo=0 \"{peer}\"") { UseShellExecute = false });
-            for (int i = 0; i < 100 && !File.Exists(link); i++) Thread.Sleep(20);
+            // Until socat has made the link (slow on a loaded machine).
+            for (int i = 0; i < 3000 && !File.Exists(link) && !p.HasExited; i++) Thread.Sleep(20);
             return p;
         }
 
         public static void Stop(Process p)
         {
-            // SIGTERM, so that socat removes its link.
-            try { if (!p.HasExited) Process.Start("kill", p.Id.ToString()).WaitForExit(); p.WaitForExit(2000); } catch { }
+            // SIGTERM, so that socat removes its link; waited for, so that the next device on the same link does not lose it
+            // to this one's exit.
+            try { if (!p.HasExited) Process.Start("kill", p.Id.ToString()).WaitForExit(); p.WaitForExit(60000); } catch { }
         }
 
         // Runs PluginHost under mono with the pty ioctl shim preloaded; returns every callback the plug-in made.
@@ -40,8 +42,13 @@ namespace Norrarel.Tests
                 var calls = new List<string>();
                 p.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.StartsWith("callback: ")) lock (calls) calls.Add(e.Data.Substring(10)); };
                 p.BeginOutputReadLine();
-                // A plug-in that leaves its window open keeps the host running, as under Electron: stop it after a while.
-                if (!p.WaitForExit(8000)) Stop(p);
+                // A plug-in that leaves its window open keeps the host running, as under Electron: stop it once every call
+                // has answered (or after a minute).
+                for (int i = 0; i < 600 && !p.WaitForExit(100); i++)
+                {
+                    lock (calls) if (calls.Count >= json.Length) break;
+                }
+                if (!p.HasExited) Stop(p);
                 p.WaitForExit(5000);
                 lock (calls) return new List<string>(calls);
             }
