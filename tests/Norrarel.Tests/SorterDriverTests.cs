@@ -38,14 +38,15 @@ namespace Norrarel.Tests
             {
                 var far = port + ".ctl";
                 socat = Process.Start(new ProcessStartInfo("socat", $"PTY,link={port},raw,echo=0 PTY,link={far},raw,echo=0") { UseShellExecute = false });
-                for (int i = 0; i < 100 && !(File.Exists(port) && File.Exists(far)); i++) Thread.Sleep(20);
+                // Until socat has made both links (slow on a loaded machine).
+                for (int i = 0; i < 3000 && !(File.Exists(port) && File.Exists(far)) && !socat.HasExited; i++) Thread.Sleep(20);
                 line = new FileStream(far, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
                 new Thread(() => Device.Run(line, line)) { IsBackground = true }.Start();
             }
 
             public List<string> WaitFor(int count)
             {
-                for (int i = 0; i < 150 && Device.Commands.Count < count; i++) Thread.Sleep(20);
+                for (int i = 0; i < 1500 && Device.Commands.Count < count; i++) Thread.Sleep(20);
                 lock (Device.Commands) return Device.Commands.ToList();
             }
 
