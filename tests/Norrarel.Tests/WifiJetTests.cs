@@ -35,11 +35,12 @@ namespace Norrarel.Tests
             var received = new BlockingCollection<byte[]>();
             WifiJetTcpHelper.ReceiveData = bytes => received.Add(bytes);
             WifiJetTcpHelper.Init(port);
-            coder = new TcpClient();
-            for (int i = 0; !coder.Connected; i++)
+            // The server starts listening on a pool thread: try until it does (a fresh client each time).
+            for (int i = 0; coder == null; i++)
             {
-                try { coder.Connect(IPAddress.Loopback, port); }
-                catch (SocketException) when (i < 50) { System.Threading.Thread.Sleep(100); }
+                var client = new TcpClient();
+                try { client.Connect(IPAddress.Loopback, port); coder = client; }
+                catch (SocketException) when (i < 600) { client.Close(); System.Threading.Thread.Sleep(100); }
             }
             var stream = coder.GetStream();
             stream.ReadTimeout = 5000;
