@@ -49,7 +49,8 @@ namespace Norrarel.Tests
                     lock (calls) if (calls.Count >= json.Length) break;
                 }
                 if (!p.HasExited) Stop(p);
-                p.WaitForExit(5000);
+                // Only the untimed wait also waits for the host's output to be read to its end.
+                if (p.HasExited) p.WaitForExit();
                 lock (calls) return new List<string>(calls);
             }
         }
