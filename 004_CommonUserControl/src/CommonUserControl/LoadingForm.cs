@@ -54,9 +54,16 @@ namespace CommonUserControl
             }
             // The form may not be up yet: it closes as soon as it is.
             form.closeRequested = true;
-            if (form.IsHandleCreated)
+            try
             {
-                form.BeginInvoke(new Action(form.Close));
+                if (form.IsHandleCreated)
+                {
+                    form.BeginInvoke(new Action(form.Close));
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // The handle is still being made on the form's thread: OnShown sees the request and closes it.
             }
         }
 
