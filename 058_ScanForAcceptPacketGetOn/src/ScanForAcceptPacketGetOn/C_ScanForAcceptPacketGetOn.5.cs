@@ -61,7 +61,7 @@ namespace ScanForAcceptPacketGetOn
                 }
 
                 //线路校验
-                retcode = myHttpTransport.CheckCode(inputinfo, out returninfo);
+                retcode = myHttpTransport.CheckCode(inputinfo, ref returninfo);
                 callbackdic["errormsgcallback"]?.ExecuteAsync(returninfo.respMessage);
                 if (retcode != "OK")
                 {
@@ -120,7 +120,7 @@ namespace ScanForAcceptPacketGetOn
                             // queryType changes to "1"; the MAC, device type and upper-cased code
                             // stay as sent to the code check.
                             inputinfo.body.queryType = "1";
-                            string retcode2 = myHttpTransport.ChecklineFrequencys(inputinfo, out LineFrequencys_returninfo);
+                            string retcode2 = myHttpTransport.ChecklineFrequencys(inputinfo, ref LineFrequencys_returninfo);
                             callbackdic["errormsgcallback"]?.ExecuteAsync(returninfo.respMessage);
                             if (retcode2 != "OK")
                             {

@@ -273,15 +273,4 @@ namespace ScanForAcceptPacketGetOn
         #endregion
 
     }
-
-    /// <summary>
-    /// Reply to the page for the next-branch lookup. It carries the line detail plus the next
-    /// branch code and name.
-    /// </summary>
-    internal class nextorgresponsemodel
-    {
-        public string result { get; set; }
-        public string nextOrgCode { get; set; }
-        public string nextOrgName { get; set; }
-    }
 }

@@ -65,7 +65,7 @@ namespace ScanForAcceptPacketGetOn
         //表示该机器的码枪  1是包件  2是集包  3是揽发合一  4是揽件扫描
         private int m_iScanSystem = -1;
 
-        object SCANOBJECT;
+        dynamic SCANOBJECT;
 
         //出站下件队列
         private ConcurrentQueue<CODE_DATA_Accept_Packet> m_OutBound_GetOff_DataList = new ConcurrentQueue<CODE_DATA_Accept_Packet>();
@@ -271,46 +271,5 @@ namespace ScanForAcceptPacketGetOn
             }
 
         }
-        
-        /// <summary>
-        /// Each scanned code is forwarded to the web page as a "scan_query" command on the
-        /// "processing_data" channel, with isScanSystem set to 0. The page does the processing.
-        /// </summary>
-        private void Form1_ReceiveDataEvent(Data data)
-        {
-            try
-            {
-                // Uses the norrarelWebView field as set at the moment of the scan.
-                NorrarelWebView norrarelWebView = this.norrarelWebView;
-                norrarelWebView.Vue.SendMessage(new data() { acId = HKSocket.strAcID, command = "scan_query",vaIp = m_strIp, vaMac = m_strMac, vabSize = 0, vaCompany = HKSocket.company, vaDeviceConnection = 1, vaOrgCode = HKSocket.orgCode, vaOrgName = HKSocket.orgName, vaPort = 0, vaPortOperatePattern = 0, scanCodeData = new ScanCodeData() { isScanSystem = 0, trackingBarCode = data.scanCode } }, "processing_data");
-            }
-            catch (Exception ex)
-            {
-                LogHelper.WriteLog("相机触发异常" + ex, "");
-            }
-        }
-
-        /// <summary>
-        /// The states argument is not read. The list is rebuilt from WorkingCameras, so it always
-        /// shows every working camera at the moment of the change.
-        /// </summary>
-        private void Form1_CameraStateChangedEvent(List<Camera.CameraState> states)
-        {
-            NorrarelWebView norrarelWebView = this.norrarelWebView;
-            Camera_State sendData = new Camera_State();
-            sendData.cameraState = new Camera_State_Out() { camList = new List<Camera_State_Body>() };
-            foreach (var camera in CodeReader.GetInstance().WorkingCameras)
-            {
-                sendData.cameraState.camList.Add(new Camera_State_Body()
-                {
-                    camMac = (camera.MacHigh.ToString("X") + camera.MacLow.ToString("X")),
-                    camNo = (sendData.cameraState.camList.Count + 1).ToString(),
-                    camModel = CodeReader.GetTheCamera(camera.CameraPtr).chModelName,
-                    camStatus = camera.OK == true ? "1" : "0"
-                }) ;
-            }
-            RefreshState(sendData);
-        }
-
     }
 }

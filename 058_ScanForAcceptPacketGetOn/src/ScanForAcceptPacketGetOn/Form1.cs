@@ -64,6 +64,7 @@ namespace ScanForAcceptPacketGetOn {
         public Form1(LannoZo.NorrarelWebView webView) {
             try {
                 InitializeComponent();
+                HKSocket = HKSocket.GetHKSocket();
                 C_AcceptPacketGetOnModel = new C_ScanForAcceptPacketGetOn(this);
                 C_AcceptPacketGetOnModel.norrarelWebView = webView;
                 webView.BindObj("obj_ScanForAcceptPacketGetOn", C_AcceptPacketGetOnModel);
@@ -202,6 +203,7 @@ namespace ScanForAcceptPacketGetOn {
         /// </summary>
         public bool setParam(LoginData_Return stLoginReturn, string strMacAndIp, string strMac, string strIp) {
             try {
+                m_stLoginReturn = stLoginReturn;
                 C_AcceptPacketGetOnModel.setParam(stLoginReturn, strMacAndIp, strMac, strIp);
 
                 return true;
