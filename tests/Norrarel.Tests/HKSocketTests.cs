@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -29,6 +30,15 @@ namespace Norrarel.Tests
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
+                // A screen's test may have made the one HKSocket already: it keeps the port it was made for,
+                var made = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                if (made != null)
+                {
+                    var channel = typeof(HKSocket).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(made);
+                    port = (int)channel.GetType().GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
+                    // and the screen's handlers, left subscribed, are not these tests'.
+                    typeof(HKSocket).GetField("OnReceiveData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(made, null);
+                }
                 Server = new DeviceServiceServer(port) { Log = TextWriter.Null };
                 Server.Start();
                 ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort = port.ToString();
