@@ -79,6 +79,7 @@ namespace Gateway
             Handle("/Norrarel_Monitor/automation/unusualExpress", req => { Store("/Norrarel_Monitor/automation/unusualExpress", req); return Ok(Now().ToString()); });
             RegisterClientMonitorHandlers();
             RegisterLoadingHandlers();
+            RegisterOperationDeletes();
         }
 
         private static JObject Body(JToken request)
