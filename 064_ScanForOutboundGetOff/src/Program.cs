@@ -1,6 +1,7 @@
 using PostSharp.Patterns.Diagnostics;
 using System;
 using System.Windows.Forms;
+using LannoZo;
 
 namespace ScanForOutbound_GetOff
 {
@@ -11,13 +12,21 @@ namespace ScanForOutbound_GetOff
         /// </summary>
         [STAThread]
         [Log]
-        private static void Main()
+        private static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // Runs the message loop on this STA thread until the window closes; visual styles and
             // text rendering must be set before any control is created.
-            Application.Run(new Form1());
+            ScreenStart.Run(args, WebAddress.GetScanForOutboundGetOffFrm(), webView => new ScanForOutboundGetOffForm(webView), (webSocket, form) =>
+            {
+                var getOff = (ScanForOutboundGetOffForm)form;
+                webSocket.RegisterOutboundGetoffCallBack(getOff.OutboundGetoffCallBack);
+                webSocket.RegisterPortCallBack(getOff.OutboundGetoffPortCallBack);
+                webSocket.RegisterVoiceLayerCallBack(getOff.VoiceLayerCallBack);
+                webSocket.RegisterVolumnCallBack(getOff.SetWebSocketVolumn);
+                webSocket.RegisterRankCallBack(getOff.SetRank);
+            });
         }
     }
 }

@@ -5,11 +5,9 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using BizEntity;
-using BizEntity.LocalData;
 using CefSharp;
 using common;
 using Global;
-using HttpDoMain;
 using HttpTransport;
 using MyTcpSocket;
 using LannoZo;
@@ -21,13 +19,11 @@ using NORRAREL.Automation.Model.HttpModel;
 using NorrarelControl;
 using static common.CommonHelper;
 using static common.LogHelper;
-using RestoreSetting = common.RestoreSetting;
 using PostSharp.Aspects;
 using log4net;
 using Newtonsoft.Json;
 using System.Media;
 using WebSocketSharp;
-using NORRAREL.Automation.Business.Interface;
 
 namespace ScanForOutbound_GetOff
 {
@@ -607,6 +603,11 @@ namespace ScanForOutbound_GetOff
         /// <param name="code"></param>
         /// <returns></returns>
         [PostSharp.Patterns.Diagnostics.LogAttribute()]
+        private string FormatErrorMessage(BaseResponse<NewCheckWantedResult> response, string code)
+        {
+            return FormatErrorMessage(response?.respcode, response?.respMessage, code);
+        }
+
         private string FormatErrorMessage(string respcode, string respMessage, string code)
         {
             // For tip codes the server message is shown as is. Otherwise the waybill is appended,

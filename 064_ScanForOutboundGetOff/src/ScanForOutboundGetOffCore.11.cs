@@ -16,7 +16,6 @@ using WebSocketSharp.Server;
 using NorrarelControl;
 using NORRAREL.Automation.AcceptData;
 using NORRAREL.Automation.Business;
-using NORRAREL.Automation.Listeners;
 using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.HttpModel;
 using NORRAREL.Automation.Task.Vo;
@@ -196,7 +195,7 @@ namespace ScanForOutbound_GetOff
                 stPackageData.code = stPackageData.code.ToUpper().Trim();//将条码改为大写
                 // Split with an empty separator array splits on whitespace, so a code with inner
                 // spaces is checked as several codes.
-                OpCodeCheckResultVO result = NORRARELHttpTransport.CheckCodesAndType(stPackageData.code.Split(new char[0]), "171", GetCarSignNumValue(), false);
+                CheckResult result = NORRARELHttpTransport.CheckCodesAndType(stPackageData.code.Split(new char[0]), "171", GetCarSignNumValue(), false);
                 // "CODE0002" from the check marks the parcel as having no code, and that flag is
                 // passed into the enqueue.
                 if (result.Type == "CODE0002")
@@ -481,11 +480,11 @@ namespace ScanForOutbound_GetOff
                 // setting.
                 if (ToolsSystemConfig.GetConfig(null).WscConfig.WcsUserd == true)
                 {
-                    strOutData = myHttpTransport.DwsSortQuery(request, out response, true);
+                    strOutData = myHttpTransport.DwsSortQuery(request, ref response, true);
                 }
                 else
                 {
-                    strOutData = myHttpTransport.DwsSortQuery(request, out response, false);
+                    strOutData = myHttpTransport.DwsSortQuery(request, ref response, false);
                 }
 
                 // Any result other than "OK" plays the fail sound and shows the server message.
@@ -604,11 +603,10 @@ namespace ScanForOutbound_GetOff
         /// <param name="package_DataByQueue"></param>
         public void InsertDataToList(QueueGetOffEntity package_DataByQueue)
         {
-            // Index2 numbers scans from 1 upward. The newest scan goes to position 0 of the
-            // history.
+            // nTotalScanNum counts the scans; PublishInsertedPackage numbers the record (Index2), puts it
+            // first in the history, sends the pass order and shows it on the page.
             nTotalScanNum++;
-            package_DataByQueue.Index2 = nTotalScanNum;
-            DataHistory.Insert(0, package_DataByQueue);
+            PublishInsertedPackage(package_DataByQueue);
         }//end_fun: InsertDataToList
         #endregion
 
@@ -682,11 +680,11 @@ namespace ScanForOutbound_GetOff
                 // delete succeeded.
                 if (GlobalCommonConfig.isCrossBelt)
                 {
-                    iType = DeleteDataForCrossBelt(model, "DELETE", out strInfo);
+                    iType = DeleteDataForCrossBelt(model, "DELETE", ref strInfo);
                 }
                 else
                 {
-                    iType = DeleteData(model, "DELETE", out strInfo);
+                    iType = DeleteData(model, "DELETE", ref strInfo);
                 }
 
                 if (iType == 0)

@@ -1,4 +1,3 @@
-using ApplyAOP;
 using BizEntity;
 using CefSharp;
 using common;
@@ -10,8 +9,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NORRAREL.Automation.Common;
-using NORRAREL.Automation.Common.HandlerEvent;
 using NORRAREL.Automation.Model;
 using NORRAREL.Automation.Model.HttpModel;
 using LannoZo;

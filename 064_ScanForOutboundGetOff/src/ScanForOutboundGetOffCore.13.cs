@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using BizEntity;
-using BizEntity.CommonBiz;
 using NORRAREL.Automation.AcceptData;
 using HttpTransport;
 using MyTcpSocket;
@@ -16,16 +15,12 @@ using common;
 using NORRAREL.Automation.Business;
 using System.Text.RegularExpressions;
 using System.Media;
-using NORRAREL.Automation.Business.CommonBiz;
 using CefSharp;
 using LannoZo;
 using NORRAREL.Automation.Model.HttpModel;
-using NORRAREL.Automation.Business.CommonData;
 using NorrarelControl;
 using CommonUserControl.CommonHelper;
 using System.Net.Http;
-using static CommonUserControl.CommonHelper.CommonHelper2;
-using static CommonUserControl.CommonHelper.ControlValueHelper;
 using Newtonsoft.Json.Linq;
 using CloneExtensions;
 using System.Dynamic;
@@ -212,13 +207,13 @@ namespace ScanForOutbound_GetOff
                             //试用型客户端跳过车签校验
                             var IsTryUs = false;
                             // CODE0002 is passed as the trial flag, which skips the cart tag check
-                            // in ManualScanOutput. A true return means that call has fully handled
+                            // in HandleScannedCode. A true return means that call has fully handled
                             // the scan.
                             if (resultResponse2.Type == "CODE0002")
                             {
                                 IsTryUs = true;
                             }
-                            if (ManualScanOutput(scanAreaContent, IsTryUs))
+                            if (HandleScannedCode(scanAreaContent, IsTryUs))
                             {
                                 return;
                             }

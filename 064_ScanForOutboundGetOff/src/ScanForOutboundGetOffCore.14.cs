@@ -274,6 +274,7 @@ namespace ScanForOutbound_GetOff
             }
         }
 
+#if false // another product's manual-scan code (its types are not in the tree); the scan goes to HandleScannedCode
         //手动录入码的后续处理
         private bool ManualScanOutput(string scanAreaContent, bool bIsBagCode)
         {
@@ -516,9 +517,11 @@ namespace ScanForOutbound_GetOff
             #endregion
             #endregion
         }
+#endif
 
         private void UploadPeelBtnInfo(string peelBtnInfo)
         {
+            ReportPeelAnomaly(peelBtnInfo);
         }
 
         /// <summary>

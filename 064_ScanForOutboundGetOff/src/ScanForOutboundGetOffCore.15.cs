@@ -496,7 +496,7 @@ namespace ScanForOutbound_GetOff
                         // This array is replaced on the next line. What is written to the port is
                         // the output of strToHexByte.
                         byte[] data = new byte[strCmd.Length];
-                        data = this.strToHexByte(strCmd);
+                        data = strToHexByte(strCmd);
                         spRoll.Write(data, 0, data.Length);
                     }
                 }

@@ -2,7 +2,6 @@ using NorrarelControl;
 using Camera;
 using common;
 using CommonUserControl.ServerDataSyncSetting;
-using NORRAREL.Automation.Model.FrameModels;
 using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.HttpModel;
 using BizEntity;
@@ -11,10 +10,8 @@ using CommonUserControl.PageCommonUserControl;
 using HttpTransport;
 using System.Web.Script.Serialization;
 using LannoZo;
-using NORRAREL.Automation.Model.Attributes;
 using CefSharp;
 using PageCommonUserControl = CommonUserControl.PageCommonUserControl;
-using BizEntity.DBModel;
 using System.Net.NetworkInformation;
 
 namespace ScanForOutbound_GetOff

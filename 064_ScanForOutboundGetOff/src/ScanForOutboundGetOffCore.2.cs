@@ -21,6 +21,12 @@ namespace ScanForOutbound_GetOff
     {
         // 文章号、下站点在内存中都是对象类型，需要从对象类型中存取值
 
+        // 回调以属性名登记
+        IJavascriptCallback GetJavascriptCallback([System.Runtime.CompilerServices.CallerMemberName] string key = null)
+        {
+            return base.GetJavascriptCallback(key);
+        }
+
 
 
         // 上传本地数据

@@ -6,11 +6,8 @@ using common;
 
 using Newtonsoft.Json;
 using NORRAREL.Automation.Business;
-using NORRAREL.Automation.Business.BasicModule;
-using NORRAREL.Automation.Business.ScanPackageModule;
 using NORRAREL.Automation.Model.BusinessModel;
 using Global;
-using NORRAREL.Automation.Model.BusinessModel.basicdllBus;
 using LannoZo;
 using CefSharp;
 using NORRAREL.Automation.Model;

@@ -19,7 +19,6 @@ using System.Windows.Forms;
 using NORRAREL.Automation.AcceptData;
 using NORRAREL.Automation.Model;
 using NORRAREL.Automation.Model.HttpModel;
-using NORRAREL.Automation.Model.ProtoBuf;
 using LannoZo;
 
 namespace ScanForOutbound_GetOff
@@ -378,7 +377,7 @@ namespace ScanForOutbound_GetOff
 
                 #region 【附加项】
                 LogHelper.WriteLog(string.Concat("当前附加项为：", nCurrentMode.ToString()));
-                if (nCurrentMode == (int)AccClass.ETT_Wight)//附加项启用皮带秤
+                if (nCurrentMode == (int)ModeAddType.ControlWeight)//附加项启用皮带秤
                 {
 
                     try

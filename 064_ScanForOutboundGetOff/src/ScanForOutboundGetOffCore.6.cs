@@ -311,7 +311,7 @@ namespace ScanForOutbound_GetOff
         /// <param name="stPackageData"></param>
         public bool setPackageData(Package_Data stPackageData, object tag = null)
         {
-            return true;
+            return ProcessPackageCode(stPackageData, tag);
         }
 
         /// <summary>
@@ -364,6 +364,7 @@ namespace ScanForOutbound_GetOff
 
         private void FacadeEnqueue(Package_Data stPackageData, bool bIsBagCode, bool bIsDeviceData = false, string isWantedCode = "0")
         {
+            EnqueuePackageUpload(stPackageData, bIsBagCode, bIsDeviceData, isWantedCode);
         }
         #endregion
 

@@ -11,7 +11,6 @@ using NORRAREL.Automation.Business;
 using BizEntity;
 using MyTcpSocket;
 using LannoZo;
-using NORRAREL.Automation.Model.BillExceptionManagement;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using NORRAREL.Automation.Model.HttpModel;
@@ -178,6 +177,7 @@ namespace ScanForOutbound_GetOff
 
         public void SetCameraState(string strCameraState)
         {
+            HandleCameraState(strCameraState);
         }
 
         //设置参数

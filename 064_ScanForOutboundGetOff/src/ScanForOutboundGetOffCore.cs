@@ -218,14 +218,6 @@ namespace ScanForOutbound_GetOff
 
         private OnCodeGetReqVo currentForm;
 
-        // 是否正常收包
-        private string NoramlRecvType;
-
-        /// <summary>
-        /// 定义调用据对象
-        /// </summary>
-        private CallbackDictionary callbackdic;
-
         /// <summary>
         /// This holds the MAC and IP joined together, and the two fields below hold its front part
         /// and back part. Keep all three in step when either part changes.
@@ -288,7 +280,7 @@ namespace ScanForOutbound_GetOff
         /// </summary>
         private int m_iScanSystem;      // 0:正常主件操作；1:查询扫描操作；2：到件扫描操作(严格必须，模式拦截)；3：单独拦截扫描操作;4:落地配扫描操作（无模式拦截）
 
-        private bool m_bFirstGet; // 第一件
+        private bool m_bFirstGet = true; // 第一件
         private bool m_bNoNesseryMsg; //无件码模式
         private bool m_bNeedSuppleCode; //补登件号
 
@@ -333,7 +325,7 @@ namespace ScanForOutbound_GetOff
         /// </summary>
         public bool isMuchCode;
 
-        private Regex bigbagRegex;
+        private Regex bigbagRegex = new Regex(@"^(BAG)(\w+)$");
         private Regex blendbagRegex;
 
 
@@ -343,7 +335,7 @@ namespace ScanForOutbound_GetOff
         /// <summary>
         /// 串口通信类的初始化
         /// </summary>
-        private System.IO.Ports.SerialPort spRoll;
+        private System.IO.Ports.SerialPort spRoll = new System.IO.Ports.SerialPort();
         /// <summary>
         /// This tracks whether spRoll has been initialised, so the port is opened at most once
         /// while the flag is true.
@@ -379,9 +371,9 @@ namespace ScanForOutbound_GetOff
 
         private readonly Func<string> _picHandlerNumber;
         private readonly NorrarelWebView _norrarelWebView;
-        public Form1.StartStatus startStatus;
+        public StartStatus startStatus = new StartStatus();
 
-        public List<OneProcessStatus> processList;
+        public List<OneProcessStatus> processList = new List<OneProcessStatus>();
 
         private static string StartSign;
         private static string StopSign;
@@ -408,16 +400,16 @@ namespace ScanForOutbound_GetOff
 
         public static HKSocket HKSocket;
 
-        private ToolTip StatusToolTip;
-        private ToolTip tip_CamMac; //镜头号信息
-        private List<Camera_State_Body> lstCameraState;
-        private Dictionary<string, string> dicIoType;
+        private ToolTip StatusToolTip = new ToolTip();
+        private ToolTip tip_CamMac = new ToolTip(); //镜头号信息
+        private List<Camera_State_Body> lstCameraState = new List<Camera_State_Body>();
+        private Dictionary<string, string> dicIoType = new Dictionary<string, string>();
 
         // 保存拦截件的拦截级别
-        private   Dictionary<string, CodeInfo> codeInterceptioLevel;
+        private   Dictionary<string, CodeInfo> codeInterceptioLevel = new Dictionary<string, CodeInfo>();
 
         // 保存当前计费做的拦截信息
-        private Dictionary<string, string> _interceptorList;
+        private Dictionary<string, string> _interceptorList = new Dictionary<string, string>();
 
         // 保存当前单号信息
         private string currentCode;
@@ -432,8 +424,8 @@ namespace ScanForOutbound_GetOff
         private int codeCount; // 条码计数（用于判断是否还允许自动生成【+1011】通知单）
 
         // 获取集合
-        private List<QueueGetOffEntity> QueueGetOffItems;
-        private List<ioTypes_Array_Data> ioTypes;
+        private List<QueueGetOffEntity> QueueGetOffItems = new List<QueueGetOffEntity>();
+        private List<ioTypes_Array_Data> ioTypes = new List<ioTypes_Array_Data>();
 
         /// <summary>
         /// These static actions outlive each instance. Any handler assigned here keeps its target
@@ -453,9 +445,9 @@ namespace ScanForOutbound_GetOff
         /// <summary>
         /// 记录拦截件的声音是缓存的哪个文件(文件名，邮编)
         /// </summary>
-        private Dictionary<string, string> interceptVoiceDict;
+        private Dictionary<string, string> interceptVoiceDict = new Dictionary<string, string>();
 
-        private List<string> _lanJieList;
+        private List<string> _lanJieList = new List<string>();
 
         private int codeCheckCount;
         private int uploadCount;
@@ -466,7 +458,7 @@ namespace ScanForOutbound_GetOff
 
         private Action<object> sendMonitorTcpMessageAction;
         private static Action<string> StaticTextAction;
-        private HashSet<ItemWeight> itemWeights;
+        private HashSet<ItemWeight> itemWeights = new HashSet<ItemWeight>();
         private WebSocket webSocket;
 
         // 使用一个变量来保存原来的状态

@@ -10,9 +10,7 @@ using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using System.Web.Script.Serialization;
 using NORRAREL.Automation.Model.BusinessModel;
-using NORRAREL.Automation.Model.FrameModels;
 using NORRAREL.Automation.Model.HttpModel;
-using NORRAREL.Automation.Model.BusinessModel.Inch;
 using NorrarelControl;
 
 
