@@ -643,12 +643,12 @@ namespace ScanForOutbound_GetOff
         public void FromLoad()
         {
             #region 新增报文处理  
-            // Fixed port, listening on all interfaces. If it is already in use, the error is shown
-            // and the form keeps loading.
+            // Fixed port, listening on the address of [Norrarel] GetOffWebSocketIp (all interfaces when unset). If it
+            // is already in use, the error is shown and the form keeps loading.
             int port = 40998;
             try
             {
-                webSocketServer = new WebSocketServer(IPAddress.Any, port);
+                webSocketServer = new WebSocketServer(IPAddress.Parse(NorrarelSetting.Instance.Get("Norrarel", "GetOffWebSocketIp", IPAddress.Any.ToString())), port);
                 webSocketServer.AddWebSocketService<ScanForOutbound_GetOffBehavior>("/");
                 webSocketServer.Start();
                 LogHelper.PrintWriteLog("开启" + port + "端口WebSocket监听...");

@@ -472,6 +472,7 @@ namespace ScanForOutbound_GetOff
         public void DeviceStatusEnqueue()
         {
             HKSocket.DeviceHeartbeat();
+            ReportCameraStatus();
         }
 
         /// <summary>

@@ -421,7 +421,7 @@ namespace ScanForOutbound_GetOff
         private bool isSixScanMode;
 
         // 已扫描件件计数（交接扫描模式）
-        private int codeCount; // 条码计数（用于判断是否还允许自动生成【+1011】通知单）
+        private int codeCount = 30; // 条码计数（用于判断是否还允许自动生成【+1011】通知单）
 
         // 获取集合
         private List<QueueGetOffEntity> QueueGetOffItems = new List<QueueGetOffEntity>();

@@ -428,7 +428,7 @@ namespace Gateway
             return wanted == null ? Ok(null) : Error("118", wanted.Value<string>("respMessage"));
         }
 
-        /// <summary> A wanted waybill answers its "-" code; any other answers 000. Both carry the server time. </summary>
+        /// <summary> A wanted waybill answers its "-" code; any other answers 000. Both carry the server time (date and time text, as 064 reads it). </summary>
         private JObject NewestCheckWanted(JToken request)
         {
             string code = Find(request, "waybillNo");
@@ -436,7 +436,7 @@ namespace Gateway
             var waybill = Row("waybills", "waybillNo", code);
             var answer = Ok(new JObject
             {
-                { "currentTime", Now().ToString() }, { "waybillNo", code }, { "destOrgCode", waybill?["destOrgCode"] },
+                { "currentTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, { "waybillNo", code }, { "destOrgCode", waybill?["destOrgCode"] },
                 { "daTouBi", Row("lattices", "orgCode", waybill?.Value<string>("destOrgCode"))?["daTouBi"] },
                 { "uploadOptFlag", "0" }, { "uploadErrorFlag", "0" }
             });

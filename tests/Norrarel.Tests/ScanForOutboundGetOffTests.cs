@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using common;
+using DeviceService;
+using Gateway;
+using LannoZo;
+using MyTcpSocket;
+using MyWebSocket;
+using Newtonsoft.Json.Linq;
+using RaltaTix;
+using ScanForOutbound_GetOff;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    // 064's 下车 screen as its Program starts it (081 ScreenStart, its websocket callbacks) against the gateway and
+    // device-service stand-ins in-process; the page's calls go through the CefSharp stand-in, and the page's own
+    // websocket (port 40998) is a client here. One screen for the class, in the station's collection.
+    [Collection("Station state")]
+    public class ScanForOutboundGetOffTests : IClassFixture<ScanForOutboundGetOffTests.Screen>
+    {
+        private const string Core = "obj_ScanForOutbound_GetOff";
+        private static readonly string[] Unloads = { "/Norrarel_BusiGateway/cv/truckUnloading", "/Norrarel_BusiGateway/client/debus" };
+
+        public class Screen : IDisposable
+        {
+            public readonly GatewayServer Gateway;
+            public readonly DeviceServiceServer Device;
+            public readonly ScanForOutboundGetOffForm Form;
+            public readonly NorrarelWebView View;
+            public readonly WebSocketSharp.WebSocket PageSocket;
+            public readonly ConcurrentQueue<JObject> PageSocketMessages = new ConcurrentQueue<JObject>();
+            public readonly ConcurrentQueue<Tuple<string, double>> PassOrders = new ConcurrentQueue<Tuple<string, double>>();
+            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+            private readonly Action<string, double> savedPassOrder;
+            private readonly bool madeSocket;
+
+            public Screen()
+            {
+                int port = FreePort();
+                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
+                Gateway.Start(port);
+                var config = ToolsSystemConfig.GetConfig();
+                savedServer = config.ServerConfig.ServerPort;
+                savedBack = config.ServerConfig.ServerBackPort;
+                savedWcs = config.WscConfig.WcsPort;
+                savedMonitor = config.MonitorConfig.MonitorPort;
+                config.ServerConfig.ServerState = 1;
+                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
+                HttpTransport.MyHttpTransport.RefreshServerIpAndPort();
+                // HKSocket is made once per process, for the port in the settings then; one made here is let go at the end.
+                madeSocket = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null;
+                if (madeSocket)
+                {
+                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
+                }
+                Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
+                Device.Start();
+
+                savedPassOrder = ScanForOutboundGetOffCore.PassOrder;
+                ScanForOutboundGetOffCore.PassOrder = (code, weight) => PassOrders.Enqueue(Tuple.Create(code, weight));
+
+                var program = typeof(ScanForOutboundGetOffForm).Assembly.GetType("ScanForOutbound_GetOff.Program");
+                var register = (Action<MyWebSocketClass, Form>)Delegate.CreateDelegate(typeof(Action<MyWebSocketClass, Form>),
+                    program.GetMethod("RegisterCallBacks", BindingFlags.NonPublic | BindingFlags.Static));
+                Form = (ScanForOutboundGetOffForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForOutboundGetOffFrm(),
+                    url => new ScanForOutboundGetOffForm(new NorrarelWebView(url)), register);
+                View = Form.Controls.OfType<NorrarelWebView>().Single();
+                // The form's VueMounted polls vueLoaded every second for as long as the process lives (and starts the
+                // process's one code reader); the tests leave it out.
+                typeof(NorrarelWebView).GetField("VueMounted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(View, null);
+                Form.Show();
+                Application.DoEvents();
+
+                PageSocket = new WebSocketSharp.WebSocket("ws://127.0.0.1:40998/");
+                PageSocket.OnMessage += (sender, e) =>
+                {
+                    if (!string.IsNullOrEmpty(e.Data))
+                    {
+                        PageSocketMessages.Enqueue(JObject.Parse(e.Data));
+                    }
+                };
+                PageSocket.Connect();
+            }
+
+            public void Dispose()
+            {
+                HKSocket.GetHKSocket().OnReceiveData -= Form.ReceiveDataEvent;
+                PageSocket.Close();
+                ScanForOutboundGetOffCore.PassOrder = savedPassOrder;
+                Form.Close();
+                Form.Dispose();
+                MainMonitor.OnStop();
+                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
+                {
+                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
+                }
+                Device.Stop();
+                Gateway.Stop();
+                if (madeSocket)
+                {
+                    typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+                var config = ToolsSystemConfig.GetConfig();
+                config.ServerConfig.ServerPort = savedServer;
+                config.ServerConfig.ServerBackPort = savedBack;
+                config.WscConfig.WcsPort = savedWcs;
+                config.MonitorConfig.MonitorPort = savedMonitor;
+                HttpTransport.MyHttpTransport.RefreshServerIpAndPort();
+            }
+        }
+
+        private readonly Screen screen;
+
+        public ScanForOutboundGetOffTests(Screen screen)
+        {
+            this.screen = screen;
+            // The page registers a function for each callback the core calls.
+            foreach (var callback in typeof(ScanForOutboundGetOffCore).GetProperties(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Where(p => p.PropertyType == typeof(CefSharp.IJavascriptCallback)))
+            {
+                Page("registerJavaScriptCallback", new JArray(callback.Name, callback.Name == "SetErrorMessage" ? "onError" : callback.Name).ToString());
+            }
+            Page("setFormInput", new JArray(new JObject
+            {
+                { "CarSignNum", "9000000001" }, { "RecvType", "1" }, { "NextWebPoint", "320100" },
+                { "PackageSize", new JObject { { "Length", "30" }, { "Width", "20" }, { "Height", "10" }, { "InputWeight", "1.5" } } }
+            }).ToString());
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary> Waits with the window's messages flowing. </summary>
+        private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+        {
+            var until = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > until)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        private object Page(string method, string jsonArguments = "[]")
+        {
+            return screen.View.webBrowser.JavascriptObjectRepository.Invoke(Core, method, jsonArguments);
+        }
+
+        private List<string> PageErrors()
+        {
+            lock (screen.View.webBrowser.PageCalls)
+            {
+                return screen.View.webBrowser.PageCalls.Where(c => c.Name == "onError").Select(c => (string)JArray.Parse(c.Json)[0]).ToList();
+            }
+        }
+
+        /// <summary> A waybill the gateway knows. </summary>
+        private string NewWaybill()
+        {
+            string waybillNo = "YT" + DateTime.Now.Ticks.ToString().Substring(6);
+            lock (screen.Gateway.Data)
+            {
+                ((JArray)screen.Gateway.Data["waybills"]).Add(new JObject { { "waybillNo", waybillNo }, { "destOrgCode", "320100" }, { "customerCode", "C001" }, { "employeeCode", "10002" }, { "weight", "1.50" } });
+            }
+            return waybillNo;
+        }
+
+        private JObject UnloadOf(string waybillNo)
+        {
+            return screen.Gateway.UploadsOf(null).Where(u => Unloads.Contains(u.Path) && GatewayServer.Find(u.Body, "waybillNo") == waybillNo)
+                .Select(u => (JObject)u.Body).FirstOrDefault();
+        }
+
+        private JObject PageSocketMessage(string actionName, string code)
+        {
+            return screen.PageSocketMessages.Where(m => (string)m["ActionName"] == actionName).Select(m => JObject.Parse((string)m["Parameter"]))
+                .FirstOrDefault(p => (string)p["dto"]?["code"] == code);
+        }
+
+        [Fact]
+        public void AManualScanIsUploadedAsAnUnloadAndListedOnThePageWithItsPassOrder()
+        {
+            string waybillNo = NewWaybill();
+
+            Page("scanArea_KeyPress", new JArray(waybillNo, false, "").ToString());
+
+            Assert.True(WaitFor(() => UnloadOf(waybillNo) != null), "no unload upload at the gateway; page errors: " + string.Join(" | ", PageErrors()));
+            var unload = UnloadOf(waybillNo);
+            Assert.Equal("171", GatewayServer.Find(unload, "opCode"));
+            Assert.Equal("9000000001", GatewayServer.Find(unload, "containerNo"));
+            Assert.True(WaitFor(() => PageSocketMessage("InsertDataToListFun", waybillNo) != null), "the record did not reach the page's list");
+            Assert.Equal("9000000001", (string)PageSocketMessage("InsertDataToListFun", waybillNo)["dto"]["CarSignNum"]);
+            Assert.Contains(screen.PassOrders, p => p.Item1 == waybillNo);
+        }
+
+        [Fact]
+        public void AParcelTheDeviceServiceReadsIsUploadedAsAnUnload()
+        {
+            Assert.True(WaitFor(() => screen.Device.ClientCount == 1), "HKSocket is not connected");
+            string waybillNo = NewWaybill();
+
+            screen.Device.Feed("scan " + waybillNo + " 1.25 30x20x10 CAM01");
+
+            Assert.True(WaitFor(() => UnloadOf(waybillNo) != null), "no unload upload at the gateway; page errors: " + string.Join(" | ", PageErrors()));
+            Assert.Equal("171", GatewayServer.Find(UnloadOf(waybillNo), "opCode"));
+        }
+
+        [Fact]
+        public void ThePeelAnomalyTheDeviceServiceReportsReachesTheMonitorGateway()
+        {
+            Assert.True(WaitFor(() => screen.Device.ClientCount == 1), "HKSocket is not connected");
+            string created = DateTime.Now.Ticks.ToString();
+
+            screen.Device.Feed("send 11 {\"PreWeight\":\"1.20\",\"LaterWeight\":\"0.20\",\"CreateTime\":\"" + created + "\"}");
+
+            Assert.True(WaitFor(() => screen.Gateway.UploadsOf("/Norrarel_Monitor/automation/unusualExpress").Any(u => GatewayServer.Find(u.Body, "extend2") == created)),
+                "the peel anomaly did not reach the monitor gateway");
+        }
+
+        [Fact]
+        public void TheFirstCameraStateLogsTheStationInToTheDeviceServiceAsUnloading()
+        {
+            Assert.True(WaitFor(() => screen.Device.ClientCount == 1), "HKSocket is not connected");
+
+            screen.Device.Feed("send 0 {\"DataType\":\"CameraState\",\"cameraState\":{\"camList\":[{\"camMac\":\"c4-2f-90-f2-ba-eb\",\"camModel\":\"MV\",\"camNo\":\"01\",\"camStatus\":\"1\"}]}}");
+
+            Assert.True(WaitFor(() => screen.Device.Commands.ToList().Any(c => c.Contains("310000|上海转运中心|171|下车"))), "the station did not log in as 下车");
+        }
+
+        [Fact]
+        public void AnUnknownCodeIsRefusedAndReportedAsAnAbnormalScan()
+        {
+            string code = "ZZ" + DateTime.Now.Ticks.ToString().Substring(6);
+
+            Page("scanArea_KeyPress", new JArray(code, false, "").ToString());
+
+            Assert.True(WaitFor(() => PageErrors().Any(e => e.Contains("条码不存在:" + code))), "no error shown: " + string.Join(" | ", PageErrors()));
+            Assert.True(WaitFor(() => screen.Gateway.UploadsOf(null).Any(u => GatewayServer.Find(u.Body, "mty") == "8606" && GatewayServer.Find(u.Body, "waybillNo") == code)),
+                "the abnormal scan (mty 8606) was not uploaded");
+            Assert.Null(UnloadOf(code));
+        }
+
+        [Fact]
+        public void AScanTheGatewayCannotCheckIsNotUploaded()
+        {
+            var config = ToolsSystemConfig.GetConfig().ServerConfig;
+            string saved = config.ServerPort;
+            string waybillNo = NewWaybill();
+            config.ServerPort = FreePort().ToString();
+            try
+            {
+                Page("scanArea_KeyPress", new JArray(waybillNo, false, "").ToString());
+            }
+            finally
+            {
+                config.ServerPort = saved;
+            }
+
+            Assert.True(WaitFor(() => PageErrors().Count > 0), "no error shown");
+            Thread.Sleep(500);
+            Assert.Null(UnloadOf(waybillNo));
+            Assert.DoesNotContain(screen.PassOrders, p => p.Item1 == waybillNo);
+        }
+    }
+}
