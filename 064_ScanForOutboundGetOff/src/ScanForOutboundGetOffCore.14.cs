@@ -274,6 +274,7 @@ namespace ScanForOutbound_GetOff
             }
         }
 
+#if false // another product's manual-scan code (its types are not in the tree); the scan goes to HandleScannedCode
         //手动录入码的后续处理
         private bool ManualScanOutput(string scanAreaContent, bool bIsBagCode)
         {
@@ -516,9 +517,11 @@ namespace ScanForOutbound_GetOff
             #endregion
             #endregion
         }
+#endif
 
         private void UploadPeelBtnInfo(string peelBtnInfo)
         {
+            ReportPeelAnomaly(peelBtnInfo);
         }
 
         /// <summary>
@@ -640,12 +643,12 @@ namespace ScanForOutbound_GetOff
         public void FromLoad()
         {
             #region 新增报文处理  
-            // Fixed port, listening on all interfaces. If it is already in use, the error is shown
-            // and the form keeps loading.
+            // Fixed port, listening on the address of [Norrarel] GetOffWebSocketIp (all interfaces when unset). If it
+            // is already in use, the error is shown and the form keeps loading.
             int port = 40998;
             try
             {
-                webSocketServer = new WebSocketServer(IPAddress.Any, port);
+                webSocketServer = new WebSocketServer(IPAddress.Parse(NorrarelSetting.Instance.Get("Norrarel", "GetOffWebSocketIp", IPAddress.Any.ToString())), port);
                 webSocketServer.AddWebSocketService<ScanForOutbound_GetOffBehavior>("/");
                 webSocketServer.Start();
                 LogHelper.PrintWriteLog("开启" + port + "端口WebSocket监听...");
