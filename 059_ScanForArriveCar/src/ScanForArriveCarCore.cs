@@ -154,7 +154,7 @@ namespace ScanForArriveCar
                 // error callback.
                 if (!Regex.Match(strCarCode, "^[A-Za-z0-9]+$").Success)
                 {
-                    MessageFrm.NoticeFrmShow("输入数据非法，只能输入数字和字母", "", "");
+                    MessageFrm.NoticeFrmShow("输入数据非法，只能输入数字和字母", "", "", false);
                     return;
                 }
                 #endregion

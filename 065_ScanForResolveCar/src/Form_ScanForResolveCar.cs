@@ -4,17 +4,13 @@ using System;
 using System.Windows.Forms;
 using NORRAREL.Automation.Model.BusinessModel;
 using BizEntity;
-using CommonHandler;
 using System.Web;
 using common;
-using MyControl;
 using static common.CommonData;
 using MyWebSocket;
 using CefSharp.WinForms;
 using LannoZo;
 using CefSharp;
-using SynchroProcess;
-using CommonFunction;
 
 namespace ScanForResolveCar
 {

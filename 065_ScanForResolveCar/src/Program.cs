@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using LannoZo;
 
 namespace ScanForResolveCar
 {
@@ -9,12 +10,18 @@ namespace ScanForResolveCar
         /// The main entry point for the application.
         /// </summary>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             // Blocks on this STA thread until the main form closes.
-            Application.Run(new Form1());
+            ScreenStart.Run(args, WebAddress.GetScanForResolveCarFrm(), webView => new Form_ScanForResolveCar(webView), (webSocket, form) =>
+            {
+                var screen = (Form_ScanForResolveCar)form;
+                webSocket.RegisterResolveCarCallBack(screen.OutboundGetoffCallBack);
+                webSocket.RegisterPortCallBack(screen.OutboundGetoffPortCallBack);
+                webSocket.RegisterRankCallBack(screen.SetRank);
+            });
         }
     }
 }

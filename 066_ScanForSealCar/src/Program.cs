@@ -1,20 +1,27 @@
 using System;
 using System.Windows.Forms;
+using LannoZo;
 
 namespace ScanForSealCar
 {
     static class Program
     {
         /// <summary>
-        /// 应用程序的主入口点。
+        /// The main entry point for the application.
         /// </summary>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
-            // Both calls must come before any window is created; the second throws afterwards.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new Form1());
+            // Blocks on this STA thread until the main form closes.
+            ScreenStart.Run(args, WebAddress.GetScanForSealCarFrm(), webView => new Form_ScanForSealCar(webView), (webSocket, form) =>
+            {
+                var screen = (Form_ScanForSealCar)form;
+                webSocket.RegisterSealCarCallBack(screen.OutboundGetoffCallBack);
+                webSocket.RegisterPortCallBack(screen.OutboundGetoffPortCallBack);
+                webSocket.RegisterRankCallBack(screen.SetRank);
+            });
         }
     }
 }
