@@ -544,7 +544,7 @@ namespace ScanForArriveCar
                     #region 在爆仓模式下，将结果打印到日志中
                     // In ModeType_Super, the seal code and server message of each failed upload
                     // are also written to an async log.
-                    if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.ModeType_Super) LogForCrazy.WriteLogAsyn(strwaybillNo + "," + stReturn.respMessage);
+                    if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.Crazy) LogForCrazy.WriteLogAsyn(strwaybillNo + "," + stReturn.respMessage);
                     #endregion
                     #region 上传失败处理
                     scanReturnError = stReturn.respMessage;

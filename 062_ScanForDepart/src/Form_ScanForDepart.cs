@@ -190,6 +190,9 @@ namespace ScanForDepart
         /// </summary>
         private void CrazyGetOff(object strPackageData)
         {
+            // 队列中的单号按扫描处理
+            Package_DataByQueue stPackageData = (Package_DataByQueue)strPackageData;
+            this.Invoke(new Action(() => scanForDepartCore.ScanAreaClick(new InputDataModel { input_ScanCode = stPackageData.code })));
         }
 
         #region 串口与TCP绑定部分
@@ -239,7 +242,7 @@ namespace ScanForDepart
 
         private void Form_ScanForDepart_Load(object sender, EventArgs e)
         {
-            if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.HIGH_PERFORMANCE)
+            if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.Crazy)
             {
                 // The consumer thread is started only in high-performance mode. In any other mode
                 // nothing takes parcels from this queue here.

@@ -1213,7 +1213,7 @@ namespace ScanForDepart
                 {
                     // In this mode each failed upload is also written asynchronously to a separate
                     // log as "code,message".
-                    if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == BizEntity.ModeType.疯狂模式)
+                    if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == BizEntity.ModeType.Crazy)
                     {
                         LogForCrazy.WriteLogAsyn(strwaybillNo + "," + return_common.respMessage);
                     }

@@ -561,7 +561,7 @@ namespace ScanForResolveCar
             LogHelper.WriteLog("ScanGetOff_GetHKInfo;" + new JavaScriptSerializer().Serialize(stPackageData), "");
             // In Crazy_Sort mode the package is queued and acknowledged over HKSocket with
             // ErrorType 1. It returns true before any label change or upload.
-            if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.Crazy_Sort)
+            if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.Crazy)
             {
                 Package_DataByQueue package_DataByQueue = SetPackageQueueModel(stPackageData);
                 QueueForPackage.GetQueuePachage().SetQueueForGetoff(package_DataByQueue);
@@ -797,7 +797,7 @@ namespace ScanForResolveCar
                 string retString = myHttpTransport.TruckOperation(sendInput, ref returnCommonData);
                 if (retString != "OK")
                 {
-                    if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.Crazy_Sort)
+                    if (ToolsSystemConfig.GetConfig().ModeInfo.Mode_Type == ModeType.Crazy)
                     {
                         LogForCrazy.WriteLogAsyn(strwaybillNo + "," + returnCommonData.respMessage);
                     }

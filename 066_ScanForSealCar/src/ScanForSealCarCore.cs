@@ -407,14 +407,11 @@ namespace ScanForSealCar
         public void deleteDataFromList(string strCode)
         {
             
-            // The loop bound is re-read each pass, but after RemoveAt the next entry shifts into
-            // the current index and is then skipped, so of two adjacent entries with the same code
-            // only the first is removed.
             for (int index = 0; index < (from m in m_SealCar_DataList select m).Count();index++)
             {
                 if(m_SealCar_DataList[index].strCarCode == strCode)
                 {
-                    m_SealCar_DataList.RemoveAt(index);
+                    m_SealCar_DataList.RemoveAt(index--);
                 }
             }
             UpdateMyDataView();
