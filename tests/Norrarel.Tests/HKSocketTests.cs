@@ -30,21 +30,13 @@ namespace Norrarel.Tests
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
                 probe.Stop();
-                // A screen's test may have made the one HKSocket already: it keeps the port it was made for,
-                var made = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                if (made != null)
-                {
-                    var channel = typeof(HKSocket).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(made);
-                    port = (int)channel.GetType().GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
-                    // and the screen's handlers, left subscribed, are not these tests'.
-                    typeof(HKSocket).GetField("OnReceiveData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(made, null);
-                }
+                // A screen's test may have made the one HKSocket already (its delivery thread may still be held by a
+                // closed screen's handler): these tests make their own, on their own port.
+                typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
                 Server = new DeviceServiceServer(port) { Log = TextWriter.Null };
                 Server.Start();
                 ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort = port.ToString();
                 Socket = HKSocket.GetHKSocket();
-                // Handlers left by screens closed before (one socket per process) would stop the event at the first.
-                typeof(HKSocket).GetField("OnReceiveData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Socket, null);
             }
 
             public void Dispose()
