@@ -300,8 +300,18 @@ namespace Norrarel.Tests
                 osd.Startup = true;
                 Global.GlobalConfig.MonitorLoginStatus = true;
                 Global.GlobalConfig.MonitorTypeList = new List<int> { Global.GlobalConfig.MonitorType };
+                // Where an earlier test started CameraBLL's consumers (OSD on at first use), the queued scan is
+                // taken and printed to the camera stand-in at once; else it stays queued.
+                string osdLog = Path.Combine(Path.GetTempPath(), "hik_osd_" + Guid.NewGuid().ToString("N") + ".txt");
+                Environment.SetEnvironmentVariable("HCNETSDK_OSD_LOG", osdLog);
+                Environment.SetEnvironmentVariable("DHNETSDK_OSD_LOG", osdLog);
                 Page("processScanInput", new JArray(Form("YT8888888888")).ToString());
-                Assert.Equal(before + 1, CameraBLL.OsdQueueCount(OpCodeEnum.上车));
+                var end = DateTime.Now.AddSeconds(5);
+                while (CameraBLL.OsdQueueCount(OpCodeEnum.上车) == before && !(File.Exists(osdLog) && File.ReadAllText(osdLog).Contains("YT8888888888")) && DateTime.Now < end)
+                {
+                    Thread.Sleep(20);
+                }
+                Assert.True(CameraBLL.OsdQueueCount(OpCodeEnum.上车) == before + 1 || File.ReadAllText(osdLog).Contains("YT8888888888"));
             }
             finally
             {
