@@ -8,7 +8,6 @@ using BizEntity;
 using Camera;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using MediaPlayer;
 using log4net;
 using common;
 using Global;
@@ -69,7 +68,6 @@ namespace ScanForAcceptPacket
         private Dictionary<string, string> timeType = new Dictionary<string, string>();
         private Dictionary<string, string> opFrequency = new Dictionary<string, string>();
 
-        private static readonly Dictionary<string, MediaPlayer.MediaPlayer> items = new Dictionary<string, MediaPlayer.MediaPlayer>();
         public Checek_AcceptPacket_ReturnData stAcceptPacketReturnData = default(Checek_AcceptPacket_ReturnData);
         public Checek_AcceptPacket_ReturnData stNowAcceptPacketData = default(Checek_AcceptPacket_ReturnData);
 
@@ -188,6 +186,7 @@ namespace ScanForAcceptPacket
             // form.
             Control.CheckForIllegalCrossThreadCalls = false;
             Control.CheckForIllegalCrossThreadCalls = false;
+            ScanForAcceptPacketFormLoad?.Invoke(this);
         }
 
         private void OnFormLoad()

@@ -4,6 +4,8 @@ using System;
 
 using System.Net.WebSockets;
 using System.Windows.Forms;
+using LannoZo;
+using MyWebSocket;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
@@ -88,14 +90,28 @@ namespace ScanForAcceptPacket
         /// 应用程序的主入口点。
         /// </summary>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
             // Visual styles must be enabled before any control is created, otherwise controls
             // render with the classic theme.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // Blocks on the UI message loop until Form1 closes; Main returns only then.
-            Application.Run(new Form1());
+            // Blocks on the UI message loop until the screen closes; Main returns only then.
+            ScreenStart.Run(args, WebAddress.GetScanForAcceptPacketFrm(), webView => new Form_ScanForAcceptPacket(webView), RegisterCallBacks, "揽收");
+        }
+
+        /// <summary>
+        /// The gateway messages this screen takes.
+        /// </summary>
+        internal static void RegisterCallBacks(MyWebSocketClass webSocket, Form form)
+        {
+            var screen = (Form_ScanForAcceptPacket)form;
+            webSocket.RegisterAcceptPacketCallBack(screen.OutboundGetoffCallBack);
+            webSocket.RegisterPortCallBack(screen.OutboundGetoffPortCallBack);
+            webSocket.RegisterVoiceLayerCallBack(screen.VoiceLayerCallBack);
+            webSocket.RegisterRankCallBack(screen.SetRank);
+            webSocket.RegisterWcsTcpMessage(screen.WcsTcpMessageTip);
+            screen.SetWcsTcpMessageAction(webSocket.SendWcsTcpMessageAsync);
         }
     }
 

@@ -193,7 +193,7 @@ namespace ScanForAcceptPacket
             }
             else
             {
-                return null;
+                return default(ScanForAcceptPacket_Input);
             }
             
         }            

@@ -37,7 +37,7 @@ namespace ScanForAcceptPacket
         [Log]
         public string SetCodeCheckForTcpSync(string waybillNo, string weight, int timeout, string otherJson)
         {
-            return "";
+            return WaitForCodeCheckResponse(waybillNo, weight, timeout, otherJson);
         }
 
         /// <summary>
@@ -46,6 +46,7 @@ namespace ScanForAcceptPacket
         [Log]
         public void GetThreeCodeTcpMessageAction(JObject data)
         {
+            HandleScanOutboundResponse(data);
         }
 
         /// <summary>
@@ -57,6 +58,7 @@ namespace ScanForAcceptPacket
         [Log]
         private void LogThreeCodeTime(string code, int startTime, string serverUseTime)
         {
+            LogThreeCodeTime2(code, startTime, serverUseTime);
         }
 
         /// <summary>
@@ -71,86 +73,37 @@ namespace ScanForAcceptPacket
         [Log]
         public void setPackageJsonData(ReceiveDataEventArgs receiveDataEventArgs)
         {
-            Package_TcpMessage package = JsonConvert.DeserializeObject<Package_TcpMessage>(receiveDataEventArgs.ReceiveContentText);
-            // Only "success" and "check" are routed; any other verifyState value is ignored
-            // without error.
-            if (package.data.verifyState == "success")
-            {
-                // A verified package goes to the drop-lattice manager, while one still to be
-                // checked goes to the package manager.
-                qualityCommonService.dropLatticeManager.TcpMsgCallBack(package.data);
-            }
-            else if (package.data.verifyState == "check")
-            {
-                qualityCommonService.packageManager.TcpMsgCallBack(package.data);
-            }
+            AttachUploadOptFlag(receiveDataEventArgs);
         }
 
         [Log]
         public void SetDropLatticeData(ReceiveDataEventArgs receiveDataEventArgs)
         {
-            // The payload must have a data.success value; when it is null or empty the message is
-            // dropped before any routing.
-            JObject jObject = JObject.Parse(receiveDataEventArgs.ReceiveContentText);
-            if (string.IsNullOrEmpty(((JValue)jObject["data"]["success"]).Value.ToString()))
-            {
-                return;
-            }
-            // Routing is by a plain substring test on the raw text: any message containing
-            // "invSortSchemeItems" anywhere goes to the drop-lattice manager, everything else to
-            // the package manager.
-            if (receiveDataEventArgs.ReceiveContentText.Contains("invSortSchemeItems"))
-            {
-                qualityCommonService.dropLatticeManager.TcpMsgCallBack(JsonConvert.DeserializeObject<Body_TcpMessage>(receiveDataEventArgs.ReceiveContentText));
-            }
-            else
-            {
-                qualityCommonService.packageManager.TcpMsgCallBack(JsonConvert.DeserializeObject<Body_TcpMessage>(receiveDataEventArgs.ReceiveContentText));
-            }
+            AttachLatticeThreeCode(receiveDataEventArgs);
         }
 
         [Log]
         public void UploadDropLattice(JObject dropInfo)
         {
+            UploadLatticeDrop(dropInfo);
         }
 
         [Log]
         private Dictionary<string, object> GetDropUploadItem(string waybillNo, string carNo, string latticeNo, string latticeThreeCode, string schemeId)
         {
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            Package_DataByQueueAcceptPacket bag = new Package_DataByQueueAcceptPacket();
-            bag.WaybillNoScanPackage = StringHelper.NoHasValue(waybillNo);
-            bag.LatticeNoScanPackage = StringHelper.NoHasValue(carNo);
-            bag.LatticeThreeCode = StringHelper.NoHasValue(latticeThreeCode);
-            bag.MailItemInput = AcceptPacketSet.mailItemDictionary;
-            // The induct date is the local calendar day, in "yyyy-MM-dd" form.
-            bag.InductDate = DateTime.Now.ToString("yyyy-MM-dd");
-            bag.SchemeId = schemeId;
-            // Unpack fills the derived fields read below (WaybillNo, BatchNoSPSB, Distribution,
-            // LaticeNo and so on), so it must run before the dictionary is built.
-            DataProcessProxy.Unpack(bag);
-            dictionary["waybillNo"] = bag.WaybillNo;
-            dictionary["carNo"] = bag.LatticeNoScanPackage;
-            dictionary["batchNo"] = bag.BatchNoSPSB;
-            dictionary["isUdbDJ"] = bag.IsUdbDJ;
-            dictionary["distributionCondition"] = bag.Distribution;
-            dictionary["routeLabelType"] = bag.RouteLabelType;
-            dictionary["latticeNo"] = bag.LaticeNo;
-            // The raw lattice three-code and scheme id are sent as passed in, not the values
-            // normalised into the bag.
-            dictionary["latticeThreeCode"] = latticeThreeCode;
-            dictionary["schemeId"] = schemeId;
-            return dictionary;
+            return BuildDropUploadItem(waybillNo, carNo, latticeNo, latticeThreeCode, schemeId);
         }
 
         [Log]
         public void SetTimeTypes(params object[] args)
         {
+            UpdateQueryTimeTypes(args);
         }
 
         [Log]
         public void setIsSortingByWeightRange(params object[] args)
         {
+            SetSortingByWeightRange(args);
         }
 
         private void OnCaptureImagePaint(object sender, PaintEventArgs e)

@@ -5,7 +5,6 @@ using CefSharp;
 using common;
 using HttpTransport;
 using log4net;
-using MediaPlayer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SerialPortHelper;
@@ -267,8 +266,6 @@ namespace ScanForAcceptPacket
 
 
         
-        //存储媒体播放器的字典
-        private static readonly Dictionary<string, MediaPlayer.MediaPlayer> items = new Dictionary<string, MediaPlayer.MediaPlayer>();
 
         /// <summary>
         /// 扫描收入包数据返回
@@ -406,10 +403,10 @@ namespace ScanForAcceptPacket
         /// <param name="callback"></param>
         public void regist_ranklistupdate(IJavascriptCallback callback)
         {
-            // Each register method stores the page's callback under its own AcceptCallbackType
-            // key. The page has to call the matching method before the core can push that kind of
+            // Each register method stores the page's callback under its own callback key.
+            // The page has to call the matching method before the core can push that kind of
             // update to it.
-            this.callbackdic.DicSetting(AcceptCallbackType.RankListUpdateCallback, callback);
+            SetRankListUpdateCallback(callback);
         }
 
         /// <summary>
@@ -432,7 +429,7 @@ namespace ScanForAcceptPacket
                 // The keys here must match the names in the orders array, in the same order,
                 // because the web page reads the ranking fields by these names. A fresh dictionary
                 // is built on each call, so Add never meets a duplicate key.
-                norrarelWebView.CallbacksDic.DicSetting(AcceptCallbackType.MapRefreshRankList, dic);
+                callbackdic["ranklistupdatecallback"]?.ExecuteAsync(dic);
             }
         }
 
@@ -444,7 +441,7 @@ namespace ScanForAcceptPacket
         {
             // This stores the callback the page uses to receive device state, including the
             // current parcel weight.
-            this.callbackdic.DicSetting(AcceptCallbackType.DevicesInfoCallback, callback);
+            SetDeviceStateCallback(callback);
         }
         /// <summary>
         /// 扫描界面注册反馈面单数量地址刷新回调函数
@@ -453,7 +450,7 @@ namespace ScanForAcceptPacket
         public void regist_updateformdata(IJavascriptCallback callback)
         {
             // This stores the callback that refreshes the waybill count on the page.
-            this.callbackdic.DicSetting(AcceptCallbackType.UpdateNoteCountCallback, callback);
+            SetScanAreaCallback(callback);
         }
         /// <summary>
         /// 扫描界面注册快递类型和问题件信息回调函数
@@ -462,7 +459,7 @@ namespace ScanForAcceptPacket
         public void regist_errormsgcallback(IJavascriptCallback callback)
         {
             // This stores the callback that shows the express type and problem-item information.
-            this.callbackdic.DicSetting(AcceptCallbackType.UpLoadErrorCallback, callback);
+            SetErrorMsgCallback(callback);
         }
         /// <summary>
         /// 历史缓存列表注册回调函数（预留）
@@ -472,7 +469,7 @@ namespace ScanForAcceptPacket
         {
             // This callback is reserved for the history list. The stored history is loaded locally
             // at start and added to on each operation.
-            this.callbackdic.DicSetting(AcceptCallbackType.DataHistory, callback);
+            SetDataHistoryCallback(callback);
         }
         /// <summary>
         /// 获取当前扫描信息
@@ -481,7 +478,7 @@ namespace ScanForAcceptPacket
         public void regist_statisticaldata(IJavascriptCallback callback)
         {
             // This stores the callback that delivers the current scan statistics to the page.
-            this.callbackdic.DicSetting(AcceptCallbackType.GetStatisticalData, callback);
+            SetStatisticalDataCallback(callback);
         }
         /// <summary>
         /// 注册错误信息提示面板刷新回调（预留）
@@ -490,7 +487,7 @@ namespace ScanForAcceptPacket
         public void regist_errormsgshowcallback(IJavascriptCallback callback)
         {
             // This callback is reserved for refreshing the error message panel.
-            this.callbackdic.DicSetting(AcceptCallbackType.ErrorShowCallback, callback);
+            SetErrorMsgShowCallback(callback);
         }
 
         /// <summary>
@@ -500,16 +497,7 @@ namespace ScanForAcceptPacket
         /// <param name="e"></param>
         internal void ShowCapturePicture(object sender, PaintEventArgs e)
         {
-            this.Graphics = e.Graphics;
-            // While the control does not have focus, the capture area is painted over in black.
-            // When it has focus, nothing is drawn here.
-            if (!this.Focused)
-            {
-                this.ShowBrush = new SolidBrush(Color.Black);
-                // The 380 by 290 rectangle is fixed. It only covers the whole capture area if the
-                // control is that size.
-                this.Graphics.FillRectangle(this.ShowBrush, 0, 0, 380, 290);
-            }
+            OnCaptureImagePaint(sender, e);
         }
     }
 }

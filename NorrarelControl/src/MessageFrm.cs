@@ -76,7 +76,7 @@ namespace NorrarelControl
         /// <summary>
         /// okText/cancelText name the two buttons (blank: one OK button); focusOk makes OK the button Enter presses.
         /// </summary>
-        public static DialogResult NoticeFrmShow(string message, string okText, string cancelText, bool focusOk, IWin32Window owner = null)
+        public static DialogResult NoticeFrmShow(string message, string okText, string cancelText, bool focusOk = true, IWin32Window owner = null)
         {
             return Show(message, "", okText, cancelText, focusOk, SystemColors.ControlText, owner);
         }
