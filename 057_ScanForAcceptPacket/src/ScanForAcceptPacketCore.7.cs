@@ -757,7 +757,7 @@ namespace ScanForAcceptPacket
                     }
 
                     int port = 40988;
-                    webSocketServer = new WebSocketSharp.Server.WebSocketServer(System.Net.IPAddress.Any, port);
+                    webSocketServer = new WebSocketSharp.Server.WebSocketServer(System.Net.IPAddress.Parse(common.NorrarelSetting.Instance.Get("Norrarel", "AcceptPacketWebSocketIp", System.Net.IPAddress.Any.ToString())), port);
 
                     webSocketServer.AddWebSocketService<ScanForAcceptPacketBehavior>("/");
                     webSocketServer.Start();

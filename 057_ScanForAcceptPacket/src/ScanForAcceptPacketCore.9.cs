@@ -51,6 +51,7 @@ namespace ScanForAcceptPacket
 
         // Called by the form and by the members above under these names.
         public void VueLoaded() => OnPageLoaded();
+        public bool sendformdataaction(InputDataModel scanobject) => SetScanObject(scanobject);
         public bool CheckMainData(InputDataModel obj) => ValidateScanInput(obj);
         public void Form_ScanForAcceptPacket_ReceiveDataForDws(string arg) => BroadcastCodeReaderAction(arg);
         public void Form_ScanForAcceptPacket_ReceiveDataEvent(Camera.Data data) => OnCodeReceived(data);

@@ -450,14 +450,14 @@ namespace Gateway
         #endregion
 
         #region uploads
-        /// <summary> Stores an operation; the same waybill, op code and path a second time answers 101 (repeat). </summary>
+        /// <summary> Stores an operation; the same waybill, op code, extend1 (a cancellation is "DELETE") and path a second time answers 101 (repeat). </summary>
         private JObject Operation(string path, JToken request)
         {
             string waybillNo = Find(request, "waybillNo");
             string opCode = Find(request, "opCode");
             lock (sync)
             {
-                if (!string.IsNullOrEmpty(waybillNo) && Uploads.Any(u => u.Path == path && Find(u.Body, "waybillNo") == waybillNo && Find(u.Body, "opCode") == opCode))
+                if (!string.IsNullOrEmpty(waybillNo) && Uploads.Any(u => u.Path == path && Find(u.Body, "waybillNo") == waybillNo && Find(u.Body, "opCode") == opCode && Find(u.Body, "extend1") == Find(request, "extend1")))
                 {
                     return Error("101", "重复扫描:" + waybillNo);
                 }
