@@ -76,6 +76,8 @@ namespace Norrarel.Tests
                 Form.Show();
                 savedScale = GlobalConfig.WeighConfig.PortName;
                 GlobalConfig.WeighConfig.PortName = "/dev/norrarel-no-scale";
+                // HKSocket reconnects every 3 s: the device commands of the tests need the link up.
+                WaitFor(() => Device.ClientCount >= 1 && HKSocket.GetHKSocket().IsConnected(), 15000);
             }
 
             public void Dispose()
