@@ -351,14 +351,9 @@ namespace Norrarel.Tests
         [Fact]
         public void ACameraCodeIsWeighedToldToWcsAndSentToThePageWebsocket()
         {
-            var feed = Environment.GetEnvironmentVariable("VSLB_FEED");
-            if (string.IsNullOrEmpty(feed))
-            {
-                feed = Path.Combine(Path.GetTempPath(), "codereader_feed_" + Guid.NewGuid().ToString("N") + ".txt");
-                File.WriteAllText(feed, "");
-                Environment.SetEnvironmentVariable("VSLB_FEED", feed);
-            }
-            Camera.CodeReader.GetInstance();
+            // The code reader is one per process, fed through CodeReaderTests' feed file.
+            var feed = (string)typeof(CodeReaderTests).GetField("Feed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            typeof(CodeReaderTests).GetMethod("Reader", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             File.AppendAllText(feed, "online 192.168.57.1\n");
             Assert.True(WaitFor(() => Camera.CodeReader.GetInstance().WorkingCameras.Any(c => c.CameraKey == "192.168.57.1" && c.OK)), "no camera");
             Page("registerJavaScriptCallback", "[\"DeviceStateRefreshState\", \"onDevices\"]", "obj_DeviceItems_Core");
