@@ -744,8 +744,8 @@ namespace ScanForAcceptPacket
                         }
                     }
 
-                    Camera.CodeReader.GetInstance().SetOperationType("揽收").SetOrg(Global.GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += new Camera.CodeReader.ReceiveDataDelegate(OnCodeReceived);
-                    Camera.CodeReader.GetInstance().CameraStateChangedEvent += new Camera.CodeReader.CameraStateChangedHandler(ReportCameraStates);
+                    Camera.CodeReader.GetInstance().SetOperationType("揽收").SetOrg(Global.GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += new Camera.CodeReader.ReceiveDataDelegate(Form_ScanForAcceptPacket_ReceiveDataEvent);
+                    Camera.CodeReader.GetInstance().CameraStateChangedEvent += new Camera.CodeReader.CameraStateChangedHandler(Form_ScanForAcceptPacket_CameraStateChangedEvent);
 
                     //加载相机成功，设置标志位
                     isLoadCameraReceiveEnent = true;

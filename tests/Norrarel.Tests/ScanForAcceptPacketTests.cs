@@ -82,6 +82,8 @@ namespace Norrarel.Tests
 
             public void Dispose()
             {
+                // The page leaving: the screen's camera handlers come off the process's code reader.
+                Form.core.LoadCameraEvent(false);
                 Form.Close();
                 Form.Dispose();
                 MainMonitor.OnStop();
