@@ -57,11 +57,10 @@ namespace Norrarel.Tests
                 savedMonitor = config.MonitorConfig.MonitorPort;
                 config.ServerConfig.ServerState = 1;
                 config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                // HKSocket is made once per process, for the port in the settings then.
-                if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-                }
+                // HKSocket is made once per process, for the port in the settings then: the device service goes there.
+                var made = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                config.DwsTcpConfig.DWStcpPort = made == null ? FreePort().ToString()
+                    : typeof(common.Tcp.TcpChannel).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(typeof(HKSocket).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(made)).ToString();
                 Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
                 Device.Start();
                 // The station is a receiving scanner (scan system 1: scale or typed weight), here with no scale.
