@@ -744,8 +744,8 @@ namespace ScanForAcceptPacket
                         }
                     }
 
-                    Camera.CodeReader.GetInstance().SetOperationType("揽收").SetOrg(Global.GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += new Camera.CodeReader.ReceiveDataDelegate(OnCodeReceived);
-                    Camera.CodeReader.GetInstance().CameraStateChangedEvent += new Camera.CodeReader.CameraStateChangedHandler(ReportCameraStates);
+                    Camera.CodeReader.GetInstance().SetOperationType("揽收").SetOrg(Global.GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += new Camera.CodeReader.ReceiveDataDelegate(Form_ScanForAcceptPacket_ReceiveDataEvent);
+                    Camera.CodeReader.GetInstance().CameraStateChangedEvent += new Camera.CodeReader.CameraStateChangedHandler(Form_ScanForAcceptPacket_CameraStateChangedEvent);
 
                     //加载相机成功，设置标志位
                     isLoadCameraReceiveEnent = true;
@@ -757,7 +757,7 @@ namespace ScanForAcceptPacket
                     }
 
                     int port = 40988;
-                    webSocketServer = new WebSocketSharp.Server.WebSocketServer(System.Net.IPAddress.Any, port);
+                    webSocketServer = new WebSocketSharp.Server.WebSocketServer(System.Net.IPAddress.Parse(common.NorrarelSetting.Instance.Get("Norrarel", "AcceptPacketWebSocketIp", System.Net.IPAddress.Any.ToString())), port);
 
                     webSocketServer.AddWebSocketService<ScanForAcceptPacketBehavior>("/");
                     webSocketServer.Start();
