@@ -7,7 +7,6 @@ using System.Drawing;
 using MyTcpSocket;
 using common;
 using HttpTransport;
-using NORRAREL.Automation.Model.JsonModel;
 using NORRAREL.Automation.Model.HttpModel;
 using Newtonsoft.Json;
 using Global;

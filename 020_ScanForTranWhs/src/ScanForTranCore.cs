@@ -78,7 +78,7 @@ namespace ScanForTranWhs
             this.inputModel = inputValue;
         }
 
-        public void ReceiveDataEvent(Data data)
+        public void ReceiveDataEvent(Camera.Data data)
         {
             // Runs first because the request and statistics below index inputModel directly, which
             // would throw on a missing key.

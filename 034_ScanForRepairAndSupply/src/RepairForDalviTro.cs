@@ -392,22 +392,22 @@ namespace ScanForRepairAndSupply
         {
             if (!loading)
             {
-                if (isLoadCameraReceiveEnent)
+                if (!isLoadCameraReceiveEnent)
                 {
                     Camera.CodeReader.GetInstance().SetOperationType("维修发放").SetOrg(Global.GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += new CodeReader.ReceiveDataDelegate(InBoundCompareCore_ReceiveDataEvent);
                     Camera.CodeReader.GetInstance().CameraStateChangedEvent += new CodeReader.CameraStateChangedHandler(this.Form_ScanForRepairAndSupply_CameraStateChangedEvent);
-                    isLoadCameraReceiveEnent = false;
+                    isLoadCameraReceiveEnent = true;
                 }
             }
             else
             {
-                if (!isLoadCameraReceiveEnent)
+                if (isLoadCameraReceiveEnent)
                 {
                     // Removing with a new delegate instance still finds the added handler, because
                     // delegates compare equal by target and method.
                     Camera.CodeReader.GetInstance().SetOperationType("维修发放").SetOrg(Global.GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent -= new CodeReader.ReceiveDataDelegate(InBoundCompareCore_ReceiveDataEvent);
                     Camera.CodeReader.GetInstance().CameraStateChangedEvent -= new CodeReader.CameraStateChangedHandler(this.Form_ScanForRepairAndSupply_CameraStateChangedEvent);
-                    isLoadCameraReceiveEnent = true;
+                    isLoadCameraReceiveEnent = false;
                 }
             }
         }

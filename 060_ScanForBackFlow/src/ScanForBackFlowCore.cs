@@ -131,8 +131,6 @@ namespace ScanForBackFlow {
                     }
                     #endregion
 
-                    // Leaves isLoadCameraReceiveEnent true after subscribing. LoadDelegate(false)
-                    // then subscribes again, and LoadDelegate(true) does nothing.
                     CodeReader.GetInstance().SetOperationType("回流扫描").SetOrg(GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += Form_ScanForBackFlow_ReceiveDataEvent;
                     CodeReader.GetInstance().CameraStateChangedEvent += Form_ScanForBackFlow_CameraStateChangedEvent;
                     isLoadCameraReceiveEnent = true;
@@ -243,20 +241,20 @@ namespace ScanForBackFlow {
             // the same value add or remove the handlers only once.
             if (!loading)
             {
-                if (isLoadCameraReceiveEnent)
+                if (!isLoadCameraReceiveEnent)
                 {
                     CodeReader.GetInstance().SetOperationType("回流扫描").SetOrg(GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent += Form_ScanForBackFlow_ReceiveDataEvent;
                     CodeReader.GetInstance().CameraStateChangedEvent += Form_ScanForBackFlow_CameraStateChangedEvent;
-                    isLoadCameraReceiveEnent = false;
+                    isLoadCameraReceiveEnent = true;
                 }
             }
             else
             {
-                if (!isLoadCameraReceiveEnent)
+                if (isLoadCameraReceiveEnent)
                 {
                     CodeReader.GetInstance().SetOperationType("回流扫描").SetOrg(GlobalConfig.LoginInfoData.orgName).ReceiveDataEvent -= Form_ScanForBackFlow_ReceiveDataEvent;
                     CodeReader.GetInstance().CameraStateChangedEvent -= Form_ScanForBackFlow_CameraStateChangedEvent;
-                    isLoadCameraReceiveEnent = true;
+                    isLoadCameraReceiveEnent = false;
                 }
             }
 
