@@ -60,8 +60,8 @@ namespace ScanForWeighbridge
           /// <summary>
         /// 地磅维护皮重打印实体
         /// </summary>
-        private TarePrintDataModel _tareData;
-        public PrintTicket(TarePrintDataModel _tarePrintDatModel)
+        private DataForm _tareData;
+        public PrintTicket(DataForm _tarePrintDatModel)
             : this()
         {
             // The tare data must be assigned before PrintTare, because the tare page handler reads
@@ -71,7 +71,7 @@ namespace ScanForWeighbridge
             // the default printer.
             this.PrintTare();
         }
-          private TarePrintDataModel tarePrintDatModel
+          private DataForm tarePrintDatModel
         {
             get
             {

@@ -5,15 +5,12 @@ using Global;
 using HttpTransport;
 using NORRAREL.Automation.Business;
 using NORRAREL.Automation.Model.BusinessModel;
-using Common;
-using BizEntity.Weighing;
 using PostSharp.Aspects;
 using NORRAREL.Automation.AcceptData.Service;
 using NORRAREL.Automation.AcceptData.Model;
 using NORRAREL.Automation.AcceptData;
 using Newtonsoft.Json;
 using NORRAREL.Automation.Model;
-using NORRAREL.Automation.AcceptData.Interface;
 
 namespace ScanForWeighbridge
 {
@@ -70,7 +67,7 @@ namespace ScanForWeighbridge
             //皮重打印
             else if (type == "tare")
             {
-                TarePrintDataModel ent = Newtonsoft.Json.JsonConvert.DeserializeObject<TarePrintDataModel>(printDataStr);
+                DataForm ent = Newtonsoft.Json.JsonConvert.DeserializeObject<DataForm>(printDataStr);
                 PrintTicket pt = new PrintTicket(ent);
             }
 

@@ -36,7 +36,7 @@ namespace ScanForWeighbridge
             // The HTTP helper calls back into this class with the raw reply that carries the
             // previous centre's net weight. The handler stores it in input_NetWeight, which the
             // 500 kg checks in Upload and PrintAndUpload compare against.
-            HttpHelper.GetLatestOrgSuttleWeightInfo = GetLastOrgSuttleWeight;
+            HttpRequestCore.GetLatestOrgSuttleWeightInfo = GetLastOrgSuttleWeight;
         }
 
         #region 解析请求API

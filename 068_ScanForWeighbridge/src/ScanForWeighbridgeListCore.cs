@@ -4,7 +4,6 @@ using HttpTransport;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using PostSharp.Patterns.Diagnostics;
-using SerialPortHelper.SerialPortDevice.Weighbridge;
 using System.Collections.Generic;
 using NORRAREL.Automation.Business;
 using NORRAREL.Automation.Model.BusinessModel;

@@ -17,6 +17,7 @@ using NORRAREL.Automation.AcceptData;
 using NORRAREL.Automation.Model;
 using NORRAREL.Automation.Model.HttpModel;
 using LannoZo;
+using NorrarelControl;
 
 namespace ScanForWeighbridge
 {
@@ -351,7 +352,7 @@ namespace ScanForWeighbridge
                 {
                     return;
                 }
-                TarePrintDataModel tarePrintDataModel = new TarePrintDataModel
+                DataForm tarePrintDataModel = new DataForm
                 {
                     carNumber = val.data.carNumber,
                     carSign = val.data.carSign,

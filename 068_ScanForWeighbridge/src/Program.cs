@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Forms;
+using LannoZo;
+
+namespace ScanForWeighbridge
+{
+    internal static class Program
+    {
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            ScreenStart.Run(args, WebAddress.GetScanForWeighbridgeFrm(), webView => new Form_ScanForWeighbridge(webView));
+        }
+    }
+}
