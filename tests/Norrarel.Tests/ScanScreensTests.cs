@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CefSharp;
+using common;
+using DeviceService;
+using Gateway;
+using LannoZo;
+using MyTcpSocket;
+using MyWebSocket;
+using Newtonsoft.Json.Linq;
+using RaltaTix;
+using Xunit;
+
+namespace Norrarel.Tests
+{
+    // The camera-fed scan screens (009, 020, 034, 060) as their Main starts them (081 ScreenStart), against the
+    // gateway and device-service stand-ins in-process; codes come from the code-reader feed file.
+    [Collection("Station state")]
+    public class ScanScreensTests : IClassFixture<ScanScreensTests.Station>
+    {
+        public class Station : IDisposable
+        {
+            public readonly GatewayServer Gateway;
+            public readonly DeviceServiceServer Device;
+            public readonly string Feed;
+            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+
+            public Station()
+            {
+                int port = FreePort();
+                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
+                Gateway.Start(port);
+                var config = ToolsSystemConfig.GetConfig();
+                savedServer = config.ServerConfig.ServerPort;
+                savedBack = config.ServerConfig.ServerBackPort;
+                savedWcs = config.WscConfig.WcsPort;
+                savedMonitor = config.MonitorConfig.MonitorPort;
+                config.ServerConfig.ServerState = 1;
+                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
+                if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
+                {
+                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
+                }
+                Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
+                Device.Start();
+                // The code reader reads the feed file named when it is first made.
+                Feed = Environment.GetEnvironmentVariable("VSLB_FEED");
+                if (Feed == null)
+                {
+                    Feed = Path.Combine(Path.GetTempPath(), "codereader_feed_" + Guid.NewGuid().ToString("N") + ".txt");
+                    Environment.SetEnvironmentVariable("VSLB_FEED", Feed);
+                }
+                if (!File.Exists(Feed)) File.WriteAllText(Feed, "");
+                Camera.CodeReader.GetInstance();
+            }
+
+            public void Dispose()
+            {
+                Device.Stop();
+                Gateway.Stop();
+                var config = ToolsSystemConfig.GetConfig();
+                config.ServerConfig.ServerPort = savedServer;
+                config.ServerConfig.ServerBackPort = savedBack;
+                config.WscConfig.WcsPort = savedWcs;
+                config.MonitorConfig.MonitorPort = savedMonitor;
+            }
+        }
+
+        private readonly Station station;
+
+        public ScanScreensTests(Station station)
+        {
+            this.station = station;
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+        {
+            var until = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > until)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        /// <summary> Runs the screen as its Main does, shown, then closes it. </summary>
+        private static void WithScreen(Func<NorrarelWebView, Form> createForm, Action<Form, NorrarelWebView> test)
+        {
+            NorrarelWebView view = null;
+            Form form = ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetBaseUrl(), url => createForm(view = new NorrarelWebView(url)));
+            try
+            {
+                form.Show();
+                test(form, view);
+            }
+            finally
+            {
+                form.Close();
+                form.Dispose();
+                MainMonitor.OnStop();
+                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
+                {
+                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
+                }
+            }
+        }
+
+        private static object Page(NorrarelWebView view, string name, string method, string jsonArguments = "[]")
+        {
+            return view.webBrowser.JavascriptObjectRepository.Invoke(name, method, jsonArguments);
+        }
+
+        private static List<PageCall> PageCalls(NorrarelWebView view, string function)
+        {
+            lock (view.webBrowser.PageCalls)
+            {
+                return view.webBrowser.PageCalls.Where(c => c.Name == function).ToList();
+            }
+        }
+
+        private void Read(string code)
+        {
+            File.AppendAllText(station.Feed, "code 192.168.7.41 " + code + "\n");
+        }
+
+        /// <summary> A camera code reaches the page once; after the page pauses listening, none does. </summary>
+        private void CodesReachThePageOnceWhileListening(Func<NorrarelWebView, Form> createForm, string coreName, bool pauseWith)
+        {
+            WithScreen(createForm, (form, view) =>
+            {
+                Page(view, "obj_CodeReader_Core", "registerJavaScriptCallback", "[\"CodeReaderSetPackageData\", \"onCode\"]");
+                Page(view, coreName, "vueLoaded");
+                // Listening asked for again while already listening.
+                form.GetType().GetMethod("LoadCameraEvent").Invoke(form, new object[] { !pauseWith });
+
+                string code = "YT" + DateTime.Now.Ticks;
+                Read(code);
+                Assert.True(WaitFor(() => PageCalls(view, "onCode").Any(c => c.Json.Contains(code))), "the code did not reach the page");
+                WaitFor(() => false, 300);
+                Assert.Single(PageCalls(view, "onCode").Where(c => c.Json.Contains(code)));
+
+                form.GetType().GetMethod("LoadCameraEvent").Invoke(form, new object[] { pauseWith });
+                string later = "YT" + DateTime.Now.Ticks;
+                Read(later);
+                WaitFor(() => false, 500);
+                Assert.DoesNotContain(PageCalls(view, "onCode"), c => c.Json.Contains(later));
+            });
+        }
+
+        [Fact]
+        public void DisCardScreenForwardsEachChipCodeToThePageAndPausesOnRequest()
+        {
+            CodesReachThePageOnceWhileListening(v => new ScanForDisCard.Form_ScanForDisCard(v), "obj_ScanFroDiscard", true);
+        }
+
+        [Fact]
+        public void RepairScreenForwardsEachCodeOnceAndPausesOnRequest()
+        {
+            CodesReachThePageOnceWhileListening(v => new ScanForRepairAndSupply.Form_ScanForRepairAndSupply(v), "obj_ScanForRepairAndSupply", true);
+        }
+
+        [Fact]
+        public void BackFlowScreenForwardsEachCodeOnceAndPausesOnRequest()
+        {
+            CodesReachThePageOnceWhileListening(v => new ScanForBackFlow.Form_ScanForBackFlow(v), "obj_ScanForBackFlow", true);
+        }
+
+        [Fact]
+        public void TransferWarehouseScreenUploadsAScannedWaybillAndRefusesOtherCodes()
+        {
+            WithScreen(v => new ScanForTranWhs.ScanForTranWshForm(v), (form, view) =>
+            {
+                Page(view, "obj_scanforTranWhs", "registerJavaScriptCallback", "[\"UploadItem\", \"onItem\"]");
+                Page(view, "obj_scanforTranWhs", "registerJavaScriptCallback", "[\"SetErrorMessage\", \"onError\"]");
+
+                Read("YT1000000002");
+                Assert.True(WaitFor(() => PageCalls(view, "onError").Any(c => c.Json.Contains("车签不能为空"))), "a code without a car sign was not refused");
+
+                Page(view, "obj_scanforTranWhs", "setForm", "[{\"carSignNo\":\"9000000001\",\"currentwhs\":\"A01\",\"to_whs\":\"B02\"}]");
+                Read("9000000002");
+                Read("YT1000000002");
+                Assert.True(WaitFor(() => PageCalls(view, "onItem").Any(c => c.Json.Contains("YT1000000002"))), "the waybill was not listed");
+                Assert.True(WaitFor(() => station.Gateway.UploadsOf("/Norrarel_BusiGateway/client/tranWhs").Any(u => u.Body.ToString().Contains("YT1000000002"))), "the transfer was not uploaded");
+                Assert.DoesNotContain(PageCalls(view, "onItem"), c => c.Json.Contains("9000000002"));
+            });
+        }
+    }
+}
