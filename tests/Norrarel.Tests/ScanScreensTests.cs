@@ -205,5 +205,29 @@ namespace Norrarel.Tests
                 Assert.DoesNotContain(PageCalls(view, "onItem"), c => c.Json.Contains("9000000002"));
             });
         }
+
+        [Fact]
+        public void WeighbridgeWeighsATruckTareFromTheScaleAndUploadsIt()
+        {
+            WithScreen(v => new ScanForWeighbridge.Form_ScanForWeighbridge(v), (form, view) =>
+            {
+                foreach (var regist in new[] { "regist_errormsgcallback", "regist_updateformdata", "regist_datahistorycallback", "regist_choosewhichcartype" })
+                {
+                    Page(view, "obj_ScanForWeighbridgeTare", regist, "[\"" + regist + "\"]");
+                }
+                Page(view, "obj_ScanForWeighbridge", "sendPageIndexToNet", "[\"tare\"]");
+                Assert.True(WaitFor(() => station.Device.ClientCount >= 1), "HKSocket is not connected");
+                station.Device.ScaleWeight = "8.6";
+
+                Page(view, "obj_ScanForWeighbridgeTare", "queryFacade", "[{\"input_ScanCode\":\"沪A12345\"}]");
+                Assert.True(WaitFor(() => PageCalls(view, "regist_updateformdata").Any(c => c.Json.Contains("\"input_TareWeight\":\"8.6\""))), "the scale's weight did not reach the page");
+                var form1 = JArray.Parse(PageCalls(view, "regist_updateformdata").Last(c => c.Json.Contains("\"input_TareWeight\":\"8.6\"")).Json)[0];
+                Assert.Equal("9000000001", (string)form1["input_CarSign"]);
+
+                Page(view, "obj_ScanForWeighbridgeTare", "upload", new JArray(form1).ToString());
+                Assert.True(WaitFor(() => station.Gateway.UploadsOf("/Norrarel_BusiGateway/client/loadometer/uploadTareWeight").Any(u => u.Body.ToString().Contains("沪A12345"))), "the tare was not uploaded");
+                Assert.True(WaitFor(() => PageCalls(view, "regist_datahistorycallback").Any(c => c.Json.Contains("沪A12345"))), "the history does not show the truck");
+            });
+        }
     }
 }
