@@ -71,5 +71,13 @@ namespace common
                 ? config.ServerConfig.ServerIP + ":" + config.ServerConfig.ServerPort
                 : config.ServerConfig.ServerBackIP + ":" + config.ServerConfig.ServerBackPort;
         }
+
+        /// <summary>
+        /// The cart number of a drop message as the gateway takes it; a message without one gives null.
+        /// </summary>
+        public static string GetCarNo(string car)
+        {
+            return car;
+        }
     }
 }

@@ -15,18 +15,15 @@ using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.HttpModel;
 using HttpTransport;
 using System.Collections.Concurrent;
-using NorrarelControl.Modals.ModalOBD;
 using Global;
 using common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NORRAREL.Automation.Model;
 using JsonConvert = Newtonsoft.Json.JsonConvert;
-using common.ExternalApi;
 using WebSocketSharp.Server;
 using System.Security.Policy;
 using common.Abstracts.Events;
-using common.Abstracts.Events.ExceptionEvents.EventsArgs;
 
 namespace ScanForSixScan
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using LannoZo;
 
 namespace ScanForSixScan
 {
@@ -10,14 +11,12 @@ namespace ScanForSixScan
         /// 应用程序的主入口点。
         /// </summary>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
             // Visual styles must be enabled before the first window is created.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // Blocks in the message loop until Form1 closes. Windows Forms needs the STAThread
-            // mark.
-            Application.Run(new Form1());
+            ScreenStart.Run(args, WebAddress.GetScanForSixScanFrm(), webView => new Form_ScanForSixScan(webView));
         }
     }
 }

@@ -24,10 +24,6 @@ using NORRAREL.Automation.Business;
 using NORRAREL.Automation.Model;
 using NORRAREL.Automation.Model.BusinessModel;
 using NORRAREL.Automation.Model.HttpModel;
-using NORRAREL.Automation.Model.TcpModel;
-using NORRAREL.Automation.Model.TcpModel.Events.Request;
-using NORRAREL.Automation.Task;
-using NORRAREL.Automation.Task.Vo;
 using LannoZo;
 
 namespace ScanForSixScan
@@ -277,7 +273,7 @@ namespace ScanForSixScan
                 if (CommonData.ModeNewItems.Count > 50)
                 {
                     var firstkey = CommonData.ModeNewItems.Keys.First();
-                    CommonData.ModeNewItems.Remove(firstkey);
+                    CommonData.ModeNewItems.TryRemove(firstkey, out _);
                 }
                 if (!string.IsNullOrEmpty(exceptionCode))
                 {
@@ -1099,6 +1095,11 @@ namespace ScanForSixScan
             callbackdic["errormsgcallback"]?.ExecuteAsync(new object[] { strSpeaker });
 
             return true;
+        }
+
+        public void ShowImageValue(string img64)
+        {
+            
         }
 
         internal void SetErrorInfo(ErrorInfo_Data stErrorInfo)
