@@ -229,5 +229,40 @@ namespace Norrarel.Tests
                 Assert.True(WaitFor(() => PageCalls(view, "regist_datahistorycallback").Any(c => c.Json.Contains("沪A12345"))), "the history does not show the truck");
             });
         }
+
+        [Fact]
+        public void SixScanGetsTheChuteOfAScannedCodeToTheDeviceAndUploadsItsDrop()
+        {
+            NorrarelWebView view = null;
+            Form form = ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForSixScanFrm(), url => new ScanForSixScan.Form_ScanForSixScan(view = new NorrarelWebView(url)));
+            try
+            {
+                form.Show();
+                foreach (var regist in new[] { "regist_ranklistupdate", "regist_getdevicestate", "regist_updateformdata", "regist_errormsgcallback", "regist_datahistorycallback", "regist_statisticaldata", "regist_setnewcount" })
+                {
+                    Page(view, "obj_ScanForSixScan", regist, "[\"" + regist + "\"]");
+                }
+                Assert.True(WaitFor(() => station.Device.ClientCount >= 1), "HKSocket is not connected");
+
+                station.Device.Send(901, new JObject { { "DataType", "SixCodeData" }, { "code", "YT1000000001" }, { "weight", "1.20" } });
+                Assert.True(WaitFor(() => station.Device.Commands.ToList().Any(c => c.Contains("YT1000000001|"))), "no chute went back to the device");
+
+                station.Device.Send(13, new JObject { { "code", "NOREAD" }, { "latticeNo", "3" }, { "car", "C01" } });
+                station.Device.Send(13, new JObject { { "code", "YT1000000001" }, { "latticeNo", "3" }, { "car", "C01" }, { "schemeId", "1" } });
+                string drops = "/Norrarel_BusiGateway/cloud/process/1";
+                Assert.True(WaitFor(() => station.Gateway.UploadsOf(drops).Any(u => u.Body.ToString().Contains("YT1000000001"))), "the drop was not uploaded");
+                Assert.DoesNotContain(station.Gateway.UploadsOf(drops), u => u.Body.ToString().Contains("NOREAD"));
+            }
+            finally
+            {
+                form.Close();
+                form.Dispose();
+                MainMonitor.OnStop();
+                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
+                {
+                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
+                }
+            }
+        }
     }
 }
