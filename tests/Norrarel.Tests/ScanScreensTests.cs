@@ -30,7 +30,8 @@ namespace Norrarel.Tests
             public readonly GatewayServer Gateway;
             public readonly DeviceServiceServer Device;
             public readonly string Feed;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+            private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedDevicePort;
+            private static readonly FieldInfo Socket = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static);
 
             public Station()
             {
@@ -44,20 +45,17 @@ namespace Norrarel.Tests
                 savedMonitor = config.MonitorConfig.MonitorPort;
                 config.ServerConfig.ServerState = 1;
                 config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
+                if (Socket.GetValue(null) == null)
                 {
+                    savedDevicePort = config.DwsTcpConfig.DWStcpPort;
                     config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
                 }
                 Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
                 Device.Start();
-                // The code reader reads the feed file named when it is first made.
-                Feed = Environment.GetEnvironmentVariable("VSLB_FEED");
-                if (Feed == null)
-                {
-                    Feed = Path.Combine(Path.GetTempPath(), "codereader_feed_" + Guid.NewGuid().ToString("N") + ".txt");
-                    Environment.SetEnvironmentVariable("VSLB_FEED", Feed);
-                }
+                // The code reader reads the feed file named when it is first made: the one CodeReaderTests names.
+                Feed = (string)typeof(CodeReaderTests).GetField("Feed", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
                 if (!File.Exists(Feed)) File.WriteAllText(Feed, "");
+                Environment.SetEnvironmentVariable("VSLB_FEED", Feed);
                 Camera.CodeReader.GetInstance();
             }
 
@@ -70,6 +68,12 @@ namespace Norrarel.Tests
                 config.ServerConfig.ServerBackPort = savedBack;
                 config.WscConfig.WcsPort = savedWcs;
                 config.MonitorConfig.MonitorPort = savedMonitor;
+                // HKSocket is one per process: one made here for this stand-in is forgotten, so later tests make their own.
+                if (savedDevicePort != null)
+                {
+                    config.DwsTcpConfig.DWStcpPort = savedDevicePort;
+                    Socket.SetValue(null, null);
+                }
             }
         }
 
