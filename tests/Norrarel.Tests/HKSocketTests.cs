@@ -32,6 +32,8 @@ namespace Norrarel.Tests
                 Server = new DeviceServiceServer(port) { Log = TextWriter.Null };
                 Server.Start();
                 ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort = port.ToString();
+                // A link a screen test made earlier (to its own stand-in) is forgotten: this one is made for this stand-in.
+                typeof(HKSocket).GetField("hkSocket", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
                 Socket = HKSocket.GetHKSocket();
             }
 

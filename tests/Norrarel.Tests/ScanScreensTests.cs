@@ -45,6 +45,8 @@ namespace Norrarel.Tests
                 savedMonitor = config.MonitorConfig.MonitorPort;
                 config.ServerConfig.ServerState = 1;
                 config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
+                // The sort query's address is read from the settings once; other tests point it elsewhere.
+                HttpTransport.MyHttpTransport.RefreshServerIpAndPort();
                 if (Socket.GetValue(null) == null)
                 {
                     savedDevicePort = config.DwsTcpConfig.DWStcpPort;
@@ -120,13 +122,24 @@ namespace Norrarel.Tests
             }
             finally
             {
-                form.Close();
-                form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
+                Close(form);
+            }
+        }
+
+        /// <summary> Closes the screen and takes its handler off the process's device link. </summary>
+        private static void Close(Form form)
+        {
+            var receive = form.GetType().GetMethods().FirstOrDefault(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(object), typeof(ReceiveDataEventArgs) }));
+            if (receive != null)
+            {
+                HKSocket.GetHKSocket().OnReceiveData -= (EventHandler<ReceiveDataEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ReceiveDataEventArgs>), form, receive);
+            }
+            form.Close();
+            form.Dispose();
+            MainMonitor.OnStop();
+            foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
+            {
+                (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
             }
         }
 
@@ -259,13 +272,7 @@ namespace Norrarel.Tests
             }
             finally
             {
-                form.Close();
-                form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
+                Close(form);
             }
         }
     }
