@@ -15,7 +15,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Threading.Tasks;
 using NORRAREL.Automation.Model.HttpModel;
-using NORRAREL.Automation.Model.Enums;
 using LannoZo;
 using System.Drawing.Printing;
 using System.Net;
@@ -23,7 +22,6 @@ using System.IO;
 using System.Reflection;
 using FastReport;
 using common;
-using HttpTransport.Vo;
 using static HttpTransport.DataService.PackagePrintService;
 
 namespace PackagePrint
@@ -106,7 +104,7 @@ namespace PackagePrint
         private InputDataModel inputDataModel = new InputDataModel();
         #endregion
         private List<PrintModelFromForm> Printlist = new List<PrintModelFromForm>();
-        private List<PackageModel> PackageModels = new List<PackageModel>();
+        private List<PackageViewModel.PackageModel> PackageModels = new List<PackageViewModel.PackageModel>();
         #endregion
 
         #region 打印日志
@@ -225,6 +223,20 @@ namespace PackagePrint
         #endregion
         private void PrintCallback(object data)
         {
+            if (data is ListNo item)
+            {
+                new PackagePrintService().PrintCallback(new PackageCallback()
+                {
+                    ID = item.Key,
+                    Name = item.PackageName,
+                    UnpackOrgCode = item.UnBagOrgCode,
+                    UnpackOrgName = item.UnBagOrgName,
+                    WayBillNo = item.WaybillNo,
+                    OperatorID = _loginData.userCode,
+                    OperatorName = _loginData.userName,
+                    Result = "1"
+                });
+            }
         }
         public string GetAllPrinters() {
             try
@@ -363,7 +375,7 @@ namespace PackagePrint
                 {
                     foreach (var item  in rsp.data)
                     {
-                        PackageModels.Add(new PackageModel()
+                        PackageModels.Add(new PackageViewModel.PackageModel()
                         {
                             ID = item.key,
                             Name = item.packageName,

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using LannoZo;
 
 namespace PackagePrint
 {
@@ -9,12 +10,12 @@ namespace PackagePrint
         /// 应用程序的主入口点。
         /// </summary>
         [STAThread]
-        private static void Main()
+        private static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             // Must run before any control is created, or it throws.
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new MainForm());
+            ScreenStart.Run(args, WebAddress.GetPackagePrintFrm(), (string url) => new MainForm());
         }
     }
 }

@@ -50,9 +50,6 @@ namespace PackageRePrint
                     WayBillNo = codeObject.waybillNo
                 };
                 LogHelper.PrintWriteLog("虚拟包签补打" + inboundVirtualPacketPrintModel.CenName + "打印开始：");
-                // This inner catch logs failures from building the table, loading the template and
-                // printing, then falls through, so the method still returns Result = true when the
-                // print itself failed.
                 try
                 {
                     LogHelper.PrintWriteLog("虚拟包签开始打印：SrcOrgCode：" + inboundVirtualPacketPrintModel.CenName + "  PrintTime：" + DateTime.Now.ToString("yyyy-MM-dd") + "  WayBillNo：" + inboundVirtualPacketPrintModel.WayBillNo + "  PackageName：" + inboundVirtualPacketPrintModel.PackageName + "  UnpackOrgName：" + inboundVirtualPacketPrintModel.UnpackOrgName + "  UnpackOrgCode：" + inboundVirtualPacketPrintModel.UnpackOrgCode+ "SubdivisionCode：" + inboundVirtualPacketPrintModel.SubdivisionCode);
@@ -62,10 +59,7 @@ namespace PackageRePrint
                     table.Columns.Add("WayBillNo", typeof(string));
                     table.Columns.Add("PackageName", typeof(string));
                     table.Columns.Add("UnpackOrgName", typeof(string));
-                    // This column is typed int while the model field is a string, so the value is
-                    // converted on assignment; a non-numeric code throws here and ends up in the
-                    // inner catch.
-                    table.Columns.Add("UnpackOrgCode", typeof(int));
+                    table.Columns.Add("UnpackOrgCode", typeof(string));
                     table.Columns.Add("SubdivisionCode", typeof(string));
                     DataRow row = table.NewRow();
                     row["SrcOrgCode"] = inboundVirtualPacketPrintModel.CenName ?? "";
@@ -73,8 +67,6 @@ namespace PackageRePrint
                     row["WayBillNo"] = inboundVirtualPacketPrintModel.WayBillNo ?? "";
                     row["PackageName"] = inboundVirtualPacketPrintModel.PackageName ?? "";
                     row["UnpackOrgName"] = inboundVirtualPacketPrintModel.UnpackOrgName ?? "";
-                    // When UnpackOrgCode is null, "" is assigned to an int column; the conversion
-                    // fails and the label is not printed.
                     row["UnpackOrgCode"] = inboundVirtualPacketPrintModel.UnpackOrgCode ?? "";
                     table.Rows.Add(row);
 
@@ -99,7 +91,7 @@ namespace PackageRePrint
                     var defaultPrint = new PrintDocument();
                     string printName = defaultPrint.PrinterSettings.PrinterName;     //获取系统默认打印机名字
                     WebHandler.PrintSettings.Printer = printName; //你可以指定你默认的打印机
-                    WebHandler.PrintSettings.PageRange = PageRange.AllPages;
+                    WebHandler.PrintSettings.PageRange = PageRange.All;
                     WebHandler.PrintSettings.PageNumbers = "";
                     //报表已经加入数据源
                     WebHandler.RegisterData(ds);
@@ -115,6 +107,7 @@ namespace PackageRePrint
                 catch (Exception ex)
                 {
                     LogHelper.PrintWriteLog(string.Format("虚拟包签补打出错：{0}", ex));
+                    return new PrintResult { Result = false, Message = ex.Message };
                 }
                 System.Threading.Thread.Sleep(10);
                 LogHelper.PrintWriteLog("虚拟包签补打" + inboundVirtualPacketPrintModel.CenName + "打印结束");

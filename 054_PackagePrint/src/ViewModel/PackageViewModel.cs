@@ -12,6 +12,7 @@ namespace PackagePrint.ViewModel
 	using PackagePrint.View;
 	using HttpTransport.DataService;
 	using Unity;
+	using MvvmExtension;
 	public class PackageViewModel : BaseViewModel
 	{
 		#region 属性

@@ -468,7 +468,7 @@ namespace PackagePrint.ViewModel
                 var ds = new DataSet() { Tables = { dt } };
 
                 //打印
-                PrintTaskQueue.PrintByTemplate(ds, templatePath, printer: printer);
+                PrintTaskQueue.PrintByTemplate(ds, templatePath, result.WaybillNo, printer);
                 return true;
             }
             catch (Exception ex)

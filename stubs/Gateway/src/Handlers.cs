@@ -78,6 +78,7 @@ namespace Gateway
             // The exception report is answered as the client reads it (BaseResponse<string>): the server time as text.
             Handle("/Norrarel_Monitor/automation/unusualExpress", req => { Store("/Norrarel_Monitor/automation/unusualExpress", req); return Ok(Now().ToString()); });
             RegisterClientMonitorHandlers();
+            RegisterPrintHandlers();
         }
 
         private static JObject Body(JToken request)
