@@ -185,6 +185,18 @@ namespace HttpTransport
             return Post(ServiceInterfaceEnum.Generic, input, ref result);
         }
 
+        /// <summary> 单计泡上传（061：opCode 179 的 mty 140 报文，已是 JSON），回答原文 </summary>
+        public string AddBubblePackage(string json)
+        {
+            return HttpTransportBase.HttpPost("http://" + strServerIpAndPort + ServiceConfigHelper.ServiceInterfacePathList[ServiceInterfaceEnum.Generic], json);
+        }
+
+        /// <summary> 单计泡删除（061：auxOpCode DELETE 的同一报文），回答原文 </summary>
+        public string DeleteBubblePackage(string json)
+        {
+            return AddBubblePackage(json);
+        }
+
         /// <summary> 上车（装车）上传；codeType：1运单号，2集包/航班号 </summary>
         public string GetOn<TInput>(TInput input, ref Return_Common result, bool bIsPackageCode, int codeType)
         {
