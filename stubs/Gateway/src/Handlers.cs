@@ -80,6 +80,7 @@ namespace Gateway
             RegisterClientMonitorHandlers();
             RegisterLoadingHandlers();
             RegisterOperationDeletes();
+            RegisterPrintHandlers();
         }
 
         private static JObject Body(JToken request)
