@@ -27,8 +27,12 @@ namespace common
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method | AttributeTargets.Constructor)]
     public class AutoCatchAttribute : OnExceptionAspect
     {
+        /// <summary> False leaves the exception to the caller. </summary>
+        public bool Enabled { get; set; } = true;
+
         public override void OnException(MethodExecutionArgs args)
         {
+            if (!Enabled) return;
             LogHelper.Error(args.Method?.DeclaringType?.Name + "." + args.Method?.Name + " 异常", args.Exception);
             args.FlowBehavior = FlowBehavior.Continue;
         }

@@ -63,6 +63,37 @@ namespace Norrarel.Tests
             using (var r = new StreamReader(s)) return r.ReadToEnd();
         }
 
+        // The status panel's page function: each driver state pushed to it.
+        private sealed class PageStates : CefSharp.IJavascriptCallback
+        {
+            public readonly List<string> Calls = new List<string>();
+            public long Id => 1;
+            public bool CanExecute => true;
+            public bool IsDisposed => false;
+            public System.Threading.Tasks.Task<CefSharp.JavascriptResponse> ExecuteAsync(params object[] parms)
+            {
+                lock (Calls) Calls.Add(string.Join(" ", parms));
+                return System.Threading.Tasks.Task.FromResult(new CefSharp.JavascriptResponse { Success = true });
+            }
+            public void Dispose() { }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        // Runs the window messages (the drivers' status timers) until the condition holds.
+        private static bool Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 500 && !done(); i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(10); }
+            return done();
+        }
+
         private static int Count(string text, string part) => text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
 
         [Fact]
@@ -160,6 +191,37 @@ namespace Norrarel.Tests
             {
                 (mode.ModeAdd_Type, mode.CommunicationMode, mode.RollWeightCom, mode.RollWeightBaudrate) = saved;
             }
+        }
+
+        [Fact]
+        public void NorvoVelSendsSettingsOnConnectRunForTheFloorsChannelAndShowsTheLink()
+        {
+            var config = FsConfig.ReadConfig();
+            config.SupplierType = "自研";
+            config.ServerPort = FreePort();
+            config.NorrarelSettingItems = new[] { new NorrarelSettingItem { DelayTime = 0, OperationTime = 50, RunningSpeed = 50 } };
+            var panel = new LannoZo.DeviceItemsCore();
+            var states = new PageStates();
+            panel.RegisterJavaScriptCallback("DeviceAddOrUpdateDriver", states);
+            NorvoVel.Drivers.DrivderStatusControl = panel;
+            // As a screen's load starts it: on the window thread, whose messages run its status timer.
+            NorvoVel.Drivers.Init(config);
+
+            var controller = new SorterControllerDevice { Log = null };
+            using (controller.Connect(config.ServerPort))
+            {
+                Assert.True(Pump(() => controller.Commands.Count >= 1));
+                VoiceLayerHelper.PlaySoundFloor("2");
+                Assert.True(Pump(() => controller.Commands.Count >= 2));
+                Assert.Equal(new[]
+                {
+                    "settings 0A-0B-53-00-32-32-0D-0A",
+                    "run 0A-0B-59-02-0D-0A channel 2",
+                }, controller.Commands);
+                Assert.True(Pump(() => { lock (states.Calls) return states.Calls.LastOrDefault() == "快递一分几Tcp True"; }));
+            }
+            // The controller lost: the panel shows the link down.
+            Assert.True(Pump(() => { lock (states.Calls) return states.Calls.LastOrDefault() == "快递一分几Tcp False"; }));
         }
     }
 }

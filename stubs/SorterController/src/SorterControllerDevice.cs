@@ -1,8 +1,10 @@
-// Stand-in for the one-to-X sorter controllers (智物达 box, 星辰 coarse sorter, roller scale) on a serial line.
+// Stand-in for the one-to-X sorter controllers (智物达 box, 星辰 coarse sorter, roller scale) on a serial line, and the 自研/星节 controllers on the network.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 
 namespace SorterController
 {
@@ -10,7 +12,9 @@ namespace SorterController
     /// Reads the 8-byte frames the serial drivers send: set 85 (byte 1: motor bits 0-1, direction bit 6; byte 2
     /// speed; byte 3 pause) and run 8A (byte 1: the motors to run), byte 7 the XOR of bytes 1-6. Each frame is
     /// logged and kept in Commands; a good one is answered with the same 8 bytes (the receipt the drivers log),
-    /// a frame whose XOR is wrong is logged as bad and not answered.
+    /// a frame whose XOR is wrong is logged as bad and not answered. On the network (Connect) the drivers' frames
+    /// are 0A 0B, a command byte (53 settings, 59 run), its data, 0D 0A; each is logged; a swing-arm heartbeat
+    /// (0A 0B 00 09 01 03 60 …) is answered with the status frame the driver sends (0A 0B 00 09 03 01 62 …).
     /// </summary>
     public class SorterControllerDevice
     {
@@ -29,6 +33,28 @@ namespace SorterController
             pending.AddRange(data.Take(count));
             while (pending.Count > 0)
             {
+                if (pending[0] == 0x0A && pending.Count > 1 && pending[1] == 0x0B)
+                {
+                    int end = -1;
+                    for (int i = 2; i + 1 < pending.Count; i++) if (pending[i] == 0x0D && pending[i + 1] == 0x0A) { end = i + 2; break; }
+                    if (end < 0) break;
+                    var net = pending.Take(end).ToArray();
+                    pending.RemoveRange(0, end);
+                    var text = BitConverter.ToString(net);
+                    if (net[2] == 0x53) Record($"settings {text}");
+                    else if (net[2] == 0x59) Record($"run {text} channel {net[3]}");
+                    else if (net.Length > 6 && net[4] == 0x01 && net[5] == 0x03 && net[6] == 0x60)
+                    {
+                        Record($"heartbeat {text}");
+                        reply.AddRange(new byte[] { 0x0A, 0x0B, 0x00, 0x09, 0x03, 0x01, 0x62, 0x00, 0x00, 0x00, 0x00, 0x0D, 0x0A });
+                    }
+                    else Record($"frame {text}");
+                    continue;
+                }
+                if (pending[0] == 0x0A && pending.Count == 1)
+                {
+                    break;
+                }
                 if (pending[0] != 0x85 && pending[0] != 0x8A)
                 {
                     Record("noise " + pending[0].ToString("X2"));
@@ -79,11 +105,20 @@ namespace SorterController
                     }
                 }
             }
-            catch (IOException)
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
             {
             }
             Log?.WriteLine(DateTime.Now.ToString("HH:mm:ss.fff ") + "line closed");
             Log?.Flush();
+        }
+
+        /// <summary> Connects to a driver's listener on 127.0.0.1 and serves the link on a background thread until it closes. </summary>
+        public TcpClient Connect(int port)
+        {
+            var client = new TcpClient("127.0.0.1", port);
+            var stream = client.GetStream();
+            new Thread(() => Run(stream, stream)) { IsBackground = true }.Start();
+            return client;
         }
 
         private void Record(string line)
