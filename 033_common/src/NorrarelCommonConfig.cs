@@ -35,7 +35,7 @@ namespace common
         public string IsElectronicScreenUsing { get; set; } = "0";
         public string InOutFlag { get; set; }
         public int HardWareTypes { get; set; }
-        public string MonitorType { get; set; }
+        public int MonitorType { get; set; }
         public string CompName { get; set; }
         public int DeviceType { get; set; }
         public string LocalIp { get; set; } = "127.0.0.1";

@@ -67,7 +67,7 @@ namespace Norrarel.SyncConfig
                 {
                     case "comlist":
                         {
-                            var portNames = SerialPort.GetPortNames();
+                            var portNames = System.IO.Ports.SerialPort.GetPortNames();
                             return ((string)jsonObj["mac"], (string)jsonObj["uuid"], portNames);
                         }
 
