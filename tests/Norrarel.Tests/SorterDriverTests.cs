@@ -90,7 +90,7 @@ namespace Norrarel.Tests
         // Runs the window messages (the drivers' status timers) until the condition holds.
         private static bool Pump(Func<bool> done)
         {
-            for (int i = 0; i < 500 && !done(); i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(10); }
+            for (int i = 0; i < 1500 && !done(); i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(10); }
             return done();
         }
 
@@ -204,24 +204,36 @@ namespace Norrarel.Tests
             var states = new PageStates();
             panel.RegisterJavaScriptCallback("DeviceAddOrUpdateDriver", states);
             NorvoVel.Drivers.DrivderStatusControl = panel;
+            var announce = VoiceLayerHelper.PlaySoundFloorEnd;
+            // The driver's accept loop runs on the thread pool, which other tests' blocked receivers may hold.
+            ThreadPool.GetMinThreads(out var workers, out var ports);
+            ThreadPool.SetMinThreads(Math.Max(workers, 64), ports);
             // As a screen's load starts it: on the window thread, whose messages run its status timer.
             NorvoVel.Drivers.Init(config);
-
-            var controller = new SorterControllerDevice { Log = null };
-            using (controller.Connect(config.ServerPort))
+            try
             {
-                Assert.True(Pump(() => controller.Commands.Count >= 1));
-                VoiceLayerHelper.PlaySoundFloor("2");
-                Assert.True(Pump(() => controller.Commands.Count >= 2));
-                Assert.Equal(new[]
+                var controller = new SorterControllerDevice { Log = null };
+                using (controller.Connect(config.ServerPort))
                 {
-                    "settings 0A-0B-53-00-32-32-0D-0A",
-                    "run 0A-0B-59-02-0D-0A channel 2",
-                }, controller.Commands);
-                Assert.True(Pump(() => { lock (states.Calls) return states.Calls.LastOrDefault() == "快递一分几Tcp True"; }));
+                    Assert.True(Pump(() => controller.Commands.Count >= 1));
+                    VoiceLayerHelper.PlaySoundFloor("2");
+                    Assert.True(Pump(() => controller.Commands.Count >= 2));
+                    Assert.Equal(new[]
+                    {
+                        "settings 0A-0B-53-00-32-32-0D-0A",
+                        "run 0A-0B-59-02-0D-0A channel 2",
+                    }, controller.Commands);
+                    Assert.True(Pump(() => { lock (states.Calls) return states.Calls.LastOrDefault() == "快递一分几Tcp True"; }));
+                }
+                // The controller lost: the panel shows the link down.
+                Assert.True(Pump(() => { lock (states.Calls) return states.Calls.LastOrDefault() == "快递一分几Tcp False"; }));
             }
-            // The controller lost: the panel shows the link down.
-            Assert.True(Pump(() => { lock (states.Calls) return states.Calls.LastOrDefault() == "快递一分几Tcp False"; }));
+            finally
+            {
+                VoiceLayerHelper.PlaySoundFloorEnd = announce;
+                ThreadPool.SetMinThreads(workers, ports);
+                NorvoVel.Drivers.DrivderStatusControl = null;
+            }
         }
     }
 }

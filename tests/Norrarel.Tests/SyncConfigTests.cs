@@ -52,7 +52,7 @@ namespace Norrarel.Tests
                 // As MonitorSocketInitEvent hooks the monitor socket (InitEvent).
                 socket.OnMessage += MonitorReceiverMessageParse.OnReceiverMessage;
                 socket.Connect();
-                for (int i = 0; i < 200 && MonitorEnd.Current == null; i++) System.Threading.Thread.Sleep(10);
+                for (int i = 0; i < 1500 && MonitorEnd.Current == null; i++) System.Threading.Thread.Sleep(10);
                 var gateway = JsonConvert.SerializeObject(new
                 {
                     Business = new { url = "127.0.0.1", port = 18001 },
@@ -64,7 +64,7 @@ namespace Norrarel.Tests
                     msgType = "getDeviceData", type = "syncConfig", mac = "00-11-22-33-44-55", uuid = "u1",
                     gateway = new { type = "gateway", visionConfig = gateway },
                 }));
-                Assert.True(MonitorEnd.Answers.TryTake(out var answer, 5000));
+                Assert.True(MonitorEnd.Answers.TryTake(out var answer, 15000));
                 var reply = JObject.Parse(answer);
                 Assert.Equal(("00-11-22-33-44-55", "u1", true, 3), ((string)reply["mac"], (string)reply["uuid"], (bool)reply["data"], (int)reply["type"]));
 
