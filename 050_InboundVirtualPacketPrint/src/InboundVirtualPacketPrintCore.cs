@@ -383,10 +383,7 @@ namespace InboundVirtualPacketPrint
                         outboundData.Columns.Add("WayBillNo", typeof(string));
                         outboundData.Columns.Add("PackageName", typeof(string));
                         outboundData.Columns.Add("UnpackOrgName", typeof(string));
-                        // The column is typed int while OrgCode is a string, so assigning a
-                        // non-numeric code throws. That lands in the per-label catch and the label
-                        // is counted as failed.
-                        outboundData.Columns.Add("UnpackOrgCode", typeof(int));
+                        outboundData.Columns.Add("UnpackOrgCode", typeof(string));
                         outboundData.Columns.Add("SubdivisionCode", typeof(string));
                         // A non-blank PrintKeyWord replaces the outlet name on the label.
                         // PrintKeyWord is never null here because SubmitPrintItems fills missing

@@ -293,10 +293,7 @@ namespace InboundVirtualPacketPrint.View
                         dataTable.Columns.Add("WayBillNo", typeof(string));
                         dataTable.Columns.Add("PackageName", typeof(string));
                         dataTable.Columns.Add("UnpackOrgName", typeof(string));
-                        // This column is typed int, but it receives OrgCode. An OrgCode that does
-                        // not convert to an integer throws here, and that label is counted as
-                        // failed.
-                        dataTable.Columns.Add("UnpackOrgCode", typeof(int));
+                        dataTable.Columns.Add("UnpackOrgCode", typeof(string));
                         dataTable.Columns.Add("SubdivisionCode", typeof(string));
                         DataRow row = dataTable.NewRow();
                         row["SrcOrgCode"] = CenName ?? "";

@@ -1,11 +1,7 @@
 using HttpTransport.DataService;
-using MvvmExtension.MvvmExtension.AOP;
 using System;
 using System.Windows;
 using Unity;
-using WinformMvvm;
-using NORRAREL.Automation.Common;
-using NORRAREL.Automation.Common.Configuration;
 using PostSharp.Aspects;
 using MvvmExtension;
 

@@ -1,8 +1,5 @@
 using CommonUserControl.Http;
 using CommonUserControl.Script.HttpRequestEntity;
-using InboundVirtualPacketPrint.Service;
-using InboundVirtualPacketPrint.Setting;
-using InboundVirtualPacketPrint.ViewModel.Model;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Windows;

@@ -159,6 +159,13 @@ namespace CefSharp
             {
                 return Convert.ChangeType(value, target, CultureInfo.InvariantCulture);
             }
+            if (token is JArray items && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                // Each item is bound as a parameter of the list's item type (object: a page object arrives as a dictionary).
+                var list = (System.Collections.IList)Activator.CreateInstance(type);
+                foreach (var item in items) list.Add(Bind(item, type.GetGenericArguments()[0]));
+                return list;
+            }
             return token.ToObject(type);
         }
 

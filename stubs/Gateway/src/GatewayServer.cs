@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using WebSocketSharp.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace Gateway
@@ -94,7 +95,8 @@ namespace Gateway
         {
             try
             {
-                string path = context.Request.Url.AbsolutePath;
+                // Repeated slashes count as one, as the gateway's web container takes them ("//Norrarel_BusiGateway/...").
+                string path = Regex.Replace(context.Request.Url.AbsolutePath, "/{2,}", "/");
                 string body;
                 using (var reader = new StreamReader(context.Request.InputStream, Latin1IfForm(context.Request.ContentType)))
                 {

@@ -81,6 +81,7 @@ namespace Gateway
             RegisterLoadingHandlers();
             RegisterOperationDeletes();
             RegisterPrintHandlers();
+            RegisterInboundPrintHandlers();
         }
 
         private static JObject Body(JToken request)
@@ -293,6 +294,7 @@ namespace Gateway
         private JObject OrgInfo(JToken request)
         {
             var body = Body(request);
+            if (body["extend1"] != null) return DestinationOrgs(body);
             string key = body.Properties().Select(p => p.Value.Type == JTokenType.String ? (string)p.Value : null).FirstOrDefault(v => !string.IsNullOrEmpty(v)) ?? "";
             var orgs = Rows("orgs").Where(o => o.Value<string>("code").Contains(key) || o.Value<string>("name").Contains(key)).ToList();
             if (orgs.Count == 0)

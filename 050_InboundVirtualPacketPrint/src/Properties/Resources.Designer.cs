@@ -1,0 +1,43 @@
+namespace InboundVirtualPacketPrint.Properties {
+    /// <summary>
+    ///   一个强类型的资源类，用于查找本地化的字符串等。
+    /// </summary>
+    internal class Resources {
+        private static global::System.Resources.ResourceManager resourceMan;
+        private static global::System.Globalization.CultureInfo resourceCulture;
+        internal Resources() {
+        }
+        /// <summary>
+        ///   返回此类使用的缓存的 ResourceManager 实例。
+        /// </summary>
+        internal static global::System.Resources.ResourceManager ResourceManager {
+            get {
+                if (object.ReferenceEquals(resourceMan, null)) {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("InboundVirtualPacketPrint.Properties.Resources", typeof(Resources).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+        internal static global::System.Globalization.CultureInfo Culture {
+            get {
+                return resourceCulture;
+            }
+            set {
+                resourceCulture = value;
+            }
+        }
+        
+        internal static byte[] InboundVirtualPacketLabel {
+            get {
+                return ((byte[])(ResourceManager.GetObject("InboundVirtualPacketLabel", resourceCulture)));
+            }
+        }
+        
+        internal static byte[] InboundVirtualPacketLabelNormal {
+            get {
+                return ((byte[])(ResourceManager.GetObject("InboundVirtualPacketLabelNormal", resourceCulture)));
+            }
+        }
+    }
+}
