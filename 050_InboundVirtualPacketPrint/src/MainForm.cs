@@ -12,29 +12,25 @@ namespace InboundVirtualPacketPrint
     {
         public MainViewModel ViewModel { get; }
 
-        public PackageView PackageView { get; }
-
-        public PrintCommandView PrintCommandView { get; }
-
         public MainForm()
         {
             Text = "进港虚拟包签打印";
             Width = 1000;
             Height = 720;
             ViewModel = IocHelp.Resolve<MainViewModel>();
-            PackageView = IocHelp.Resolve<PackageView>();
-            PrintCommandView = new PrintCommandView();
+            var packageView = IocHelp.Resolve<PackageView>();
+            var commandView = new PrintCommandView();
             var historyView = new PrintHistoryView { Dock = DockStyle.Right, Width = 257 };
             var bar = new Panel { Dock = DockStyle.Bottom, Height = 40 };
-            bar.Controls.Add(PrintCommandView);
+            bar.Controls.Add(commandView);
             bar.Controls.Add(historyView);
-            Controls.Add(PackageView);
+            Controls.Add(packageView);
             Controls.Add(bar);
-            PackageView.ViewModel = ViewModel;
-            PrintCommandView.ViewModel = ViewModel;
+            packageView.ViewModel = ViewModel;
+            commandView.ViewModel = ViewModel;
             historyView.ViewModel = ViewModel;
-            ViewModel.PrintCommandVM.PrintSelected = PackageView.OnPrint;
-            PrintCommandView.Print += () => ViewModel.PrintCommandVM.Print(0);
+            ViewModel.PrintCommandVM.PrintSelected = packageView.OnPrint;
+            commandView.Print += () => ViewModel.PrintCommandVM.Print(0);
         }
     }
 }

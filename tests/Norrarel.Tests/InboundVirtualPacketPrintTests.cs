@@ -269,19 +269,19 @@ namespace Norrarel.Tests
         public void TheWindowListsTheCentresDestinationsAndPrintsTheTickedOnes()
         {
             var form = screen.MainForm;
-            var grid = (DataGridView)form.PackageView.Controls.Find("PrintListView", true).Single();
+            var grid = (DataGridView)form.Controls.Find("PrintListView", true).Single();
             Assert.True(WaitFor(() => (grid.DataSource as List<GetOrgInfoResponse>)?.Count == 3), "the centre's destinations were not listed");
             var row = ((List<GetOrgInfoResponse>)grid.DataSource).Single(o => o.OrgCode == "330100");
             row.IsSelected = true;
             row.PrintCount = 2;
 
-            ((Button)form.PrintCommandView.Controls.Find("PrintBtn", true).Single()).PerformClick();
+            ((Button)form.Controls.Find("PrintBtn", true).Single()).PerformClick();
 
             Assert.True(WaitFor(() => Printed().Length == 2), "two labels were not printed");
             var labels = Printed().Select(File.ReadAllText).ToList();
             Assert.All(labels, l => Assert.Contains("data.UnpackOrgCode=330100", l));
             Assert.All(labels, l => Assert.Contains("data.PackageName=330-02-21", l));
-            var results = (DataGridView)form.PackageView.Controls.Find("PrintResultView", true).Single();
+            var results = (DataGridView)form.Controls.Find("PrintResultView", true).Single();
             Assert.Equal("2", results.Rows[0].Cells["Column5"].FormattedValue.ToString());
             var number = labels[0].Split('\n').Single(x => x.StartsWith("data.WayBillNo=")).Substring(15).Trim();
             Assert.Equal(new long[] { 1 }, Recorded(number));
