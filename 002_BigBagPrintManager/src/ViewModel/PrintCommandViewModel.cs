@@ -1,15 +1,9 @@
-using BigBagPrintManager.CustomStyle;
-using BigBagPrintManager.Model;
-using BigBagPrintManager.UserControl;
 using HttpTransport;
 using HttpTransport.DataService;
 using MvvmExtension;
 using System;
-using System.Navigation;
 using System.Security.Claims;
 using Unity;
-using NORRAREL.NorrarelWinformControl.CustomControl;
-using NORRAREL.NorrarelWinformControl.CustomControl.View;
 
 namespace BigBagPrintManager.ViewModel
 {

@@ -94,7 +94,8 @@ namespace Gateway
         {
             try
             {
-                string path = context.Request.Url.AbsolutePath;
+                // The client joins "http://host:port/" and "/path": "//path" is "/path".
+                string path = "/" + context.Request.Url.AbsolutePath.TrimStart('/');
                 string body;
                 using (var reader = new StreamReader(context.Request.InputStream, Latin1IfForm(context.Request.ContentType)))
                 {
@@ -110,6 +111,9 @@ namespace Gateway
                     JToken request = string.IsNullOrWhiteSpace(body) ? new JObject()
                         : (context.Request.ContentType ?? "").StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
                         ? FormFields(context.Request.ContentType, body) : JToken.Parse(body);
+                    // Values in the address (path?name=value) are read as the body's when it lacks them.
+                    foreach (string name in context.Request.QueryString.AllKeys.Where(k => k != null && request is JObject && request[k] == null))
+                        request[name] = context.Request.QueryString[name];
                     answer = handler(request);
                 }
                 else

@@ -81,6 +81,7 @@ namespace Gateway
             RegisterLoadingHandlers();
             RegisterOperationDeletes();
             RegisterPrintHandlers();
+            RegisterLatticePrintHandlers();
         }
 
         private static JObject Body(JToken request)

@@ -1,0 +1,8 @@
+using MvvmExtension;
+
+namespace BigBagPrintManager.ViewModel
+{
+    public abstract class BaseViewModel : BindingBase
+    {
+    }
+}
