@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using WebSocketSharp.Net;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace Gateway
@@ -95,8 +94,8 @@ namespace Gateway
         {
             try
             {
-                // Repeated slashes count as one, as the gateway's web container takes them ("//Norrarel_BusiGateway/...").
-                string path = Regex.Replace(context.Request.Url.AbsolutePath, "/{2,}", "/");
+                // The client joins "http://host:port/" and "/path": "//path" is "/path".
+                string path = "/" + context.Request.Url.AbsolutePath.TrimStart('/');
                 string body;
                 using (var reader = new StreamReader(context.Request.InputStream, Latin1IfForm(context.Request.ContentType)))
                 {
@@ -112,6 +111,9 @@ namespace Gateway
                     JToken request = string.IsNullOrWhiteSpace(body) ? new JObject()
                         : (context.Request.ContentType ?? "").StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)
                         ? FormFields(context.Request.ContentType, body) : JToken.Parse(body);
+                    // Values in the address (path?name=value) are read as the body's when it lacks them.
+                    foreach (string name in context.Request.QueryString.AllKeys.Where(k => k != null && request is JObject && request[k] == null))
+                        request[name] = context.Request.QueryString[name];
                     answer = handler(request);
                 }
                 else

@@ -82,6 +82,7 @@ namespace Gateway
             RegisterOperationDeletes();
             RegisterPrintHandlers();
             RegisterInboundPrintHandlers();
+            RegisterLatticePrintHandlers();
         }
 
         private static JObject Body(JToken request)
