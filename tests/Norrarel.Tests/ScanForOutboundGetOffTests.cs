@@ -248,6 +248,20 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void AHandlingTimeIsUploadedWithTheStationsInOutFlag()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(NORRAREL.Automation.Business.ExpWayBillCheckBLL).TypeHandle);
+            string waybillNo = NewWaybill();
+
+            Page("uploadExceptionTime", new JArray(1000L, 4500L, 3, 0, 0, waybillNo).ToString());
+
+            Func<JToken> upload = () => screen.Gateway.UploadsOf("/Norrarel_MonitorGateway/exceptionDetail/add").Select(u => u.Body).FirstOrDefault(b => GatewayServer.Find(b, "waybillNo") == waybillNo);
+            Assert.True(WaitFor(() => upload() != null), "the handling time was not uploaded");
+            Assert.Equal("1", GatewayServer.Find(upload(), "inOutFlag"));
+            Assert.Equal("3500", GatewayServer.Find(upload(), "intervalTime"));
+        }
+
+        [Fact]
         public void AnUnknownCodeIsRefusedAndReportedAsAnAbnormalScan()
         {
             string code = "ZZ" + DateTime.Now.Ticks.ToString().Substring(6);

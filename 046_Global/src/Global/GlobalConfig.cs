@@ -376,6 +376,9 @@ namespace Global
                 // This must follow the IP assignment, because the MAC is looked up for the adapter
                 // with that address.
                 LocalMac = ToolsLocalInfo.GetMacAddress(LocalIPv4);
+                // The operating station's name and in/out flag come from the common config.
+                CompName = NorrarelCommonConfig.Default.CompName;
+                InOutFlag = NorrarelCommonConfig.Default.InOutFlag;
                 // For a cloud login on device type 0x12, the address from the common config
                 // replaces the one from the tools config. The MAC is then looked up again because
                 // it depends on the IP.
