@@ -111,7 +111,7 @@ namespace ScanForWeighbridge
             int logoy = 20 - nx;
             Pen pen1 = new Pen(Brushes.Black);
             graphics.DrawRectangle(pen1, startX, 10, 297, 380);
-            string url1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory + "Image\\ExpLog.gif");
+            string url1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image", "ExpLog.gif");
             // The logo is reloaded from disk on every printed page and must exist under Image
             // beside the executable, or the Bitmap constructor throws and Print logs the error
             // instead of printing.
@@ -228,7 +228,7 @@ namespace ScanForWeighbridge
 
             Pen pen1 = new Pen(Brushes.Black);
             graphics.DrawRectangle(pen1, startX, 10, 297, 380);
-            string url1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory + "Image\\ExpLog.gif");
+            string url1 = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Image", "ExpLog.gif");
             graphics.DrawImage(new Bitmap(url1), logoy, 20);
 
             graphics.DrawString("示例快运", new Font("微软雅黑", 14), brushes, titlex, 35);

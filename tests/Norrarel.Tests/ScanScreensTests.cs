@@ -248,6 +248,58 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void WeighbridgeWeighsATrucksGrossFromTheScaleAndUploadsIt()
+        {
+            WithScreen(v => new ScanForWeighbridge.Form_ScanForWeighbridge(v), (form, view) =>
+            {
+                foreach (var regist in new[] { "regist_errormsgcallback", "regist_updateformdata", "regist_datahistorycallback" })
+                {
+                    Page(view, "obj_ScanForWeighbridgeItem", regist, "[\"" + regist + "\"]");
+                }
+                Page(view, "obj_ScanForWeighbridge", "sendPageIndexToNet", "[\"item\"]");
+                Assert.True(WaitFor(() => station.Device.ClientCount >= 1), "HKSocket is not connected");
+                station.Device.ScaleWeight = "30.5";
+
+                Page(view, "obj_ScanForWeighbridgeItem", "cQQueryFacade", "[{\"input_ScanCode\":\"沪B67890\",\"input_IoStatus\":\"2\"}]");
+                Func<PageCall> weighed = () => PageCalls(view, "regist_updateformdata").LastOrDefault(c => c.Json.Contains("\"input_RoughWeight\":\"30.5\"") && c.Json.Contains("\"input_SuttleWeight\":\"18.5\""));
+                Assert.True(WaitFor(() => weighed() != null), "the scale's gross weight and the net weight did not reach the page");
+                var form1 = JArray.Parse(weighed().Json)[0];
+                Assert.Equal("9000000002", (string)form1["input_CQ"]);
+
+                Page(view, "obj_ScanForWeighbridgeItem", "upload", new JArray(form1).ToString());
+                Assert.True(WaitFor(() => station.Gateway.UploadsOf("/Norrarel_BusiGateway/client/loadometer/uploadWeight").Any(u => GatewayServer.Find(u.Body, "carNumber") == "沪B67890" && GatewayServer.Find(u.Body, "roughWeight") == "30.5")), "the gross weighing was not uploaded");
+                Assert.True(WaitFor(() => PageCalls(view, "regist_datahistorycallback").Any(c => c.Json.Contains("9000000002"))), "the history does not show the truck");
+            });
+        }
+
+        /// <summary> The numbers of the jobs the printers (CUPS) have finished. </summary>
+        private static List<int> PrintedJobs()
+        {
+            using (var lpstat = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("lpstat", "-W completed -o") { RedirectStandardOutput = true, UseShellExecute = false }))
+            {
+                string output = lpstat.StandardOutput.ReadToEnd();
+                lpstat.WaitForExit();
+                return output.Split('\n').Where(l => l.Trim().Length > 0).Select(l => int.Parse(l.Split(' ')[0].Split('-').Last())).ToList();
+            }
+        }
+
+        [Fact]
+        public void WeighbridgePrintsAWeighingTicketAndATareTicketOnTheDefaultPrinter()
+        {
+            WithScreen(v => new ScanForWeighbridge.Form_ScanForWeighbridge(v), (form, view) =>
+            {
+                int last = PrintedJobs().DefaultIfEmpty(0).Max();
+
+                var weighing = new JObject { { "ioStatus", "2" }, { "containerNo", "9000000002" }, { "carNumber", "沪B67890" }, { "roughWeight", "30.5" }, { "tareWeight", "12" }, { "suttleWeight", "18.5" } };
+                Page(view, "obj_ScanForWeighbridge", "printTicket", new JArray("item", weighing.ToString()).ToString());
+                var tare = new JObject { { "carNumber", "沪A12345" }, { "carSign", "9000000001" }, { "tareWeight", "8.6" } };
+                Page(view, "obj_ScanForWeighbridge", "printTicket", new JArray("tare", tare.ToString()).ToString());
+
+                Assert.True(WaitFor(() => PrintedJobs().Count(id => id > last) == 2), "the two tickets were not printed");
+            });
+        }
+
+        [Fact]
         public void SixScanGetsTheChuteOfAScannedCodeToTheDeviceAndUploadsItsDrop()
         {
             NorrarelWebView view = null;
