@@ -272,6 +272,28 @@ namespace Norrarel.Tests
             });
         }
 
+        [Fact]
+        public void WeighbridgeListsATrucksWeighingsFromTheGateway()
+        {
+            WithScreen(v => new ScanForWeighbridge.Form_ScanForWeighbridge(v), (form, view) =>
+            {
+                string serial = "W" + DateTime.Now.Ticks;
+                station.Gateway.Store("/Norrarel_BusiGateway/client/loadometer/uploadWeight", new JObject
+                {
+                    { "containerNo", "9000000001" }, { "carNumber", "沪A12345" }, { "ioStatus", "3" }, { "roughWeight", "20.5" }, { "tareWeight", "8.5" },
+                    { "suttleWeight", "12" }, { "serialNumber", serial }, { "status", "1" }
+                });
+                Page(view, "obj_ScanForWeighbridgeList", "regist_datahistorycallback", "[\"onList\"]");
+
+                string today = DateTime.Now.ToString("yyyy-MM-dd");
+                Assert.True((bool)Page(view, "obj_ScanForWeighbridgeList", "queryWeightRecord", new JArray(new JObject { { "input_CarLabel", "9000000001" }, { "input_DateRange", new JArray(today, today) } }).ToString()));
+
+                Assert.True(WaitFor(() => PageCalls(view, "onList").Any(c => c.Json.Contains(serial))), "the weighing was not listed");
+                var listed = JArray.Parse(PageCalls(view, "onList").Last(c => c.Json.Contains(serial)).Json)[0].First(r => (string)r["serialNumber"] == serial);
+                Assert.Equal(("串行回磅", "已上传", "12"), ((string)listed["ioStatusText"], (string)listed["statusText"], (string)listed["suttleWeight"]));
+            });
+        }
+
         /// <summary> The numbers of the jobs the printers (CUPS) have finished. </summary>
         private static List<int> PrintedJobs()
         {
