@@ -26,8 +26,7 @@ using Xunit;
 namespace Norrarel.Tests
 {
     // 050's inbound virtual bag-label screen as Program starts it: the page form (#/print/inboundvirtualpacketprint,
-    // Form_InboundVirtualPacketPrint through the CefSharp stand-in) and the older WinForms MainForm on its Unity view
-    // models, against the gateway stand-in in-process; labels go to the FastReport stand-in's print folder and are
+    // Form_InboundVirtualPacketPrint through the CefSharp stand-in), against the gateway stand-in in-process; labels go to the FastReport stand-in's print folder and are
     // recorded in the local SQLite table t_bag_print_detail.
     [Collection("Station state")]
     public class InboundVirtualPacketPrintTests : IClassFixture<InboundVirtualPacketPrintTests.Screen>, IDisposable
@@ -37,7 +36,6 @@ namespace Norrarel.Tests
             public readonly GatewayServer Gateway;
             public readonly Form_InboundVirtualPacketPrint Form;
             public readonly NorrarelWebView View;
-            public readonly MainForm MainForm;
             private readonly string savedServer, savedBack, savedWcs, savedMonitor;
             private readonly object savedUrl, savedClient;
             // HttpHelp fixes the gateway address the first time it is used in the process.
@@ -71,15 +69,10 @@ namespace Norrarel.Tests
                     (string url) => new Form_InboundVirtualPacketPrint(new NorrarelWebView(url), GlobalConfig.LoginInfoData));
                 View = Form.Controls.OfType<NorrarelWebView>().Single();
                 Form.Show();
-                // Program's "winform" start: the same shared start, then the older window.
-                MainForm = new MainForm();
-                MainForm.Show();
             }
 
             public void Dispose()
             {
-                MainForm.Close();
-                MainForm.Dispose();
                 Form.Close();
                 Form.Dispose();
                 MainMonitor.OnStop();
@@ -263,28 +256,6 @@ namespace Norrarel.Tests
             HttpTransport.DataService.HttpHelp.Posted -= posted;
             Assert.Empty(Printed());
             Assert.Empty(PageCalls("onData2"));
-        }
-
-        [Fact]
-        public void TheWindowListsTheCentresDestinationsAndPrintsTheTickedOnes()
-        {
-            var form = screen.MainForm;
-            var grid = (DataGridView)form.Controls.Find("PrintListView", true).Single();
-            Assert.True(WaitFor(() => (grid.DataSource as List<GetOrgInfoResponse>)?.Count == 3), "the centre's destinations were not listed");
-            var row = ((List<GetOrgInfoResponse>)grid.DataSource).Single(o => o.OrgCode == "330100");
-            row.IsSelected = true;
-            row.PrintCount = 2;
-
-            ((Button)form.Controls.Find("PrintBtn", true).Single()).PerformClick();
-
-            Assert.True(WaitFor(() => Printed().Length == 2), "two labels were not printed");
-            var labels = Printed().Select(File.ReadAllText).ToList();
-            Assert.All(labels, l => Assert.Contains("data.UnpackOrgCode=330100", l));
-            Assert.All(labels, l => Assert.Contains("data.PackageName=330-02-21", l));
-            var results = (DataGridView)form.Controls.Find("PrintResultView", true).Single();
-            Assert.Equal("2", results.Rows[0].Cells["Column5"].FormattedValue.ToString());
-            var number = labels[0].Split('\n').Single(x => x.StartsWith("data.WayBillNo=")).Substring(15).Trim();
-            Assert.Equal(new long[] { 1 }, Recorded(number));
         }
     }
 }

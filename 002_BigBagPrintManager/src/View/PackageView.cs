@@ -331,7 +331,7 @@ namespace BigBagPrintManager.View
         private void PrintListView_EditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
 
-            if (PrintListView.CurrentCell.ColumnIndex == 5)
+            if (PrintListView.CurrentCell.ColumnIndex == 4)
             {
                 e.Control.KeyPress += CellKeyPress;
                 e.Control.CausesValidation = false;

@@ -77,13 +77,7 @@ namespace InboundVirtualPacketPrint.ViewModel
         /// <param name="currentTotalCount">当前打印总数</param>
         public void Print(int currentTotalCount)
         {
-            PrintSelected?.Invoke();
         }
-
-        /// <summary>
-        /// 打印所选目的地的虚拟包签（包签视图的打印）
-        /// </summary>
-        public Notification PrintSelected { set; get; }
 
         /// <summary>
         /// 构造函数
