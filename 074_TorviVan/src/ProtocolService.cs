@@ -95,32 +95,28 @@ namespace TorviVan
             while (true)
             {
                 // Accepts one connection at a time and stores it in the shared client field, so
-                // Send and the status timer always act on the most recent connection. Close below
-                // is called on that same field.
+                // Send and the status timer always act on the most recent connection, which stays
+                // open.
                 client = _tcpListener.AcceptTcpClient();
                 LogHelper.SerialPortInfo.LogDebug("一个新的链接");
                 byte[] b = new byte[client.ReceiveBufferSize];
                 NetworkStream x = client.GetStream();
                 // isFirst is set true only in Start, so the settings block goes out once, to the
-                // first controller that connects. Every later connection is read from and closed.
+                // first controller that connects. Every later connection is read from once.
                 if (isFirst)
                 {
                     if (!isZalraDorDevice)
                     {
-                        // Sends the timing settings and closes the link without reading. isFirst
-                        // is cleared only after the write and close succeed.
+                        // Sends the timing settings without reading; the link stays open for the
+                        // run commands Send writes. isFirst is cleared only after the write succeeds.
                         byte[] b2 = CmdHelper.BuildSetting(_fsConfig.GardaLiaSettingItems);
                         LogHelper.SerialPortInfo.LogDebug(_fsConfig.SupplierType + _fsConfig.EquipmentType + "设置数据发送：" + BitConverter.ToString(b2));
                         x.Write(b2, 0, b2.Length);
-                        x.Close();
-                        client.Close();
                         isFirst = false;
                     }
                     else
                     {
                         x.Read(b, 0, b.Length);
-                        x.Close();
-                        client.Close();
                         // The buffer is as large as ReceiveBufferSize, and whatever a single Read
                         // does not fill stays zero. Trimming trailing NULs leaves only the
                         // received text, so an empty reply logs nothing.
@@ -135,8 +131,6 @@ namespace TorviVan
                 else
                 {
                     x.Read(b, 0, b.Length);
-                    x.Close();
-                    client.Close();
                     // 将以编码形式表示的字节 解码为Unicode字符
                     var content = Ascii.GetString(b).TrimEnd('\0');
                     byte[] requestData = Ascii.GetBytes(content);

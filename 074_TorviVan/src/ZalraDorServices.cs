@@ -35,12 +35,12 @@ namespace TorviVan
         /// 配置文件
         /// </summary>
         private static AlteFen.FsConfig? _fsConfig = null;
-        public static CommonUserControl.DeviceStateControl DrivderStatusControl
+        public static LannoZo.DeviceItemsCore DrivderStatusControl
         {
             get => _driverStatusControl;
             set => _driverStatusControl = value;
         }
-        private static CommonUserControl.DeviceStateControl? _driverStatusControl = null;
+        private static LannoZo.DeviceItemsCore? _driverStatusControl = null;
         private static Timer timer;
 
         /// <summary>
@@ -49,6 +49,9 @@ namespace TorviVan
         /// <param name="config">配置文件</param>
         public static void Init(AlteFen.FsConfig config)
         {
+            // Init runs only once: a second listener on the port fails, and the accept loop would
+            // then go on with that listener, which never started.
+            if (_fsConfig != null) return;
             _fsConfig = config;
             // All four scanning paths share the same callback, so every passed order broadcasts
             // the same configured command.
@@ -61,6 +64,8 @@ namespace TorviVan
             timer = new Timer();
             timer.Interval = 1000; // 每秒检查一次
             timer.Tick += new EventHandler(Timer_Tick);
+            // A Windows Forms timer ticks on the thread that starts it: the caller's (a screen's window thread).
+            timer.Start();
             // Start runs on a thread-pool thread because AcceptTcpClient blocks forever; running
             // it inline would stall Init.
             var start = new Action(Start).BeginInvoke(null, null);
@@ -109,9 +114,6 @@ namespace TorviVan
         {
             _tcpListener = new TcpListener(IPAddress.Any, _fsConfig.ServerPort);
             _tcpListener.Start();
-            // The timer is started only after the listener is bound, so the first Tick sees the
-            // listener already running.
-            timer.Start(); // 使用 timer.Start() 而不是 Thread.Sleep
             LogHelper.SerialPortInfo.LogDebug("服务已启动");
             while (true)
             {

@@ -40,6 +40,8 @@ namespace GaldaLor
             // The form's device items are set before the drivers start, so they are in place once
             // initialisation runs.
             ProtocolService.DrivderStatusControl = form._deviceItemsCore;
+            ZalraDorServices.DrivderStatusControl = form._deviceItemsCore;
+            NorvoVel.Drivers.DrivderStatusControl = form._deviceItemsCore;
             InitDriver();
         }
 

@@ -24,6 +24,12 @@ namespace LannoZo
         /// </summary>
         public static MyWebSocketClass WebSocket { get; private set; }
 
+        static ScreenStart()
+        {
+            // 一分几分拣驱动（078 GaldaLor，在程序旁时）：注册驱动，挂上各界面的加载事件
+            Type.GetType("GaldaLor.GaldaLorService, GaldaLor")?.GetMethod("Init")?.Invoke(null, null);
+        }
+
         /// <summary>
         /// Runs a screen whose form takes the web view of its page.
         /// </summary>

@@ -22,9 +22,8 @@ namespace Norrarel.Tests
         {
             // CommonTests writes the settings file before the settings are first read (052 reads Customer from them).
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
-            // As the screens' driver start registers them.
-            DriverService.AddDrivder("智物达", MotorDriver.Drivers.Init);
-            DriverService.AddDrivder("星辰", GarvoVel.Drivers.Init);
+            // The screens' start registers the drivers (078 GaldaLorService.Init).
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(LannoZo.ScreenStart).TypeHandle);
         }
 
         // The controller on the far end of a pty pair whose near end is linked at `port`.
@@ -64,7 +63,7 @@ namespace Norrarel.Tests
         }
 
         // The status panel's page function: each driver state pushed to it.
-        private sealed class PageStates : CefSharp.IJavascriptCallback
+        internal sealed class PageStates : CefSharp.IJavascriptCallback
         {
             public readonly List<string> Calls = new List<string>();
             public long Id => 1;
@@ -78,7 +77,7 @@ namespace Norrarel.Tests
             public void Dispose() { }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             listener.Start();
@@ -88,7 +87,7 @@ namespace Norrarel.Tests
         }
 
         // Runs the window messages (the drivers' status timers) until the condition holds.
-        private static bool Pump(Func<bool> done)
+        internal static bool Pump(Func<bool> done)
         {
             for (int i = 0; i < 1500 && !done(); i++) { System.Windows.Forms.Application.DoEvents(); Thread.Sleep(10); }
             return done();
@@ -99,34 +98,41 @@ namespace Norrarel.Tests
         [Fact]
         public void MotorDriverStartsFromTheRegistryAndSendsTheChannelsMoves()
         {
-            // The shipped Config/124.json: 智物达 one-to-four box on /dev/ttyUSB8, floor 3 on channel 3.
-            Assert.Equal("/dev/ttyUSB8", FsConfig.ReadConfig().ComName);
-            // No box on the port: Open throws out of Init to the caller.
-            Assert.ThrowsAny<IOException>(() => DriverService.Init());
-
-            using (var box = new Controller("/dev/ttyUSB8"))
+            // The shipped Config/124.json with 智物达 for supplier: the one-to-four box on /dev/ttyUSB8, floor 3 on channel 3.
+            var path = Path.Combine(Bin, "Config", "124.json");
+            var shipped = File.ReadAllText(path);
+            File.WriteAllText(path, shipped.Replace("\"自研\"", "\"智物达\""));
+            try
             {
-                DriverService.Init();
-                VoiceLayerHelper.PlaySoundFloor("3");
-                Assert.Equal(new[]
-                {
-                    "set 85-01-3C-00-32-04-00-0B motor 1 forward speed 60 pause 0",
-                    "run 8A-01-00-00-00-00-00-01 motors 01",
-                    "set 85-43-3C-00-32-04-00-49 motor 3 reverse speed 60 pause 0",
-                    "run 8A-04-00-00-00-00-00-04 motors 04",
-                }, box.WaitFor(4));
+                Assert.Equal("/dev/ttyUSB8", FsConfig.ReadConfig().ComName);
+                // No box on the port: Open throws out of Init to the caller.
+                Assert.ThrowsAny<IOException>(() => DriverService.Init());
 
-                // Customer on ([MotorDriverConfig] of the settings): the floor's own commands, a pause between.
-                NorrarelSetting.Instance.Set("MotorDriverConfig", "Customer", "True");
-                NorrarelSetting.Instance.Set("MotorDriverConfig", "F1", "85 01 3C 00 32 04 00 0B,20,8A 01 00 00 00 00 00 01");
-                try { VoiceLayerHelper.PlaySoundFloor("1"); }
-                finally { NorrarelSetting.Instance.Set("MotorDriverConfig", "Customer", "False"); }
-                Assert.Equal(new[]
+                using (var box = new Controller("/dev/ttyUSB8"))
                 {
-                    "set 85-01-3C-00-32-04-00-0B motor 1 forward speed 60 pause 0",
-                    "run 8A-01-00-00-00-00-00-01 motors 01",
-                }, box.WaitFor(6).Skip(4));
+                    DriverService.Init();
+                    VoiceLayerHelper.PlaySoundFloor("3");
+                    Assert.Equal(new[]
+                    {
+                        "set 85-01-3C-00-32-04-00-0B motor 1 forward speed 60 pause 0",
+                        "run 8A-01-00-00-00-00-00-01 motors 01",
+                        "set 85-43-3C-00-32-04-00-49 motor 3 reverse speed 60 pause 0",
+                        "run 8A-04-00-00-00-00-00-04 motors 04",
+                    }, box.WaitFor(4));
+
+                    // Customer on ([MotorDriverConfig] of the settings): the floor's own commands, a pause between.
+                    NorrarelSetting.Instance.Set("MotorDriverConfig", "Customer", "True");
+                    NorrarelSetting.Instance.Set("MotorDriverConfig", "F1", "85 01 3C 00 32 04 00 0B,20,8A 01 00 00 00 00 00 01");
+                    try { VoiceLayerHelper.PlaySoundFloor("1"); }
+                    finally { NorrarelSetting.Instance.Set("MotorDriverConfig", "Customer", "False"); }
+                    Assert.Equal(new[]
+                    {
+                        "set 85-01-3C-00-32-04-00-0B motor 1 forward speed 60 pause 0",
+                        "run 8A-01-00-00-00-00-00-01 motors 01",
+                    }, box.WaitFor(6).Skip(4));
+                }
             }
+            finally { File.WriteAllText(path, shipped); }
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace SorterController
@@ -15,6 +16,8 @@ namespace SorterController
     /// a frame whose XOR is wrong is logged as bad and not answered. On the network (Connect) the drivers' frames
     /// are 0A 0B, a command byte (53 settings, 59 run), its data, 0D 0A; each is logged; a swing-arm heartbeat
     /// (0A 0B 00 09 01 03 60 …) is answered with the status frame the driver sends (0A 0B 00 09 03 01 62 …).
+    /// As the 星节 controller (Supplier "星节") the frames are 53 and the settings bytes, and run 59 with the channel;
+    /// as the 君安 controller (Supplier "君安") each piece read is one command (the configured control command).
     /// </summary>
     public class SorterControllerDevice
     {
@@ -26,11 +29,42 @@ namespace SorterController
         /// <summary> Every frame received, as its log line, in order. </summary>
         public List<string> Commands { get; } = new List<string>();
 
+        /// <summary> The network controller it is: "星节", "君安", or (null) the 自研 controller and the serial ones. </summary>
+        public string Supplier { get; set; }
+
         /// <summary> Takes bytes from the line; gives the bytes to answer. </summary>
         public byte[] Receive(byte[] data, int count)
         {
             var reply = new List<byte>();
             pending.AddRange(data.Take(count));
+            if (Supplier == "君安")
+            {
+                Record($"command {BitConverter.ToString(pending.ToArray())} \"{Encoding.ASCII.GetString(pending.ToArray())}\"");
+                pending.Clear();
+            }
+            while (Supplier == "星节" && pending.Count > 0)
+            {
+                if (pending[0] == 0x53)
+                {
+                    // The settings go out in one write: what came with it is the settings.
+                    Record($"settings {BitConverter.ToString(pending.ToArray())}");
+                    pending.Clear();
+                }
+                else if (pending[0] != 0x59)
+                {
+                    Record("noise " + pending[0].ToString("X2"));
+                    pending.RemoveAt(0);
+                }
+                else if (pending.Count < 2)
+                {
+                    break;
+                }
+                else
+                {
+                    Record($"run 59-{pending[1]:X2} channel {pending[1]}");
+                    pending.RemoveRange(0, 2);
+                }
+            }
             while (pending.Count > 0)
             {
                 if (pending[0] == 0x0A && pending.Count > 1 && pending[1] == 0x0B)
