@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using common;
 using Gateway;
 using NORRAREL.Automation.AcceptData;
@@ -19,7 +17,7 @@ namespace Norrarel.Tests
         public AcceptDataTests()
         {
             gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-            int port = FreePort();
+            int port = StationGateway.FreePort();
             gateway.Start(port);
             var server = ToolsSystemConfig.GetConfig().ServerConfig;
             server.ServerIP = server.ServerBackIP = "127.0.0.1";
@@ -29,15 +27,6 @@ namespace Norrarel.Tests
         public void Dispose()
         {
             gateway.Stop();
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         [Fact]

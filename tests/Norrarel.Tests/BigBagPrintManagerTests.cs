@@ -2,19 +2,14 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BigBagPrintManager;
 using BigBagPrintManager.Models;
-using common;
 using Gateway;
 using LannoZo;
-using MyWebSocket;
 using NORRAREL.Automation.Model.ViewModel;
-using RaltaTix;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -29,38 +24,12 @@ namespace Norrarel.Tests
         {
             public readonly GatewayServer Gateway;
             public readonly MainForm Form;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
-            private readonly object savedUrl, savedClient;
-            private static readonly FieldInfo HttpHelpUrl = typeof(HttpTransport.DataService.HttpHelp).GetField("URL", BindingFlags.NonPublic | BindingFlags.Static);
-            private static readonly FieldInfo HttpHelpClient = typeof(HttpTransport.DataService.HttpHelp).GetField("ServerHttpClient");
+            private readonly StationGateway station;
 
             public Screen()
             {
-                var free = new TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                int port = ((IPEndPoint)free.LocalEndpoint).Port;
-                free.Stop();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
-                var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                if (typeof(MyTcpSocket.HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    var dws = new TcpListener(IPAddress.Loopback, 0);
-                    dws.Start();
-                    config.DwsTcpConfig.DWStcpPort = ((IPEndPoint)dws.LocalEndpoint).Port.ToString();
-                    dws.Stop();
-                }
-                // HttpHelp fixes the gateway address the first time it is used in the process.
-                savedUrl = HttpHelpUrl.GetValue(null);
-                HttpHelpUrl.SetValue(null, "http://127.0.0.1:" + port + "/");
-                savedClient = HttpHelpClient.GetValue(null);
-                HttpHelpClient.SetValue(null, new System.Net.Http.HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") });
+                station = new StationGateway(httpHelp: true);
+                Gateway = station.Gateway;
                 Form = (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, string.Empty, (string url) => new MainForm());
                 Form.Show();
                 Application.DoEvents();
@@ -70,19 +39,8 @@ namespace Norrarel.Tests
             {
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
-                HttpHelpUrl.SetValue(null, savedUrl);
-                HttpHelpClient.SetValue(null, savedClient);
+                StationGateway.StopScreenLinks();
+                station.Dispose();
             }
         }
 

@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -15,12 +13,10 @@ using Gateway;
 using Global;
 using InboundVirtualPacketPrint;
 using LannoZo;
-using MyWebSocket;
 using Newtonsoft.Json.Linq;
 using NORRAREL.Automation.DAL;
 using NORRAREL.Automation.Model.HttpModel;
 using NorrarelControl;
-using RaltaTix;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -36,35 +32,13 @@ namespace Norrarel.Tests
             public readonly GatewayServer Gateway;
             public readonly Form_InboundVirtualPacketPrint Form;
             public readonly NorrarelWebView View;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
-            private readonly object savedUrl, savedClient;
-            // HttpHelp fixes the gateway address the first time it is used in the process.
-            private static readonly FieldInfo HttpHelpUrl = typeof(HttpTransport.DataService.HttpHelp).GetField("URL", BindingFlags.NonPublic | BindingFlags.Static);
-            private static readonly FieldInfo HttpHelpClient = typeof(HttpTransport.DataService.HttpHelp).GetField("ServerHttpClient");
+            private readonly StationGateway station;
 
             public Screen()
             {
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
                 // An org whose code holds a letter (the label's UnpackOrgCode column takes it as text).
-                ((JArray)Gateway.Data["orgs"]).Add(new JObject { { "code", "32010A" }, { "name", "南京A网点" }, { "orgType", "网点" } });
-                Gateway.Start(port);
-                var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                // HKSocket is made once per process, for the port in the settings then (as LannoZoTests sets it).
-                if (typeof(MyTcpSocket.HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-                }
-                savedUrl = HttpHelpUrl.GetValue(null);
-                HttpHelpUrl.SetValue(null, "http://127.0.0.1:" + port + "/");
-                savedClient = HttpHelpClient.GetValue(null);
-                HttpHelpClient.SetValue(null, new System.Net.Http.HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") });
+                station = new StationGateway(data => ((JArray)data["orgs"]).Add(new JObject { { "code", "32010A" }, { "name", "南京A网点" }, { "orgType", "网点" } }), httpHelp: true);
+                Gateway = station.Gateway;
                 Form = (Form_InboundVirtualPacketPrint)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetInboundVirtualPacketPrintFrm(),
                     (string url) => new Form_InboundVirtualPacketPrint(new NorrarelWebView(url), GlobalConfig.LoginInfoData));
                 View = Form.Controls.OfType<NorrarelWebView>().Single();
@@ -75,19 +49,8 @@ namespace Norrarel.Tests
             {
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
-                HttpHelpUrl.SetValue(null, savedUrl);
-                HttpHelpClient.SetValue(null, savedClient);
+                StationGateway.StopScreenLinks();
+                station.Dispose();
             }
         }
 
@@ -110,15 +73,6 @@ namespace Norrarel.Tests
             {
                 File.Delete(file);
             }
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)

@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using BizEntity;
 using common;
@@ -23,25 +21,19 @@ namespace Norrarel.Tests
     [Collection("Station state")]
     public class MyWebSocketTests : IDisposable
     {
+        private readonly StationGateway station;
         private readonly GatewayServer gateway;
-        private readonly int port = FreePort();
-        private readonly int monitorTcpPort = FreePort();
-        private readonly int wcsTcpPort = FreePort();
+        private readonly int port;
+        private readonly int monitorTcpPort = StationGateway.FreePort();
+        private readonly int wcsTcpPort = StationGateway.FreePort();
         private readonly List<MyWebSocketClass> clients = new List<MyWebSocketClass>();
-        private readonly string savedServer, savedBack, savedWcs, savedMonitor;
 
         public MyWebSocketTests()
         {
-            gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-            gateway.Start(port);
+            station = new StationGateway(devicePort: false);
+            gateway = station.Gateway;
+            port = station.Port;
             gateway.StartTcp(monitorTcpPort, wcsTcpPort);
-            var config = ToolsSystemConfig.GetConfig();
-            savedServer = config.ServerConfig.ServerPort;
-            savedBack = config.ServerConfig.ServerBackPort;
-            savedWcs = config.WscConfig.WcsPort;
-            savedMonitor = config.MonitorConfig.MonitorPort;
-            config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-            config.ServerConfig.ServerState = 1;
             MyHttpTransport.RefreshServerIpAndPort();
             ServiceConfigHelper.InitServerMonitorIP();
         }
@@ -52,31 +44,14 @@ namespace Norrarel.Tests
             // reach into the next test's gateway.
             foreach (var client in clients)
             {
-                foreach (var field in typeof(MyWebSocketClass).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(client) as System.Timers.Timer)?.Dispose();
-                }
+                StationGateway.StopTimers(client);
             }
-            gateway.Stop();
-            var config = ToolsSystemConfig.GetConfig();
-            config.ServerConfig.ServerPort = savedServer;
-            config.ServerConfig.ServerBackPort = savedBack;
-            config.WscConfig.WcsPort = savedWcs;
-            config.MonitorConfig.MonitorPort = savedMonitor;
-            config.ServerConfig.ServerState = 1;
+            station.Dispose();
+            ToolsSystemConfig.GetConfig().ServerConfig.ServerState = 1;
             MyWebSocketClass.DisplayUnloader = null;
             MyWebSocketClass.WebSocketDataSend = null;
             MyWebSocketClass.DisplayOrder = null;
             MyWebSocketClass.DisplayRankList = null;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private MyWebSocketClass NewClient()

@@ -1,18 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using common;
 using Gateway;
 using LannoZo;
-using MyWebSocket;
 using PackagePrint;
 using PackagePrint.ViewModel;
-using RaltaTix;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -27,37 +21,12 @@ namespace Norrarel.Tests
             public readonly GatewayServer Gateway;
             public readonly MainForm Form;
             private readonly string template = Environment.CurrentDirectory + "\\PrintTemplate\\普通.frx";
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
-            private readonly object savedUrl, savedClient;
-            // HttpHelp (and CWebClient through its client) fixes the gateway address the first time it is used in the
-            // process.
-            private static readonly FieldInfo HttpHelpUrl = typeof(HttpTransport.DataService.HttpHelp).GetField("URL", BindingFlags.NonPublic | BindingFlags.Static);
-            private static readonly FieldInfo HttpHelpClient = typeof(HttpTransport.DataService.HttpHelp).GetField("ServerHttpClient");
+            private readonly StationGateway station;
 
             public Screen()
             {
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
-                var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                // HKSocket is made once per process, for the port in the settings then (as LannoZoTests sets it).
-                if (typeof(MyTcpSocket.HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    var free = new TcpListener(IPAddress.Loopback, 0);
-                    free.Start();
-                    config.DwsTcpConfig.DWStcpPort = ((IPEndPoint)free.LocalEndpoint).Port.ToString();
-                    free.Stop();
-                }
-                savedUrl = HttpHelpUrl.GetValue(null);
-                HttpHelpUrl.SetValue(null, "http://127.0.0.1:" + port + "/");
-                savedClient = HttpHelpClient.GetValue(null);
-                HttpHelpClient.SetValue(null, new System.Net.Http.HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port + "/") });
+                station = new StationGateway(httpHelp: true);
+                Gateway = station.Gateway;
                 // The program looks for its template as <working folder>\PrintTemplate\<name>.frx.
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrintTemplate", "普通.frx"), template, true);
                 Form = (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetPackagePrintFrm(), (string url) => new MainForm());
@@ -68,19 +37,8 @@ namespace Norrarel.Tests
             {
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
-                HttpHelpUrl.SetValue(null, savedUrl);
-                HttpHelpClient.SetValue(null, savedClient);
+                StationGateway.StopScreenLinks();
+                station.Dispose();
                 File.Delete(template);
             }
         }
@@ -106,15 +64,6 @@ namespace Norrarel.Tests
         {
             Environment.SetEnvironmentVariable("FASTREPORT_PRINT_DIR", null);
             if (Directory.Exists(printDir)) Directory.Delete(printDir, true);
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)

@@ -2,19 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CefSharp;
-using common;
 using Gateway;
 using LannoZo;
-using MyWebSocket;
 using Newtonsoft.Json.Linq;
 using PackageRePrint;
-using RaltaTix;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -29,31 +23,12 @@ namespace Norrarel.Tests
             public readonly GatewayServer Gateway;
             public readonly Form_PackageReprint Form;
             public readonly NorrarelWebView View;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+            private readonly StationGateway station;
 
             public Screen()
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
-                var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                // HKSocket is made once per process, for the port in the settings then (as LannoZoTests sets it).
-                if (typeof(MyTcpSocket.HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    var free = new TcpListener(IPAddress.Loopback, 0);
-                    free.Start();
-                    config.DwsTcpConfig.DWStcpPort = ((IPEndPoint)free.LocalEndpoint).Port.ToString();
-                    free.Stop();
-                }
+                station = new StationGateway();
+                Gateway = station.Gateway;
                 Form = (Form_PackageReprint)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetPackageReprint(), (string url) => new Form_PackageReprint(new NorrarelWebView(url)));
                 View = Form.Controls.OfType<NorrarelWebView>().Single();
                 Form.Show();
@@ -63,17 +38,8 @@ namespace Norrarel.Tests
             {
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
+                StationGateway.StopScreenLinks();
+                station.Dispose();
             }
         }
 

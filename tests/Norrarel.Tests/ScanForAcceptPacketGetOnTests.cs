@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -13,9 +11,7 @@ using DeviceService;
 using Gateway;
 using LannoZo;
 using MyTcpSocket;
-using MyWebSocket;
 using Newtonsoft.Json.Linq;
-using RaltaTix;
 using ScanForAcceptPacketGetOn;
 using Xunit;
 
@@ -36,29 +32,22 @@ namespace Norrarel.Tests
             public readonly DeviceServiceServer Device;
             public readonly Form1 Form;
             public readonly NorrarelWebView View;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedDws;
+            private readonly string savedDws;
+            private readonly StationGateway station;
 
             public Screen()
             {
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
-                var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
+                station = new StationGateway();
+                Gateway = station.Gateway;
                 // HKSocket is made once per process and keeps the port it was made for: the device service goes there.
-                var socket = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                int devicePort = FreePort();
-                if (socket == null)
+                int devicePort;
+                if (station.NewSocket)
                 {
-                    config.DwsTcpConfig.DWStcpPort = devicePort.ToString();
+                    devicePort = int.Parse(ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort);
                 }
                 else
                 {
+                    var socket = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
                     var channel = typeof(HKSocket).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(socket);
                     devicePort = (int)channel.GetType().GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
                 }
@@ -67,7 +56,7 @@ namespace Norrarel.Tests
 
                 // The three-segment-code gateway's address is taken once (from the WCS settings); tests before may have moved it.
                 savedDws = HttpTransport.MyHttpTransport.strDwsSortQueryIpAndPort;
-                HttpTransport.MyHttpTransport.strDwsSortQueryIpAndPort = "127.0.0.1:" + port;
+                HttpTransport.MyHttpTransport.strDwsSortQueryIpAndPort = "127.0.0.1:" + station.Port;
                 Form = (Form1)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForAcceptPacketGetOnFrm(), url => new Form1(new NorrarelWebView(url)));
                 View = Form.Controls.OfType<NorrarelWebView>().Single();
                 Form.Show();
@@ -84,18 +73,9 @@ namespace Norrarel.Tests
                 Form.Close();
                 Form.Dispose();
                 Camera.CodeReader.CameraDisplay = null;
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
+                StationGateway.StopScreenLinks();
                 Device.Stop();
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
+                station.Dispose();
                 HttpTransport.MyHttpTransport.strDwsSortQueryIpAndPort = savedDws;
             }
         }
@@ -105,15 +85,6 @@ namespace Norrarel.Tests
         public ScanForAcceptPacketGetOnTests(Screen screen)
         {
             this.screen = screen;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         internal static bool WaitFor(Func<bool> condition, int milliseconds = 10000)

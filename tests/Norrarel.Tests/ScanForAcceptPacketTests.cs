@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,7 +17,6 @@ using MyWebSocket;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NorrarelControl;
-using RaltaTix;
 using ScanForAcceptPacket;
 using Xunit;
 
@@ -37,30 +34,27 @@ namespace Norrarel.Tests
             public readonly DeviceServiceServer Device;
             public readonly Form_ScanForAcceptPacket Form;
             public readonly NorrarelWebView View;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedScale;
+            private readonly string savedScale;
+            private readonly StationGateway station;
             private readonly int savedScanSystem;
 
             public Screen()
             {
-                int port = FreePort();
-                var data = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json")));
-                foreach (var n in Enumerable.Range(1, 9))
+                station = new StationGateway(data =>
                 {
-                    ((JArray)data["waybills"]).Add(new JObject { { "waybillNo", "YT57000000" + n.ToString("00") }, { "destOrgCode", "320100" }, { "customerCode", "C001" }, { "employeeCode", "10002" }, { "weight", "1.20" } });
-                }
-                Gateway = new GatewayServer(data);
-                Gateway.Start(port);
+                    foreach (var n in Enumerable.Range(1, 9))
+                    {
+                        ((JArray)data["waybills"]).Add(new JObject { { "waybillNo", "YT57000000" + n.ToString("00") }, { "destOrgCode", "320100" }, { "customerCode", "C001" }, { "employeeCode", "10002" }, { "weight", "1.20" } });
+                    }
+                });
+                Gateway = station.Gateway;
                 var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
                 // HKSocket is made once per process, for the port in the settings then: the device service goes there.
-                var made = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                config.DwsTcpConfig.DWStcpPort = made == null ? FreePort().ToString()
-                    : typeof(common.Tcp.TcpChannel).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(typeof(HKSocket).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(made)).ToString();
+                if (!station.NewSocket)
+                {
+                    var made = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    config.DwsTcpConfig.DWStcpPort = typeof(common.Tcp.TcpChannel).GetField("port", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(typeof(HKSocket).GetField("channel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(made)).ToString();
+                }
                 Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
                 Device.Start();
                 // The station is a receiving scanner (scan system 1: scale or typed weight), here with no scale.
@@ -85,21 +79,12 @@ namespace Norrarel.Tests
                 Form.core.LoadCameraEvent(false);
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
+                StationGateway.StopScreenLinks();
                 (typeof(ScanForAcceptPacketCore).GetField("webSocketServer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form.core) as WebSocketSharp.Server.WebSocketServer)?.Stop();
                 Device.Stop();
-                Gateway.Stop();
+                station.Dispose();
                 GlobalConfig.ScanSystemType = savedScanSystem;
                 GlobalConfig.WeighConfig.PortName = savedScale;
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
             }
         }
 
@@ -113,15 +98,6 @@ namespace Norrarel.Tests
             Page("regist_datahistorycallback", "[\"onHistory\"]");
             Page("regist_statisticaldata", "[\"onStatistics\"]");
             Page("registerJavaScriptCallback", "[\"DWSReceiveDataSetPackageData\", \"onDws\"]", "obj_DWS_Core");
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         /// <summary> Waits with the window's messages flowing. </summary>
@@ -252,7 +228,7 @@ namespace Norrarel.Tests
         {
             var config = ToolsSystemConfig.GetConfig();
             string saved = config.ServerConfig.ServerPort;
-            config.ServerConfig.ServerPort = FreePort().ToString();
+            config.ServerConfig.ServerPort = StationGateway.FreePort().ToString();
             ServiceConfigHelperInit();
             try
             {

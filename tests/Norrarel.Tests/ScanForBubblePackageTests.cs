@@ -1,19 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BizEntity;
-using common;
 using Gateway;
 using LannoZo;
 using MyTcpSocket;
-using MyWebSocket;
 using Newtonsoft.Json.Linq;
-using RaltaTix;
 using ScanForBubblePackage;
 using Xunit;
 
@@ -28,25 +22,12 @@ namespace Norrarel.Tests
         {
             public readonly GatewayServer Gateway;
             public readonly MainForm Form;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+            private readonly StationGateway station;
 
             public Screen()
             {
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
-                var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                // HKSocket is made once per process, for the port in the settings then (as LannoZoTests sets it).
-                if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-                }
+                station = new StationGateway();
+                Gateway = station.Gateway;
                 Form = (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, string.Empty, (string url) => new MainForm());
                 Form.Show();
             }
@@ -55,17 +36,8 @@ namespace Norrarel.Tests
             {
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
+                StationGateway.StopScreenLinks();
+                station.Dispose();
             }
         }
 
@@ -74,15 +46,6 @@ namespace Norrarel.Tests
         public ScanForBubblePackageTests(Screen screen)
         {
             this.screen = screen;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,11 +12,9 @@ using DeviceService;
 using Gateway;
 using LannoZo;
 using MyTcpSocket;
-using MyWebSocket;
 using Newtonsoft.Json.Linq;
 using NORRAREL.Automation.Business;
 using NORRAREL.Automation.Model.HttpModel;
-using RaltaTix;
 using ScanForGetOn;
 using Xunit;
 
@@ -39,7 +35,8 @@ namespace Norrarel.Tests
             public readonly NorrarelWebView View;
             public readonly string BeltFrames = Path.Combine(Bin, "belt_frames.txt"), BeltReceived = Path.Combine(Bin, "belt_received.bin");
             private readonly System.Diagnostics.Process belt;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedCom, savedBaud;
+            private readonly string savedCom, savedBaud;
+            private readonly StationGateway station;
             private readonly object savedHandlers;
             private readonly Camera.ICameraDisplay savedDisplay;
             private static readonly FieldInfo ReceiveHandlers = typeof(HKSocket).GetField("OnReceiveData", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -58,20 +55,9 @@ namespace Norrarel.Tests
                 NorrarelCommonConfig.Default.ComForGetOn = link;
                 NorrarelCommonConfig.Default.PortForGetOn = "9600";
 
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(Bin, "gateway-data.json"));
-                Gateway.Start(port);
+                station = new StationGateway();
+                Gateway = station.Gateway;
                 var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-                if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-                {
-                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-                }
                 Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
                 Device.Start();
                 // The device socket is the process's: this screen alone takes its messages while it runs.
@@ -96,11 +82,7 @@ namespace Norrarel.Tests
                 }
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
+                StationGateway.StopScreenLinks();
                 typeof(MissingScanForGetOn).GetField("bIsRollInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
                 Thread.Sleep(100);
                 (typeof(MissingScanForGetOn).GetField("spComForGetOn", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) as System.IO.Ports.SerialPort)?.Close();
@@ -109,12 +91,7 @@ namespace Norrarel.Tests
                 NorrarelCommonConfig.Default.ComForGetOn = savedCom;
                 NorrarelCommonConfig.Default.PortForGetOn = savedBaud;
                 Device.Stop();
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
+                station.Dispose();
             }
         }
 
@@ -131,15 +108,6 @@ namespace Norrarel.Tests
                 Page("set" + name + "Callback", new JArray("on" + name).ToString());
             }
             Page("initIoTypes", "[\"onIoTypes\"]");
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)

@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -15,7 +13,6 @@ using LannoZo;
 using MyTcpSocket;
 using MyWebSocket;
 using Newtonsoft.Json.Linq;
-using RaltaTix;
 using ScanForOutbound_GetOff;
 using Xunit;
 
@@ -39,29 +36,15 @@ namespace Norrarel.Tests
             public readonly WebSocketSharp.WebSocket PageSocket;
             public readonly ConcurrentQueue<JObject> PageSocketMessages = new ConcurrentQueue<JObject>();
             public readonly ConcurrentQueue<Tuple<string, double>> PassOrders = new ConcurrentQueue<Tuple<string, double>>();
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+            private readonly StationGateway station;
             private readonly Action<string, double> savedPassOrder;
-            private readonly bool madeSocket;
 
             public Screen()
             {
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
+                station = new StationGateway();
+                Gateway = station.Gateway;
                 var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
                 HttpTransport.MyHttpTransport.RefreshServerIpAndPort();
-                // HKSocket is made once per process, for the port in the settings then; one made here is let go at the end.
-                madeSocket = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null;
-                if (madeSocket)
-                {
-                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-                }
                 Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
                 Device.Start();
 
@@ -98,22 +81,14 @@ namespace Norrarel.Tests
                 ScanForOutboundGetOffCore.PassOrder = savedPassOrder;
                 Form.Close();
                 Form.Dispose();
-                MainMonitor.OnStop();
-                foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-                {
-                    (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-                }
+                StationGateway.StopScreenLinks();
                 Device.Stop();
-                Gateway.Stop();
-                if (madeSocket)
+                station.Dispose();
+                // HKSocket is made once per process, for the port in the settings then; one made here is let go.
+                if (station.NewSocket)
                 {
                     typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
                 }
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
                 HttpTransport.MyHttpTransport.RefreshServerIpAndPort();
             }
         }
@@ -134,15 +109,6 @@ namespace Norrarel.Tests
                 { "CarSignNum", "9000000001" }, { "RecvType", "1" }, { "NextWebPoint", "320100" },
                 { "PackageSize", new JObject { { "Length", "30" }, { "Width", "20" }, { "Height", "10" }, { "InputWeight", "1.5" } } }
             }).ToString());
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         /// <summary> Waits with the window's messages flowing. </summary>
@@ -280,7 +246,7 @@ namespace Norrarel.Tests
             var config = ToolsSystemConfig.GetConfig().ServerConfig;
             string saved = config.ServerPort;
             string waybillNo = NewWaybill();
-            config.ServerPort = FreePort().ToString();
+            config.ServerPort = StationGateway.FreePort().ToString();
             try
             {
                 Page("scanArea_KeyPress", new JArray(waybillNo, false, "").ToString());

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -13,9 +11,7 @@ using DeviceService;
 using Gateway;
 using LannoZo;
 using MyTcpSocket;
-using MyWebSocket;
 using Newtonsoft.Json.Linq;
-using RaltaTix;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -30,28 +26,16 @@ namespace Norrarel.Tests
             public readonly GatewayServer Gateway;
             public readonly DeviceServiceServer Device;
             public readonly string Feed;
-            private readonly string savedServer, savedBack, savedWcs, savedMonitor, savedDevicePort;
+            private readonly StationGateway gateway;
             private static readonly FieldInfo Socket = typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static);
 
             public Station()
             {
-                int port = FreePort();
-                Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-                Gateway.Start(port);
+                gateway = new StationGateway();
+                Gateway = gateway.Gateway;
                 var config = ToolsSystemConfig.GetConfig();
-                savedServer = config.ServerConfig.ServerPort;
-                savedBack = config.ServerConfig.ServerBackPort;
-                savedWcs = config.WscConfig.WcsPort;
-                savedMonitor = config.MonitorConfig.MonitorPort;
-                config.ServerConfig.ServerState = 1;
-                config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
                 // The sort query's address is read from the settings once; other tests point it elsewhere.
                 HttpTransport.MyHttpTransport.RefreshServerIpAndPort();
-                if (Socket.GetValue(null) == null)
-                {
-                    savedDevicePort = config.DwsTcpConfig.DWStcpPort;
-                    config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-                }
                 Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
                 Device.Start();
                 // The code reader reads the feed file named when it is first made: the one CodeReaderTests names.
@@ -64,16 +48,11 @@ namespace Norrarel.Tests
             public void Dispose()
             {
                 Device.Stop();
-                Gateway.Stop();
-                var config = ToolsSystemConfig.GetConfig();
-                config.ServerConfig.ServerPort = savedServer;
-                config.ServerConfig.ServerBackPort = savedBack;
-                config.WscConfig.WcsPort = savedWcs;
-                config.MonitorConfig.MonitorPort = savedMonitor;
+                gateway.Dispose();
                 // HKSocket is one per process: one made here for this stand-in is forgotten, so later tests make their own.
-                if (savedDevicePort != null)
+                if (gateway.SavedDevicePort != null)
                 {
-                    config.DwsTcpConfig.DWStcpPort = savedDevicePort;
+                    ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort = gateway.SavedDevicePort;
                     Socket.SetValue(null, null);
                 }
             }
@@ -84,15 +63,6 @@ namespace Norrarel.Tests
         public ScanScreensTests(Station station)
         {
             this.station = station;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
 
         private static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
@@ -136,11 +106,7 @@ namespace Norrarel.Tests
             }
             form.Close();
             form.Dispose();
-            MainMonitor.OnStop();
-            foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-            {
-                (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-            }
+            StationGateway.StopScreenLinks();
         }
 
         private static object Page(NorrarelWebView view, string name, string method, string jsonArguments = "[]")

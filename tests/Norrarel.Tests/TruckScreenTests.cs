@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CefSharp;
@@ -15,7 +12,6 @@ using LannoZo;
 using MyTcpSocket;
 using MyWebSocket;
 using Newtonsoft.Json.Linq;
-using RaltaTix;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -29,25 +25,13 @@ namespace Norrarel.Tests
         public readonly DeviceServiceServer Device;
         public readonly Form Form;
         public readonly NorrarelWebView View;
-        private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+        private readonly StationGateway station;
 
         protected TruckScreen(string address, Func<NorrarelWebView, Form> createForm, Action<MyWebSocketClass, Form> registerCallBacks)
         {
-            int port = FreePort();
-            Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-            Gateway.Start(port);
+            station = new StationGateway();
+            Gateway = station.Gateway;
             var config = ToolsSystemConfig.GetConfig();
-            savedServer = config.ServerConfig.ServerPort;
-            savedBack = config.ServerConfig.ServerBackPort;
-            savedWcs = config.WscConfig.WcsPort;
-            savedMonitor = config.MonitorConfig.MonitorPort;
-            config.ServerConfig.ServerState = 1;
-            config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = port.ToString();
-            // HKSocket is made once per process, for the port in the settings then.
-            if (typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null)
-            {
-                config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
-            }
             Device = new DeviceServiceServer(int.Parse(config.DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
             Device.Start();
 
@@ -62,27 +46,9 @@ namespace Norrarel.Tests
             HKSocket.GetHKSocket().OnReceiveData -= (EventHandler<ReceiveDataEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ReceiveDataEventArgs>), Form, Form.GetType().GetMethod("ReceiveDataEvent"));
             Form.Close();
             Form.Dispose();
-            MainMonitor.OnStop();
-            foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
-            {
-                (field.GetValue(ScreenStart.WebSocket) as System.Timers.Timer)?.Dispose();
-            }
+            StationGateway.StopScreenLinks();
             Device.Stop();
-            Gateway.Stop();
-            var config = ToolsSystemConfig.GetConfig();
-            config.ServerConfig.ServerPort = savedServer;
-            config.ServerConfig.ServerBackPort = savedBack;
-            config.WscConfig.WcsPort = savedWcs;
-            config.MonitorConfig.MonitorPort = savedMonitor;
-        }
-
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            station.Dispose();
         }
 
         /// <summary> The page calls the screen's core (and registers its callbacks under the names given). </summary>

@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using common;
+using Gateway;
+using LannoZo;
+using MyTcpSocket;
+using MyWebSocket;
+using Newtonsoft.Json.Linq;
+using RaltaTix;
+
+namespace Norrarel.Tests
+{
+    // The station the screen fixtures start against: the gateway stand-in in-process on a free port, the station's
+    // gateway settings (main, backup, WCS and monitor address) pointed at it and given back on Dispose.
+    public class StationGateway : IDisposable
+    {
+        public readonly GatewayServer Gateway;
+        public readonly int Port;
+        /// <summary> No HKSocket was made yet: the settings' device port is a free one, given here. </summary>
+        public readonly bool NewSocket;
+        /// <summary> The device port the settings held before, when NewSocket. </summary>
+        public readonly string SavedDevicePort;
+        private readonly string savedServer, savedBack, savedWcs, savedMonitor;
+        private readonly bool httpHelp;
+        private readonly object savedUrl, savedClient;
+        // HttpHelp (and CWebClient through its client) fixes the gateway address the first time it is used in the process.
+        private static readonly FieldInfo HttpHelpUrl = typeof(HttpTransport.DataService.HttpHelp).GetField("URL", BindingFlags.NonPublic | BindingFlags.Static);
+        private static readonly FieldInfo HttpHelpClient = typeof(HttpTransport.DataService.HttpHelp).GetField("ServerHttpClient");
+
+        /// <param name="seed"> Changes the gateway's seed data before it starts. </param>
+        /// <param name="devicePort"> Gives the device port a free one while no HKSocket is made. </param>
+        /// <param name="httpHelp"> Points HttpHelp's address and client at the gateway too. </param>
+        public StationGateway(Action<JObject> seed = null, bool devicePort = true, bool httpHelp = false)
+        {
+            Port = FreePort();
+            Gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
+            seed?.Invoke(Gateway.Data);
+            Gateway.Start(Port);
+            var config = ToolsSystemConfig.GetConfig();
+            savedServer = config.ServerConfig.ServerPort;
+            savedBack = config.ServerConfig.ServerBackPort;
+            savedWcs = config.WscConfig.WcsPort;
+            savedMonitor = config.MonitorConfig.MonitorPort;
+            config.ServerConfig.ServerState = 1;
+            config.ServerConfig.ServerPort = config.ServerConfig.ServerBackPort = config.WscConfig.WcsPort = config.MonitorConfig.MonitorPort = Port.ToString();
+            // HKSocket is made once per process, for the port in the settings then.
+            NewSocket = devicePort && typeof(HKSocket).GetField("hkSocket", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) == null;
+            if (NewSocket)
+            {
+                SavedDevicePort = config.DwsTcpConfig.DWStcpPort;
+                config.DwsTcpConfig.DWStcpPort = FreePort().ToString();
+            }
+            this.httpHelp = httpHelp;
+            if (httpHelp)
+            {
+                savedUrl = HttpHelpUrl.GetValue(null);
+                HttpHelpUrl.SetValue(null, "http://127.0.0.1:" + Port + "/");
+                savedClient = HttpHelpClient.GetValue(null);
+                HttpHelpClient.SetValue(null, new System.Net.Http.HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + Port + "/") });
+            }
+        }
+
+        public void Dispose()
+        {
+            Gateway.Stop();
+            var config = ToolsSystemConfig.GetConfig();
+            config.ServerConfig.ServerPort = savedServer;
+            config.ServerConfig.ServerBackPort = savedBack;
+            config.WscConfig.WcsPort = savedWcs;
+            config.MonitorConfig.MonitorPort = savedMonitor;
+            if (httpHelp)
+            {
+                HttpHelpUrl.SetValue(null, savedUrl);
+                HttpHelpClient.SetValue(null, savedClient);
+            }
+        }
+
+        /// <summary> Stops what the screen start left running: the monitor and the timers of its gateway link. </summary>
+        public static void StopScreenLinks()
+        {
+            MainMonitor.OnStop();
+            StopTimers(ScreenStart.WebSocket);
+        }
+
+        /// <summary> The client keeps its heartbeat and probe timers for good: stop them so they do not reach into the next gateway. </summary>
+        public static void StopTimers(MyWebSocketClass client)
+        {
+            foreach (var field in typeof(MyWebSocketClass).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(System.Timers.Timer)))
+            {
+                (field.GetValue(client) as System.Timers.Timer)?.Dispose();
+            }
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
