@@ -193,7 +193,7 @@ namespace Bdfm
 
             // A missing or empty requestId gets a new GUID so every stored or retried record has
             // an id.
-            if (string.IsNullOrEmpty(jsonObj.requestId))
+            if (string.IsNullOrEmpty((string)jsonObj.requestId))
             {
                 jsonObj["requestId"] = Guid.NewGuid().ToString("N");
                 json = JsonConvert.SerializeObject(jsonObj);

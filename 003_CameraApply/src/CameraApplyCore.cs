@@ -23,11 +23,11 @@ namespace CameraApply
         public string SearchCamera(string cameraType)
         {
             dEVICE_INFOs.Clear();
+            cameraInfos.Clear();
             dEVICE_INFOs = DHCarmerManage.ManageCarmer.FindLocalCarmerInfo(cameraType);
             if (dEVICE_INFOs != null && dEVICE_INFOs.Count > 0)
             {
                 //排序
-                cameraInfos.Clear();
                 // Output order follows DisplayName, while the entries carry SerialNumber and
                 // UserDefinedName, so the page's list is sorted by a field it never receives.
                 foreach (var device in dEVICE_INFOs.OrderBy(m => m.DisplayName))

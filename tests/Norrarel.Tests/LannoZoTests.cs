@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Norrarel.Tests
 {
-    // 001's screen through the shared screen start (081 ScreenStart) against the gateway and device-service stand-ins
+    // 001's screen (and 003's form) through the shared screen start (081 ScreenStart) against the gateway and device-service stand-ins
     // in-process, and the page's calls to the bound cores through the CefSharp stand-in. The gateway settings,
     // HKSocket and the login are process-wide: one screen for the class, in the station's collection.
     [Collection("Station state")]
@@ -166,6 +166,42 @@ namespace Norrarel.Tests
             var stored = screen.Gateway.UploadsOf("/Norrarel_MonitorGateway/device/saveCalibrateScaleRecord").Last();
             Assert.Equal(waybill, (string)stored.Body["waybillNo"]);
             Assert.False(string.IsNullOrEmpty((string)stored.Body["requestId"]));
+        }
+
+        [Fact]
+        public void ACalibrationRecordKeepsTheRequestIdGivenAndAnEmptyOneGetsANewId()
+        {
+            Func<string, string> save = id =>
+            {
+                Page("obj_bdfm_core", "saveCalibrateScaleRecord", new JArray(new JObject { { "waybillNo", "BDFM1" }, { "weight", "1.25" }, { "requestId", id } }.ToString()).ToString());
+                return (string)screen.Gateway.UploadsOf("/Norrarel_MonitorGateway/device/saveCalibrateScaleRecord").Last().Body["requestId"];
+            };
+            Assert.Equal("R-0002", save("R-0002"));
+            Assert.Matches("^[0-9a-f]{32}$", save(""));
+        }
+
+        // 003's form as its Main makes it after the screen start (the fixture's); type 1 lists the stand-in's $THRIDLIBRAY_DEVICES.
+        [Fact]
+        public void ACameraSearchListsOnlyTheCamerasOfTheTypeAsked()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "thridlibray_" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "Huaray Technology:A3600MG000(00112233)|A3600MG000|Left\n");
+            Environment.SetEnvironmentVariable("THRIDLIBRAY_DEVICES", file);
+            var view = new NorrarelWebView(WebAddress.GetCameraApply());
+            try
+            {
+                using (new CameraApply.Form1(view))
+                {
+                    Func<string, JArray> search = type => JArray.Parse((string)view.webBrowser.JavascriptObjectRepository.Invoke("obj_CameraApplyCore", "searchCamera", new JArray(type).ToString()));
+                    Assert.Equal("Left", (string)search("1").Single()["name"]);
+                    Assert.Empty(search("0"));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("THRIDLIBRAY_DEVICES", null);
+                File.Delete(file);
+            }
         }
     }
 }
