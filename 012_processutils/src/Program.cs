@@ -18,6 +18,9 @@ namespace process_utils
                 // first match is awaited.
                 Process runningProcess = Process
                     .GetProcessesByName(Path.GetFileNameWithoutExtension(runExePath))
+                    // Under Mono a program started as `mono X.exe` bears the runtime's name; its command line names X.exe.
+                    .Concat(Process.GetProcessesByName("mono-sgen").Where(p => Path.GetFileName(File.ReadAllText("/proc/" + p.Id + "/cmdline")
+                        .Split('\0').Skip(1).FirstOrDefault(a => !a.StartsWith("-"))) == Path.GetFileName(runExePath)))
                     .FirstOrDefault();
 
                 if (runningProcess != null)
@@ -27,8 +30,9 @@ namespace process_utils
                     if (args.Length >= 2 && int.TryParse(args[1], out int t))
                         timeout = t;
 
-                    // The program starts even if this wait times out.
-                    runningProcess.WaitForExit(timeout);
+                    // The program starts even if this wait times out. Polls HasExited: under Mono,
+                    // WaitForExit(timeout) returns at once for a process this program did not start.
+                    System.Threading.Tasks.Task.Run(() => { while (!runningProcess.HasExited) System.Threading.Thread.Sleep(100); }).Wait(timeout);
                     StartExeProcess(runExePath);
                 }
                 else
