@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace BizEntity
 {
     /// <summary>
@@ -328,90 +330,100 @@ namespace BizEntity
         /// <summary>
         /// 需要补单
         /// </summary>
+        [Description("需要补单")]
         NeedSuppleCode = 1,
         /// <summary>
         /// 超包
         /// </summary>
+        [Description("超包")]
         TooMuchCode = 2,
         /// <summary>
         /// 无重量
         /// </summary>
+        [Description("无重量")]
         NoWeight = 3,
         /// <summary>
         /// 超重
         /// </summary>
+        [Description("超重")]
         OverWeight = 4,
         /// <summary>
         /// 无体积
         /// </summary>
+        [Description("无体积")]
         NoVolumn = 5,
         /// <summary>
         /// 包裹太长
         /// </summary>
+        [Description("包裹太长")]
         TooLong = 6,
         /// <summary>
         /// 无进件
         /// </summary>
+        [Description("无进件")]
         NoEntry = 7,
         /// <summary>
         /// 重启称清零状态
         /// </summary>
+        [Description("重启称清零状态")]
         ClearState = 8,
         /// <summary>
         /// 重置状态
         /// </summary>
+        [Description("重置状态")]
         Reset = 9,
         // Each screen names the nine codes its own way, in the same order (067 lists the numbers
         // 1-9; 064 reports them as Err_101-Err_107). The numbers in 064's names are not the code.
-        NEEDCODE = NeedSuppleCode,
-        需要补码 = NeedSuppleCode,
-        NEED_RECODE = NeedSuppleCode,
-        NEED_SUPPLYCODE = NeedSuppleCode,
-        NO_PACKAGE = NeedSuppleCode,
-        ErrorCode_NocodeandNowei = NeedSuppleCode,
-        MUTIPLECODE = TooMuchCode,
-        多条码 = TooMuchCode,
-        MANY_CODE = TooMuchCode,
-        MULTI_CODE = TooMuchCode,
-        MORE_HAS_NO_CYID = TooMuchCode,
-        ErrorCode_NocodeSCern = TooMuchCode,
-        NOWEIGHT = NoWeight,
-        无重量 = NoWeight,
-        NO_WEIGHT = NoWeight,
-        ErrorCode_NoWeight489 = NoWeight,
-        OVERWEIGHT = OverWeight,
-        超重 = OverWeight,
-        OVER_WEIGHT = OverWeight,
-        WEIGHT_ERROR = OverWeight,
-        ErrorCode_OverWeight490 = OverWeight,
-        NOSIZE = NoVolumn,
-        无体积 = NoVolumn,
-        NO_VOLUME = NoVolumn,
-        ErrorCode_NoCAI491 = NoVolumn,
-        OVERLENGTH = TooLong,
-        体积超长 = TooLong,
-        OVER_LENGTH = TooLong,
-        OVER_VOLUME = TooLong,
-        BAGID_VOLUME_ERROR = TooLong,
-        ErrorCode_ToolongCAI494 = TooLong,
-        TIMEOUT = NoEntry,
-        超时包裹不准入 = NoEntry,
-        OVER_TIME = NoEntry,
-        OVERTIME = NoEntry,
-        ILLEGAL_TIME_EARLY = NoEntry,
-        ErrorCode_PackOverTime = NoEntry,
-        CANCELECODE = ClearState,
-        抛件 = ClearState,
-        INTERRUPT_JF = ClearState,
-        ONE_OR_MORE_CODE = ClearState,
-        SCAN_POINT_DIS = ClearState,
-        ErrorCode_RescanBarcodeOrClear = ClearState,
-        CANCELSUPPLECODE = Reset,
-        恢复正常 = Reset,
-        FILL_PACK = Reset,
-        NO_MORE_CODE = Reset,
-        SUCCESS = Reset,
-        ErrorCode_Reset = Reset,
+        // Each carries its value's description: Enum.GetName may give any name of a value.
+        [Description("需要补单")] NEEDCODE = NeedSuppleCode,
+        [Description("需要补单")] 需要补码 = NeedSuppleCode,
+        [Description("需要补单")] NEED_RECODE = NeedSuppleCode,
+        [Description("需要补单")] NEED_SUPPLYCODE = NeedSuppleCode,
+        [Description("需要补单")] NO_PACKAGE = NeedSuppleCode,
+        [Description("需要补单")] ErrorCode_NocodeandNowei = NeedSuppleCode,
+        [Description("超包")] MUTIPLECODE = TooMuchCode,
+        [Description("超包")] 多条码 = TooMuchCode,
+        [Description("超包")] MANY_CODE = TooMuchCode,
+        [Description("超包")] MULTI_CODE = TooMuchCode,
+        [Description("超包")] MORE_HAS_NO_CYID = TooMuchCode,
+        [Description("超包")] ErrorCode_NocodeSCern = TooMuchCode,
+        [Description("无重量")] NOWEIGHT = NoWeight,
+        [Description("无重量")] 无重量 = NoWeight,
+        [Description("无重量")] NO_WEIGHT = NoWeight,
+        [Description("无重量")] ErrorCode_NoWeight489 = NoWeight,
+        [Description("超重")] OVERWEIGHT = OverWeight,
+        [Description("超重")] 超重 = OverWeight,
+        [Description("超重")] OVER_WEIGHT = OverWeight,
+        [Description("超重")] WEIGHT_ERROR = OverWeight,
+        [Description("超重")] ErrorCode_OverWeight490 = OverWeight,
+        [Description("无体积")] NOSIZE = NoVolumn,
+        [Description("无体积")] 无体积 = NoVolumn,
+        [Description("无体积")] NO_VOLUME = NoVolumn,
+        [Description("无体积")] ErrorCode_NoCAI491 = NoVolumn,
+        [Description("包裹太长")] OVERLENGTH = TooLong,
+        [Description("包裹太长")] 体积超长 = TooLong,
+        [Description("包裹太长")] OVER_LENGTH = TooLong,
+        [Description("包裹太长")] OVER_VOLUME = TooLong,
+        [Description("包裹太长")] BAGID_VOLUME_ERROR = TooLong,
+        [Description("包裹太长")] ErrorCode_ToolongCAI494 = TooLong,
+        [Description("无进件")] TIMEOUT = NoEntry,
+        [Description("无进件")] 超时包裹不准入 = NoEntry,
+        [Description("无进件")] OVER_TIME = NoEntry,
+        [Description("无进件")] OVERTIME = NoEntry,
+        [Description("无进件")] ILLEGAL_TIME_EARLY = NoEntry,
+        [Description("无进件")] ErrorCode_PackOverTime = NoEntry,
+        [Description("重启称清零状态")] CANCELECODE = ClearState,
+        [Description("重启称清零状态")] 抛件 = ClearState,
+        [Description("重启称清零状态")] INTERRUPT_JF = ClearState,
+        [Description("重启称清零状态")] ONE_OR_MORE_CODE = ClearState,
+        [Description("重启称清零状态")] SCAN_POINT_DIS = ClearState,
+        [Description("重启称清零状态")] ErrorCode_RescanBarcodeOrClear = ClearState,
+        [Description("重置状态")] CANCELSUPPLECODE = Reset,
+        [Description("重置状态")] 恢复正常 = Reset,
+        [Description("重置状态")] FILL_PACK = Reset,
+        [Description("重置状态")] NO_MORE_CODE = Reset,
+        [Description("重置状态")] SUCCESS = Reset,
+        [Description("重置状态")] ErrorCode_Reset = Reset,
     }
     /// <summary>
     /// 错误码
