@@ -19,7 +19,7 @@ namespace Norrarel.Tests
         public class Screen : IDisposable
         {
             public readonly GatewayServer Gateway;
-            public MainForm Form { get; private set; }
+            public readonly MainForm Form;
             private readonly string template = Environment.CurrentDirectory + "\\PrintTemplate\\普通.frx";
             private readonly StationGateway station;
 
@@ -29,29 +29,13 @@ namespace Norrarel.Tests
                 Gateway = station.Gateway;
                 // The program looks for its template as <working folder>\PrintTemplate\<name>.frx.
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrintTemplate", "普通.frx"), template, true);
-                // The screen runs on a window thread of its own, pumping its messages as Program's does: the bag list
-                // is filled through Invoke on the first open form, which a test thread would wait on forever.
-                var shown = new ManualResetEventSlim();
-                var window = new Thread(() =>
-                {
-                    Form = (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetPackagePrintFrm(), (string url) => new MainForm());
-                    Form.Show();
-                    shown.Set();
-                    Application.Run();
-                }) { IsBackground = true };
-                window.SetApartmentState(ApartmentState.STA);
-                window.Start();
-                shown.Wait();
+                // The bag list is filled through Invoke on the first open form.
+                Form = StationGateway.ShowOnWindowThread(() => (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetPackagePrintFrm(), (string url) => new MainForm()));
             }
 
             public void Dispose()
             {
-                Form.Invoke(new Action(() =>
-                {
-                    Form.Close();
-                    Form.Dispose();
-                    Application.ExitThread();
-                }));
+                StationGateway.CloseOnWindowThread(Form);
                 StationGateway.StopScreenLinks();
                 station.Dispose();
                 File.Delete(template);

@@ -28,14 +28,12 @@ namespace Norrarel.Tests
             {
                 station = new StationGateway();
                 Gateway = station.Gateway;
-                Form = (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, string.Empty, (string url) => new MainForm());
-                Form.Show();
+                Form = StationGateway.ShowOnWindowThread(() => (MainForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, string.Empty, (string url) => new MainForm()));
             }
 
             public void Dispose()
             {
-                Form.Close();
-                Form.Dispose();
+                StationGateway.CloseOnWindowThread(Form);
                 StationGateway.StopScreenLinks();
                 station.Dispose();
             }

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using common;
 using Gateway;
 using LannoZo;
@@ -77,6 +79,36 @@ namespace Norrarel.Tests
                 HttpHelpUrl.SetValue(null, savedUrl);
                 HttpHelpClient.SetValue(null, savedClient);
             }
+        }
+
+        /// <summary> Shows the screen start makes on a window thread of its own that pumps its messages as Program's does
+        /// (a screen changes its lists through Invoke on the first open form, which a test thread would wait on forever). </summary>
+        public static T ShowOnWindowThread<T>(Func<T> start) where T : Form
+        {
+            T form = null;
+            var shown = new ManualResetEventSlim();
+            var window = new Thread(() =>
+            {
+                form = start();
+                form.Show();
+                shown.Set();
+                Application.Run();
+            }) { IsBackground = true };
+            window.SetApartmentState(ApartmentState.STA);
+            window.Start();
+            shown.Wait();
+            return form;
+        }
+
+        /// <summary> Closes a form of ShowOnWindowThread and ends its thread. </summary>
+        public static void CloseOnWindowThread(Form form)
+        {
+            form.Invoke(new Action(() =>
+            {
+                form.Close();
+                form.Dispose();
+                Application.ExitThread();
+            }));
         }
 
         /// <summary> Stops what the screen start left running: the monitor and the timers of its gateway link. </summary>
