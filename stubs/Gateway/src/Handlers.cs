@@ -456,11 +456,12 @@ namespace Gateway
         #endregion
 
         #region uploads
-        /// <summary> Stores an operation; the same waybill, op code, extend1 (a cancellation is "DELETE") and path a second time answers 101 (repeat). </summary>
+        /// <summary> Stores an operation (its id: the number of the stored upload); the same waybill, op code, extend1 (a cancellation is "DELETE") and path a second time answers 101 (repeat). </summary>
         private JObject Operation(string path, JToken request)
         {
             string waybillNo = Find(request, "waybillNo");
             string opCode = Find(request, "opCode");
+            string id;
             lock (sync)
             {
                 if (!string.IsNullOrEmpty(waybillNo) && Uploads.Any(u => u.Path == path && Find(u.Body, "waybillNo") == waybillNo && Find(u.Body, "opCode") == opCode && Find(u.Body, "extend1") == Find(request, "extend1")))
@@ -468,11 +469,12 @@ namespace Gateway
                     return Error("101", "重复扫描:" + waybillNo);
                 }
                 Store(path, request);
+                id = Uploads.Count.ToString();
             }
             return Ok(new JObject
             {
                 { "serverTime", Now() }, { "feedback", "" },
-                { "opRecord", new JObject { { "waybillNo", waybillNo }, { "containerNo", Find(request, "containerNo") }, { "nextOrgCode", Find(request, "nextOrgCode") } } }
+                { "opRecord", new JObject { { "id", id }, { "waybillNo", waybillNo }, { "containerNo", Find(request, "containerNo") }, { "nextOrgCode", Find(request, "nextOrgCode") } } }
             });
         }
 
