@@ -144,7 +144,8 @@ namespace Norrarel.Tests
         public void AnErrorCodeSetsTheWarning()
         {
             Receive(ReceiveDataType.错误代码通知, "{\"errorCode\":\"3\"}");
-            Assert.Equal("无重量", screen.Form.ViewModel.WarningInfo);
+            var warning = screen.Form.Controls.OfType<Label>().Single();
+            Assert.True(WaitFor(() => (string)screen.Form.Invoke(new Func<string>(() => warning.Text)) == "无重量"), screen.Form.ViewModel.WarningInfo);
         }
     }
 }
