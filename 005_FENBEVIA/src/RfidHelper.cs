@@ -12,6 +12,7 @@ using PostSharp.Patterns.Diagnostics;
 using StackExchange.Redis;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
 using System.Linq;
 using System.Net;
@@ -22,8 +23,8 @@ namespace FENBEVIA
 {
     public static class RfidHelper
     {
-        
-        public const string baseUrl = "http://api-hbd.norrarel.example:8086/";
+        /// <summary>hbd API: appSettings HbdApiUrl when given (the stand-in on this machine), else the API's own host</summary>
+        public static readonly string baseUrl = ConfigurationManager.AppSettings["HbdApiUrl"] ?? "http://api-hbd.norrarel.example:8086/";
 
         public static List<HeapInfo> LoadHeapList(int scantype)
         {
