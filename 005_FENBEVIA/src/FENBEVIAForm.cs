@@ -23,7 +23,19 @@ namespace FENBEVIA
     public class FENBEVIAForm : Form, IRfidSocketHub
     {
         public static bool Onload;
-        public static List<TaskClass> TaskList;
+        private static List<TaskClass> _taskList;
+
+        /// <summary>页面取到的任务列表；任务号记在 Redis 集合 TaskList（页面的 TaskList/taskList 取它）</summary>
+        public static List<TaskClass> TaskList
+        {
+            get => _taskList;
+            set
+            {
+                _taskList = value;
+                DbUtils.Database.KeyDelete(DbUtils.TaskList);
+                DbUtils.Database.SetAdd(DbUtils.TaskList, value.Select(f => (RedisValue)f.APPLY_ID.ToString()).ToArray());
+            }
+        }
 
         private static readonly ILogger logger = LogManager.GetCurrentClassLogger();
         private readonly object _tagLock = new object();

@@ -475,6 +475,13 @@ namespace FENBEVIA.Services
 					result.success = true;
 					SendResult(result);
 					return;
+				default:
+					if (actionList.TryGetValue((string) json.action, out var entry))
+					{
+						result = entry(value);
+					}
+
+					break;
 			}
 
 			result.action = json.action;
