@@ -177,10 +177,11 @@ namespace FENBEVIA.Services
 
 					result.data = taskList;
 					result.success = true;
+					result.action = json.action;
 					SendResult(result);
 					FENBEVIAForm.Onload = true;
 					FENBEVIAForm.TaskList = taskList;
-					break;
+					return;
 				case "recoverHeap":
 				{
 					var recoverMsg = JsonConvert.DeserializeObject<RecoverHeapVo>(value);
@@ -191,14 +192,14 @@ namespace FENBEVIA.Services
 					result.action = "recoverHeap";
 					SendResult(result);
 				}
-					break;
+					return;
 				case "UploadTaskList":
 					var uploadTaskList = RfidHelper.GetUploadTaskList().ToList();
 					result.data = uploadTaskList;
 					result.success = true;
 					result.action = json.action;
 					SendResult(result);
-					break;
+					return;
 
 				case "StopEpc":
 					logger.Info("开始关闭隧道机");
