@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -10,18 +11,21 @@ using DalreNo.TcpClient;
 using FENBEVIA;
 using FENBEVIA.Protocol;
 using FENBEVIA.Services;
+using HbdApi;
 using MySql.Data.MySqlClient;
 using Xunit;
 
 namespace Rfid.Tests
 {
     /// <summary>
-    /// The RFID app against MariaDB and Redis on this machine (started by .ci/run) and a loopback reader.
+    /// The RFID app against MariaDB and Redis on this machine (started by .ci/run), a loopback reader and the hbd API
+    /// stand-in (on the port of App.config's HbdApiUrl).
     /// One class: the app keeps its state in statics.
     /// </summary>
     public class RfidAppTests
     {
         private static readonly FENBEVIAForm Hub;
+        private static readonly HbdApiServer Hbd = new HbdApiServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "hbd-data.json"));
 
         static RfidAppTests()
         {
@@ -29,7 +33,10 @@ namespace Rfid.Tests
             DbFactory.Init();
             ClientManager.Init();
             Global.GlobalUserInfo["userCode"] = "U01";
+            Global.GlobalUserInfo["orgCode"] = Global.siteCode = "S001";
+            Global.GlobalUserInfo["token"] = "t1";
             Hub = new FENBEVIAForm();
+            Hbd.Start(new Uri(RfidHelper.baseUrl).Port);
         }
 
         private static string NewTag()
@@ -54,6 +61,43 @@ namespace Rfid.Tests
             listener.Start();
             port = ((IPEndPoint)listener.LocalEndpoint).Port;
             return listener;
+        }
+
+        /// <summary>The page: a websocket client of a websocket host of its own.</summary>
+        private sealed class Page : IDisposable
+        {
+            private readonly RfidWebSocketHost host = new RfidWebSocketHost(Hub.SocketService);
+            private readonly WebSocketSharp.WebSocket socket;
+            public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
+
+            public Page()
+            {
+                Reader(out int port).Stop();
+                Assert.True(host.Start(port));
+                socket = new WebSocketSharp.WebSocket("ws://127.0.0.1:" + port + "/");
+                socket.OnMessage += (s, e) => Received.Add(e.Data);
+                socket.Connect();
+            }
+
+            /// <summary>Sends the command and gives the first message after it with the given action.</summary>
+            public string Ask(string json, string action)
+            {
+                socket.Send(json);
+                return Answer(action);
+            }
+
+            public string Answer(string action)
+            {
+                string message = null;
+                Assert.True(WaitFor(() => Received.TryTake(out message, 100) && message.Contains("\"action\":\"" + action + "\"")));
+                return message;
+            }
+
+            public void Dispose()
+            {
+                socket.Close();
+                host.Stop();
+            }
         }
 
         private static void Send(Socket reader, string tag)
@@ -108,38 +152,87 @@ namespace Rfid.Tests
         [Fact]
         public void WebSocketHostPushesAScanToThePage()
         {
-            int wsPort;
-            var probe = Reader(out wsPort);
-            probe.Stop();
-            var host = new RfidWebSocketHost(Hub.SocketService);
-            Assert.True(host.Start(wsPort));
             var listener = Reader(out int port);
-            var received = new BlockingCollection<string>();
-            var page = new WebSocketSharp.WebSocket("ws://127.0.0.1:" + wsPort + "/");
             try
             {
-                page.OnMessage += (s, e) => received.Add(e.Data);
-                page.Connect();
-                Hub.SetIp("127.0.0.1:" + port);
-                page.Send("{\"action\":\"StartEpc\",\"value\":\"\"}");
-                string started = null;
-                Assert.True(WaitFor(() => received.TryTake(out started, 100) && started.Contains("\"action\":\"StartEpc\"")));
-                Assert.Contains("\"success\":true", started);
-                using (var reader = listener.AcceptSocket())
+                using (var page = new Page())
                 {
-                    var tag = NewTag();
-                    Send(reader, tag);
-                    string list = null;
-                    Assert.True(WaitFor(() => received.TryTake(out list, 100) && list.Contains("setlist")));
-                    Assert.Contains("\"rfid\":\"" + tag + "\"", list);
+                    Hub.SetIp("127.0.0.1:" + port);
+                    Assert.Contains("\"success\":true", page.Ask("{\"action\":\"StartEpc\",\"value\":\"\"}", "StartEpc"));
+                    using (var reader = listener.AcceptSocket())
+                    {
+                        var tag = NewTag();
+                        Send(reader, tag);
+                        Assert.Contains("\"rfid\":\"" + tag + "\"", page.Answer("setlist"));
+                    }
                 }
             }
             finally
             {
-                page.Close();
                 Hub.StopEpc();
-                host.Stop();
                 listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void StartUploadDataUploadsTheTaskTagsToTheHbdApi()
+        {
+            var listener = Reader(out int port);
+            try
+            {
+                using (var page = new Page())
+                {
+                    Hub.SetIp("127.0.0.1:" + port);
+                    page.Ask("{\"action\":\"TaskReview\",\"value\":{\"Scan_Type\":23,\"APPLY_ID\":101,\"SITE_CODE\":\"S002\"}}", "TaskReview");
+                    page.Ask("{\"action\":\"StartEpc\",\"value\":\"\"}", "StartEpc");
+                    var tags = new string[2];
+                    using (var reader = listener.AcceptSocket())
+                    {
+                        for (int i = 0; i < 2; i++)
+                        {
+                            Send(reader, tags[i] = NewTag());
+                            Assert.True(WaitFor(() => Rows(tags[i]) == 1));
+                        }
+                    }
+                    Assert.Contains("\"success\":true", page.Ask("{\"action\":\"StartUploadData\"}", "StartUploadDataEnd"));
+                    foreach (var tag in tags)
+                    {
+                        Assert.Equal("1", DbScan.InsScan.ExecuteScalar("select upLoaded from tab_rfidscan where rfid=@rfid", new MySqlParameter("@rfid", tag)));
+                        Assert.Contains(Hbd.Uploads, u => (string)u["scanTaskId"] == "101" && u["uploadDataList"].Any(t => (string)t["tagIfid"] == tag));
+                    }
+                }
+            }
+            finally
+            {
+                Hub.StopEpc();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void TaskListsAnswerTheHbdApiTasks()
+        {
+            using (var page = new Page())
+            {
+                var tasks = page.Ask("{\"action\":\"initTaskList\"}", "initTaskList");
+                var ids = page.Ask("{\"action\":\"TaskList\"}", "TaskList");
+                foreach (var id in new[] { "101", "102", "201" })
+                {
+                    Assert.Contains("\"APPLY_ID\":" + id, tasks);
+                    Assert.Contains("\"" + id + "\"", ids);
+                }
+            }
+        }
+
+        [Fact]
+        public void RefusedRecoverHeapIsAnsweredFalseOnce()
+        {
+            using (var page = new Page())
+            {
+                var answer = page.Ask("{\"action\":\"recoverHeap\",\"scanType\":\"23\",\"dataCount\":999999,\"timeType\":\"scanTime\","
+                    + "\"startTime\":\"2020-01-01\",\"endTime\":\"2030-01-01\",\"packageType\":\"1\",\"heapNumber\":\"H1\"}", "recoverHeap");
+                Assert.Contains("\"success\":false", answer);
+                Assert.False(page.Received.TryTake(out answer, 1000), answer);
             }
         }
 
