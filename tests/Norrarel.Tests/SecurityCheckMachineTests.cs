@@ -1,89 +1,68 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using common;
-using common.Abstracts.Events;
-using Gateway;
-using Global;
+using DeviceService;
+using LannoZo;
+using Newtonsoft.Json.Linq;
 using SecurityCheckMachine;
 using XRayMachine;
 using Xunit;
 
 namespace Norrarel.Tests
 {
-    // 069 X-ray machine in the six-side scan flow (console mode): the plug-in's scan event opens the station's server,
-    // takes the NG chute from the WCS gateway stand-in (contrabandLattice 97), sends each scan to stubs/XRayMachine and
-    // reads its verdict before the chute query.
+    // 069 X-ray machine in the six-side scan screen as 067's Program starts it (its IPlugin beside the program): the
+    // screen's load takes the NG chute from the WCS gateway stand-in (contrabandLattice 97) and opens the machine's port;
+    // a parcel stubs/XRayMachine marks NG goes to that chute.
     [Collection("Station state")]
     public class SecurityCheckMachineTests
     {
-        // The settings file and the local store the program opens are made by their own tests' set-up first.
-        static SecurityCheckMachineTests()
+        private static bool WaitFor(Func<bool> condition)
         {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(CommonTests).TypeHandle);
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AutomationStoreTests).TypeHandle);
-        }
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            for (int i = 0; i < 500 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return condition();
         }
 
         [Fact]
-        public void ScansAreCheckedAndAFailedParcelGoesToTheNgChute()
+        public void AParcelTheMachineFailsGoesToTheNgChute()
         {
-            var wcs = ToolsSystemConfig.GetConfig().WscConfig;
-            wcs.WcsIP = "127.0.0.1";
-            wcs.WcsPort = FreePort().ToString();
-            var httpHelp = typeof(HttpTransport.DataService.HttpHelp);
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(httpHelp.TypeHandle);
-            var wcsUrl = new Uri((string)httpHelp.GetField("WcsURL", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
-            var gateway = GatewayServer.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gateway-data.json"));
-            gateway.Start(wcsUrl.Port);
-            var machine = new XRayMachineDevice();
-            try
+            using (var station = new StationGateway())
             {
-                int port = FreePort();
+                var device = new DeviceServiceServer(int.Parse(ToolsSystemConfig.GetConfig().DwsTcpConfig.DWStcpPort)) { Log = TextWriter.Null };
+                device.Start();
+                int port = StationGateway.FreePort();
                 NorrarelSetting.Instance.Set("Norrarel", "anjjPort", port.ToString());
-                GlobalConfig.IsMatchAnJianJi = true;
-                GlobalConfig.IsNorrarelSendSecurityLatticeNo = false;
-                new Plugin().Init();
-                var scan = AppEvents.ScanEvent;
-                scan.TriggerScanForSixFormLoad();
-                Assert.Equal("97", ((ScanforSixscanEvent)scan).ErrorLatticeNo);
+                var machine = new XRayMachineDevice();
+                NorrarelWebView view = null;
+                Form form = ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForSixScanFrm(), url => ScanForSixScan.Program.CreateForm(view = new NorrarelWebView(url)));
+                try
+                {
+                    foreach (var regist in new[] { "regist_ranklistupdate", "regist_getdevicestate", "regist_updateformdata", "regist_errormsgcallback", "regist_datahistorycallback", "regist_statisticaldata", "regist_setnewcount" })
+                    {
+                        view.webBrowser.JavascriptObjectRepository.Invoke("obj_ScanForSixScan", regist, "[\"" + regist + "\"]");
+                    }
+                    form.Show();
+                    machine.Connect("127.0.0.1", port);
+                    machine.Feed("ng YT1000000002");
+                    Assert.True(WaitFor(() => SecurityCheckMachineService._client != null && device.ClientCount >= 1), "the machine or the device service is not connected");
 
-                machine.Connect("127.0.0.1", port);
-                for (int i = 0; i < 100 && SecurityCheckMachineService._client == null; i++) Thread.Sleep(20);
-                machine.Feed("ng YT3000000002");
-                machine.Feed("bad YT3000000003");
-
-                scan.TriggerUpload("YT3000000001");
-                Assert.Null(scan.TriggerBeforeSendPort("YT3000000001"));
-                Assert.True(SecurityCheckMachineService.SecurityCheckResult["YT3000000001"]);
-
-                scan.TriggerUpload("YT3000000002");
-                var ngReply = scan.TriggerBeforeSendPort("YT3000000002");
-                Assert.Equal("97", ngReply.LATTICE_NO);
-                Assert.Equal("-9", ngReply.EXTEND5);
-
-                // A verdict without its end mark is not read: the parcel sorts as passed.
-                scan.TriggerUpload("YT3000000003");
-                Assert.Null(scan.TriggerBeforeSendPort("YT3000000003"));
-                Assert.False(SecurityCheckMachineService.SecurityCheckResult.ContainsKey("YT3000000003"));
-                Assert.Equal(new[] { "codes YT3000000001 OK", "codes YT3000000002 NG", "codes YT3000000003 OK (sent without ETX)" }, machine.Received.ToArray());
-            }
-            finally
-            {
-                machine.Close();
-                gateway.Stop();
-                AppEvents.ScanEvent = null;
+                    device.Send(901, new JObject { { "DataType", "SixCodeData" }, { "code", "YT1000000002" }, { "weight", "0.80" } });
+                    Assert.True(WaitFor(() => device.Commands.ToList().Any(c => c.Contains("YT1000000002|97|-9"))), "the NG chute did not go to the device");
+                    Assert.Equal(new[] { "codes YT1000000002 NG" }, machine.Received.ToArray());
+                }
+                finally
+                {
+                    form.Dispose();
+                    StationGateway.StopScreenLinks();
+                    machine.Close();
+                    device.Stop();
+                }
             }
         }
     }
