@@ -24,6 +24,11 @@ namespace LannoZo
         /// </summary>
         public static MyWebSocketClass WebSocket { get; private set; }
 
+        /// <summary>
+        /// 076's Init ran: it hooks every monitor websocket the process opens after it.
+        /// </summary>
+        private static bool syncConfigStarted;
+
         static ScreenStart()
         {
             // 一分几分拣驱动（078 GaldaLor，在程序旁时）：注册驱动，挂上各界面的加载事件
@@ -99,6 +104,13 @@ namespace LannoZo
             if (receive != null)
             {
                 hkSocket.OnReceiveData += (EventHandler<ReceiveDataEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ReceiveDataEventArgs>), form, receive);
+            }
+
+            // 监控管理配置同步（076 Norrarel.SyncConfig，在程序旁时，一次）：挂上监控网关websocket的消息，同步本机配置
+            if (!syncConfigStarted)
+            {
+                syncConfigStarted = true;
+                Type.GetType("Norrarel.SyncConfig.MonitorReceiverMessageParse, Norrarel.SyncConfig")?.GetMethod("Init")?.Invoke(null, null);
             }
 
             // 业务网关与监控网关websocket

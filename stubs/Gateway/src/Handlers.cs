@@ -83,6 +83,7 @@ namespace Gateway
             RegisterPrintHandlers();
             RegisterInboundPrintHandlers();
             RegisterLatticePrintHandlers();
+            RegisterCodeVisionConfigHandlers();
         }
 
         private static JObject Body(JToken request)
