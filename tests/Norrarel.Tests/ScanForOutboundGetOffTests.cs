@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -14,6 +15,7 @@ using MyTcpSocket;
 using MyWebSocket;
 using Newtonsoft.Json.Linq;
 using ScanForOutbound_GetOff;
+using SorterController;
 using Xunit;
 
 namespace Norrarel.Tests
@@ -58,7 +60,7 @@ namespace Norrarel.Tests
                     url => new ScanForOutboundGetOffForm(new NorrarelWebView(url)), register);
                 View = Form.Controls.OfType<NorrarelWebView>().Single();
                 // The form's VueMounted polls vueLoaded every second for as long as the process lives (and starts the
-                // process's one code reader); the tests leave it out.
+                // process's one code reader); one test starts it.
                 typeof(NorrarelWebView).GetField("VueMounted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(View, null);
                 Form.Show();
                 Application.DoEvents();
@@ -260,6 +262,43 @@ namespace Norrarel.Tests
             Thread.Sleep(500);
             Assert.Null(UnloadOf(waybillNo));
             Assert.DoesNotContain(screen.PassOrders, p => p.Item1 == waybillNo);
+        }
+
+        [Fact]
+        public void ThePageLoadStartsTheCodeReaderAndTheDriverOfConfig124()
+        {
+            // The shipped Config/124.json (the 自研 controller), on a free port; the code reader's feed file.
+            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "124.json");
+            var shipped = File.ReadAllText(path);
+            int port = StationGateway.FreePort();
+            File.WriteAllText(path, shipped.Replace("\"serverPort\": 5001", "\"serverPort\": " + port));
+            string feed = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("VSLB_FEED", feed);
+            try
+            {
+                // The page's load end: vueLoaded starts the code reader (its library libLogisticsBase64.so must be beside
+                // the program), then raises the load the drivers start on.
+                screen.Form.VueMounted();
+                var controller = new SorterControllerDevice { Log = null };
+                TcpClient link = null;
+                Assert.True(WaitFor(() => { try { link = controller.Connect(port); return true; } catch (SocketException) { return false; } }), "the driver did not start");
+                using (link)
+                {
+                    Assert.True(WaitFor(() => controller.Commands.Count >= 1), "no settings frame");
+                    Assert.Equal("settings 0A-0B-53-00-32-32-32-32-32-32-32-32-0D-0A", controller.Commands[0]);
+                }
+
+                string waybillNo = NewWaybill();
+                Page("loadDelegate", "[true]");
+                File.AppendAllText(feed, "code 192.168.7.41 " + waybillNo + "\n");
+
+                Assert.True(WaitFor(() => UnloadOf(waybillNo) != null), "the code read was not uploaded; page errors: " + string.Join(" | ", PageErrors()));
+            }
+            finally
+            {
+                File.WriteAllText(path, shipped);
+                File.Delete(feed);
+            }
         }
     }
 }
