@@ -86,7 +86,7 @@ namespace ScanForOutbound_GetOff
             isLoad = true;
             // The overweight prompt checkbox is disabled only for device types 1 and 6.
             SetCkOverWeightPromotDisable?.ExecuteAsync(GlobalConfig.CurrentDeviceType == 1 || GlobalConfig.CurrentDeviceType == 6);
-            OwnerAction?.Invoke(this);
+            this.InvokeByUI(() => OwnerAction?.Invoke(this));
 
             if (GlobalConfig.MonitorLoginStatus)
                 ShowSuccessMsg?.ExecuteAsync("OSD连接成功");

@@ -33,8 +33,8 @@ namespace Norrarel.Tests
         {
             public readonly GatewayServer Gateway;
             public readonly DeviceServiceServer Device;
-            public readonly ScanForOutboundGetOffForm Form;
-            public readonly NorrarelWebView View;
+            public ScanForOutboundGetOffForm Form { get; private set; }
+            public NorrarelWebView View { get; private set; }
             public readonly WebSocketSharp.WebSocket PageSocket;
             public readonly ConcurrentQueue<JObject> PageSocketMessages = new ConcurrentQueue<JObject>();
             public readonly ConcurrentQueue<Tuple<string, double>> PassOrders = new ConcurrentQueue<Tuple<string, double>>();
@@ -56,14 +56,36 @@ namespace Norrarel.Tests
                 var program = typeof(ScanForOutboundGetOffForm).Assembly.GetType("ScanForOutbound_GetOff.Program");
                 var register = (Action<MyWebSocketClass, Form>)Delegate.CreateDelegate(typeof(Action<MyWebSocketClass, Form>),
                     program.GetMethod("RegisterCallBacks", BindingFlags.NonPublic | BindingFlags.Static));
-                Form = (ScanForOutboundGetOffForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForOutboundGetOffFrm(),
-                    url => new ScanForOutboundGetOffForm(new NorrarelWebView(url)), register);
-                View = Form.Controls.OfType<NorrarelWebView>().Single();
-                // The form's VueMounted polls vueLoaded every second for as long as the process lives (and starts the
-                // process's one code reader); one test starts it.
-                typeof(NorrarelWebView).GetField("VueMounted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(View, null);
-                Form.Show();
-                Application.DoEvents();
+                // The screen runs on a window thread of its own, pumping its messages as Program's does: the drivers
+                // start there (Invoke on the form) and their status timers tick there.
+                var shown = new ManualResetEventSlim();
+                Exception failed = null;
+                var window = new Thread(() =>
+                {
+                    try
+                    {
+                        Form = (ScanForOutboundGetOffForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForOutboundGetOffFrm(),
+                            url => new ScanForOutboundGetOffForm(new NorrarelWebView(url)), register);
+                        View = Form.Controls.OfType<NorrarelWebView>().Single();
+                        // The form's VueMounted polls vueLoaded every second for as long as the process lives (and starts
+                        // the process's one code reader); one test starts it.
+                        typeof(NorrarelWebView).GetField("VueMounted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(View, null);
+                        Form.Show();
+                    }
+                    catch (Exception e)
+                    {
+                        failed = e;
+                    }
+                    shown.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                window.SetApartmentState(ApartmentState.STA);
+                window.Start();
+                shown.Wait();
+                if (failed != null)
+                {
+                    throw new InvalidOperationException("the screen did not start", failed);
+                }
 
                 PageSocket = new WebSocketSharp.WebSocket("ws://127.0.0.1:40998/");
                 PageSocket.OnMessage += (sender, e) =>
@@ -81,8 +103,12 @@ namespace Norrarel.Tests
                 HKSocket.GetHKSocket().OnReceiveData -= Form.ReceiveDataEvent;
                 PageSocket.Close();
                 ScanForOutboundGetOffCore.PassOrder = savedPassOrder;
-                Form.Close();
-                Form.Dispose();
+                Form.Invoke(new Action(() =>
+                {
+                    Form.Close();
+                    Form.Dispose();
+                    Application.ExitThread();
+                }));
                 StationGateway.StopScreenLinks();
                 Device.Stop();
                 station.Dispose();
@@ -265,7 +291,7 @@ namespace Norrarel.Tests
         }
 
         [Fact]
-        public void ThePageLoadStartsTheCodeReaderAndTheDriverOfConfig124()
+        public void ThePageLoadStartsTheCodeReaderAndTheDriverWhoseLinkTheStatusPanelShows()
         {
             // The shipped Config/124.json (the 自研 controller), on a free port; the code reader's feed file.
             var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "124.json");
@@ -276,9 +302,12 @@ namespace Norrarel.Tests
             Environment.SetEnvironmentVariable("VSLB_FEED", feed);
             try
             {
-                // The page's load end: vueLoaded starts the code reader (its library libLogisticsBase64.so must be beside
-                // the program), then raises the load the drivers start on.
-                screen.Form.VueMounted();
+                // The status panel's page function for the drivers' links: the last link state pushed.
+                screen.View.webBrowser.JavascriptObjectRepository.Invoke("obj_DeviceItems_Core", "registerJavaScriptCallback", new JArray("DeviceAddOrUpdateDriver", "onDriver").ToString());
+                Func<bool?> shown = () => { lock (screen.View.webBrowser.PageCalls) return screen.View.webBrowser.PageCalls.Where(c => c.Name == "onDriver").Select(c => (bool?)JArray.Parse(c.Json)[1]).LastOrDefault(); };
+                // The page's load end (on the form's thread): vueLoaded starts the code reader (its library
+                // libLogisticsBase64.so must be beside the program), then raises the load the drivers start on.
+                screen.Form.Invoke(new Action(screen.Form.VueMounted));
                 var controller = new SorterControllerDevice { Log = null };
                 TcpClient link = null;
                 Assert.True(WaitFor(() => { try { link = controller.Connect(port); return true; } catch (SocketException) { return false; } }), "the driver did not start");
@@ -286,7 +315,9 @@ namespace Norrarel.Tests
                 {
                     Assert.True(WaitFor(() => controller.Commands.Count >= 1), "no settings frame");
                     Assert.Equal("settings 0A-0B-53-00-32-32-32-32-32-32-32-32-0D-0A", controller.Commands[0]);
+                    Assert.True(WaitFor(() => shown() == true), "the link is not shown on the status panel");
                 }
+                Assert.True(WaitFor(() => shown() == false), "the lost link is not shown on the status panel");
 
                 string waybillNo = NewWaybill();
                 Page("loadDelegate", "[true]");
