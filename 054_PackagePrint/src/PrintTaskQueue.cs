@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Printing;
 using System.Threading;
 using common;
 
@@ -158,7 +157,7 @@ namespace PackagePrint
             string templgteFilename = null; //使用[运单号].frp来作为临时的模板文件
             if (!string.IsNullOrEmpty(id))
             {
-                templgteFilename = Path.GetDirectoryName(templateName) + @"\" + id + Path.GetExtension(templateName);
+                templgteFilename = Path.Combine(Path.GetDirectoryName(templateName), id + Path.GetExtension(templateName));
             }
             try
             {
@@ -201,7 +200,6 @@ namespace PackagePrint
                 }
                 //设置不显示打印窗口
                 report.PrintSettings.ShowDialog = false;
-                PrintServer ps = new PrintServer();
                 DateTime dtt = DateTime.Now;
                 LogHelper.PrintWriteLog("打印队列模块=》向模板中填充数据成功，开始打印");
                 report.Print();

@@ -20,15 +20,12 @@ namespace Norrarel.Tests
         {
             public readonly GatewayServer Gateway;
             public MainForm Form { get; private set; }
-            private readonly string template = Environment.CurrentDirectory + "\\PrintTemplate\\普通.frx";
             private readonly StationGateway station;
 
             public Screen()
             {
                 station = new StationGateway(httpHelp: true);
                 Gateway = station.Gateway;
-                // The program looks for its template as <working folder>\PrintTemplate\<name>.frx.
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PrintTemplate", "普通.frx"), template, true);
                 // The screen runs on a window thread of its own, pumping its messages as Program's does: the bag list
                 // is filled through Invoke on the first open form, which a test thread would wait on forever.
                 var shown = new ManualResetEventSlim();
@@ -54,7 +51,6 @@ namespace Norrarel.Tests
                 }));
                 StationGateway.StopScreenLinks();
                 station.Dispose();
-                File.Delete(template);
             }
         }
 
@@ -93,58 +89,40 @@ namespace Norrarel.Tests
             return true;
         }
 
-        private static string LogSince(string log, long start)
-        {
-            using (var stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            {
-                stream.Position = start;
-                return new StreamReader(stream).ReadToEnd();
-            }
-        }
-
         private string[] Printed()
         {
             return Directory.Exists(printDir) ? Directory.GetFiles(printDir, "*.txt", SearchOption.AllDirectories) : new string[0];
         }
 
-        /// <summary> Searches the gateway's bag definitions, ticks the first with a count, picks the template. </summary>
-        private PackageViewModel.PackageModel Choose(int count)
+        /// <summary> Searches the gateway's bag definitions, ticks each given one with its count, picks the template. </summary>
+        private void Choose(params int[] counts)
         {
             var vm = form.ViewModel;
             vm.PackageVM.SearchPackage();
             Assert.True(WaitFor(() => vm.PackageVM.PackageModels.Count >= 2), "the bag definitions did not load");
-            var package = vm.PackageVM.PackageModels.First(p => p.ID == "P001");
-            package.IsSelected = true;
-            package.PrePrintTotal = count;
+            for (int i = 0; i < counts.Length; i++)
+            {
+                var package = vm.PackageVM.PackageModels.First(p => p.ID == "P00" + (i + 1));
+                package.IsSelected = true;
+                package.PrePrintTotal = counts[i];
+            }
             vm.PrintCommandVM.InitTemplateData();
             vm.PrintCommandVM.SelectedTemplate = vm.PrintCommandVM.TemplateList.First(t => t.Name == "普通");
-            return package;
         }
 
-        // PrintTaskQueue.PrintByTemplate makes a System.Printing.PrintServer (WPF), which Mono cannot load: there each
-        // label number the gateway gave stops at the first label, as a failed print; where it loads, both are printed.
         [Fact]
-        public void LabelsPrintedForABagDefinitionCarryTheirNumbersAndDestination()
+        public void LabelsPrintedForTwoBagDefinitionsCarryTheirNumbersAndDestinations()
         {
-            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Logs", "Print.log");
-            long logStart = File.Exists(log) ? new FileInfo(log).Length : 0;
-            bool printingLoads = Type.GetType("System.Printing.PrintServer, System.Printing, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null;
-            Choose(2);
+            Choose(2, 1);
             PrintingDialogFormViewModel shown = null;
             form.ViewModel.PrintCommandVM.ShowPrintingInfo = info => shown = info;
             form.ViewModel.PrintCommandVM.Print(10000);
-            Assert.True(WaitFor(() => shown != null && form.ViewModel.PackageVM.PrintResults.Count == 1), "the print did not start: " + message);
-            Assert.Equal(2, shown.PrePrintCount);
-            if (!printingLoads)
-            {
-                Assert.True(WaitFor(() => LogSince(log, logStart).Contains("开始构造模板数据源，包签号：B3100000000") && LogSince(log, logStart).Contains("System.Printing")));
-                Assert.Empty(Printed());
-                return;
-            }
-            Assert.True(WaitFor(() => Printed().Length == 2), "two labels were not printed: " + message);
-            var text = string.Join("\n", Printed().Select(File.ReadAllText));
-            Assert.Contains("B3100000000", text);
-            Assert.Contains("320100 南京网点", text);
+            Assert.True(WaitFor(() => shown != null && Printed().Length == 3), "three labels were not printed: " + message);
+            Assert.Equal(3, shown.PrePrintCount);
+            var labels = Printed().Select(File.ReadAllText).ToList();
+            Assert.Equal(3, labels.Select(t => t.Split('\n').Single(l => l.StartsWith("data.WayBillNo=B3100000"))).Distinct().Count());
+            Assert.Equal(2, labels.Count(t => t.Contains("data.UnpackOrgName=南京网点")));
+            Assert.Equal(1, labels.Count(t => t.Contains("data.UnpackOrgName=杭州转运中心")));
         }
 
         [Fact]

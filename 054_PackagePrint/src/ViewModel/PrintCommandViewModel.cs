@@ -187,7 +187,7 @@ namespace PackagePrint.ViewModel
             LogHelper.PrintWriteLog("开始下载模板");
             // The template path is built from the template display name under the current
             // directory. Only the directory is created here; the .frx file itself is not checked.
-            string printTemplateFile = System.Environment.CurrentDirectory + "\\PrintTemplate\\" + SelectedTemplate.Name + ".frx";
+            string printTemplateFile = Path.Combine(System.Environment.CurrentDirectory, "PrintTemplate", SelectedTemplate.Name + ".frx");
             FileInfo fileInfo = new FileInfo(printTemplateFile);
             if (!fileInfo.Directory.Exists)
             {
