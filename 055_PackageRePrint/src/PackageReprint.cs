@@ -207,7 +207,7 @@ namespace PackageRePrint
 
 
                 //判断此结果是否为航空件
-                string templateName = (codeObject.packageType == "HK" && codeObject.productType == "普通" ? "航空件" : codeObject.productType) + (codeObject.paperSize == Paper_100x70 ? "_100x70" : string.Empty);
+                string templateName = (codeObject.packageType == "HK" && codeObject.productType == "普通" ? "航空" : codeObject.productType) + (codeObject.paperSize == Paper_100x70 ? "_100x70" : string.Empty);
                 var content = PrinterCore.GetTemplateResourceContent(templateName);
                 // A missing template is only logged. new MemoryStream(null) then throws, and the
                 // inner catch returns a failure.

@@ -93,18 +93,25 @@ namespace Norrarel.Tests
             Assert.Equal("404", (string)JArray.Parse(PageCalls("onBag2").Last().Json)[0]["respcode"]);
         }
 
-        // The label templates the reprint loads (081's resources) did not come with the code: the print fails, and a
-        // failed print is reported to the page, neither recorded nor uploaded as reprinted.
+        // A virtual bag (HB, 15 characters) and an ordinary air bag (template 航空), each from 081's resources.
         [Fact]
-        public void AFailedReprintIsReportedAndNotUploaded()
+        public void BothLookedUpBagsAreReprintedAndUploaded()
         {
-            Page("regist_errormessage", "[\"onError\"]");
-            Page("searchPrintData", "[[\"HB3100000000001\"], \"onBag3\"]");
-            Assert.True(WaitFor(() => PageCalls("onBag3").Any()));
-            int uploads = screen.Gateway.UploadsOf("/Norrarel_BusiGateway/newPrint/bagPrintUpload").Count;
-            Page("submitPrintData", "[{\"waybillNo\":\"HB3100000000001\",\"takeApartOrgCode\":\"320100\",\"takeApartOrgName\":\"南京网点\",\"createOrgName\":\"上海转运中心\"}, \"onSubmit\"]");
-            Assert.True(WaitFor(() => PageCalls("onError").Any()), "the failed print was not reported");
-            Assert.Equal(uploads, screen.Gateway.UploadsOf("/Norrarel_BusiGateway/newPrint/bagPrintUpload").Count);
+            string printDir = Path.Combine(Path.GetTempPath(), "rp-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("FASTREPORT_PRINT_DIR", printDir);
+            foreach (var code in new[] { "HB3100000000001", "B320000000001" })
+            {
+                Page("searchPrintData", "[[\"" + code + "\"], \"on" + code + "\"]");
+                Assert.True(WaitFor(() => PageCalls("on" + code).Any()));
+                Page("submitPrintData", new JArray(JArray.Parse(PageCalls("on" + code).Last().Json)[0]["data"], "onSubmit").ToString());
+            }
+            var uploads = screen.Gateway.UploadsOf("/Norrarel_BusiGateway/newPrint/bagPrintUpload").Select(u => GatewayServer.Find(u.Body, "waybillNo"));
+            Assert.Equal(new[] { "HB3100000000001", "B320000000001" }, uploads);
+            var labels = Directory.GetFiles(printDir, "*.txt", SearchOption.AllDirectories).Select(File.ReadAllText).ToList();
+            Environment.SetEnvironmentVariable("FASTREPORT_PRINT_DIR", null);
+            Directory.Delete(printDir, true);
+            Assert.Single(labels, t => t.Contains("data.WayBillNo=HB3100000000001") && t.Contains("data.UnpackOrgName=南京网点"));
+            Assert.Single(labels, t => t.Contains("data.WayBillNo=B320000000001") && t.Contains("data.UnpackOrgName=杭州转运中心"));
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Resources;
 namespace LannoZo.Properties
 {
     /// <summary>
-    /// The assembly's resources: the print templates (FastReport .frx, by name), which did not come with the code.
+    /// The assembly's resources: the print templates (FastReport .frx, by name; Properties/Resources.resx).
     /// </summary>
     internal class Resources
     {
