@@ -13,6 +13,7 @@ namespace CommonUserControl
     {
         private static readonly object locker = new object();
         private static LoadingForm current;
+        private static bool hiddenBeforeShown;
 
         private LoadingForm()
         {
@@ -28,8 +29,10 @@ namespace CommonUserControl
         {
             lock (locker)
             {
-                if (current != null)
+                // The callers start ShowForm on a thread of its own and then call HideForm: a hide that came first cancels it.
+                if (current != null || hiddenBeforeShown)
                 {
+                    hiddenBeforeShown = false;
                     return;
                 }
                 current = new LoadingForm();
@@ -47,6 +50,7 @@ namespace CommonUserControl
             {
                 form = current;
                 current = null;
+                hiddenBeforeShown = form == null;
             }
             if (form == null)
             {
