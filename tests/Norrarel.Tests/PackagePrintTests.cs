@@ -82,7 +82,8 @@ namespace Norrarel.Tests
         private void Choose(params int[] counts)
         {
             var vm = form.ViewModel;
-            vm.PackageVM.SearchPackage();
+            // 搜索 as the user clicks it, on the window's thread.
+            form.Invoke(new Action(((Button)form.Controls.Find("SearchBtn", true).Single()).PerformClick));
             Assert.True(WaitFor(() => vm.PackageVM.PackageModels.Count >= 2), "the bag definitions did not load");
             for (int i = 0; i < counts.Length; i++)
             {
