@@ -58,34 +58,16 @@ namespace Norrarel.Tests
                     program.GetMethod("RegisterCallBacks", BindingFlags.NonPublic | BindingFlags.Static));
                 // The screen runs on a window thread of its own, pumping its messages as Program's does: the drivers
                 // start there (Invoke on the form) and their status timers tick there.
-                var shown = new ManualResetEventSlim();
-                Exception failed = null;
-                var window = new Thread(() =>
+                Form = StationGateway.ShowOnWindowThread(() =>
                 {
-                    try
-                    {
-                        Form = (ScanForOutboundGetOffForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForOutboundGetOffFrm(),
-                            url => new ScanForOutboundGetOffForm(new NorrarelWebView(url)), register);
-                        View = Form.Controls.OfType<NorrarelWebView>().Single();
-                        // The form's VueMounted polls vueLoaded every second for as long as the process lives (and starts
-                        // the process's one code reader); one test starts it.
-                        typeof(NorrarelWebView).GetField("VueMounted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(View, null);
-                        Form.Show();
-                    }
-                    catch (Exception e)
-                    {
-                        failed = e;
-                    }
-                    shown.Set();
-                    Application.Run();
-                }) { IsBackground = true };
-                window.SetApartmentState(ApartmentState.STA);
-                window.Start();
-                shown.Wait();
-                if (failed != null)
-                {
-                    throw new InvalidOperationException("the screen did not start", failed);
-                }
+                    var form = (ScanForOutboundGetOffForm)ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetScanForOutboundGetOffFrm(),
+                        url => new ScanForOutboundGetOffForm(new NorrarelWebView(url)), register);
+                    View = form.Controls.OfType<NorrarelWebView>().Single();
+                    // The form's VueMounted polls vueLoaded every second for as long as the process lives (and starts
+                    // the process's one code reader); one test starts it.
+                    typeof(NorrarelWebView).GetField("VueMounted", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(View, null);
+                    return form;
+                });
 
                 PageSocket = new WebSocketSharp.WebSocket("ws://127.0.0.1:40998/");
                 PageSocket.OnMessage += (sender, e) =>
@@ -103,12 +85,7 @@ namespace Norrarel.Tests
                 HKSocket.GetHKSocket().OnReceiveData -= Form.ReceiveDataEvent;
                 PageSocket.Close();
                 ScanForOutboundGetOffCore.PassOrder = savedPassOrder;
-                Form.Invoke(new Action(() =>
-                {
-                    Form.Close();
-                    Form.Dispose();
-                    Application.ExitThread();
-                }));
+                StationGateway.CloseOnWindowThread(Form);
                 StationGateway.StopScreenLinks();
                 Device.Stop();
                 station.Dispose();

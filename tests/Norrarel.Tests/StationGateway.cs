@@ -86,17 +86,29 @@ namespace Norrarel.Tests
         public static T ShowOnWindowThread<T>(Func<T> start) where T : Form
         {
             T form = null;
+            Exception failed = null;
             var shown = new ManualResetEventSlim();
             var window = new Thread(() =>
             {
-                form = start();
-                form.Show();
+                try
+                {
+                    form = start();
+                    form.Show();
+                }
+                catch (Exception e)
+                {
+                    failed = e;
+                }
                 shown.Set();
                 Application.Run();
             }) { IsBackground = true };
             window.SetApartmentState(ApartmentState.STA);
             window.Start();
             shown.Wait();
+            if (failed != null)
+            {
+                throw new InvalidOperationException("the screen did not start", failed);
+            }
             return form;
         }
 
