@@ -106,11 +106,18 @@ namespace LannoZo
                 hkSocket.OnReceiveData += (EventHandler<ReceiveDataEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ReceiveDataEventArgs>), form, receive);
             }
 
-            // 监控管理配置同步（076 Norrarel.SyncConfig，在程序旁时，一次）：挂上监控网关websocket的消息，同步本机配置
+            // 监控管理配置同步（076 Norrarel.SyncConfig，在程序旁时，一次）：挂上监控网关websocket的消息，同步本机配置；同步失败记日志，界面照常打开
             if (!syncConfigStarted)
             {
                 syncConfigStarted = true;
-                Type.GetType("Norrarel.SyncConfig.MonitorReceiverMessageParse, Norrarel.SyncConfig")?.GetMethod("Init")?.Invoke(null, null);
+                try
+                {
+                    Type.GetType("Norrarel.SyncConfig.MonitorReceiverMessageParse, Norrarel.SyncConfig")?.GetMethod("Init")?.Invoke(null, null);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    LogHelper.Error("监控管理配置同步失败", ex.InnerException);
+                }
             }
 
             // 业务网关与监控网关websocket

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Net;
@@ -38,6 +40,34 @@ namespace Norrarel.Tests
                     form.Dispose();
                     StationGateway.StopScreenLinks();
                 }
+            }
+        }
+    }
+
+    // A failing sync (here: no Config/124.json, a station without a one-to-X sorter) is logged and the screen opens.
+    // A class of its own: 076's Init runs once a process.
+    [Collection("Station state")]
+    public class SyncConfigStartTests
+    {
+        [Fact]
+        public void AScreenOpensWithoutTheSorterSettings()
+        {
+            string settings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "124.json");
+            using (new StationGateway())
+            {
+                File.Move(settings, settings + ".away");
+                Form form;
+                try
+                {
+                    form = ScreenStart.Start(new[] { "zhangsan", "123456" }, WebAddress.GetBaseUrl(), url => new ScanForDisCard.Form_ScanForDisCard(new NorrarelWebView(url)));
+                }
+                finally
+                {
+                    File.Move(settings + ".away", settings);
+                }
+                Assert.NotNull(form);
+                form.Dispose();
+                StationGateway.StopScreenLinks();
             }
         }
     }
