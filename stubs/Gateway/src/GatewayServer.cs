@@ -86,15 +86,15 @@ namespace Gateway
                 {
                     return;
                 }
+                // The listener drops the connection once the body is read (its FlushInput fails on the read stream), so each
+                // answer says Connection: close; a client keeping it for its next request got it closed under it (ReceiveFailure).
+                context.Response.KeepAlive = false;
                 ThreadPool.QueueUserWorkItem(_ => { if (!AcceptSocketOrForm(context)) Answer(context); });
             }
         }
 
         private void Answer(HttpListenerContext context)
         {
-            // The listener drops the connection once the body is read (its FlushInput fails on the read stream), so each
-            // answer says Connection: close; a client keeping it for its next request got it closed under it (ReceiveFailure).
-            context.Response.KeepAlive = false;
             try
             {
                 // The client joins "http://host:port/" and "/path": "//path" is "/path".

@@ -284,7 +284,6 @@ namespace Gateway
             }
             Store(context.Request.Url.AbsolutePath, form);
             var bytes = Encoding.UTF8.GetBytes(Ok(new JObject { { "serverTime", Now() } }).ToString(Formatting.None));
-            context.Response.KeepAlive = false;
             context.Response.ContentType = "application/json;charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
