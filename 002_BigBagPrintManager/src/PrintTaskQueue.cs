@@ -61,12 +61,19 @@ namespace BigBagPrintManager
             {
                 try
                 {
-                    if (taskQueue.Count > 0)
+                    PrintTask task = null;
+                    lock (taskQueue)
+                    {
+                        if (taskQueue.Count > 0)
+                        {
+                            task = taskQueue.Peek();
+                        }
+                    }
+                    if (task != null)
                     {
                         // The task is only peeked, so it stays at the head of the queue until it
                         // has printed and its callback has run. If the callback throws, the catch
                         // below keeps the task queued and it is printed again on the next pass.
-                        var task = taskQueue.Peek();
                         LogHelper.PrintWriteLog("打印队列模块=》从队列拿到一条打印任务：" + Newtonsoft.Json.JsonConvert.SerializeObject(task.Data) + "，开始模板打印");
                         var result = PrintByTemplate(task.Data, task.TemplateName, task.ID, task.Printer);
                         // Only the exact string "OK" counts as success. Any other return value is
@@ -74,7 +81,10 @@ namespace BigBagPrintManager
                         if ("OK".Equals(result))
                         {
                             task.Callback.Invoke(task.SourceData);
-                            taskQueue.Dequeue();
+                            lock (taskQueue)
+                            {
+                                taskQueue.Dequeue();
+                            }
                         }
                         else
                         {
@@ -82,7 +92,10 @@ namespace BigBagPrintManager
                             // The queue is cleared before the callback runs, so the whole
                             // remaining batch is dropped. The callback then gets the error text
                             // instead of SourceData.
-                            taskQueue.Clear();
+                            lock (taskQueue)
+                            {
+                                taskQueue.Clear();
+                            }
                             task.Callback.Invoke(result);
                         }
                     }
@@ -207,8 +220,11 @@ namespace BigBagPrintManager
          */
         public void AddTask(PrintTask task)
         {
-            taskQueue.Enqueue(task);
-            Start();
+            lock (taskQueue)
+            {
+                taskQueue.Enqueue(task);
+                Start();
+            }
         }
 
         /**
