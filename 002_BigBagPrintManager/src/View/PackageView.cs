@@ -184,14 +184,21 @@ namespace BigBagPrintManager.View
                 string path = @"PrintTemplate\LatticeNoPrint.frx";
                 MemoryStream stream = null;
                 // The template on disk is used when present. Otherwise the embedded copy is
-                // written to that path so later prints load it from file. If the PrintTemplate
-                // folder does not exist, WriteAllBytes throws and the label counts as failed.
+                // written to that path so later prints load it from file. If that write fails,
+                // the embedded copy is still used for this label.
                 if (File.Exists(path))
                     report.Load(path);
                 else
                 {
                     stream = new MemoryStream(Resources.LatticeNoPrint);
-                    File.WriteAllBytes(path, Resources.LatticeNoPrint);
+                    try
+                    {
+                        File.WriteAllBytes(path, Resources.LatticeNoPrint);
+                    }
+                    catch (Exception writeEx) when (writeEx is IOException || writeEx is UnauthorizedAccessException)
+                    {
+                        LogHelper.PrintWriteLog($"打印出错：{writeEx}");
+                    }
                     report.Load(stream);
                 }
 
