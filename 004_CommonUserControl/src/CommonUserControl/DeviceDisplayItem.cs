@@ -22,10 +22,10 @@ namespace CommonUserControl
 
         public static string GetMac(HK_DEVICE_INFO item)
         {
-            // Both halves are written as uppercase hex with no zero padding, then cut into pairs
-            // from the left. High 0x1A2B and low 0x3C4D5E6F give "1A:2B:3C:4D:5E:6F". An odd digit
-            // count leaves a one-digit last group.
-            return string.Join(":", SplitByLength(string.Format("{0:X}{1:X}", item.nMacAddrHigh, item.nMacAddrLow).ToArray(), 2).Select(fx => new string(fx)));
+            // Both halves are written as uppercase hex, zero padded to 4 and 8 digits, then cut into pairs
+            // from the left. High 0x1A2B and low 0x3C4D5E6F give "1A:2B:3C:4D:5E:6F". The padding
+            // keeps every group at two digits.
+            return string.Join(":", SplitByLength(string.Format("{0:X4}{1:X8}", item.nMacAddrHigh, item.nMacAddrLow).ToArray(), 2).Select(fx => new string(fx)));
         }
 
         /// <summary>
