@@ -158,11 +158,9 @@ namespace CommonUserControl
             radbtn_batch_print.Checked = true;
             rbtn_ForEachBill.Checked = false;
             // 读取数据库国际大件地址发送方式
-            InteropConfigManager.PrintThreadMode = InteropConfigManager.PrintThreadModeEnum.LAN;
             radbtn_jishi.Checked = InteropConfigManager.PrintThreadMode == InteropConfigManager.PrintThreadModeEnum.LAN;
             radbtn_piliang.Checked = InteropConfigManager.PrintThreadMode == InteropConfigManager.PrintThreadModeEnum.WAN;
             // 读取数据库国际小件地址发送方式
-            InteropConfigManager.PrintThreadModePostWaybillInfo = InteropConfigManager.PrintThreadMode;
             radbtn_waib_jishi.Checked = InteropConfigManager.PrintThreadModePostWaybillInfo == InteropConfigManager.PrintThreadModeEnum.LAN;
             radbtn_waib_piliang.Checked = InteropConfigManager.PrintThreadModePostWaybillInfo == InteropConfigManager.PrintThreadModeEnum.WAN;
 
