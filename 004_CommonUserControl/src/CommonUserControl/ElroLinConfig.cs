@@ -292,14 +292,11 @@ namespace CommonUserControl
                 errorPromot = $"{sourcePath}目录下的未找到AutoSort.HookInterface.dll";
                 return false ;
             }
-            // When sourcePath\Hook has no AutoSorthook.dll, a copy from the root is attempted
-            // first, into destPath\Hook\Hook. The second call, which reads from sourcePath\Hook,
-            // always fails here because that file was just found missing. So this path always ends
-            // with false.
+            // When sourcePath\Hook has no AutoSorthook.dll, it is copied from the root into
+            // destPath\Hook. If the root has none either, this path ends with false.
             if (!File.Exists($"{sourcePath}\\Hook\\AutoSorthook.dll"))
             {
-                CopyDllFile(sourcePath, "AutoSorthook.dll", $"{destPath}\\Hook");
-                if (!CopyDllFile($"{sourcePath}\\Hook", "AutoSorthook.dll", destPath))
+                if (!CopyDllFile(sourcePath, "AutoSorthook.dll", destPath))
                 {
                     errorPromot = $"{sourcePath}目录下的未找到AutoSorthook.dll";
                     return false;
@@ -329,7 +326,7 @@ namespace CommonUserControl
             ///PVer文件拷贝
             CopyMelnonexFile($"{sourcePath}\\Hook\\PVer.txt", $"{destPath}\\Hook\\PVer.txt");
             ///8803.txt文件拷贝
-            CopyMelnonexFile($"{sourcePath}\\8803.txt", $"{destPath}\\8803.txt");
+            File.Copy($"{sourcePath}\\8803.txt", $"{destPath}\\8803.txt", true);
 
             GetPVer($"{destPath}\\Hook");
             // The command template is read from the source folder, not from the copy made above.
@@ -386,7 +383,7 @@ namespace CommonUserControl
             ///PVer文件拷贝
             CopyMelnonexFile($"{sourcePath}\\Hook\\PVer.txt", $"{destPath}\\Hook\\PVer.txt");
             ///8803.txt文件拷贝
-            CopyMelnonexFile($"{sourcePath}\\8803.txt", $"{destPath}\\8803.txt");
+            File.Copy($"{sourcePath}\\8803.txt", $"{destPath}\\8803.txt", true);
 
             // GetPVer reads Hook\PVer.txt, so this throws if neither the source nor the
             // destination Hook folder provided it.
@@ -421,7 +418,7 @@ namespace CommonUserControl
                         {
                             Directory.CreateDirectory(destPath + i.Name);   //目标目录下不存在此文件夹即创建子文件夹
                         }
-                        CopyMelnonexFile(i.FullName, destPath + i.Name);    //递归调用复制子文件夹
+                        CopyMelnonexFile(i.FullName, destPath + i.Name + "\\");    //递归调用复制子文件夹
                     }
                     else
                     {
@@ -447,7 +444,7 @@ namespace CommonUserControl
                                     }
                                     else
                                     {
-                                        File.Copy(i.FullName, destPath + i.Name);      //不存在目标文件夹则进行复制
+                                        File.Copy(i.FullName, destPath + i.Name, true);      //不存在目标文件夹则进行复制
 
                                     }
                                 }
