@@ -37,6 +37,8 @@ namespace CommonUserControl
                 if (!this.sum.Equals(value) && value > 0)
                 {
                     this.sum = value;
+                    if (this.current > value) this.current = value;
+                    if (this.startPage > value) this.startPage = (value - 1) / this.pageContainerSize * this.pageContainerSize + 1;
                     this.ShowPages();
                 }
             }
@@ -60,9 +62,9 @@ namespace CommonUserControl
         {
             try
             {
-                // The rebuild runs through Invoke on the control's thread. This needs a window
-                // handle, and any exception is logged below rather than passed to the caller.
-                this.Invoke(new MethodInvoker(delegate
+                // The rebuild runs on the control's thread, through Invoke when called from another
+                // thread, and any exception is logged below rather than passed to the caller.
+                MethodInvoker rebuild = delegate
                 {
                     PageListView.SuspendLayout();
                     // Unhooked while rebuilding, so that clearing items and creating the current
@@ -95,7 +97,8 @@ namespace CommonUserControl
                     // Re-hooked only after the rebuild, so that only later user clicks count as
                     // page changes.
                     PageListView.ItemSelectionChanged += PageListView_ItemSelectionChanged;
-                }));
+                };
+                if (this.InvokeRequired) this.Invoke(rebuild); else rebuild();
             }
             catch (Exception ex)
             {
@@ -130,9 +133,8 @@ namespace CommonUserControl
         /// <param name="e"></param>
         private void PageListView_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            // Deselecting the current item arrives here with its own number, equal to Current, so
-            // only selecting a different page counts as a change.
-            if (!Convert.ToInt32(e.Item.Text).Equals(this.Current))
+            // Deselections are ignored, so only selecting a different page counts as a change.
+            if (e.IsSelected && !Convert.ToInt32(e.Item.Text).Equals(this.Current))
             {
                 var oldValue = this.Current;
                 this.Current = Convert.ToInt32(e.Item.Text);
@@ -199,6 +201,7 @@ namespace CommonUserControl
                 else
                 {
                     this.Current--;
+                    this.PageListView.Items[this.Current - this.startPage].Selected = true;
                     this.PageListView.Refresh();
                 }
                 if (this.PageChangedEvent != null)//页码发生变化
@@ -230,6 +233,7 @@ namespace CommonUserControl
                 else//当前页码展示在一批中，点击后一页，只切换当前指示页码
                 {
                     this.Current++;
+                    this.PageListView.Items[this.Current - this.startPage].Selected = true;
                     this.PageListView.Refresh();
                 }
                 if (this.PageChangedEvent != null)//页码发生变化
