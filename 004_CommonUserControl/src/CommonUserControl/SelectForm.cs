@@ -266,13 +266,14 @@ namespace CommonUserControl
                 for (int i = startPage; i < endPage; i++)
                 {
                     this.GridView.Rows.Add();
-                    // Fills cells by matching model property names to column names, so only
+                    // Fills cells by matching model property names to column binding names, so only
                     // properties with a same-named column are shown.
                     foreach (var item in Models[i].GetType().GetProperties())
                     {
-                        if (this.GridView.Columns.Contains(item.Name))
+                        var column = this.GridView.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.DataPropertyName == item.Name);
+                        if (column != null)
                         {
-                            this.GridView.Rows[this.GridView.Rows.Count - 1].Cells[item.Name].Value = item.GetValue(Models[i], null);
+                            this.GridView.Rows[this.GridView.Rows.Count - 1].Cells[column.Index].Value = item.GetValue(Models[i], null);
                         }
                     }
                 }
