@@ -10,7 +10,7 @@ namespace ElroLin
     /// 配置 超时信息：单位 秒
     /// </summary>
     [NotifyPropertyChanged]
-    public class EditConfig  //配置文件
+    public partial class EditConfig  //配置文件
     {
         /// <summary>
         /// DwsLineNo is stored and loaded under the key "BaibiPlcType", not its own name, so
