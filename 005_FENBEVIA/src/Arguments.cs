@@ -20,7 +20,9 @@ namespace FENBEVIA
             foreach (string paramterWithSeparator in args)
             {
                 //check for an option setting like /sample:20 
-                string[] parts = _regex.Split(paramterWithSeparator, 3);
+                string[] parts = (_lasParameter != null && !paramterWithSeparator.StartsWith("-") && !paramterWithSeparator.StartsWith("/"))
+                    ? new string[] { paramterWithSeparator }
+                    : _regex.Split(paramterWithSeparator, 3);
                 switch (parts.Length)
                 {
                     //Found a value(for the last option) like /sample 20
