@@ -394,7 +394,7 @@ namespace Basic
             }
             else
             {
-                SendBuff[0] = (byte)(EPClength + Writedatalen + 14);
+                SendBuff[0] = (byte)(EPClength + Writedatalen + 12);
                 SendBuff[1] = ConAddr;
                 SendBuff[2] = 0x03;
                 SendBuff[3] = (byte)(Writedatalen / 2);
@@ -586,7 +586,7 @@ namespace Basic
                                 Array.Copy(_recvbuff, recvBuffLen, _recvpkg, 0, _recvpkg.Length - 2);
                                 if (CheckCRC(_recvpkg, _recvpkg.Length - 2))
                                 {
-                                    Array.Copy(_recvpkg, 0, RecvBuff, RecvLength, _recvpkg.Length - 2);
+                                    Array.Copy(_recvpkg, 0, RecvBuff, recvBuffLen, _recvpkg.Length - 2);
                                     RecvLength += (_recvpkg.Length - 2);
 
                                     if ((RecvBuff[recvBuffLen + 3] == 3) || (RecvBuff[recvBuffLen + 3] == 4) ||
@@ -603,7 +603,7 @@ namespace Basic
                                                 continue;
                                             }
                                             CarNum += 1;
-                                            Array.Copy(RecvBuff, recvBuffLen + 5 + j, EPC, totallen, oneTagInfoNum + j + 1);
+                                            Array.Copy(RecvBuff, recvBuffLen + 5 + j, EPC, totallen, oneTagInfoNum + 1);
                                             totallen += (oneTagInfoNum + 1);
                                             j += oneTagInfoNum + 1;
                                         }
