@@ -221,6 +221,7 @@ namespace FENBEVIA.Protocol
             // Needs Start to have opened the shared connection first.
             MySqlCommand cmd = new MySqlCommand();
             cmd.Connection = _connection;
+            int executed = 0;
 
             foreach (String strsql in SQLStringList)
             {
@@ -229,9 +230,10 @@ namespace FENBEVIA.Protocol
                     try
                     {
                         cmd.CommandText = strsql;
-                        // The returned task is not awaited, so the loop does not wait for each
-                        // statement and the catch only sees errors raised before the task starts.
-                        cmd.ExecuteNonQueryAsync();
+                        // Each statement runs to completion before the next, so the catch sees
+                        // its errors.
+                        cmd.ExecuteNonQuery();
+                        executed++;
                     }
                     catch (Exception ex)
                     {
@@ -240,8 +242,8 @@ namespace FENBEVIA.Protocol
                 }
             }
 
-            // Returns the count of statements given, not of statements that succeeded.
-            return SQLStringList.Count;
+            // Returns the count of statements that succeeded.
+            return executed;
         }
         /// <summary>
         /// 事务执行增删改操作
@@ -258,10 +260,14 @@ namespace FENBEVIA.Protocol
                 {
                     conn.Open();
                     // All statements commit together or roll back together; the paras argument is
-                    // never attached to the command.
+                    // attached to the command.
                     MySqlTransaction trans = conn.BeginTransaction();
                     MySqlCommand cmd = conn.CreateCommand();
                     cmd.Transaction = trans;
+                    if (paras != null)
+                    {
+                        cmd.Parameters.AddRange(paras);
+                    }
                     try
                     {
 
@@ -280,15 +286,15 @@ namespace FENBEVIA.Protocol
                     {
                         try
                         {
-                            // A successful rollback swallows the original error, and the method
-                            // then returns the count reached before the failure.
+                            // After a successful rollback the original error is rethrown.
                             trans.Rollback();
                         }
                         catch (Exception)
                         {
-                            // Only when the rollback itself fails is the original error rethrown.
+                            // When the rollback itself fails the original error is rethrown.
                             throw ex;
                         }
+                        throw;
                     }
                     finally
                     {
@@ -373,9 +379,8 @@ namespace FENBEVIA.Protocol
                 {
                     MySqlCommand cmd = new MySqlCommand(procname, conn);
                     cmd.CommandType = CommandType.StoredProcedure;
-                    // The adapter is built from the procedure name alone and keeps the default
-                    // text command type; the configured cmd is not used for the fill.
-                    MySqlDataAdapter da = new MySqlDataAdapter(procname, conn);
+                    // The adapter uses the configured stored-procedure cmd for the fill.
+                    MySqlDataAdapter da = new MySqlDataAdapter(cmd);
                     da.SelectCommand.Parameters.AddRange(paras);
                     DataTable dt = new DataTable();
                     da.Fill(dt);
@@ -426,11 +431,14 @@ namespace FENBEVIA.Protocol
                 MySqlDataAdapter da = new MySqlDataAdapter(sql, conn);
                 DataTable dt = new DataTable();
                 // Takes SqlParameter from the SQL Server client although the command is MySQL.
-                da.SelectCommand.Parameters.AddRange(paras);
+                foreach (SqlParameter p in paras)
+                {
+                    da.SelectCommand.Parameters.Add(new MySqlParameter(p.ParameterName, p.Value) { Direction = p.Direction });
+                }
                 da.Fill(dt);
                 // totalCount is read back from a parameter named @totalCount when the caller
                 // supplied one.
-                var param = da.SelectCommand.Parameters["@totalCount"];
+                var param = da.SelectCommand.Parameters.Contains("@totalCount") ? da.SelectCommand.Parameters["@totalCount"] : null;
                 if (param!=null)
                 {
                     totalCount = Convert.ToInt32(param.Value);
