@@ -103,9 +103,9 @@ namespace FENBEVIA
 
             if (total == 0)
             {
-                var predefined = condition + " and heapNumber = ?heapNumber";
-                var dql = @"select * from tab_rfidscan_history " + predefined;
-                var historyCount = AddParameters(DalreNo.DB.Context.FromSql(dql), scanType, startTime, packageType, heapNumber, endTime).ExecuteNonQuery();
+                var predefined = condition.Replace(conditionHistory, string.Empty) + " and heapNumber = ?heapNumber";
+                var dql = @"select count(1) from tab_rfidscan_history " + predefined;
+                var historyCount = AddParameters(DalreNo.DB.Context.FromSql(dql), scanType, startTime, packageType, heapNumber, endTime).ToScalar<int>();
                 if (historyCount == dataCount)
                 {
                     var sql = "insert into tab_rfidscan select * from tab_rfidscan_history " + predefined;
