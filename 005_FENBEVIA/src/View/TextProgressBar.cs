@@ -86,6 +86,8 @@ namespace FENBEVIA.View
                     float y = (this.Height - size.Height) / 2;
                     g.DrawString(this.Text, font, brush, x, y);
                     m.Result = IntPtr.Zero;
+                    brush.Dispose();
+                    g.Dispose();
                     // The DC from GetWindowDC is handed back with ReleaseDC for the same window.
                     ReleaseDC(m.HWnd, hdc);
                 }
