@@ -34,6 +34,8 @@ partial class UserControlShowInfo
       }
       else if (Global.ScanType.ScanTypeInOut == ScanTypeInOut.In)
       {
+         lb_hepcount.Visible = !Global.ScanType.Equals(44);
+         cb_heapIist.Visible = !Global.ScanType.Equals(44);
 
          if (!Global.ScanType.Equals(44) && (!String.IsNullOrEmpty(Global.HeapI.u_name)))
          {
