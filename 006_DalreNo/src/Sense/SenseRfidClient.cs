@@ -33,8 +33,9 @@ namespace DalreNo.Sense
                 // the config after this point do not reach an open reader.
                 driver.setReader(new ReaderParam(ip, config.IsPower, config.ReaderPower, config.ClearTime, config.IsLog,
                     config.ReadMode, config.ReadCount, config.ReadTimeMax));
-                // The handler is added on every Connect call, so calling Connect twice on one
-                // instance reports each tag twice.
+                // Any earlier subscription is removed first, so calling Connect twice on one
+                // instance still reports each tag once.
+                driver.OnTagsReported -= new EventHandler<PushEventArgs>(Driver_OnTagsReported);
                 driver.OnTagsReported += new EventHandler<PushEventArgs>(Driver_OnTagsReported);
                 // isOpen keeps only the result of this call; Close never resets it, so IsOpen
                 // stays true after closing.
