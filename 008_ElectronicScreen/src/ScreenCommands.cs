@@ -191,6 +191,16 @@ namespace ElectronicScreen
                 {
                     // 计算文本宽度
                     var textWidth = GetTextWidth(text);
+                    // 剩下的宽度不足一个字符时，换到下一行
+                    if (textWidth > remainWidth && remainWidth < CharWidth && columns.Count > 0)
+                    {
+                        y += rowMargin + CharHeight;
+                        rows.Add(Row.NewRow(columns));
+                        columns = new List<Column>();
+                        remainWidth = width;
+                        x = leftMost;
+                        continue;
+                    }
                     // 把文本变成字节数组，如果文本宽度大于剩下的宽度，则文本按剩下的宽度截断
                     var textBytes = ToBytes(text, textWidth > remainWidth ? remainWidth / CharWidth : 0, out int textIndex);
 
