@@ -423,12 +423,13 @@ namespace MyWebSocket
                 try
                 {
                     // Monitor is re-entrant, so TryEnter on a lock already held by this thread
-                    // always succeeds. It adds a second hold that this method never releases,
-                    // while the surrounding lock releases only its own.
+                    // always succeeds. It adds a second hold, which is released right away,
+                    // so the surrounding lock releases the only remaining one.
                     if (!System.Threading.Monitor.TryEnter(ThreeSegmentCodeQueryJGConnectState_V2Lock))
                     {
                         return;
                     }
+                    System.Threading.Monitor.Exit(ThreeSegmentCodeQueryJGConnectState_V2Lock);
 
                     if (_myTcpSocket == null)
                     {
