@@ -830,7 +830,7 @@ namespace MyWebSocket
                                 // Converts curTime in milliseconds since 1970-01-01 to ticks: ms ×
                                 // 10,000 plus 621,355,968,000,000,000, the tick count of
                                 // 1970-01-01. For example, curTime 0 gives 1970-01-01 00:00:00.
-                                ExpWayBillCheckDAL.UpdateDeviceStatusStatus("0", new DateTime(request.body.curTime * 1000L + 621355968000000000L).ToString("yyyy-MM-dd HH:mm:ss"));
+                                ExpWayBillCheckDAL.UpdateDeviceStatusStatus("0", new DateTime(request.body.curTime * 10000L + 621355968000000000L).ToString("yyyy-MM-dd HH:mm:ss"));
                             }
                         }
                         catch(Exception ex)
