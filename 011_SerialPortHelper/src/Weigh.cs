@@ -113,6 +113,7 @@ namespace SerialPortHelper
                 if (!isStartConsumeThread)
                 {
                     consumeThread = new Thread(ConsumeSerialData);
+                    consumeThread.IsBackground = true;
                     consumeThread.Start();
                     isStartConsumeThread = true;
                 }
@@ -237,10 +238,13 @@ namespace SerialPortHelper
                     // The thread blocks here while a weigh is in progress, and reads only while
                     // the event is set.
                     manualResetEvent.WaitOne();
-                    if (_mySerialPort?.IsOpen == true)
+                    lock (weightLook)
                     {
-                        var tmp = _mySerialPort.ReadExisting();
-                        weightStringBuilder.Append(tmp);
+                        if (_mySerialPort?.IsOpen == true)
+                        {
+                            var tmp = _mySerialPort.ReadExisting();
+                            weightStringBuilder.Append(tmp);
+                        }
                     }
 
                     Thread.Sleep(10);
