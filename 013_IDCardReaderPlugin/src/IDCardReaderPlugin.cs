@@ -432,8 +432,21 @@ namespace IDCardReaderPlugin
                 return Fail("认证失败，code=" + authRet);
             }
 
-            // The images are taken from files in the temp folder after authentication. No content
-            // read is made in this path.
+            int readRet;
+            try { readRet = CVR_Read_Content(1); }
+            catch (Exception ex)
+            {
+                LogError("[DoReadFrontAndBack] CVR_Read_Content 调用异常", ex);
+                return Fail("读卡调用异常: " + ex.Message);
+            }
+            if (readRet != 1)
+            {
+                LogError($"[DoReadFrontAndBack] 读卡失败，code={readRet}", null);
+                return Fail("读卡失败，code=" + readRet);
+            }
+
+            // The images are taken from files in the temp folder after the content read above
+            // has refreshed them.
             string dir = GetIdCardTempDir();
             string frontPath = Path.Combine(dir, "front.jpg");
             string backPath = Path.Combine(dir, "back.jpg");
