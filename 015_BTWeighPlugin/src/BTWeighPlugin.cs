@@ -10,7 +10,7 @@ namespace BTWeighPlugin
     {
         public async Task<object> Execute(dynamic p)
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             string data = (string)p.data;
             func = (Func<object, Task<object>>)p.callback;
             WeighData weighData = JsonConvert.DeserializeObject<WeighData>(data);
