@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Text;
 using Newtonsoft.Json;
 using System.Linq;
+using System.Globalization;
 
 namespace BTWeighPlugin
 {
@@ -60,7 +61,7 @@ namespace BTWeighPlugin
                 numArrs.ForEach(hex => { numStr += ConvertHextoASCII(hex); });
                 decimal weight = 0;
                 // If the text does not parse, the weight stays 0 and no error is raised.
-                decimal.TryParse(numStr, out weight);
+                decimal.TryParse(numStr, NumberStyles.Number, CultureInfo.InvariantCulture, out weight);
                 // NumDot is an implied decimal count. A raw 12345 with NumDot=2 becomes 123.45.
                 if (settings.NumDot > 0) {
                     for (int i = 0; i < settings.NumDot; i++)
