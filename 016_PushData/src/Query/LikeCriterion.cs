@@ -68,12 +68,12 @@ namespace Push.Data.Query
                 if (SqlUtils.IsAvailable(Value2))
                 {
                     string tempString = $"{((this.Value2 is IParameter) ? (Value2 as IParameter).Value : this.Value2)}";
-                    // A "|" in the value turns it into several LIKE tests joined with OR. For
+                    // A "|" in the value turns it into several LIKE tests joined with OR (AND for NOT LIKE). For
                     // example, "a|b" gives col LIKE '%a%' OR col LIKE '%b%' in AnyWhere mode. "|"
                     // is checked before "&", so a value holding both is split only on "|".
                     if (tempString.Contains("|"))
                     {
-                        junction = SqlKeys.Junction.Or;
+                        junction = this.Not == SqlKeys.Not.Not ? SqlKeys.Junction.And : SqlKeys.Junction.Or;
                         criList = ToSqlList(parameters, fmt, vSql1, tempString.SplitBy("|"));
                     }
                     else
