@@ -18,6 +18,7 @@ namespace SerialPortPlugin
         public bool IsOpen => _port != null && _port.IsOpen;
         private readonly StringBuilder _buffer = new StringBuilder();
         private readonly object _lock = new object();
+        private readonly SemaphoreSlim _sendGate = new SemaphoreSlim(1, 1);
 
         public SerialConnection(Models.SerialInitParam p)
         {
@@ -49,17 +50,26 @@ namespace SerialPortPlugin
             if (!IsOpen)
                 throw new Exception("串口未打开");
 
-            // Clearing the input and writing run under the lock, but the read that follows does
-            // not.
-            lock (_lock)
+            // Clearing the input and writing run under the lock; the whole exchange, including
+            // the read that follows, runs one at a time.
+            await _sendGate.WaitAsync();
+            try
             {
-                // Drops stale bytes so that only data arriving after this write counts as the
-                // reply.
-                _port.DiscardInBuffer();
-                Write(param);
-            }
+                lock (_lock)
+                {
+                    // Drops stale bytes so that only data arriving after this write counts as the
+                    // reply.
+                    _port.DiscardInBuffer();
+                    _buffer.Clear();
+                    Write(param);
+                }
 
-            return await ReadAsync(param.EndSym, param.WaitMs, param.Encoding);
+                return await ReadAsync(param.EndSym, param.WaitMs, param.Encoding);
+            }
+            finally
+            {
+                _sendGate.Release();
+            }
         }
 
         private void Write(Models.SerialExecParam param)
