@@ -244,11 +244,13 @@ using Newtonsoft.Json;
             // INVALID_HANDLE_VALUE backs the mapping with the paging file instead of a disk file.
             // If a mapping with this name already exists in any process, its handle is returned
             // and the size argument does not resize it.
+            IntPtr oldHandle = m_a_hSharedMemoryFile;
             m_a_hSharedMemoryFile = ShareMem.CreateFileMapping(ShareMem.INVALID_HANDLE_VALUE,
                 System.IntPtr.Zero, ShareMem.PAGE_READWRITE, 0, (uint)lngSize, strName);
             if (m_a_hSharedMemoryFile == System.IntPtr.Zero)
             {
                 //无法创建共享文件对象
+                if (oldHandle != System.IntPtr.Zero) ShareMem.CloseHandle(oldHandle);
                 m_a_bAlreadyExist = false;
                 m_a_bInit = false;
                 return 2;
@@ -263,6 +265,7 @@ using Newtonsoft.Json;
             {
                 m_a_bAlreadyExist = false;
             }
+            if (oldHandle != System.IntPtr.Zero) ShareMem.CloseHandle(oldHandle);
 
             // The view always starts at offset 0 and covers lngSize bytes. If the existing mapping
             // is smaller than lngSize, this call fails and the method returns 3.
@@ -277,6 +280,7 @@ using Newtonsoft.Json;
                 // The mapping handle is closed only on this failure path. On success it stays open
                 // in m_a_hSharedMemoryFile.
                 ShareMem.CloseHandle(m_a_hSharedMemoryFile);
+                m_a_hSharedMemoryFile = System.IntPtr.Zero;
                 return 3; //无法创建共享文件对象
             }
             m_a_bInit = true;
@@ -291,11 +295,13 @@ using Newtonsoft.Json;
 
             if (strName.Length < 1)
                 return 1; //非法输入参数
+            IntPtr oldHandle = m_b_hSharedMemoryFile;
             m_b_hSharedMemoryFile = ShareMem.CreateFileMapping(ShareMem.INVALID_HANDLE_VALUE,
                 System.IntPtr.Zero, ShareMem.PAGE_READWRITE, 0, (uint)lngSize, strName);
             if (m_b_hSharedMemoryFile == System.IntPtr.Zero)
             {
                 //无法创建共享文件对象
+                if (oldHandle != System.IntPtr.Zero) ShareMem.CloseHandle(oldHandle);
                 m_b_bAlreadyExist = false;
                 m_b_bInit = false;
                 return 2;
@@ -307,6 +313,7 @@ using Newtonsoft.Json;
             {
                 m_b_bAlreadyExist = false;
             }
+            if (oldHandle != System.IntPtr.Zero) ShareMem.CloseHandle(oldHandle);
 
             m_b_pwData = ShareMem.MapViewOfFile(m_b_hSharedMemoryFile,
                  ShareMem.FILE_MAP_WRITE,
@@ -319,6 +326,7 @@ using Newtonsoft.Json;
                 // The mapping handle is closed only on this failure path. On success it stays open
                 // in m_b_hSharedMemoryFile.
                 ShareMem.CloseHandle(m_b_hSharedMemoryFile);
+                m_b_hSharedMemoryFile = System.IntPtr.Zero;
                 return 3; //无法创建共享文件对象
             }
             m_b_bInit = true;
@@ -330,10 +338,14 @@ using Newtonsoft.Json;
         /// </summary>
         public void Close()
         {
-            // Only the views are unmapped here. Each read and write method already unmaps its own
-            // view in finally.
+            // The views are unmapped and the mapping handles closed here. Each read and write
+            // method already unmaps its own view in finally.
             ShareMem.UnmapViewOfFile(m_a_pwData);
             ShareMem.UnmapViewOfFile(m_b_pwData);
+            ShareMem.CloseHandle(m_a_hSharedMemoryFile);
+            m_a_hSharedMemoryFile = IntPtr.Zero;
+            ShareMem.CloseHandle(m_b_hSharedMemoryFile);
+            m_b_hSharedMemoryFile = IntPtr.Zero;
         }
 
         /// <summary>
@@ -356,6 +368,7 @@ using Newtonsoft.Json;
                                                                 0,
                                                                 0,
                                                                 (uint)lngSize);
+                ShareMem.CloseHandle(vReadHandle);
                 if (m_a_pwData != System.IntPtr.Zero)
                 {
                     // bInitialOwner only grants ownership when this call creates the mutex. If
@@ -442,6 +455,7 @@ using Newtonsoft.Json;
                                                                 0,
                                                                 (uint)lngSize);
 
+                ShareMem.CloseHandle(vReadHandle);
                 if (m_b_pwData != System.IntPtr.Zero)
                 {
                     // The same ownership rule applies as for "StuSharedMemoryA": ownership comes
@@ -510,9 +524,9 @@ using Newtonsoft.Json;
                 ms.Time=msg.Time;
                 ms.isHaveVol = msg.isHaveVol;
 
-                // The return code of InitA is ignored. If mapping fails, m_a_pwData is zero and
-                // the copy below throws, which is reported as 0.
-                InitA(SharedMemoryNameA, lngSize);
+                // If InitA fails, nothing is written and the method returns 0.
+                if (InitA(SharedMemoryNameA, lngSize) != 0)
+                    return 0;
 
                 semp = ShareMem.CreateMutex(System.IntPtr.Zero, true, "StuSharedMemoryA");
                 int err = ShareMem.GetLastError();
@@ -571,9 +585,9 @@ using Newtonsoft.Json;
                 ms.ewbNo = msg.ewbNo;
                 ms.isStop = msg.isStop;
                 ms.Time = msg.Time;
-                // The return code of InitB is ignored. A failed mapping surfaces as an exception,
-                // and the method returns 0.
-                InitB(SharedMemoryNameB, lngSize);
+                // If InitB fails, nothing is written and the method returns 0.
+                if (InitB(SharedMemoryNameB, lngSize) != 0)
+                    return 0;
 
                 semp = ShareMem.CreateMutex(System.IntPtr.Zero, true, "StuSharedMemoryB");
                 int err = ShareMem.GetLastError();
