@@ -332,8 +332,8 @@ namespace NORRAREL.Automation.DAL
             {
                 // Otherwise the stored count is read and incremented once. For example, a stored 3
                 // becomes 4, and after the tenth failed attempt the row stops being retried. The
-                // lookup is by WaybillNo, while the update below is by Id.
-                retryCount = SQLiteHelper.SearchResult(string.Format("select retryCount from t_exp_waybill_check_{0} where WaybillNo = '{1}'", ExpWayBillCheckTabelIndex(dataUpload.WaybillNo), SqlEscape(dataUpload.WaybillNo)));
+                // lookup and the update below are both by Id.
+                retryCount = SQLiteHelper.SearchResult(string.Format("select retryCount from t_exp_waybill_check_{0} where Id = '{1}'", ExpWayBillCheckTabelIndex(dataUpload.WaybillNo), SqlEscape(dataUpload.Id)));
             }
 
             string sql = string.Format("update t_exp_waybill_check_{0} set Status=@Status,Response=@Response,ExecuteSubject=@ExecuteSubject,ModifyTime=@ModifyTime, EXTEND1=@EXTEND1, retryCount=@retryCount where Id = @Id", ExpWayBillCheckTabelIndex(dataUpload.WaybillNo));
