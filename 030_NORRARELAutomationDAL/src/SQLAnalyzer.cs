@@ -26,6 +26,10 @@ namespace NORRAREL.Automation.DAL
         /// 数据库连接
         /// </summary>
         private static SQLiteConnection connection = null;
+        /// <summary>
+        /// 连接访问锁
+        /// </summary>
+        private static readonly object connectionLock = new object();
 
         /// <summary>
         /// 初始化数据库
@@ -171,8 +175,9 @@ namespace NORRAREL.Automation.DAL
         /// <param name="parameters">参数可不填</param>
         private static void ExecuteNoQuery(string sql, SQLiteParameter[] parameters = null)
         {
-            // Both helpers use the one static connection for every thread, and nothing in this
-            // class serialises access.
+            // Both helpers use the one static connection for every thread, and access to it is
+            // serialised by connectionLock.
+            lock (connectionLock)
             using (SQLiteCommand command = new SQLiteCommand(sql, connection))
             {
                 if (parameters != null && parameters.Length > 0)
@@ -190,6 +195,7 @@ namespace NORRAREL.Automation.DAL
         /// <returns>返回指定objcect</returns>
         private static object ExecuteScalar(string sql, SQLiteParameter[] parameters = null)
         {
+            lock (connectionLock)
             using (SQLiteCommand command = new SQLiteCommand(sql, connection))
             {
                 if (parameters != null && parameters.Length > 0)
