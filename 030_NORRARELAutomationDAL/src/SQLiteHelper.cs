@@ -155,8 +155,8 @@ namespace NORRAREL.Automation.DAL
             string dirPath = System.IO.Path.GetDirectoryName(dbFilePath);
             string fileName = System.IO.Path.GetFileName(dbFilePath);
             //检查旧数据库备份文件个数
-            string[] oldDbFileArray = System.IO.Directory.GetFiles(dirPath, fileName + "_*").OrderByDescending(s => s).ToArray();
-            // Backups are sorted by name in descending order. With 5 backups and keepCount 2,
+            string[] oldDbFileArray = System.IO.Directory.GetFiles(dirPath, fileName + "_*").OrderBy(s => s).ToArray();
+            // Backups are sorted by name in ascending order, oldest first. With 5 backups and keepCount 2,
             // removeCount is 3, and the first three names in that order are deleted.
             int keepCount = 2;
             int removeCount = oldDbFileArray.Length - keepCount;
@@ -288,11 +288,13 @@ namespace NORRAREL.Automation.DAL
         /// <returns></returns>
         public static int ExecuteNonQuery(string sql, SQLiteParameter[] sqlParams = null, int? timeOut = null)
         {
+            bool entered = false;
             try
             {
                 // Writes wait here for the gate. A timeout returns 0, the same value as "no rows
                 // affected".
-                if (!LockCheck(sql))
+                entered = LockCheck(sql);
+                if (!entered)
                 {
                     LogHelper.WriteLog($"无法执行sql语句：{sql},sql_params:{ParseSqlParams(sqlParams)}", "");
                     return 0;
@@ -331,9 +333,17 @@ namespace NORRAREL.Automation.DAL
             }
             finally
             {
-                // The gate is cleared on every exit path, including the early return after a
-                // timeout, which frees any writers waiting in LockCheck.
-                insertCheck.Clear();
+                // Only a call that passed LockCheck releases the keys it added, so a timeout or a
+                // finished non-write leaves a running writer's gate in place.
+                if (entered)
+                {
+                    bool removed;
+                    if (IsWriteSql(sql))
+                    {
+                        insertCheck.TryRemove("insert", out removed);
+                    }
+                    insertCheck.TryRemove("112", out removed);
+                }
 
             }
         }
@@ -408,7 +418,7 @@ namespace NORRAREL.Automation.DAL
                         else
                         {
                             SQLiteDataReader reader = command.ExecuteReader();
-                            if (reader.Depth == 0)
+                            if (!reader.Read())
                             {
                                 result = 0;
                             }
@@ -597,14 +607,14 @@ namespace NORRAREL.Automation.DAL
         {
             // This is a substring test. Any statement containing these words anywhere, including
             // in names or literals, is treated as a write and must wait.
-            if (sql.IndexOf("insert", StringComparison.OrdinalIgnoreCase) >= 0 || sql.IndexOf("delete", StringComparison.OrdinalIgnoreCase) >= 0 || sql.IndexOf("update", StringComparison.OrdinalIgnoreCase) >= 0)
+            if (IsWriteSql(sql))
             {
                 // 60000 ms in 30 ms steps is about 2000 sleeps before the write gives up.
                 const int TOTAL_WAIT_TIME = 60000;// 最长等待时间
                 const int KONG_SECONDS = 30;// "基本"空闲，如果这个可以执行，说明其他线程已经执行完数据库插入操作。
                 int waitTime = 0;
                 bool isTip = false;
-                while (insertCheck.Count > 0)
+                while (!TryEnterGate())
                 {
                     Thread.Sleep(KONG_SECONDS);
                     waitTime += KONG_SECONDS;
@@ -615,14 +625,27 @@ namespace NORRAREL.Automation.DAL
                         return false;
                     }
                 }
-                // Marks a write in progress so that other writers spin above until the finally
-                // block in ExecuteNonQuery clears it.
+                // The write is already marked in progress by TryEnterGate, so other writers spin
+                // above until the finally block in ExecuteNonQuery removes it.
                 insertCheck.TryAdd("insert", true);
             }
             // Non-writes also add a key, so while any ExecuteNonQuery is running, a write entering
             // LockCheck waits. Only ExecuteNonQuery calls this.
             insertCheck.TryAdd("112", true);
             return true;
+        }
+
+        private static bool IsWriteSql(string sql)
+        {
+            return sql.IndexOf("insert", StringComparison.OrdinalIgnoreCase) >= 0 || sql.IndexOf("delete", StringComparison.OrdinalIgnoreCase) >= 0 || sql.IndexOf("update", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        private static bool TryEnterGate()
+        {
+            lock (insertCheck)
+            {
+                return insertCheck.Count == 0 && insertCheck.TryAdd("insert", true);
+            }
         }
     }
 }
