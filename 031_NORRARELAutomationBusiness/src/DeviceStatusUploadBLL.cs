@@ -63,11 +63,11 @@ namespace NORRAREL.Automation.Business
                             //设备状态信息数据上传
                             if (MyWebSocketClass.MonitorDeviceDataUpload(model))
                             {
-                                // curTime is taken as Unix milliseconds: multiplying by 1000 gives
+                                // curTime is taken as Unix milliseconds: multiplying by 10000 gives
                                 // .NET ticks, and 621355968000000000 is the tick count of
                                 // 1970-01-01. For example, 0 gives 1970-01-01 00:00:00. The result
                                 // is formatted as UTC, not local time.
-                                ExpWayBillCheckDAL.UpdateDeviceStatusStatus("0", new DateTime(model.body.curTime*1000+621355968000000000).ToString("yyyy-MM-dd HH:mm:ss"));
+                                ExpWayBillCheckDAL.UpdateDeviceStatusStatus("0", new DateTime(model.body.curTime*10000+621355968000000000).ToString("yyyy-MM-dd HH:mm:ss"));
                             }
                             else
                             {
@@ -82,9 +82,8 @@ namespace NORRAREL.Automation.Business
                             LogHelper.WriteLog(ex.ToString());
 
 
-                            // Rethrowing ends the upload task, and the outer try around StartNew
-                            // does not catch it, so uploads stop after the first exception.
-                            throw;
+                            // The exception is logged and the loop goes on with the next status.
+                            Thread.Sleep(500);
                         }
                     }
                 });
@@ -105,7 +104,7 @@ namespace NORRAREL.Automation.Business
                 ExpWayBillCheckDAL.InsertDeviceStatusData(new NORRAREL.Automation.Model.DBModel.ExpDeviceStatusModel() 
                                                                         { 
                                                                         Id=Guid.NewGuid().ToString(),                                                                         
-                                                                        SaveTime=new DateTime(request.body.curTime * 1000+621355968000000000).ToString("yyyy-MM-dd HH:mm:ss"),
+                                                                        SaveTime=new DateTime(request.body.curTime * 10000+621355968000000000).ToString("yyyy-MM-dd HH:mm:ss"),
                                                                         Status=1,
                                                                         Request=DataConvertHelper.SerializeObject(request),
                                                                         Response="",
