@@ -88,12 +88,12 @@ namespace NORRAREL.Automation.Business
                             }
 
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            // A rethrow here ends the task and stops all further uploads; the
+                            // Errors here are logged and the loop goes on to the next entry; the
                             // outer catch only sees errors from starting the task, not from inside
                             // it.
-                            throw;
+                            LogHelper.WriteLog("异常信息上传失败，" + ex.Message, "");
                         }
                     }
                 });
