@@ -55,12 +55,11 @@ namespace NORRAREL.Automation.Business
                             }
 
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
                             
-                            // The rethrow ends the task, and the outer catch does not see task
-                            // exceptions, so no further items are uploaded after the first error.
-                            throw;
+                            // The error is logged and the loop continues with the next item.
+                            LogHelper.WriteLog("异常效率时长上传异常，" + ex.Message);
                         }
                     }
                 });
