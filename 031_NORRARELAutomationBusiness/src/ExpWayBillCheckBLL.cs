@@ -278,7 +278,9 @@ namespace NORRAREL.Automation.Business
                 // Reads the container number before the switch because NewCommonUnLoading may
                 // rewrite containerNo inside the same JObject, cutting it at '#'. This copy keeps
                 // the original value for extend5 on double-car-code unloading.
-                containerNo = ((JObject)dataUploadQueueEntity.Request)["body"]["opRecord"]["containerNo"].ToString();
+                JObject containerRequest = dataUploadQueueEntity.Request as JObject
+                    ?? (dataUploadQueueEntity.Request is string requestText ? JObject.Parse(requestText) : null);
+                containerNo = containerRequest?["body"]?["opRecord"]?["containerNo"]?.ToString() ?? "";
             }
 
             ExpWayBillCheckCallBackEntity model = new ExpWayBillCheckCallBackEntity();
@@ -957,12 +959,12 @@ namespace NORRAREL.Automation.Business
                 {
                     // "-999" leaves extend1 empty so that no error class is shown. DataUpload then
                     // stores the record locally instead of counting it.
-                    if (result.respcode == "101")
+                    if (result?.respcode == "101")
                     {//双接口协议请求
                         model.extend1 = "2";
 
                     }
-                    else if ((result.respcode + string.Empty).StartsWith("-"))
+                    else if ((result?.respcode + string.Empty).StartsWith("-"))
                     {
                         //-999双接口协议请求,除外
                         if (result.respcode != "-999")
@@ -995,11 +997,11 @@ namespace NORRAREL.Automation.Business
                     model.IsSuccess = true;
                 }
 
-                model.Code = result?.respcode;
+                model.Code = result?.respcode ?? "-999";
                 var jsonStr = result?.data?.ToString();
                 Return_Common responseData = new Return_Common();
                 responseData.respcode = result?.respcode;
-                responseData.respMessage = result.respMessage;
+                responseData.respMessage = result?.respMessage;
                 responseData.data = new Return_Common_Data();
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 // An empty or missing data field gives a null data object, so serverTime refresh
@@ -1086,7 +1088,7 @@ namespace NORRAREL.Automation.Business
                             }
                         }
                         // 若是COMFIRM则再操作一次
-                        if (result.data["feedback"].ToString() == "COMFIRM")
+                        if (result.data?["feedback"]?.ToString() == "COMFIRM")
                         {
                             jsonRecord["body"]["isFirstTransfer"] = "2";
                             new HttpFacade().NewGetOn(jsonRecord);
@@ -1095,13 +1097,13 @@ namespace NORRAREL.Automation.Business
                 }
 
                 model.Code = result?.respcode;
-                var jsonStr = result?.data.ToString();
+                var jsonStr = result?.data?.ToString();
                 Return_Common responseData = new Return_Common();
                 responseData.respcode = result?.respcode;
                 responseData.respMessage = result.respMessage;
                 responseData.data = new Return_Common_Data();
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                responseData.data = serializer.Deserialize<Return_Common_Data>(jsonStr);
+                responseData.data = string.IsNullOrEmpty(jsonStr) ? null : serializer.Deserialize<Return_Common_Data>(jsonStr);
                 model.Response = responseData;
                 model.resMessage = result?.respMessage;
                 model.WaybillNo = ((JObject)((JObject)jsonRecord["body"])["opRecord"])["waybillNo"].ToString();
