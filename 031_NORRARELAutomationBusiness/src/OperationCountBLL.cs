@@ -11,8 +11,7 @@ namespace NORRAREL.Automation.Business
     {
         public static QueueHelp<BaseOperationCountEntity> QueueOperation = new QueueHelp<BaseOperationCountEntity>();
         /// <summary>
-        /// When ExecuteSubject is 1 and the monitor is connected, the entity is queued twice, so it
-        /// is uploaded twice.
+        /// When ExecuteSubject is 1 the entity is queued once and nothing else is done with it.
         /// </summary>
         public static void EnqueueFacade(BaseOperationCountEntity baseOperationCountEntity)
         {
@@ -20,6 +19,7 @@ namespace NORRAREL.Automation.Business
             if (ExecuteSubject.Equals(1))
             {
                 QueueOperation.Enqueue(baseOperationCountEntity);
+                return;
             }
 
             // With no monitor connection the entity is written to the local table in status
@@ -135,9 +135,9 @@ namespace NORRAREL.Automation.Business
                         {
 
                             LogHelper.WriteLog(ex.ToString(),"");
-                            // The exception is logged, then rethrown, which ends the task; no
-                            // further entries are uploaded until the facade is started again.
-                            throw;
+                            // The exception is logged and the loop goes on with the next
+                            // queued entry.
+                            continue;
                         }
 
 
