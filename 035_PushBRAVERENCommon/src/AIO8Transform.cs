@@ -658,7 +658,8 @@ namespace Push.BRAVEREN.Common
     public interface IApiHistoryManager<TInfo> where TInfo : RecordInfo, ISupportHistory
     {
         /// <summary>
-        /// History actions are all declared GET with View, including Lock, UnLock and Delete.
+        /// History actions are all declared GET. Reads need View, Lock and UnLock need Locked, and
+        /// Delete needs Delete.
         /// </summary>
         [ApiGet]
         [Function(Fn.View)]
@@ -682,15 +683,15 @@ namespace Push.BRAVEREN.Common
         /// Snapshots are addressed by int id, not by record key.
         /// </summary>
         [ApiGet]
-        [Function(Fn.View)]
+        [Function(Fn.Locked)]
         void Lock(int historyId, PLockedInfo pInfo);
 
         [ApiGet]
-        [Function(Fn.View)]
+        [Function(Fn.Locked)]
         void UnLock(int historyId);
 
         [ApiGet]
-        [Function(Fn.View)]
+        [Function(Fn.Delete)]
         void Delete(int historyId);
     }
 
