@@ -31,7 +31,7 @@ namespace Push.BRAVEREN.Common
 
         public string GetTextByValue(object value)
         {
-            return GetFieldValue<string>(value, this.TextColumn);
+            return GetFieldValue<object>(value, this.TextColumn)?.ToString();
         }
 
         public T GetFieldValue<T>(object value, string field)
