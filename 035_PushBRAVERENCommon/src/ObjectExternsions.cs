@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace Push.BRAVEREN.Common
 {
@@ -18,11 +19,27 @@ namespace Push.BRAVEREN.Common
         /// <returns></returns>
         public static T DeepCopy<T>(this T obj)
         {
+            return DeepCopy(obj, new Dictionary<object, object>(new ReferenceComparer()));
+        }
+
+        private sealed class ReferenceComparer : IEqualityComparer<object>
+        {
+            public new bool Equals(object x, object y) { return ReferenceEquals(x, y); }
+            public int GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
+        }
+
+        private static T DeepCopy<T>(T obj, Dictionary<object, object> copies)
+        {
             // Null, strings and value types are returned as they are; strings cannot change, and
             // value types are copied when passed.
             if (obj == null || obj is string || obj.GetType().IsValueType)
             {
                 return obj;
+            }
+            object existing;
+            if (copies.TryGetValue(obj, out existing))
+            {
+                return (T)existing;
             }
             // 类型
             Type objType = obj.GetType();
@@ -37,19 +54,21 @@ namespace Push.BRAVEREN.Common
                 {
                     // 复制
                     Array newArray = objArray.Clone() as Array;
+                    copies[obj] = newArray;
                     // 遍历
                     for (int i = 0; i < objArray.Length; i++)
                     {
-                        newArray.SetValue(value: objArray.GetValue(index: i).DeepCopy(), index: i);
+                        newArray.SetValue(value: DeepCopy(objArray.GetValue(index: i), copies), index: i);
                     }
                     return (T)(object)newArray;
                 }
                 // 不是objArray类型,创建实例
                 IList newList = Activator.CreateInstance(type: objType) as IList;
+                copies[obj] = newList;
                 for (int i = 0; i < objList.Count; i++)
                 {
                     // 递归
-                    newList.Add(value: objList[index: i].DeepCopy());
+                    newList.Add(value: DeepCopy(objList[index: i], copies));
                 }
                 return (T)(object)newList;
             }
@@ -57,6 +76,7 @@ namespace Push.BRAVEREN.Common
             // 其它类型
             // 创建实例
             object objCopy = Activator.CreateInstance(type: objType);
+            copies[obj] = objCopy;
                 // 反射属性
             objType.GetProperties(bindingAttr: BindingFlags.Public | BindingFlags.Instance).ForEach((prop) =>
                        {
@@ -66,7 +86,7 @@ namespace Push.BRAVEREN.Common
                            if (prop.CanWrite && prop.CanRead && prop.GetIndexParameters().Length == 0)
                            {
                                // 赋值
-                               prop.SetValue(obj: objCopy, value: prop.GetValue(obj: obj).DeepCopy());
+                               prop.SetValue(obj: objCopy, value: DeepCopy(prop.GetValue(obj: obj), copies));
                            }
                        });
             return (T)objCopy;
