@@ -10,7 +10,7 @@ namespace Push.BRAVEREN.Common
         /// out apart from BuildParameters, and neither is generated from the other, so check both
         /// when adding a value.
         /// </summary>
-        public static string[] Parameters => new string[] { "@Sys_SessionID", "@Sys_UserSign", "@Sys_UserName", "@Sys_IsSuperUser", "@Sys_IsLimitUser", "@Sys_DepID", "@Sys_DepName", "@Sys_EmpID", "@Sys_EmpName", "@Sys_RoleID", "@Sys_RoleName", "@Sys_OrgID", "@Sys_OrgName", "@Sys_CrdID", "@Sys_CrdName" };
+        public static string[] Parameters => new string[] { "@Sys_SessionID", "@Sys_UserSign", "@Sys_UserName", "@Sys_IsSuperUser", "@Sys_UserType", "@Sys_DepID", "@Sys_DepName", "@Sys_EmpID", "@Sys_EmpName", "@Sys_RoleID", "@Sys_RoleName", "@Sys_OrgID", "@Sys_OrgName", "@Sys_CrdID", "@Sys_CrdName" };
 
         /// <summary>
         /// Every value goes out as VType.String, including IsSuperUser. A null property becomes a
