@@ -26,7 +26,7 @@ namespace PrintPlugin
 
         public async Task<object> Execute(dynamic p)
         {
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             string data = (string)p.data;
             func = p.callback;
             var ptdata = JsonConvert.DeserializeObject<PrintData>(data);
