@@ -23,17 +23,16 @@ namespace PrintPlugin
             this.data = data;
             Designer.Report = report;
             Designer.RefreshLayout();
-            // This turns off the designer's own save prompt so that only the prompt in WndProc
-            // asks on close.
-            Designer.AskSave = false;
+            // When a save callback is set, this turns off the designer's own save prompt so that
+            // only the prompt in WndProc asks on close.
+            Designer.AskSave = string.IsNullOrWhiteSpace(data.SaveCallback);
             ShowInTaskbar = Config.DesignerSettings.ShowInTaskbar;
             MaximizeBox = true;
             if (!string.IsNullOrWhiteSpace(data.SaveCallback))
             {
                 Designer.cmdSave.CustomAction += (sender, e) =>
                 {
-                    SaveFrxVal();
-                    MessageBox.Show("已保存", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                    SaveFrxVal(() => MessageBox.Show("已保存", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk));
                 };
             }
         }
@@ -50,12 +49,13 @@ namespace PrintPlugin
             if (m.Msg == WM_SYSCOMMAND && (int)m.WParam == SC_CLOSE)
             {
                 //修改过数据则提示保存
-                if (Designer.cmdSave.Enabled == true)
+                if (Designer.cmdSave.Enabled == true && !string.IsNullOrWhiteSpace(data?.SaveCallback))
                 {
                     var res = MessageBox.Show("保存数据并退出[Yes]" + Environment.NewLine + "不保存数据并退出[No]" + Environment.NewLine + "取消[Cancel]", "数据已变更", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                     if (res == DialogResult.Yes)
                     {
-                        SaveFrxVal();
+                        SaveFrxVal(() => Close());
+                        return;
                     }
                     else if (res == DialogResult.Cancel) { return; }
                 }
@@ -63,12 +63,21 @@ namespace PrintPlugin
             }
             else base.WndProc(ref m);
         }
-        private void SaveFrxVal()
+        private async void SaveFrxVal(Action onSaved)
         {
             var json_str = report.SaveToStringBase64();
-            // This builds script text of the form window['callback']('base64'), which calls the
-            // page function named by SaveCallback with the saved report.
-            func.Invoke("window['" + EscapeJsString(data.SaveCallback) + "']('" + EscapeJsString(json_str) + "')");
+            try
+            {
+                // This builds script text of the form window['callback']('base64'), which calls the
+                // page function named by SaveCallback with the saved report.
+                await func.Invoke("window['" + EscapeJsString(data.SaveCallback) + "']('" + EscapeJsString(json_str) + "')");
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("保存失败", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            onSaved();
         }
         private static string EscapeJsString(string value)
         {
