@@ -235,6 +235,8 @@ namespace Push.Export
                 string fileName = $"{bulkCopy.TableName}-{Guid.NewGuid()}.csv";
                 string fullName = Path.Combine(exportTempPath, fileName);
                 string csvData = DataToCsv(bulkCopy.DataTable);
+                try
+                {
                 File.WriteAllText(fullName, csvData);
 
                 // 将csv文件数据导入到数据库表中
@@ -259,6 +261,11 @@ namespace Push.Export
                     myBulk.Columns.Add(col.ColumnName);
                 }
                 myBulk.Load();
+                }
+                finally
+                {
+                    File.Delete(fullName);
+                }
             }
         }
 
