@@ -81,13 +81,13 @@ namespace BizEntity
         public string Json { get; set; }
 
         /// <summary>
-        /// Throws NullReferenceException when data is null, so an error reply that has no data
-        /// segment cannot be logged this way.
+        /// Prints an empty data segment when data is null, so an error reply that has no data
+        /// segment can still be logged this way.
         /// </summary>
         public override string ToString()
         {
             return string.Format("respcode:{0},respMessage:{1},data:{2}",
-                respcode, respMessage, data.ToString());
+                respcode, respMessage, data);
         }
     }
 
@@ -112,12 +112,12 @@ namespace BizEntity
         public Return_Common_OpRecord_Data opRecord;
 
         /// <summary>
-        /// Also throws when opRecord is null.
+        /// Prints an empty order record when opRecord is null.
         /// </summary>
         public override string ToString()
         {
             return string.Format("serverTime:{0},opRecord:{1}",
-                 serverTime, opRecord.ToString());
+                 serverTime, opRecord);
         }
     }
     /// <summary>
