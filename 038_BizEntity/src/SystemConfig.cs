@@ -75,6 +75,7 @@ namespace BizEntity
     /// <summary>
     /// OSD配置
     /// </summary>
+    [Serializable]
     public class OSDConfig
     {
         /// <summary>
