@@ -253,6 +253,7 @@ namespace TcpPlugin
         private TcpClient _client;
         private NetworkStream _stream;
         private readonly object _lock = new object();
+        private readonly SemaphoreSlim _sendLock = new SemaphoreSlim(1, 1);
         private readonly StringBuilder _buffer = new StringBuilder();
 
         public string Host { get; }
@@ -275,13 +276,14 @@ namespace TcpPlugin
         }
 
         /// <summary>
-        /// Tries the connection retry times in all, so a Retry of 0 or less never attempts it and
-        /// returns without error, leaving no stream. Each failed attempt disposes the client before
+        /// Tries the connection retry times in all, and at least once, so a Retry of 0 or less
+        /// still makes one attempt. Each failed attempt disposes the client before
         /// the next one.
         /// </summary>
         public async Task ConnectAsync(int timeoutMs, int retry)
         {
-            for (int i = 0; i < retry; i++)
+            int attempts = Math.Max(1, retry);
+            for (int i = 0; i < attempts; i++)
             {
                 try
                 {
@@ -300,8 +302,8 @@ namespace TcpPlugin
                 catch
                 {
                     Dispose();
-                    if (i == retry - 1)
-                        throw new Exception($"已连接 {retry} 次仍失败");
+                    if (i == attempts - 1)
+                        throw new Exception($"已连接 {attempts} 次仍失败");
                 }
             }
         }
@@ -310,15 +312,23 @@ namespace TcpPlugin
         {
             if (!IsConnected) throw new Exception("连接已断开");
 
-            // The lock covers only the write. The read that follows is not locked, so two
-            // overlapping sends on one connection share the same receive buffer.
-            lock (_lock)
+            // The semaphore covers the write and the read that follows, so overlapping sends on
+            // one connection take turns on the receive buffer.
+            await _sendLock.WaitAsync();
+            try
             {
-                byte[] bytes = BuildBytes(param);
-                _stream.Write(bytes, 0, bytes.Length);
-            }
+                lock (_lock)
+                {
+                    byte[] bytes = BuildBytes(param);
+                    _stream.Write(bytes, 0, bytes.Length);
+                }
 
-            return await ReadAsync(param.EndSym, param.WaitMs, param.Encoding);
+                return await ReadAsync(param.EndSym, param.WaitMs, param.Encoding);
+            }
+            finally
+            {
+                _sendLock.Release();
+            }
         }
 
         private byte[] BuildBytes(TcpExecParam param)
