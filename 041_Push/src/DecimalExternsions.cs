@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Push
 {
@@ -82,7 +83,7 @@ namespace Push
 
                 // Formatting to 10 decimal places gives a digit past the 9 kept at most, so "Y"
                 // always has a digit to inspect.
-                String s1 = String.Format("{0:0.0000000000}", value);
+                String s1 = String.Format(CultureInfo.InvariantCulture, "{0:0.0000000000}", value);
                 Int32 s1LenDec = s1.IndexOf(".");
 
                 Decimal value0 = default(decimal);
@@ -115,7 +116,7 @@ namespace Push
 
                 // The increment follows the sign, so negative values move away from zero, e.g.
                 // -1.205 with "Y" and 2 digits gives -1.21.
-                return beiShu * (Convert.ToDecimal(result) + value0 * Math.Sign(value));
+                return beiShu * (Convert.ToDecimal(result, CultureInfo.InvariantCulture) + value0 * Math.Sign(value));
             }
             return value;
         }
