@@ -170,7 +170,7 @@ namespace Push.Data.MySql
                     {
                         Operator myop = null;
                         // + or - at the start, after another operator, or after "(" is unary.
-                        if ((op == "+" || op == "-") && index == beginVVIndex && (stack.Count == 0 || stack.Peek().Name == "("))
+                        if ((op == "+" || op == "-") && index == beginVVIndex)
                         {
                             myop = MySqlElementParser.op[op + "P"];
                         }
@@ -205,7 +205,8 @@ namespace Push.Data.MySql
                                 stack.Pop();
                             }
                         }
-                        beginVVIndex = index = index + 1;
+                        index = index + 1;
+                        if (myop.Name != ")") beginVVIndex = index;
                     }
                     else
                     {
@@ -279,7 +280,7 @@ namespace Push.Data.MySql
             }
             else if (MySqlRegex.IsNumber(opValue))
             {
-                return decimal.Parse(opValue);
+                return decimal.Parse(opValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (MySqlRegex.IsParameter(opValue))
             {
