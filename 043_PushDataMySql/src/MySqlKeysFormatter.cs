@@ -69,7 +69,7 @@ namespace Push.Data.MySql
                 case SqlKeys.Functions.FLOOR: return "FLOOR";
                 case SqlKeys.Functions.SIGN: return "SIGN";
                 case SqlKeys.Functions.STDDEV: return "STDDEV_SAMP";
-                case SqlKeys.Functions.STDEV: return "STD";
+                case SqlKeys.Functions.STDEV: return "STDDEV_SAMP";
                 case SqlKeys.Functions.STATISTIC_SAMP: return "VAR_SAMP";
                 case SqlKeys.Functions.STATISTIC_POP: return "VAR_POP";
                 // SYSDATE is read when the function runs, so two calls in one statement can
