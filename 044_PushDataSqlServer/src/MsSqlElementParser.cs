@@ -108,8 +108,8 @@ namespace Push.Data.SqlServer
 
 
         /// <summary>
-        /// index counts every token; lastIndex marks the position after the last operator, so a
-        /// sign with no operand since then is unary. suffixIndex is where a trailing word is taken
+        /// index counts every token; lastIndex marks the position after the last operator other
+        /// than ")", so a sign with no operand since then is unary. suffixIndex is where a trailing word is taken
         /// as an alias.
         /// </summary>
         protected object Convert(string sqlString, out string suffix)
@@ -214,9 +214,9 @@ namespace Push.Data.SqlServer
 
 
                 Operator oper = null;
-                // A + or - at the start or after "(" has no left operand, so it is a sign: in "-a
-                // * b" the minus applies to a only.
-                if ((op == "+" || op == "-") && lastIndex == index && (mark.Count == 0 || mark.Peek().Name == "("))
+                // A + or - at the start, after "(" or after another operator has no left operand,
+                // so it is a sign: in "-a * b" the minus applies to a only.
+                if ((op == "+" || op == "-") && lastIndex == index)
                 {
                     oper = Push.Data.SqlServer.MsSqlElementParser.op[op + "P"];
                 }
@@ -227,7 +227,7 @@ namespace Push.Data.SqlServer
 
                 // Pops operators of equal or tighter binding first, giving left-to-right
                 // evaluation: "a - b + c" is (a - b) + c.
-                while (mark.Count > 0 && mark.Peek().Level <= oper.Level && mark.Peek().Name != "(")
+                while (oper.PCount != 1 && mark.Count > 0 && mark.Peek().Level <= oper.Level && mark.Peek().Name != "(")
                 {
                     postfix.Add(mark.Pop());
                 }
@@ -256,7 +256,9 @@ namespace Push.Data.SqlServer
                     }
                 }
 
-                lastIndex = index = index + 1;
+                index = index + 1;
+                if (oper.Name != ")")
+                    lastIndex = index;
             }
 
             while (mark.Count > 0)
