@@ -23,7 +23,9 @@ From sys.tables TM
 	left join sys.systypes T0 on TB.system_type_id = T0.XUserType
 	left join sys.default_constraints T1 on TB.default_object_id = T1.object_id
 	left join sys.extended_properties T2 on TM.object_id = T2.major_id and TB.column_id = T2.minor_id 
-	Left Join INFORMATION_SCHEMA.KEY_COLUMN_USAGE T3 on TM.name = T3.TABLE_NAME and TB.name = T3.COLUMN_NAME
+	Left Join (Select K.TABLE_NAME, K.COLUMN_NAME, K.ORDINAL_POSITION From INFORMATION_SCHEMA.KEY_COLUMN_USAGE K
+	    Join INFORMATION_SCHEMA.TABLE_CONSTRAINTS C on K.CONSTRAINT_SCHEMA = C.CONSTRAINT_SCHEMA and K.CONSTRAINT_NAME = C.CONSTRAINT_NAME
+	    Where C.CONSTRAINT_TYPE = 'PRIMARY KEY') T3 on TM.name = T3.TABLE_NAME and TB.name = T3.COLUMN_NAME
 Order By TM.name, TB.column_id";
             return result;
         }
@@ -41,7 +43,9 @@ From sys.tables TM
 	left join sys.systypes T0 on TB.system_type_id = T0.XUserType
 	left join sys.default_constraints T1 on TB.default_object_id = T1.object_id
 	left join sys.extended_properties T2 on TM.object_id = T2.major_id and TB.column_id = T2.minor_id 
-	Left Join INFORMATION_SCHEMA.KEY_COLUMN_USAGE T3 on TM.name = T3.TABLE_NAME and TB.name = T3.COLUMN_NAME
+	Left Join (Select K.TABLE_NAME, K.COLUMN_NAME, K.ORDINAL_POSITION From INFORMATION_SCHEMA.KEY_COLUMN_USAGE K
+	    Join INFORMATION_SCHEMA.TABLE_CONSTRAINTS C on K.CONSTRAINT_SCHEMA = C.CONSTRAINT_SCHEMA and K.CONSTRAINT_NAME = C.CONSTRAINT_NAME
+	    Where C.CONSTRAINT_TYPE = 'PRIMARY KEY') T3 on TM.name = T3.TABLE_NAME and TB.name = T3.COLUMN_NAME
 Where TM.name = @TableName
 Order By TB.column_id";
             return result;
