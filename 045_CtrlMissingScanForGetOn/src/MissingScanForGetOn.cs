@@ -68,6 +68,7 @@ namespace CtrlMissingScanForGetOn
 
                     bIsRollInit = true;
                     Thread t = new Thread(StartMonitorSerialPort); //起一个线程 接收串口主动发送的数据
+                    t.IsBackground = true;
                     t.Start();
                     // The belt mode is loaded only after the port opens. If the port was already
                     // open, the mode file is not read again.
