@@ -10,11 +10,11 @@ namespace Global
 {
     public class MtyProcessConfig
     {
-        Hashtable _config = new Hashtable();
-        Hashtable _configParams = new Hashtable();
+        static Hashtable _config = new Hashtable();
+        static Hashtable _configParams = new Hashtable();
         /// <summary>
-        /// Static, so all instances share one load; the tables are per instance, so only the first
-        /// instance to call Init gets filled.
+        /// Static, so all instances share one load; the tables are static too, so every
+        /// instance sees the loaded values.
         /// </summary>
         private static Task InitTask = null;
         public void Init()
