@@ -228,15 +228,14 @@ namespace IxraNia
                             // swapped like the other fields.
                             days = BitConverter.ToInt64(data, 1);
                             ticks = BitConverter.ToInt64(data, 9);
-                            var timeTemp = new DateTime(1970, 1, 1);
-                            // The camera counts from 1970-01-01, and the result gets a fixed +8
-                            // hours so it can be compared with local DateTime.Now. For example,
-                            // seconds=0 and nanoseconds=5,000,000 give 1970-01-01 08:00:00.005.
-                            timeTemp = timeTemp.AddHours(8);
+                            var timeTemp = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+                            // The camera counts from 1970-01-01 UTC, and the result is converted
+                            // to local time so it can be compared with local DateTime.Now. For example,
+                            // seconds=0 and nanoseconds=5,000,000 give 1970-01-01 00:00:00.005 UTC.
                             timeTemp = timeTemp.AddSeconds(days);
                             // Dividing nanoseconds by 1,000,000 gives milliseconds, with the
                             // fractional part truncated.
-                            var cameraTime = timeTemp.AddMilliseconds(ticks / 1000000);
+                            var cameraTime = timeTemp.AddMilliseconds(ticks / 1000000).ToLocalTime();
                             timeTemp = DateTime.Now;
                             // A gap of 50 ms or more, ahead or behind, counts as out of step. The
                             // clock is then re-sent at once, and CameraTimeIsOk stays false until
@@ -579,8 +578,8 @@ namespace IxraNia
             // sending at the same time.
             lock (objLock)
             {
-                // The time sent is UTC measured from 1970-01-01. UpdateCameraTime adds 8 hours
-                // when it reads the time back.
+                // The time sent is UTC measured from 1970-01-01. It is converted to local time
+                // when it is read back.
                 TimeSpan tsCamDefault = DateTime.UtcNow.Subtract(dtZynqDefault);
                 // This adds up to the total whole seconds of the span, for example 1 day and 2 s
                 // give 86,402.
