@@ -55,6 +55,8 @@ namespace IxraNia
         //为true的时候代表包含完整的包头
         //为false的时候代表不包含完整的包头
         private bool HasHead = false;
+        //不足以判断包头的残留数据，等待与下一次数据拼接
+        private byte[] pendingHead = new byte[0];
 
         public DataChanel(string hostName, int port, string version)
         {
@@ -203,6 +205,17 @@ namespace IxraNia
             try
             {
 
+                if (!HasHead && pendingHead.Length > 0)
+                {
+                    data = pendingHead.Concat(data.Take((int)length)).ToArray();
+                    length = (uint)data.Length;
+                    pendingHead = new byte[0];
+                }
+                if (!HasHead && length < 8)
+                {
+                    pendingHead = data.Take((int)length).ToArray();
+                    return;
+                }
                 if (data[0] == 0x57 && data[1] == 0x5A && data[2] == 0x49 && data[3] == 0x50)
                 {
                     HasHead = true;
