@@ -91,6 +91,7 @@ namespace IxraNia
 
         private string AlgErrorSavePath = Environment.CurrentDirectory + "\\AlgErrorPic";
         private bool flag = true;
+        private volatile int openGeneration = 0;
 
         private MultiVelocityCalibChanel MultiVelocityCalibChanel = null;
 
@@ -106,7 +107,10 @@ namespace IxraNia
         /// </summary>
         public void Open()
         {
+            if (cameraData != null && cameraControl != null)
+                Close();
             flag = true;
+            openGeneration++;
             cameraData = new DataChanel(CameraInfo.IpAddress, CameraInfo.DataChanelPort, CameraInfo.SoftVersion);
             cameraData.CameraImageHandler += GetCameraImage;
             cameraData.DetectResultHandler += GetDetectResult;
@@ -312,7 +316,10 @@ namespace IxraNia
 
             if (CameraParameter.AlgErrorImg == 1 && CameraParameter.RunningMode == WZ_RUNNING_MODE.RM_eWorkMode)
             {
-                BmpHelper.BuiltGrayBitmap(img).Save(string.Format(@"{0}\{1}_{2}.bmp", AlgErrorSavePath, DateTime.Now.ToString("yyyyMMddHHmmss"), img.FrameId), System.Drawing.Imaging.ImageFormat.Bmp);
+                using (var bmp = BmpHelper.BuiltGrayBitmap(img))
+                {
+                    bmp.Save(string.Format(@"{0}\{1}_{2}.bmp", AlgErrorSavePath, DateTime.Now.ToString("yyyyMMddHHmmss"), img.FrameId), System.Drawing.Imaging.ImageFormat.Bmp);
+                }
             }
             else
                 CameraGrabHandler?.Invoke(this, img);
@@ -342,9 +349,10 @@ namespace IxraNia
         /// </summary>
         private void ZynqTimeLockTask()
         {
+            int generation = openGeneration;
             Task.Factory.StartNew(() =>
             {
-                while (flag)
+                while (flag && generation == openGeneration)
                 {
                     if (ControlConnected)
                     {
@@ -365,10 +373,11 @@ namespace IxraNia
         /// </summary>
         private void RefleshTime()
         {
+            int generation = openGeneration;
             Task.Factory.StartNew(() =>
             {
                 Tools.Log3DCamera.LogInfo("开始每五秒发送一次同步时间");
-                while (flag)
+                while (flag && generation == openGeneration)
                 {
                     try
                     {
@@ -413,9 +422,10 @@ namespace IxraNia
         /// </summary>
         private void StartCameraStateTask()
         {
+            int generation = openGeneration;
             Task.Factory.StartNew(() =>
             {
-                while (flag)
+                while (flag && generation == openGeneration)
                 {
                     if (IsRefreshState && ControlConnected)
                     {
