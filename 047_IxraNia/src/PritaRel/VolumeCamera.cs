@@ -445,6 +445,7 @@ namespace PritaRel
 
                     if (ReadCodePackCout > 10)
                     {
+                        IsRebootCamera = true;
                         zynqCamera?.RebootCamera();
 
                         ReadCodePackCout = 0;
@@ -648,6 +649,7 @@ namespace PritaRel
                 {
                     if (ReadCodePackCout > 10)
                     {
+                        IsRebootCamera = true;
                         zynqCamera?.RebootCamera();
 
                         ReadCodePackCout = 0;
