@@ -485,25 +485,33 @@ namespace SyriVo
 
         private void ReceiveSaveImagePath(IntPtr pathPtr, int len, IntPtr userdata)
         {
-            // This copies exactly len bytes. A negative len throws here, and with no try block the
-            // exception goes back into the native caller.
-            byte[] buf = new byte[len];
-            Marshal.Copy(pathPtr, buf, 0, len);
-
-            if (ReceivePathToUploadEvent != null)
+            // This copies exactly len bytes. A negative len throws here, and the exception is
+            // swallowed so it does not go back into the native caller.
+            try
             {
-                ReceivePathToUploadEvent(Encoding.ASCII.GetString(buf));
+                byte[] buf = new byte[len];
+                Marshal.Copy(pathPtr, buf, 0, len);
+
+                if (ReceivePathToUploadEvent != null)
+                {
+                    ReceivePathToUploadEvent(Encoding.ASCII.GetString(buf));
+                }
             }
+            catch { }
         }
 
         private void GetTriggerWithTriggerTime(ulong timesince, IntPtr userdata)
         {
-            if (GetTriggerWithTriggerTimeEvent != null)
+            try
             {
-                DateTime startDate = new DateTime(1970, 1, 1);
-                startDate = startDate.AddMilliseconds(timesince);
-                GetTriggerWithTriggerTimeEvent(startDate.AddHours(TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).Hours));
+                if (GetTriggerWithTriggerTimeEvent != null)
+                {
+                    DateTime startDate = new DateTime(1970, 1, 1);
+                    startDate = startDate.AddMilliseconds(timesince);
+                    GetTriggerWithTriggerTimeEvent(startDate.AddHours(TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).Hours));
+                }
             }
+            catch { }
         }
 
         #region 事件相关
@@ -747,22 +755,34 @@ namespace SyriVo
             catch { }
         }
         /// <summary>
-        /// These three handlers have no try/catch, so a subscriber exception propagates into the
+        /// These three handlers swallow subscriber exceptions, so none propagates into the
         /// native callback thread.
         /// </summary>
         private void GetFullState(bool state, IntPtr userData)
         {
-            GetFullStateEvent?.Invoke(state);
+            try
+            {
+                GetFullStateEvent?.Invoke(state);
+            }
+            catch { }
         }
 
         private void GetTriggerSig(IntPtr userData)
         {
-            GetTriggerEvent?.Invoke();
+            try
+            {
+                GetTriggerEvent?.Invoke();
+            }
+            catch { }
         }
 
         private void GetReadCodeSystemState(bool state, IntPtr userData)
         {
-            ReadCodeSystemStateEvent?.Invoke(state);
+            try
+            {
+                ReadCodeSystemStateEvent?.Invoke(state);
+            }
+            catch { }
         }
 
         private void GetPackageInfoWithAllImages(IntPtr data, IntPtr userdata)
@@ -970,10 +990,18 @@ namespace SyriVo
 
         public void AddNoreadTimespan(string timespan)
         {
-            // The pointer is taken from an array that is not pinned by this code, and Length is
+            // The array is pinned while the native call runs, and Length is
             // the ASCII byte count with no terminating NUL. A null timespan throws from GetBytes.
             var timespanbytes = Encoding.ASCII.GetBytes(timespan);
-            DLLCall.BarcodeSdk_SendNoreadTimespan(Marshal.UnsafeAddrOfPinnedArrayElement(timespanbytes, 0), timespanbytes.Length);
+            GCHandle handle = GCHandle.Alloc(timespanbytes, GCHandleType.Pinned);
+            try
+            {
+                DLLCall.BarcodeSdk_SendNoreadTimespan(Marshal.UnsafeAddrOfPinnedArrayElement(timespanbytes, 0), timespanbytes.Length);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
         private void ReceiveNotFoundCameraNames(IntPtr nameptr, int len, IntPtr userdata)
