@@ -87,7 +87,8 @@ namespace SyriVo.Configs
             //暂时构造以下值属性类型
             SingleTypes.AddRange(new[]
             {
-                typeof(string), typeof(int), typeof(bool), typeof(float), typeof(double), typeof(uint),typeof(ushort),typeof(short)
+                typeof(string), typeof(int), typeof(bool), typeof(float), typeof(double), typeof(uint),typeof(ushort),typeof(short),
+                typeof(long), typeof(ulong), typeof(byte), typeof(sbyte), typeof(decimal), typeof(DateTime)
             });
             //默认获取一次配置
             
@@ -354,7 +355,7 @@ namespace SyriVo.Configs
             if (SingleTypes.Contains(prop.PropertyType) || prop.PropertyType.IsEnum)//数  //是枚举
             {
                 //该节点是配置的值属性
-                xmlDoc.SelectSingleNode(lastPath).InnerText = prop.GetValue(objToGetValue).ToString();
+                xmlDoc.SelectSingleNode(lastPath).InnerText = prop.GetValue(objToGetValue)?.ToString() ?? "";
                 return;
             }
 
