@@ -278,7 +278,16 @@ namespace HttpTransport.DataService
                 client.GetAsync(path)
                     .ContinueWith((result) =>
                     {
-                        callBack(JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result));
+                        JObject data = null;
+                        try
+                        {
+                            data = JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHelper.PrintWriteLog($"{path}接口请求报错：{ex}");
+                        }
+                        callBack(data);
                     });
             }
             catch (Exception ex)
@@ -297,11 +306,20 @@ namespace HttpTransport.DataService
         /// <returns></returns>
         public static void PostAsync(HttpClient client, string path, Dictionary<string, object> parameters, Action<dynamic> callBack)
         {
-            var jsonContent = new StringContent(JsonConvert.SerializeObject(parameters));
+            var jsonContent = new StringContent(JsonConvert.SerializeObject(parameters), Encoding.UTF8, "application/json");
             client.PostAsync(path, jsonContent)
                 .ContinueWith((result) =>
                 {
-                    callBack(JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result));
+                    JObject data = null;
+                    try
+                    {
+                        data = JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result);
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.PrintWriteLog($"{path}接口请求报错：{ex}");
+                    }
+                    callBack(data);
                 });
         }
     }
