@@ -146,6 +146,8 @@ namespace HttpTransport.DataService
                         else
                             callBack(new ApiReturnModel<List<Package>> { Message = "获取建包规则接口报错" });
                     }
+                    else
+                        callBack(new ApiReturnModel<List<Package>> { Message = httpApiResponse.RespMessage });
                 }
             }
             catch (Exception ex)
