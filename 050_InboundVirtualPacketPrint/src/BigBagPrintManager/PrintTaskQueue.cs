@@ -27,26 +27,39 @@ namespace BigBagPrintManager
             {
                 try
                 {
-                    if (taskQueue.Count > 0)
+                    PrintTask task = null;
+                    lock (taskQueue)
                     {
-                        // Peek rather than Dequeue, so the task stays at the head until its print
-                        // finishes.
-                        var task = taskQueue.Peek();
+                        if (taskQueue.Count > 0)
+                        {
+                            // Peek rather than Dequeue, so the task stays at the head until its print
+                            // finishes.
+                            task = taskQueue.Peek();
+                        }
+                    }
+                    if (task != null)
+                    {
                         common.LogHelper.PrintWriteLog($"打印队列模块=》从队列拿到一条打印任务：{JsonConvert.SerializeObject(task.Data)}，开始模板打印");
                         string code = PrintByTemplate(task.Data, task.TemplateName, task.ID, task.Printer);
                         // Only "OK" counts as success. On success the callback gets SourceData;
                         // otherwise it gets the returned error text.
                         if ("OK".Equals(code))
                         {
+                            lock (taskQueue)
+                            {
+                                taskQueue.Dequeue();
+                            }
                             task.Callback(task.SourceData);
-                            taskQueue.Dequeue();
                         }
                         else
                         {
                             common.LogHelper.PrintWriteLog("打印队列模块=》打印出错，终止打印：" + code);
                             // A failure drops every pending task, and the dropped tasks' callbacks
                             // are never invoked.
-                            taskQueue.Clear();
+                            lock (taskQueue)
+                            {
+                                taskQueue.Clear();
+                            }
                             task.Callback(code);
                         }
                     }
@@ -108,13 +121,13 @@ namespace BigBagPrintManager
                 var time = DateTime.Now;
                 common.LogHelper.PrintWriteLog($"打印队列模块=》向模板中填充数据成功，开始打印");
                 report.Print();
-                // The job is looked up only once. If it is not found, the result is printer
-                // unavailable.
+                // The job is looked up only once. If it is not found, it has already left the
+                // queue and the result is success.
                 var job = server.GetPrintQueue(report.PrintSettings.Printer).GetPrintJobInfoCollection().FirstOrDefault(x => x.Name == tempName);
                 if (job != null)
                 {
                     common.LogHelper.PrintWriteLog($"打印队列模块=》从打印机获取到打印队列");
-                    if (job.JobStatus == PrintJobStatus.None)
+                    if ((job.JobStatus & (PrintJobStatus.Error | PrintJobStatus.Offline | PrintJobStatus.PaperOut | PrintJobStatus.Blocked | PrintJobStatus.UserIntervention)) != PrintJobStatus.None)
                     {
                         common.LogHelper.PrintWriteLog($"打印队列模块=》打印机不可用");
                         return "打印机不可用";
@@ -139,7 +152,8 @@ namespace BigBagPrintManager
                 }
                 else
                 {
-                    return "打印机不可用";
+                    common.LogHelper.PrintWriteLog($"打印队列模块=》打印成功");
+                    return "OK";
                 }
             }
             catch (Exception ex)
@@ -161,8 +175,11 @@ namespace BigBagPrintManager
         }
         public void AddTask(PrintTask task)
         {
-            taskQueue.Enqueue(task);
-            Start();
+            lock (taskQueue)
+            {
+                taskQueue.Enqueue(task);
+                Start();
+            }
         }
 
         void Start()
