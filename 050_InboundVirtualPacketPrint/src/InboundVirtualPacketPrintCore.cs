@@ -295,13 +295,15 @@ namespace InboundVirtualPacketPrint
                     // Any other response ends without a message.
                     if (result?.Respcode == "000" && result != null && result.Data?.Any() == true)
                     {
+                        HashSet<GetOrgInfoResponse> matchedItems = new HashSet<GetOrgInfoResponse>();
                         foreach (Models.HBPrintResponse response in result.Data)
                         {
-                            // Responses are matched to items by OrgCode only, so when two items
-                            // share an OrgCode the first one receives every matching list.
-                            GetOrgInfoResponse item = items.Where(f => f.OrgCode == response.OrgCode).FirstOrDefault();
+                            // Responses are matched to items by OrgCode in request order, so when
+                            // two items share an OrgCode each one receives its own list.
+                            GetOrgInfoResponse item = items.Where(f => f.IsSelected && f.OrgCode == response.OrgCode && !matchedItems.Contains(f)).FirstOrDefault();
                             if (item != null)
                             {
+                                matchedItems.Add(item);
                                 item.HbNoList = response.HbNoList;
                                 PrintItem(item);
                                 System.Threading.Thread.Sleep(1);
