@@ -453,7 +453,10 @@ namespace InboundVirtualPacketPrint.View
             new Thread(() =>
             {
                 Thread.Sleep(500);
-                rB_CenterSearch.Checked = true;
+                this.Invoke(new InvokeHandler(() =>
+                {
+                    rB_CenterSearch.Checked = true;
+                }));
             }).Start();
         }
         private delegate void InvokeHandler();
