@@ -93,6 +93,7 @@ namespace LogisticsBaseCSharp
                 {
                     Image img = ImageTools.tranferImageFromArray(resultPtr.orginalImage.ImageData, resultPtr.orginalImage.width, resultPtr.orginalImage.height, resultPtr.orginalImage.type, (int)resultPtr.orginalImage.dataSize);
                     pBarInfo.barPic = new Bitmap(img);
+                    img.Dispose();
                 }
                 barInfo[0] = pBarInfo;
                 return;
@@ -148,6 +149,7 @@ namespace LogisticsBaseCSharp
                     Image img;
                     img = ImageTools.tranferImageFromArray(vslbBarInfo.barPic.ImageData, vslbBarInfo.barPic.width, vslbBarInfo.barPic.height, vslbBarInfo.barPic.type, (int)vslbBarInfo.barPic.dataSize);
                     barInfoStruct.barPic = new Bitmap(img);
+                    img.Dispose();
 
 
                 }
