@@ -121,9 +121,12 @@ namespace MotorDriver
                         {
                             var b = Utils.StrToHexByte(cmds[i]);
                             Log?.Invoke($"发送自定义命令：{BitConverter.ToString(b)}", CurrentModuleName);
-                            // Unlike the single-command path below, this loop writes without
-                            // checking HasInit.
-                            serialPort.Write(b, 0, b.Length);
+                            // Like the single-command path below, this loop writes only when
+                            // HasInit.
+                            if (HasInit)
+                            {
+                                serialPort.Write(b, 0, b.Length);
+                            }
                         }
                         else
                         {
