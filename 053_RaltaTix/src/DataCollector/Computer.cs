@@ -113,6 +113,8 @@ namespace RaltaTix.DataCollector {
                 string strdata = System.Text.Encoding.Default.GetString(buff);//将读到的字节转为字符串
                 int istart = strdata.IndexOf("<h2>");    //查找以获得IP
                 int iend = strdata.IndexOf("</h2>");
+                if (istart < 0 || iend < 0)
+                    return "0.0.0.0";
                 //截取字符串
                 ipAddress = strdata.Substring(istart + 1, iend - 1 - istart);
                 ipAddress = ipAddress.Substring(3, ipAddress.Length - 3);
@@ -384,14 +386,16 @@ namespace RaltaTix.DataCollector {
         }
 
         public static string UsingProcess(System.Diagnostics.Process pro) {
-            // The previous CPU time is a local that starts at zero, so the figure is total CPU
-            // time since process start divided by 10 ms and by core count, times 100. Example:
-            // 2000 ms on 4 cores gives 2000 / 10 / 4 * 100 = 5000.
+            // CPU time is read before and after a 10 ms sleep, so the figure is the CPU time used
+            // in that interval divided by 10 ms and by core count, times 100. Example:
+            // 20 ms on 4 cores gives 20 / 10 / 4 * 100 = 50.
             int SamplingTime = 10;
             TimeSpan previousTotalCpuTime = TimeSpan.Zero;
             TimeSpan newTotalCpuTime;
             //这个区间使用了CPU多长时间 = https://docs.microsoft.com/en-us/dotnet/api/system.diagnostics.process.totalprocessortime?redirectedfrom=MSDN&view=netframework-4.7.2
             try {
+                 previousTotalCpuTime = pro.TotalProcessorTime;
+                 System.Threading.Thread.Sleep(SamplingTime);
                  newTotalCpuTime = pro.TotalProcessorTime;
             }catch(Exception) {
                 // TotalProcessorTime throws for an exited process or one that cannot be opened,
@@ -400,7 +404,6 @@ namespace RaltaTix.DataCollector {
             }
             double TotalMilliseconds = (newTotalCpuTime - previousTotalCpuTime).TotalMilliseconds / SamplingTime / Environment.ProcessorCount * 100d;
             previousTotalCpuTime = newTotalCpuTime;
-            System.Threading.Thread.Sleep(SamplingTime);
             return TotalMilliseconds+"";
         }
 
