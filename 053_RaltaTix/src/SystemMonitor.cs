@@ -149,7 +149,7 @@ namespace RaltaTix
                 for (int i = 0; i < userCount; i++)
                 {
                     UserInfos[i] = (USER_INFO_0)Marshal.PtrToStructure(tmp, typeof(USER_INFO_0));
-                    tmp = (IntPtr)(Disx + Marshal.SizeOf(typeof(USER_INFO_0)));
+                    tmp = (IntPtr)(Disx + (i + 1) * Marshal.SizeOf(typeof(USER_INFO_0)));
                     // Detailed per-user fields come from NetUserUtil; the local group lookup
                     // result is not stored here.
                     var ret = class2.UserGetInfo(UserInfos[i].Username);
@@ -582,7 +582,7 @@ namespace RaltaTix
                     if (!string.IsNullOrEmpty(resultTokenPackage))
                     {
                         var responseTokenPackage = JsonHelper.JsonToObject<Response_GetToken>(resultTokenPackage, Encoding.UTF8);
-                        if (responseTokenPackage.code == "1300")
+                        if (responseTokenPackage != null && responseTokenPackage.code == "1300")
                         {
                             if (responseTokenPackage.data != null)
                             {
@@ -593,7 +593,7 @@ namespace RaltaTix
                                 var response2 = utils.JsonHelper.JsonToObject<entity.Response_Upload>(resultPackage, Encoding.UTF8);
                                 // A failed upload, a refused token and an empty token reply all
                                 // store the same payload as a zip for later retry.
-                                if (response2.code != "1300")
+                                if (response2 == null || response2.code != "1300")
                                 {
                                     uploadZip(strJson);
 
@@ -703,7 +703,7 @@ namespace RaltaTix
                     if (!string.IsNullOrEmpty(resultTokenPackage))
                     {
                         var responseTokenPackage = JsonHelper.JsonToObject<Response_GetToken>(resultTokenPackage, Encoding.UTF8);
-                        if (responseTokenPackage.code == "1300")
+                        if (responseTokenPackage != null && responseTokenPackage.code == "1300")
                         {
                             if (responseTokenPackage.data != null)
                             {
@@ -725,7 +725,7 @@ namespace RaltaTix
                     if (!string.IsNullOrEmpty(resultPackage))
                     {
                         var response2 = utils.JsonHelper.JsonToObject<entity.Response_Upload>(resultPackage, Encoding.UTF8);
-                        if (response2.code == "1300")
+                        if (response2 != null && response2.code == "1300")
                         {                            
                             // A file is deleted only after the server answers "1300"; otherwise it
                             // stays for the next run.
@@ -799,7 +799,7 @@ namespace RaltaTix
             if (!string.IsNullOrEmpty(resultTokenPackage))
             {
                 var responseTokenPackage = JsonHelper.JsonToObject<Response_GetToken>(resultTokenPackage, Encoding.UTF8);
-                if (responseTokenPackage.code == "1300")
+                if (responseTokenPackage != null && responseTokenPackage.code == "1300")
                 {
                     if (responseTokenPackage.data != null)
                     {
@@ -819,7 +819,7 @@ namespace RaltaTix
                         var response2 = utils.JsonHelper.JsonToObject<entity.Response_Upload>(resultPackage, Encoding.UTF8);
                         // The zip is kept unless the server replies "1300", so taskUploadJob
                         // retries it later.
-                        if (response2.code == "1300")
+                        if (response2 != null && response2.code == "1300")
                         {
                             
                             if (System.IO.File.Exists(pathZip))
