@@ -331,13 +331,21 @@ namespace PackagePrint
                 MessageBox.Show(errorMessage);
                 return;
             }
+            // isPrinting is set before the task starts, so a second quick call is refused by the
+            // check above.
+            isPrinting = true;
             Task.Factory.StartNew(() =>
             {
-                // isPrinting is set inside the task, not before it starts, so two quick calls can
-                // both pass the check above and start two print runs.
-                isPrinting = true;
-                LogHelper.PrintWriteLog($"包签打印开始");
-                PrintVm(null, currentTotalCount);
+                try
+                {
+                    LogHelper.PrintWriteLog($"包签打印开始");
+                    PrintVm(null, currentTotalCount);
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.PrintWriteLog($"打印出错：{ex}");
+                    isPrinting = false;
+                }
             });
         }
 
@@ -529,8 +537,8 @@ namespace PackagePrint
             List<PrintRequest> allPrintRequest = new List<PrintRequest>();
             allPrintRequest.AddRange(Printlist.Select(fx => mapToRequest(fx)));
             LogHelper.PrintWriteLog($"通过接口获取包签号列表，参数：{JsonConvert.SerializeObject(allPrintRequest)}");
-            // GetAllPackageIdList throws on a transport failure, and nothing here catches it, so
-            // isPrinting stays true and every later Print call is refused as already running.
+            // GetAllPackageIdList throws on a transport failure; it is not caught here but in the
+            // task started by Print, which clears isPrinting.
             GetPrintNoRes resObj = JsonConvert.DeserializeObject<GetPrintNoRes>(GetAllPackageIdList(allPrintRequest));
             // Only respcode "000" counts as success; any other code shows the gateway message and
             // clears the busy flag.
