@@ -89,11 +89,11 @@ namespace PackagePrint
                 PrintTask task = null;
                 try
                 {
-                    if (taskQueue.Count > 0)
+                    if (PendingCount() > 0)
                     {
                         // Peek rather than Dequeue, so the task stays at the head while it prints
-                        // and is removed only once printing returns "OK".
-                        task = taskQueue.Peek();
+                        // and is removed only once printing returns.
+                        lock (taskQueue) task = taskQueue.Peek();
                         //获取队列的顶部
                         LogHelper.PrintWriteLog("打印队列模块=》从队列拿到一条打印任务：" + JsonConvert.SerializeObject(task.Data) + "，开始模板打印");
                         string result = PrintByTemplate(task.Data, task.TemplateName, task.ID, task.Printer);
@@ -102,7 +102,7 @@ namespace PackagePrint
                         if ("OK".Equals(result))
                         {
                             //打印成功后删除
-                            taskQueue.Dequeue();
+                            lock (taskQueue) taskQueue.Dequeue();
                             // A throwing callback is logged here so it cannot escape to the outer
                             // catch after the task was already removed.
                             try
@@ -118,8 +118,9 @@ namespace PackagePrint
                         else
                         {
                             LogHelper.PrintWriteLog("打印队列模块=》打印出错，终止打印：" + result);
-                            // On failure the task is never dequeued, so the same task is retried
-                            // on the next pass and blocks every task behind it.
+                            // On failure the task is removed as well, so it does not block every
+                            // task behind it.
+                            lock (taskQueue) taskQueue.Dequeue();
                             task.Callback(result);
                         }
                     }
@@ -226,13 +227,21 @@ namespace PackagePrint
             return ptq;
         }
 
+        private int PendingCount()
+        {
+            lock (taskQueue)
+            {
+                return taskQueue.Count;
+            }
+        }
+
         /// <summary>
         /// 添加打印任务并打印
         /// </summary>
         /// <param name="task"></param>
         public void AddTask(PrintTask task)
         {
-            taskQueue.Enqueue(task);
+            lock (taskQueue) taskQueue.Enqueue(task);
             // Enqueue happens on the caller's thread while Consume reads from the worker; Queue<T>
             // itself does no locking.
             Start();
