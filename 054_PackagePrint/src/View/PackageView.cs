@@ -116,10 +116,10 @@ namespace PackagePrint.View
         }
         private void PackageView_Load(object sender, EventArgs e)
         {
-            // BindSource sets grid data sources, and it runs here on a thread other than the UI
+            // BindSource sets grid data sources, so the thread started here hands it to the UI
             // thread.
             new System.Threading.Thread(() => {
-                BindSource();
+                Invoke(new InvokeHandler(BindSource));
             }).Start();
         }
 
