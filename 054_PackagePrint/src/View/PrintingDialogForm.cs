@@ -47,9 +47,9 @@ namespace PackagePrint.View
         [Log]
         private void PrintedCountLab_TextChanged(object sender, EventArgs e)
         {
-            // Shows the close button only when every planned label is printed; this can also hide
-            // a button an error just showed.
-            button1.Visible = _vm.PrePrintCount == _vm.PrintedCount;
+            // Shows the close button when every planned label is printed, and keeps it shown
+            // while an error is displayed.
+            button1.Visible = _vm.PrePrintCount == _vm.PrintedCount || !string.IsNullOrEmpty(errorLab.Text);
         }
 
         [Log]
