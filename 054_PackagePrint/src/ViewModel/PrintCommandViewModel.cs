@@ -278,7 +278,21 @@ namespace PackagePrint.ViewModel
             var List = new List<PackagePrintService.PrintRequest>();
             List.AddRange(data.Select(fx => mapToRequest(fx)));
             LogHelper.PrintWriteLog("通过接口获取包签号列表，参数：" + JsonConvert.SerializeObject(List));
-            var res = JsonConvert.DeserializeObject<GetPrintNoRes>(PrintService.GetAllPackageIdList(List));
+            GetPrintNoRes res = null;
+            try
+            {
+                res = JsonConvert.DeserializeObject<GetPrintNoRes>(PrintService.GetAllPackageIdList(List));
+            }
+            catch (Exception ex)
+            {
+                LogHelper.PrintWriteLog(string.Format("获取包签号列表出错：{0}", ex));
+            }
+            if (res == null)
+            {
+                printingInfoVM.Info = "获取包签号列表失败";
+                isPrinting = false;
+                return;
+            }
             if (res.Respcode == "000")
             {
                 if (res.Data?.ListNos?.Any() == true)
