@@ -33,7 +33,7 @@ namespace ScanForAcceptPacketGetOn
             {
                 //获取当前客户
                 strCustomNow = SCANOBJECT["input_CustomNow"];
-                if (strCustomNow.Contains("|"))
+                if (!string.IsNullOrEmpty(strCustomNow) && strCustomNow.Contains("|"))
                 {
                     // Customer text is "name|id", so the id is the second field. This is the
                     // reverse of the line, courier and site fields, which are "code|name".
