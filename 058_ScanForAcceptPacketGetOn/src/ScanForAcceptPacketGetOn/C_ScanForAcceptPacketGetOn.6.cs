@@ -20,10 +20,10 @@ namespace ScanForAcceptPacketGetOn
             common.LogHelper.WriteLog("揽发合一:执行删除动作：车签：" + _dynamic["carlabel"] + "，条码为：" + _dynamic["scancode"], "");
             //根据车签和凭证查找数据
             var dataHistoryEntity = DataHistory.Where(dh => (dh.CarSignNum == _dynamic["carlabel"])
-              && (dh.code.Contains(_dynamic["scancode"]))
+              && (dh.code.ToUpper().Replace("R02T", "").Replace("R02Z", "") == _dynamic["scancode"])
               ).FirstOrDefault();
-            // Barcode matching uses Contains, so a short scancode can match the first record whose
-            // code merely includes it, not necessarily the exact parcel.
+            // The page sends the display code, so the stored code is stripped of R02T/R02Z the same way
+            // as in InsertDataToList and then matched exactly.
             if (dataHistoryEntity == null)
             {
                 common.LogHelper.WriteLog("揽发合一:没有找到要删除的记录", "");
@@ -127,13 +127,12 @@ namespace ScanForAcceptPacketGetOn
             var dataHistoryonjob = dataHistoryOnForms.Where(obj => (obj.carlabel == _dynamic["carlabel"])
           && (obj.scancode == _dynamic["scancode"])
           ).FirstOrDefault();
-            // The page list matches scancode exactly while the backing list uses Contains, so the
-            // two removals can hit different entries or miss one; Remove with null just returns
-            // false.
+            // Both lists match the display code exactly; Remove with null
+            // just returns false.
             dataHistoryOnForms.Remove(dataHistoryonjob);
             //从后台的DataHistorylist中去掉该条数据
             var dataHistorylistein = DataHistory.Where(obj => (obj.CarSignNum == _dynamic["carlabel"])
-               && (obj.code.Contains(_dynamic["scancode"]))
+               && (obj.code.ToUpper().Replace("R02T", "").Replace("R02Z", "") == _dynamic["scancode"])
                ).FirstOrDefault();
             DataHistory.Remove(dataHistorylistein);
 
