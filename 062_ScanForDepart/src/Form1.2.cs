@@ -142,10 +142,9 @@ namespace ScanForDepart
 
                         // The reply's status code is the text before the first '|'. For example,
                         // "10|..." gives 10. An empty reply stays 0 and goes to the network-error
-                        // branch. Any other non-numeric prefix makes Convert.ToInt16 throw inside
-                        // the UI callback.
-                        if (_strScanReturn != "")
-                            _iScanReturn = Convert.ToInt16(_strScanReturn.Split('|')[0]);
+                        // branch. Any other non-numeric prefix goes to the default branch.
+                        if (_strScanReturn != "" && !int.TryParse(_strScanReturn.Split('|')[0], out _iScanReturn))
+                            _iScanReturn = -1;
 
 
                         switch (_iScanReturn)
@@ -452,9 +451,8 @@ namespace ScanForDepart
             // returns false, and the caller then aborts the upload.
             if (FormMain.userDataSource.Tables["dtUserAttribute"].Rows[0]["WorkSiteType"].ToString() == "0")//流向站点类型,0为正常网点，1为虚网点，2为临时虚网点，3为停用
             {
-                // billCode is not set anywhere in this method, so pOrgcode takes whatever the
-                // struct already held.
-                stDepartCarCodeData.pOrgcode = stDepartCarCodeData.billCode;
+                // A normal site sends its own site id as the origin org code.
+                stDepartCarCodeData.pOrgcode = FormMain.userDataSource.Tables["dtUserAttribute"].Rows[0]["WorkSiteId"].ToString();
 
                 stDepartCarCodeData.DestOrgCode = stDepartCarCodeData.matchingOrg;//目的部门编号（若为虚体网点，则为指定的实体网点部门编号）
   
@@ -574,9 +572,7 @@ namespace ScanForDepart
 
             #region 在界面通知部门列表新增记录
 
-            // The table is cleared before the lookup, so the search below never finds a row. A new
-            // row is always inserted, and the table ends up holding only this waybill.
-            WaybilldataGridViewDataSource.Clear();
+            // A new row is inserted only when the waybill is not already in the table.
 
             var searchDepartKey = from gg in this.WaybilldataGridViewDataSource.AsEnumerable()
                                   where gg.Field<string>("srtWaybillNO") == rankInfo.billNo
@@ -1038,8 +1034,8 @@ namespace ScanForDepart
 
                 int _iScanReturn = 0;
 
-                if (_strScanReturn != "")
-                    _iScanReturn = Convert.ToInt16(_strScanReturn.Split('|')[0]);
+                if (_strScanReturn != "" && !int.TryParse(_strScanReturn.Split('|')[0], out _iScanReturn))
+                    _iScanReturn = -1;
 
 
                 switch (_iScanReturn)
@@ -1453,13 +1449,21 @@ namespace ScanForDepart
 
                         checkCell.FlatStyle = FlatStyle.Flat;
 
-                        checkCell.Value = "√";
+                        e.PaintBackground(e.CellBounds, true);
+
+                        TextRenderer.DrawText(e.Graphics, "√", e.CellStyle.Font, e.CellBounds, Color.Blue, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+
+                        e.Handled = true;
 
                         checkCell.Style.ForeColor = Color.Blue;
                     }
                     else if (Convert.ToBoolean(checkCell.Value) == false)
                     {
-                        checkCell.Value = "×";
+                        e.PaintBackground(e.CellBounds, true);
+
+                        TextRenderer.DrawText(e.Graphics, "×", e.CellStyle.Font, e.CellBounds, Color.Red, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+
+                        e.Handled = true;
 
                         checkCell.Style.ForeColor = Color.Red;
 
