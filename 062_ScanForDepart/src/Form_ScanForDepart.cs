@@ -247,16 +247,19 @@ namespace ScanForDepart
                 // The consumer thread is started only in high-performance mode. In any other mode
                 // nothing takes parcels from this queue here.
                 var ThreadForStart = new Thread(new ThreadStart(ProcessQueue));
+                ThreadForStart.IsBackground = true;
                 ThreadForStart.Start();
             }
         }
+
+        private volatile bool m_bStopQueue = false;
 
         //封发界面线程（每隔20ms从队列中取出一个数据）
         private void ProcessQueue()
         {
             QueueForPackage queuePackage = QueueForPackage.GetQueuePachage();
-            // This loop has no exit condition and runs for as long as the thread lives.
-            while (true)
+            // This loop runs until the form is disposed.
+            while (!m_bStopQueue)
             {
                 //每隔20ms从队列中取出一个数据
                 Package_DataByQueue stPackageData = queuePackage.GetQueueForGetoff();
@@ -287,6 +290,7 @@ namespace ScanForDepart
         /// </PermissionSet>
         protected override void Dispose(bool disposing)
         {
+            m_bStopQueue = true;
             // Only designer components are released here. The base class disposes the child
             // controls.
             if (disposing && (components != null))
