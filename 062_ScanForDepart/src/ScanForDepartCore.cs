@@ -421,8 +421,8 @@ namespace ScanForDepart
                             }
 
                             // After a successful upload clearData has already emptied these
-                            // fields. With the lock off they are cleared again; with the lock on,
-                            // clearData still clears them.
+                            // fields unless the site is locked. With the lock off they are cleared
+                            // again; with the lock on, they are kept.
                             if (!SCANOBJECT.checked_NextOrgCode)
                             {
                                 SCANOBJECT.input_LineNo = "";
@@ -1003,11 +1003,15 @@ namespace ScanForDepart
 
         /// <summary>
         /// Resets every scan field on the form except the checkbox states, so the lock and overtime
-        /// choices carry over.
+        /// choices carry over. With the site locked, the site and line fields are kept as well.
         /// </summary>
         private void clearData()
         {
             SCANOBJECT.input_CarSignNum = string.Empty;
+            if (SCANOBJECT.checked_NextOrgCode)
+            {
+                return;
+            }
             SCANOBJECT.input_LineNo = string.Empty;
             SCANOBJECT.input_LineName = string.Empty;
             SCANOBJECT.input_OrgName = string.Empty;
