@@ -854,6 +854,7 @@ namespace ScanForGetOn
             catch (Exception e)
             {
                 LogHelper.WriteLog("ScanForGetOn: SetCodeCheck(CodeCheck_Data strCode) " + e, "");
+                return false;
             }
             return true;
         }
