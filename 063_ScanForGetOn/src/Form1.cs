@@ -247,6 +247,8 @@ namespace ScanForGetOn
 				this.timerForSumWeightForCarCode.Enabled = false;
 				base.BeginInvoke(new Action(delegate
 				{
+					try
+					{
 					var loginInfo = common.ToolsSystemConfig.GetConfig();
 					if (loginInfo.VolumnWeig.IsOpenVolumeWeight)
 					{
@@ -307,7 +309,11 @@ namespace ScanForGetOn
 							}
 						}
 					}
-					this.timerForSumWeightForCarCode.Enabled = true;
+					}
+					finally
+					{
+						this.timerForSumWeightForCarCode.Enabled = true;
+					}
 				}));
 			}
 			catch (Exception ex)
@@ -365,6 +371,8 @@ namespace ScanForGetOn
 			string text2 = "";
 			foreach (string current in this.dicIoTypeForGetOn.Keys)
 			{
+				text = "";
+				text2 = "";
 				LogForC.WriteLog(LogType.Debug, "扫描结果" + current);
 				// The IO line is looked up by display name; if no line matches, strIoType is null
 				// and the row label further down becomes IO0.
@@ -554,7 +562,7 @@ namespace ScanForGetOn
 												Rule = scanRule,
 												Io = current2,
 												StrCurrentOrg = configs.OrgCode,
-												StrWeight = ScanTool.GetWeightStringFromScanCode(code, scanRule.BarCodeChildType),
+												StrWeight = ScanTool.GetWeightStringFromScanCode(current, scanRule.BarCodeChildType),
 												WeightTime = ToolsSocket.IsNullReturnTime
 											});
 											// The three-argument GetWeight overload turns the
