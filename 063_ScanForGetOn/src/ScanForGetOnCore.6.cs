@@ -375,6 +375,18 @@ namespace ScanForGetOn
 			try
 			{
 				NORRAREL.Automation.Model.HttpModel.BaseRequest<AbnormalMovingPartRequest> request = BuildAbnormalMovingPartRequest(strCode, strInfo, strIoTypeName, exceptionCode);
+				SendAbnormalMovingPart(request);
+			}
+			catch (Exception ex)
+			{
+				LogHelper.WriteLog("异常走件方法调用异常" + ex, "");
+			}
+		}
+
+		private void SendAbnormalMovingPart(NORRAREL.Automation.Model.HttpModel.BaseRequest<AbnormalMovingPartRequest> request)
+		{
+			try
+			{
 				// Runs on a worker thread from ProcessScannedPackage. Every outcome is only
 				// logged, so upload failure never affects the scan result.
 				NORRAREL.Automation.Model.HttpModel.BaseResponse<AbnormalMovingPartResponse> baseResponse = new HttpFacade().AbnormalMovingPartDataUpload(request);
@@ -592,9 +604,10 @@ namespace ScanForGetOn
 					// Dictionary.Add throws if the key already exists. The Clear at the start of
 					// this method keeps the dictionary to at most one entry.
 					checkWantedCode.Add(stPackageData.code, checkWantedResponse.Msg);
+					NORRAREL.Automation.Model.HttpModel.BaseRequest<AbnormalMovingPartRequest> abnormalRequest = BuildAbnormalMovingPartRequest(stPackageData.code, checkWantedResponse.Msg, SCANOBJECT.input_RecvType, checkWantedResponse.Code);
 					Task.Run(delegate
 					{
-						UploadAbnormalMovingPart(stPackageData.code, checkWantedResponse.Msg, SCANOBJECT.input_RecvType, checkWantedResponse.Code);
+						SendAbnormalMovingPart(abnormalRequest);
 					});
 				}
 
