@@ -244,7 +244,7 @@ namespace ScanForOutbound_GetOff
                     if (NorrarelControl.MessageFrm.bIsOk)
                     {
                         _output.Info($"SetCodeCheckNew2, {codeCheckData.code}, {strWeight}, , ");
-                        return SetCodeCheckNew(codeCheckData, strWeight, true);
+                        return SetCodeCheckNew(codeCheckData, strWeight, true, sendOrder);
                     }
                     else
                     {
@@ -440,7 +440,7 @@ namespace ScanForOutbound_GetOff
                                 ScanForOutboundGetOffCore.HKSocket.SynSendDataCallBack(SendDataType.走E线_串口发送扫码信息, dwsQueryResponseNew.data?.WAYBILL_NO + "|" + dwsQueryResponseNew.data?.LATTICE_NO);
                                 if (!bNoGeKou)
                                 {
-                                    if (dwsQueryResponseNew.data.DA_TOU_BI.StartsWith("-"))
+                                    if (dwsQueryResponseNew.data.DA_TOU_BI?.StartsWith("-") == true)
                                     {
                                         SetErrorMsg(FormatErrorMessage(dwsQueryResponseNew.data.DA_TOU_BI, dwsQueryResponseNew.respMessage, codeCheckData.code) + ";格口号：" + dwsQueryResponseNew.data?.LATTICE_NO);
                                     }
@@ -473,7 +473,7 @@ namespace ScanForOutbound_GetOff
                         {
                             if (!bNoGeKou)
                             {
-                                if (dwsQueryResponseNew.data.DA_TOU_BI.StartsWith("-"))
+                                if (dwsQueryResponseNew.data.DA_TOU_BI?.StartsWith("-") == true)
                                 {
                                     SetErrorMsg(FormatErrorMessage(dwsQueryResponseNew.data.DA_TOU_BI, dwsQueryResponseNew.respMessage, codeCheckData.code) + ";格口号：" + dwsQueryResponseNew.data?.LATTICE_NO);
                                 }
