@@ -115,6 +115,7 @@ namespace ScanForOutbound_GetOff
             {
                 // No history entry exists yet, so the edited item is marked uploaded (state 1) and
                 // recorded as a new entry.
+                itemInEditing = model;
                 itemInEditing.UploadStateCode = 1;
                 itemInEditing.NextWebPointName = currentForm.NextWebPointName;
                 itemInEditing.NextWebPoint = currentForm.NextWebPoint;
