@@ -357,15 +357,15 @@ namespace ScanForOutbound_GetOff
                                 _interceptorList[stPackageData.code] = checkWantedResponse.respMessage;
                                 //发送给拓邦板子拦截
                                 HKSocket.SynSendDataCallBack(SendDataType.CallBack_0, "2");
-                                // data is accessed without a null check. A response with a null
-                                // data object throws here.
-                                if (checkWantedResponse?.data.uploadErrorFlag == "1")
+                                // data may be null. A response with a null data object uploads
+                                // nothing here.
+                                if (checkWantedResponse?.data?.uploadErrorFlag == "1")
                                 {
                                     //需要上传拦截件
                                     Task.Run(() => NewAbnormalMovingPartUpload(stPackageData.code, checkWantedResponse.respMessage, this.GetRecvTypeValue(), stPackageData.weight, checkWantedResponse?.respcode, GetCarSignNumValue()));
                                 }
                                 //非推单弹出窗口后点确定操作，执行格口次数累加 optFlag  0-非推单 1-推单
-                                if (checkWantedResponse?.data.uploadOptFlag != "1")
+                                if (checkWantedResponse?.data?.uploadOptFlag != "1")
                                 {
                                     return false;
                                 }
