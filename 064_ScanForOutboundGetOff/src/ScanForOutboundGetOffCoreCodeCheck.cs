@@ -31,12 +31,12 @@ namespace ScanForOutbound_GetOff
             SaveCodeToDictionary(scanAreaContent);
             double tmpWeight = 0;
             // The scan is acted on only if all three dimensions are positive or an input weight is
-            // positive. double.Parse throws if InputWeight is empty or non-numeric, even when the
-            // dimensions are valid.
+            // positive. An empty or non-numeric InputWeight counts as no input weight.
             PackageSize yesterdaySize =GetNorrarelSizeValue();
             string weightFlag = string.Empty;
             string tmpWeightString = "0.0";
-            if ((yesterdaySize.Length.ToInt(0) > 0 && yesterdaySize.Width.ToInt(0) > 0 && yesterdaySize.Height.ToInt(0) > 0) || double.Parse(yesterdaySize.InputWeight) > 0)
+            double inputWeightValue;
+            if ((yesterdaySize.Length.ToInt(0) > 0 && yesterdaySize.Width.ToInt(0) > 0 && yesterdaySize.Height.ToInt(0) > 0) || (double.TryParse(yesterdaySize.InputWeight, out inputWeightValue) && inputWeightValue > 0))
             {
                 // Device types 5 and 6 skip the interception check entirely.
                 if (Global.GlobalConfig.CurrentDeviceType != 5 && Global.GlobalConfig.CurrentDeviceType != 6)
@@ -165,9 +165,9 @@ namespace ScanForOutbound_GetOff
                                  var data = new CodeCheck_Data(){
                                     code = scanAreaContent 
                                 };
-                                // The ToString of a clamped 0 weight is "0", so in that case the
+                                // When the scale weight is 0 or no scale reading was taken, the
                                 // manually entered weight is compared instead of the scale value.
-                                if (!SetCodeCheckNew(data,tmpWeightString=="0"? GetPutinWeightValue(): tmpWeightString))
+                                if (!SetCodeCheckNew(data,tmpWeight==0? GetPutinWeightValue(): tmpWeightString))
                                 {
                                     // A failed comparison stops the parcel from being queued.
                                     return true;
