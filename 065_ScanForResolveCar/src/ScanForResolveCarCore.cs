@@ -49,14 +49,15 @@ namespace ScanForResolveCar
         public void OutboundGetoffCallBack(Return_Data_Websocket stReturnData)
         {
             // Every history entry with a matching car code gets the message, not just the first.
-            for (int i = 0; i < m_ResolveCar_DataList.Count; i++)
+            for (int i = 0; i < DataHistory.Count; i++)
             {
-                bool sameCar = m_ResolveCar_DataList[i].strCarCode == stReturnData.wayBillNo;
+                bool sameCar = DataHistory[i].strCarCode == stReturnData.wayBillNo;
                 if (sameCar)
                 {
-                    m_ResolveCar_DataList[i].strState = stReturnData.message;
+                    DataHistory[i].strState = stReturnData.message;
                 }
             }
+            callbackdic["datahistorycallback"]?.ExecuteAsync(DataHistory);
         }
 
         private MyHttpTransport myHttpTransport = new MyHttpTransport();
