@@ -103,11 +103,11 @@ namespace ScanForSixScan
         /// </summary>
         public void Display(Image image)
         {
-            // The image is saved in its own RawFormat and sent to the page as base64. The stream
-            // is disposed once the string is built.
+            // The image is saved in its own RawFormat (PNG for in-memory bitmaps) and sent to the
+            // page as base64. The stream is disposed once the string is built.
             using (MemoryStream memoryStream = new MemoryStream())
             {
-                image.Save(memoryStream, image.RawFormat);
+                image.Save(memoryStream, image.RawFormat.Guid == System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid ? System.Drawing.Imaging.ImageFormat.Png : image.RawFormat);
                 string base64 = Convert.ToBase64String(memoryStream.ToArray());
                 Core.ShowImageValue(base64);
             }
@@ -227,11 +227,11 @@ namespace ScanForSixScan
                         var response = (JObject)CommonData.ModeNewItems[code].Response;
                         var response2 = response.ToObject<BaseResponseNew<ScanForOutboundGetOffTcpModeNewResponse>>();
 
-                        receiveDataEventArgs.JsonObj["LATTICE_FLAG"] = response2?.data.LatticeFlag;
+                        receiveDataEventArgs.JsonObj["LATTICE_FLAG"] = response2?.data?.LatticeFlag;
                         receiveDataEventArgs.JsonObj["schemeId"] = response2?.data?.SchemeId;
                         if (!receiveDataEventArgs.JsonObj.ContainsKey("threeCode"))
                         {
-                            receiveDataEventArgs.JsonObj["threeCode"] = response2?.data.LatticeThreeCode;
+                            receiveDataEventArgs.JsonObj["threeCode"] = response2?.data?.LatticeThreeCode;
                         }
                         else
                         {
