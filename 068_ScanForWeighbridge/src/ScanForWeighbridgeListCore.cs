@@ -57,7 +57,7 @@ namespace ScanForWeighbridge
             try
             {
                 var startTime = Object.input_DateRange[0].ToDate().ToString("yyyy-MM-dd 00:00:00");
-                var endTime = Object.input_DateRange[1].ToDate().ToString("yyyy-MM-dd 00:00:00");
+                var endTime = Object.input_DateRange[1].ToDate().ToString("yyyy-MM-dd 23:59:59");
                 Object.input_DateRange[0] = startTime;
                 Object.input_DateRange[1] = endTime;
 
