@@ -73,6 +73,7 @@ namespace SecurityCheckMachine
                 if (buffers.Any())
                 {
                     buffer = buffers.Concat(buffer).ToArray();
+                    buffers.Clear();
                 }
             }
             var index = 0;
