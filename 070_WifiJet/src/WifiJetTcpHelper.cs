@@ -102,19 +102,33 @@ namespace WifiJet
                     #region 接受数据
                     //6.读取数据直到末尾
                     byte[] resultBytes = new byte[client.ReceiveBufferSize];
-                    // The number of bytes read is ignored. Trailing zeros are cut off instead, so
-                    // real trailing 0x00 bytes in the data are lost.
-                    stream.Read(resultBytes, 0, resultBytes.Length);
+                    // The number of bytes read only detects a closed connection. Trailing zeros are
+                    // cut off instead, so real trailing 0x00 bytes in the data are lost.
+                    int readCount = stream.Read(resultBytes, 0, resultBytes.Length);
+                    if (readCount == 0)
+                    {
+                        logAction?.Invoke("连接已关闭");
+                        break;
+                    }
                     resultBytes = TrimBuffer(resultBytes);
                     if (resultBytes.Length == 0)
                     {
-                        // A read that returns nothing loops again at once. After the peer closes,
-                        // Read keeps returning 0, so this loop keeps spinning.
+                        // A read of only zero bytes loops again at once.
                         continue;
                     }
                     logAction?.Invoke("收到喷码机返回数据：" + BitConverter.ToString(resultBytes));
                     receiveBufferCallback.Invoke(client, stream, resultBytes);
                     #endregion
+                }
+                catch (System.IO.IOException ex)
+                {
+                    common.LogHelper.Error("喷码机连接读取错误，异常详情: ", ex);
+                    break;
+                }
+                catch (ObjectDisposedException ex)
+                {
+                    common.LogHelper.Error("喷码机连接读取错误，异常详情: ", ex);
+                    break;
                 }
                 catch (Exception ex)
                 {
