@@ -325,14 +325,17 @@ namespace WifiJet.Service
             Array.Copy((Array)sourceArray1, 10, (Array)destinationArray1, 0, length1);
             string str1 = Encoding.ASCII.GetString(destinationArray1);
             // After marker 241 come a two-digit length, that many ASCII bytes, and then 10 ASCII
-            // digits holding the timestamp. If the marker is missing, the frame is left in the
-            // buffer.
+            // digits holding the timestamp. If the marker is missing, the frame is removed from
+            // the buffer.
             int num4 = ByteMore.IndexOf(sourceArray1, new byte[1]
             {
         (byte) 241
             }, 0);
             if (num4 == -1)
+            {
+                YtCodeService._receiveBytes.RemoveRange(num1, (int)count);
                 return (Tuple<string, string, DateTime>)null;
+            }
             int length2 = (int)sourceArray1[num4 + 1] * 10 + (int)sourceArray1[num4 + 2];
             byte[] destinationArray2 = new byte[length2];
             Array.Copy((Array)sourceArray1, num4 + 3, (Array)destinationArray2, 0, length2);
