@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -94,6 +95,8 @@ namespace TorviVan
         {
             while (true)
             {
+                try
+                {
                 // Accepts one connection at a time and stores it in the shared client field, so
                 // Send and the status timer always act on the most recent connection, which stays
                 // open.
@@ -138,6 +141,12 @@ namespace TorviVan
                     {
                         LogHelper.SerialPortInfo.LogDebug(_fsConfig.SupplierType + _fsConfig.EquipmentType + "收到数据: " + BitConverter.ToString(requestData));
                     }
+                }
+                }
+                catch (Exception ex) when (ex is IOException || ex is SocketException)
+                {
+                    client?.Close();
+                    LogHelper.Error(_fsConfig.SupplierType + _fsConfig.EquipmentType + " 连接处理异常，异常详情:", ex);
                 }
 
             }
@@ -192,7 +201,13 @@ namespace TorviVan
         {
             byte[] writeData = CmdHelper.BuildRun(code);
             LogHelper.SerialPortInfo.LogDebug(_fsConfig.SupplierType + _fsConfig.EquipmentType + "格口数据发送：" + BitConverter.ToString(writeData));
-            client.Client.Send(writeData);
+            var socket = client?.Client;
+            if (socket == null)
+            {
+                LogHelper.SerialPortInfo.LogDebug(_fsConfig.SupplierType + _fsConfig.EquipmentType + "格口数据未发送：无连接");
+                return;
+            }
+            socket.Send(writeData);
         }
         [Log]
         private static void PlayZalraDorWeightRuning(string ctrlCmd)
