@@ -22,6 +22,8 @@ namespace TorviVan
 
         public static Dictionary<string, Thread> dic_ClientThread = new Dictionary<string, Thread>();
 
+        static readonly object clientLock = new object();
+
 
         /// <summary>
         /// 初始化摆臂通信服务
@@ -46,14 +48,16 @@ namespace TorviVan
                 string clientInfo = client.Client.RemoteEndPoint.ToString();
                 Thread thread = new Thread(new ParameterizedThreadStart(ReceiveData));
                 thread.IsBackground = true;
+                // Keys are the remote endpoint text; a repeated endpoint replaces the old entry.
+                lock (clientLock)
+                {
+                    dic_ClientThread[clientInfo] = thread;
+                    // Sockets are added under clientLock, which the sending and receiving threads
+                    // also take before reading or removing entries.
+                    dic_ClientSocket[clientInfo] = client.Client;
+                    LogHelper.SerialPortInfo.LogDebug($"第{dic_ClientSocket.Count}个客户端连接: {clientInfo}");
+                }
                 thread.Start(client.Client);
-                // Keys are the remote endpoint text; a repeated endpoint makes Add throw, which
-                // ends this accept loop.
-                dic_ClientThread.Add(clientInfo, thread);
-                // Sockets are added from this thread while the sending and receiving threads read
-                // and remove entries, all on a plain Dictionary.
-                dic_ClientSocket.Add(clientInfo, client.Client);
-                LogHelper.SerialPortInfo.LogDebug($"第{dic_ClientSocket.Count}个客户端连接: {clientInfo}");
                 Thread.Sleep(200);
             }
         }
@@ -119,9 +123,16 @@ namespace TorviVan
                                 flag = false;
                                 // Removing by endpoint keeps the broadcast in TransOrderToSwingArm
                                 // from sending to a closed socket.
-                                dic_ClientSocket.Remove(clientName);
-                                dic_ClientThread.Remove(clientName);
-                                LogHelper.SerialPortInfo.LogDebug("当前在线客户端个数: " + dic_ClientSocket.Count);
+                                lock (clientLock)
+                                {
+                                    Socket current;
+                                    if (dic_ClientSocket.TryGetValue(clientName, out current) && current == sokConnection)
+                                    {
+                                        dic_ClientSocket.Remove(clientName);
+                                        dic_ClientThread.Remove(clientName);
+                                    }
+                                    LogHelper.SerialPortInfo.LogDebug("当前在线客户端个数: " + dic_ClientSocket.Count);
+                                }
                                 sokConnection.Close();
                                 sokConnection = null;
                                 sokConnection = null;
@@ -186,17 +197,22 @@ namespace TorviVan
 
         static void TransOrderToSwingArm(string order, int portNo)
         {
+            List<KeyValuePair<string, Socket>> clients;
+            lock (clientLock)
+            {
+                clients = dic_ClientSocket.ToList();
+            }
+
             // Only logs; the loop below then does nothing.
-            if (dic_ClientSocket.Count < 1)
+            if (clients.Count < 1)
             {
                 LogHelper.SerialPortInfo.LogDebug("当前无客户端连接！");
             }
 
-            try
+            // Each device is sent to separately, so one failing Send does not stop the others.
+            foreach (var item in clients)
             {
-                // One failing Send ends the loop, so devices after it miss this waybill. Iterating
-                // while another thread changes the dictionary can throw InvalidOperationException.
-                foreach (var item in dic_ClientSocket)
+                try
                 {
                     // Built once per device, and Build also writes a debug log each time.
                     var sa = SwingArmProtocolService.Build(order, portNo);
@@ -204,11 +220,11 @@ namespace TorviVan
 
                     LogHelper.SerialPortInfo.LogDebug($"发送数据成功,当前单号: {order}: 客户端信息：" + item.Key + "，" + BitConverter.ToString(sa));
                 }
-            }
-            catch (Exception ex)
-            {
+                catch (Exception ex)
+                {
 
-                LogHelper.SerialPortInfo.LogDebug("发送数据失败,当前单号: " + order + ex.Message);
+                    LogHelper.SerialPortInfo.LogDebug("发送数据失败,当前单号: " + order + ex.Message);
+                }
             }
         }
     }
