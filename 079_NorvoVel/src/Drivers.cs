@@ -50,6 +50,7 @@ namespace NorvoVel
         /// 【监听线程】服务端监听套接字
         /// </summary>
         private static TcpListener _tcpListener;
+        private static readonly object _clientLock = new object();
         //设备初始化函数 入口函数
         [AutoCatch]
         public static void Init(FsConfig fsConfig)
@@ -168,8 +169,11 @@ namespace NorvoVel
                 thread.IsBackground = true;
                 thread.Start(client.Client);
                 //将新增连接添加到字典对象中
-                dic_ClientThread.Add(RemoteEndPoint, thread);
-                dic_ClientSocket.Add(RemoteEndPoint, client.Client);
+                lock (_clientLock)
+                {
+                    dic_ClientThread.Add(RemoteEndPoint, thread);
+                    dic_ClientSocket.Add(RemoteEndPoint, client.Client);
+                }
                 LogHelper.SerialPortInfo.LogDebug("第" + dic_ClientSocket.Count + "个客户端连接：" + RemoteEndPoint);
                 // Each newly connected controller gets the full settings packet once, right after
                 // it connects, built from the current config.
@@ -177,7 +181,7 @@ namespace NorvoVel
                 // There is a 10 ms pause after the receive thread starts and before the settings
                 // are sent.
                 Thread.Sleep(10);
-                dic_ClientSocket[RemoteEndPoint].Send(cmd);
+                client.Client.Send(cmd);
                 LogHelper.SerialPortInfo.LogDebug($"{_fsConfig.SupplierType}{_fsConfig.EquipmentType}设置数据发送【第{dic_ClientSocket.Count}个客户端({RemoteEndPoint})】：" + BitConverter.ToString(cmd));
             }
         }
@@ -252,8 +256,11 @@ namespace NorvoVel
                                 // dictionaries so that Send stops writing to it, and then this
                                 // thread ends.
                                 ThreadIsRunning = false;
-                                dic_ClientSocket.Remove(enderPoint);
-                                dic_ClientThread.Remove(enderPoint);
+                                lock (_clientLock)
+                                {
+                                    dic_ClientSocket.Remove(enderPoint);
+                                    dic_ClientThread.Remove(enderPoint);
+                                }
                                 LogHelper.SerialPortInfo.LogDebug($"当前在线客户端个数: " + dic_ClientSocket.Count);
                                 _socketclientpara.Close();
                                 _socketclientpara = null;
@@ -314,7 +321,12 @@ namespace NorvoVel
                 var cmd = CmdHelper.BuildRun(code);
                 // The same run command goes to every connected client; if one send throws, the
                 // remaining clients are skipped for this pass.
-                foreach (var anyClient in dic_ClientSocket)
+                KeyValuePair<string, System.Net.Sockets.Socket>[] clients;
+                lock (_clientLock)
+                {
+                    clients = dic_ClientSocket.ToArray();
+                }
+                foreach (var anyClient in clients)
                 {
                     anyClient.Value.Send(cmd);
                     LogHelper.SerialPortInfo.LogDebug(_fsConfig.SupplierType + _fsConfig.EquipmentType + "格口数据发送【客户端信息" + anyClient.Key + "】：" + BitConverter.ToString(cmd));
