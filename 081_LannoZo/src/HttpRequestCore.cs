@@ -575,8 +575,12 @@ namespace LannoZo
                 Stream stream = e.Response?.GetResponseStream();
                 if (stream != null)
                 {
-                    Postmsg = new StreamReader(stream, Encoding.UTF8).ReadToEnd();
+                    using (StreamReader errReader = new StreamReader(stream, Encoding.UTF8))
+                    {
+                        Postmsg = errReader.ReadToEnd();
+                    }
                 }
+                e.Response?.Close();
                 Posted?.Invoke(guid, Postmsg, e, stop_time - start_time);
                 LogHelper.WriteLog("【【【请求报文: " + requestStr + " ## 捕获异常报文: " + e.ToString() + " ## URL: " + url + " ##耗时毫秒: " + (stop_time - start_time) + "】】】");
 
