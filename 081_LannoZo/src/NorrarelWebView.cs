@@ -304,10 +304,15 @@ namespace LannoZo
             }
             downloadItem.IsInProgress = true;
             var fileName = GetDownloadFullPath(downloadItem.SuggestedFileName);
+            // A refused name yields an empty path; not continuing leaves the download cancelled.
+            if (string.IsNullOrEmpty(fileName))
+            {
+                return;
+            }
             // false saves straight to the path without a save-as dialog.
             callback.Continue(fileName, false);
             // fullPath is always set by the call above, so Explorer opens the tools folder for
-            // every download, including refused ones.
+            // every accepted download.
             if (fullPath.EndsWith("\\"))
             {
                 System.Diagnostics.Process.Start("explorer.exe", fullPath);
