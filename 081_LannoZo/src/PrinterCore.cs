@@ -73,11 +73,13 @@ namespace LannoZo
                         continue;
                     }
 
-                    // Print catches its own exceptions, so a PrintResult of 2 comes only from
-                    // exceptions raised elsewhere in this block.
-                    Print(i.data, i.templateName, i.printer);
-
-                    i.PrintResult = 1;
+                    // The item is printed here rather than through Print, so a template result
+                    // other than "OK" or an exception in this block gives a PrintResult of 2.
+                    var dt = JsonConvert.DeserializeObject<DataTable>(i.data);
+                    dt.TableName = "data";
+                    var ds = new DataSet();
+                    ds.Tables.Add(dt);
+                    i.PrintResult = PrintByTemplate(ds, i.templateName, i.printer) == "OK" ? 1 : 2;
                 }
                 catch (Exception exception)
                 {
@@ -103,7 +105,9 @@ namespace LannoZo
             cb = GetJavascriptCallback("PrintMultipleItem");
             cb?.ExecuteAsync(printReqList.Key, "IsComplete", true);
 
-            printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out PrinterTask pool);
+            PrinterTask pool = null;
+            if (printReqList.PrinterKey != null)
+                printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out pool);
             if (pool == null)
             {
                 return;
@@ -212,7 +216,9 @@ namespace LannoZo
             // "no printer" can still be found by key.
             printRequestPrintList[key] = printReqList;
 
-            printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out PrinterTask pool);
+            PrinterTask pool = null;
+            if (printReqList.PrinterKey != null)
+                printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out pool);
 
             if (pool == null)
             {
@@ -272,6 +278,19 @@ namespace LannoZo
 
             if (printReqList != null)
             {
+                if (printReqList.PrintThread != null && printReqList.PrintThread.IsAlive)
+                {
+                    return "打印机正在打印中，请稍后再试";
+                }
+
+                PrinterTask task = null;
+                if (printReqList.PrinterKey != null)
+                    printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out task);
+                if (task != null && task.IsRunning())
+                {
+                    return "打印机正在打印中，请稍后再试";
+                }
+
                 // A .NET Thread cannot be started twice, so each resume gets a new thread. The
                 // worker skips items whose PrintResult is already set.
                 printReqList.PrintThread = new Thread(PrintThread);
@@ -302,10 +321,12 @@ namespace LannoZo
             PrintReqList printReqList = FindPrintTask(key);
             if (printReqList != null)
             {
-                printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out PrinterTask task);
+                PrinterTask task = null;
+                if (printReqList.PrinterKey != null)
+                    printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out task);
                 // Refused while the printer's pool reports it is running, which keeps to one batch
                 // at a time per printer.
-                if (task.IsRunning())
+                if (task != null && task.IsRunning())
                 {
                     return "打印机正在打印中，请稍后再试";
                 }
