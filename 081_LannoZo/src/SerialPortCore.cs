@@ -47,7 +47,7 @@ namespace LannoZo
         public bool Init(string portName, int baudRate, int dataBits, StopBits stopBits, Parity parity)
         {
             // Init only configures a new SerialPort and does not open it. Calling it again
-            // replaces the port without closing the old one.
+            // disposes the old port before replacing it.
             try
             {
                 PortName = portName;
@@ -56,6 +56,10 @@ namespace LannoZo
                 StopBits = stopBits;
                 Parity = parity;
                 //添加串口类
+                if (SerialPortDevice != null)
+                {
+                    SerialPortDevice.Dispose();
+                }
                 SerialPortDevice = new SerialPort();
                 //获取扫描枪串口
                 SerialPortDevice.PortName = PortName;
