@@ -134,8 +134,10 @@ namespace LannoZo
 		public static System.Drawing.Image ResizeImageFromFile(string originalFileLocation, int heigth, int width, bool keepAspectRatio)
         {
             // Image.FromFile keeps the file locked until the returned image is disposed.
-            var originalFileImage = System.Drawing.Image.FromFile(originalFileLocation);
-            return ResizeImageFromImage(originalFileImage, heigth, width, keepAspectRatio, false);
+            using (var originalFileImage = System.Drawing.Image.FromFile(originalFileLocation))
+            {
+                return ResizeImageFromImage(originalFileImage, heigth, width, keepAspectRatio, false);
+            }
         }
         /// <summary>
 		/// 根据采照文件路径调档图片
@@ -148,8 +150,10 @@ namespace LannoZo
 		/// <returns></returns>
 		public static System.Drawing.Image ResizeImageFromFile(string originalFileLocation, int heigth, int width, bool keepAspectRatio, bool getCenter)
         {
-            var originalFileImage = System.Drawing.Image.FromFile(originalFileLocation);
-            return ResizeImageFromImage(originalFileImage, heigth, width, keepAspectRatio, getCenter);
+            using (var originalFileImage = System.Drawing.Image.FromFile(originalFileLocation))
+            {
+                return ResizeImageFromImage(originalFileImage, heigth, width, keepAspectRatio, getCenter);
+            }
         }
         /// <summary>
         /// 根据采照文件路径调档图片
