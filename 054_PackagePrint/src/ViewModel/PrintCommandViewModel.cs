@@ -167,12 +167,12 @@ namespace PackagePrint.ViewModel
                 }
                 return;
             }
-            // isPrinting is set inside the task rather than before it starts, so a second Print
-            // call made before the task runs can get past the check above. Every exit path in
-            // DoPrint has to reset the flag, or later prints stay blocked.
+            // isPrinting is set before the task starts, so a second quick Print call is refused
+            // by the check above. Every exit path in DoPrint has to reset the flag, or later
+            // prints stay blocked.
+            isPrinting = true;
             Task.Factory.StartNew(() =>
             {
-                isPrinting = true;
                 LogHelper.PrintWriteLog("包签打印开始");
                 if (ParentViewModel.TryGetTarget(out MainViewModel viewModel))
                 {
