@@ -419,9 +419,15 @@ namespace InboundVirtualPacketPrint
                             else
                             {
                                 pMemoryStream = new MemoryStream(Properties.Resources.InboundVirtualPacketLabelNormal);
-                                // WriteAllBytes throws if the PrintTemplate folder does not exist.
-                                // That fails this label before Load is reached.
-                                File.WriteAllBytes(frxFile, Properties.Resources.InboundVirtualPacketLabelNormal);
+                                // If that write fails, the embedded copy is still used for this label.
+                                try
+                                {
+                                    File.WriteAllBytes(frxFile, Properties.Resources.InboundVirtualPacketLabelNormal);
+                                }
+                                catch (Exception writeEx) when (writeEx is IOException || writeEx is UnauthorizedAccessException)
+                                {
+                                    common.LogHelper.PrintWriteLog(string.Format("打印出错：{0}", writeEx));
+                                }
                                 report.Load(pMemoryStream);
                             }
                         }
@@ -435,7 +441,14 @@ namespace InboundVirtualPacketPrint
                             else
                             {
                                 pMemoryStream = new MemoryStream(Properties.Resources.InboundVirtualPacketLabel);
-                                File.WriteAllBytes(frxFile, Properties.Resources.InboundVirtualPacketLabel);
+                                try
+                                {
+                                    File.WriteAllBytes(frxFile, Properties.Resources.InboundVirtualPacketLabel);
+                                }
+                                catch (Exception writeEx) when (writeEx is IOException || writeEx is UnauthorizedAccessException)
+                                {
+                                    common.LogHelper.PrintWriteLog(string.Format("打印出错：{0}", writeEx));
+                                }
                                 report.Load(pMemoryStream);
                             }
                         }
