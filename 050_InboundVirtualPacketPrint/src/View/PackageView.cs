@@ -313,9 +313,8 @@ namespace InboundVirtualPacketPrint.View
                         {
                             file = @"PrintTemplate\InboundVirtualPacketLabelNormal.frx";
                             // If the template file is missing, the embedded copy is loaded and
-                            // also written to disk, so later labels load from the file. Writing
-                            // assumes the PrintTemplate folder exists; if it does not, the label
-                            // fails through the catch below.
+                            // also written to disk, so later labels load from the file. If that
+                            // write fails, the embedded copy is still used for this label.
                             if (System.IO.File.Exists(file))
                             {
                                 report.Load(file);
@@ -323,7 +322,14 @@ namespace InboundVirtualPacketPrint.View
                             else
                             {
                                 ms = new System.IO.MemoryStream(Properties.Resources.InboundVirtualPacketLabelNormal);
-                                System.IO.File.WriteAllBytes(file, Properties.Resources.InboundVirtualPacketLabelNormal);
+                                try
+                                {
+                                    System.IO.File.WriteAllBytes(file, Properties.Resources.InboundVirtualPacketLabelNormal);
+                                }
+                                catch (Exception writeEx) when (writeEx is System.IO.IOException || writeEx is UnauthorizedAccessException)
+                                {
+                                    LogHelper.PrintWriteLog(string.Format("打印出错：{0}", writeEx));
+                                }
                                 report.Load(ms);
                             }
                         }
@@ -337,7 +343,14 @@ namespace InboundVirtualPacketPrint.View
                             else
                             {
                                 ms = new System.IO.MemoryStream(Properties.Resources.InboundVirtualPacketLabel);
-                                System.IO.File.WriteAllBytes(file, Properties.Resources.InboundVirtualPacketLabel);
+                                try
+                                {
+                                    System.IO.File.WriteAllBytes(file, Properties.Resources.InboundVirtualPacketLabel);
+                                }
+                                catch (Exception writeEx) when (writeEx is System.IO.IOException || writeEx is UnauthorizedAccessException)
+                                {
+                                    LogHelper.PrintWriteLog(string.Format("打印出错：{0}", writeEx));
+                                }
                                 report.Load(ms);
                             }
                         }
