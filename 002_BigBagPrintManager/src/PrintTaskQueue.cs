@@ -72,19 +72,19 @@ namespace BigBagPrintManager
                     if (task != null)
                     {
                         // The task is only peeked, so it stays at the head of the queue until it
-                        // has printed and its callback has run. If the callback throws, the catch
-                        // below keeps the task queued and it is printed again on the next pass.
+                        // has printed. It is removed before its callback runs, so a throwing
+                        // callback does not get it printed again on the next pass.
                         LogHelper.PrintWriteLog("打印队列模块=》从队列拿到一条打印任务：" + Newtonsoft.Json.JsonConvert.SerializeObject(task.Data) + "，开始模板打印");
                         var result = PrintByTemplate(task.Data, task.TemplateName, task.ID, task.Printer);
                         // Only the exact string "OK" counts as success. Any other return value is
                         // an error message passed to the caller.
                         if ("OK".Equals(result))
                         {
-                            task.Callback.Invoke(task.SourceData);
                             lock (taskQueue)
                             {
                                 taskQueue.Dequeue();
                             }
+                            task.Callback.Invoke(task.SourceData);
                         }
                         else
                         {
@@ -163,7 +163,7 @@ namespace BigBagPrintManager
                 report.Print(); // 打印
                 var printQueue = printServer.GetPrintQueue(report.PrintSettings.Printer);
                 // The spooled job is matched by its name being equal to the temp template path. If
-                // no job has that name, the print counts as failed.
+                // no job has that name, it has already left the queue and the print counts as done.
                 var Job = printQueue.GetPrintJobInfoCollection()
                     .FirstOrDefault(x => x.Name == tem);
 
@@ -171,7 +171,7 @@ namespace BigBagPrintManager
                 {
                     LogHelper.PrintWriteLog("打印队列模块=》从打印机获取到打印队列");
                     var status = Job.JobStatus;
-                    if (status != PrintJobStatus.None)
+                    if ((status & (PrintJobStatus.Error | PrintJobStatus.Offline | PrintJobStatus.PaperOut | PrintJobStatus.Blocked | PrintJobStatus.UserIntervention)) == PrintJobStatus.None)
                     {
                         LogHelper.PrintWriteLog("打印队列模块=》监听打印状态");
                         // This polls until the job has left the spooler. The 30000 ms limit is
@@ -198,7 +198,8 @@ namespace BigBagPrintManager
                 }
                 else
                 {
-                    return "打印机不可用";
+                    LogHelper.PrintWriteLog("打印队列模块=》打印成功");
+                    return "OK";
                 }
             }
             catch (Exception ex)
