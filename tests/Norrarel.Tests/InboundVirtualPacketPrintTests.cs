@@ -174,6 +174,20 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void TwoItemsOfOneDestinationEachPrintWithTheirOwnSortingCode()
+        {
+            Page("regist_PrintedCountCallback", "[\"onCount2\"]");
+            Page("submitPrint", "[[{\"countNum\":\"2\",\"orgCode\":\"330100\",\"matchCode\":\"\",\"orgName\":\"杭州转运中心\",\"subdivisionCode\":\"A1\",\"printKeyWord\":\"\"},"
+                + "{\"countNum\":\"1\",\"orgCode\":\"330100\",\"matchCode\":\"\",\"orgName\":\"杭州转运中心\",\"subdivisionCode\":\"B2\",\"printKeyWord\":\"\"}]]");
+
+            Assert.True(WaitFor(() => PageCalls("onCount2").Count(c => (string)c[0]["title"] == "打印完成") == 2), "the print did not finish");
+            Assert.True(WaitFor(() => Printed().Length == 3), "three labels were not printed");
+            var labels = Printed().Select(File.ReadAllText).ToList();
+            Assert.Equal(2, labels.Count(l => l.Contains("data.SubdivisionCode=A1")));
+            Assert.Equal(1, labels.Count(l => l.Contains("data.SubdivisionCode=B2")));
+        }
+
+        [Fact]
         public void ASavedNameAndSortingCodeComeBackWithTheDestination()
         {
             Page("saveBagOrg", "[\"320200\", \"无锡北\", \"B2\"]");
