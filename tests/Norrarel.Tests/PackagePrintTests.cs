@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Gateway;
@@ -131,6 +132,22 @@ namespace Norrarel.Tests
             Assert.True(WaitFor(() => shown?.Info == "包签号已用完"), "the refusal was not shown");
             Assert.Empty(Printed());
             gateway.Handle("/Norrarel_BusiGateway/print/getPrintNo", gateway.PrintNumbers);
+        }
+
+        [Fact]
+        public void AFailedCallForLabelNumbersLeavesTheNextPrintFree()
+        {
+            gateway.Handle("/Norrarel_BusiGateway/print/getPrintNo", req => throw new InvalidOperationException("gateway down"));
+            Choose(1);
+            PrintingDialogFormViewModel shown = null;
+            form.ViewModel.PrintCommandVM.ShowPrintingInfo = info => shown = info;
+            form.ViewModel.PrintCommandVM.Print(10000);
+            var busy = typeof(PrintCommandViewModel).GetField("isPrinting", BindingFlags.NonPublic | BindingFlags.Instance);
+            WaitFor(() => shown != null && !(bool)busy.GetValue(form.ViewModel.PrintCommandVM), 5000);
+            gateway.Handle("/Norrarel_BusiGateway/print/getPrintNo", gateway.PrintNumbers);
+            message = null;
+            form.ViewModel.PrintCommandVM.Print(10000);
+            Assert.True(WaitFor(() => Printed().Length == 1), "the next print did not run: " + message);
         }
     }
 }
