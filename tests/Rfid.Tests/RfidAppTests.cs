@@ -137,6 +137,35 @@ namespace Rfid.Tests
         }
 
         [Fact]
+        public void ReaderConnectedAgainAfterCloseReportsEachTagOnce()
+        {
+            var listener = Reader(out int port);
+            var client = new DalreNo.Sense.SenseRfidClient();
+            var reported = new BlockingCollection<string>();
+            client.TagsReport += reported.Add;
+            try
+            {
+                Assert.True(client.Connect("127.0.0.1:" + port));
+                listener.AcceptSocket().Close();
+                client.Close();
+                Assert.True(client.Connect("127.0.0.1:" + port));
+                using (var reader = listener.AcceptSocket())
+                {
+                    var tag = NewTag();
+                    Send(reader, tag);
+                    Assert.True(reported.TryTake(out string first, 10000));
+                    Assert.Equal(tag, first);
+                    Assert.False(reported.TryTake(out string again, 1000), again);
+                }
+            }
+            finally
+            {
+                client.Close();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void HeapIsSavedAndQueriedAndADuplicateRefused()
         {
             var name = "T" + DateTime.UtcNow.Ticks;
