@@ -78,6 +78,16 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void PagerMadeBeforeItHasAWindowListsItsOnePage()
+        {
+            using (var pager = new PageSelect())
+            {
+                var pages = All(pager).OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                Assert.Equal(new[] { "1" }, pages);
+            }
+        }
+
+        [Fact]
         public void LoadingWindowShowsOnItsOwnThreadAndHides()
         {
             LoadingForm.ShowForm();
