@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -361,7 +362,7 @@ namespace SerialPortHelper
             // filter later removes.
             var abc = new string(str.TrimStart('=').Reverse().ToArray());
             var result = default(decimal);
-            decimal.TryParse(abc, out result);
+            decimal.TryParse(abc, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
             return result;
         }
 
