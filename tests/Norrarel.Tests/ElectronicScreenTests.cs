@@ -84,6 +84,23 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void TextObjectThatNoLongerFitsTheRowStartsTheNextRow()
+        {
+            // 21 characters take 126 of the 128 dots, so "BB" goes to a second row at the left edge.
+            var bytes = ScreenCommands.BuildTextObjects(new List<TextObject>
+            {
+                new TextObject { Text = new string('A', 21), Color = 1 },
+                new TextObject { Text = "BB", Color = 2 },
+            }, 0, 32);
+
+            // Each item: scroll, x, y, width, colour, text, 0A.
+            int second = System.Array.IndexOf(bytes, ScreenCommands.Separator) + 1;
+            Assert.Equal("BB", System.Text.Encoding.ASCII.GetString(bytes, second + 5, 2));
+            Assert.Equal(0, bytes[second + 1]);
+            Assert.Equal(bytes[2] + ScreenCommands.CharHeight + 4, bytes[second + 2]);
+        }
+
+        [Fact]
         public void UdpBoardGetsTheLatestOrdersOnEachResend()
         {
             var board = Board(0, 0);

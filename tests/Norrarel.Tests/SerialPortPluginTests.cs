@@ -32,6 +32,23 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void ReplyAfterATimedOutSendHoldsOnlyItsOwnData()
+        {
+            var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");
+            try
+            {
+                var r = DeviceStandIns.RunPluginHost("SerialPortPlugin.dll", "SerialPortPlugin.SerialPlugin",
+                    "{\"OpType\":\"Init\",\"InitCallback\":\"onInit\"," + Init + "}",
+                    "{\"OpType\":\"Send\",\"SendCallback\":\"onFirst\"," + Init + ",\"SerialExecParam\":{\"Data\":\"W1\",\"WaitMs\":500}}",
+                    "{\"OpType\":\"Send\",\"SendCallback\":\"onSecond\"," + Init + ",\"SerialExecParam\":{\"Data\":\"W2#\",\"EndSym\":\"#\",\"WaitMs\":2000}}");
+                Assert.Equal(3, r.Count);
+                Assert.Contains("\"Response\":\"W1\"", r[1]);
+                Assert.Contains("\"Response\":\"W2#\"", r[2]);
+            }
+            finally { DeviceStandIns.Stop(dev); }
+        }
+
+        [Fact]
         public void OddHexFrameAndUnlistedPortAreRefused()
         {
             var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");
