@@ -350,7 +350,7 @@ namespace Push.Data.SqlServer
             }
             else if (MsSqlRegex.IsNumber(opValue))
             {
-                return decimal.Parse(opValue);
+                return decimal.Parse(opValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (MsSqlRegex.IsParameter(opValue))
             {
