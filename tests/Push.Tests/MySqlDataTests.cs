@@ -165,5 +165,20 @@ namespace Push.Tests
             var ex = Assert.Throws<WarnException>(() => bad.Resolve());
             output.WriteLine(ex.Message);
         }
+
+        [Fact]
+        public void ParserKeepsSignsAfterOperatorsAndBrackets()
+        {
+            var parser = DbHelper.BuildSelectParser(DbProvider.MySql);
+            parser.Inject("Select (Weight + 1) - 1 A, Weight * -2 B From T_Parcel Where ParcelId = 3", new SqlParserInput());
+            parser.Resolve();
+            var dbParams = new DbParameterCollection();
+            string sql = parser.Query.ToSqlString(dbParams, DbHelper.BuildFormatter(DbProvider.MySql));
+            output.WriteLine(sql);
+            DbFactory.Create(NewParcel(3, "JT0003", 3m));
+            DataRow row = DbManager.ExecuteDataTable(new DbCommand(sql, dbParams.ToArray())).Rows.Cast<DataRow>().Single();
+            Assert.Equal(3m, Convert.ToDecimal(row["A"]));
+            Assert.Equal(-6m, Convert.ToDecimal(row["B"]));
+        }
     }
 }
