@@ -60,6 +60,23 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public async Task InitWithRetryZeroStillConnects()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var init = new { Host = "127.0.0.1", Port = port, TimeoutMs = 10000, Retry = 0 };
+            var plugin = new TcpClientPlugin();
+
+            var r = await Run(plugin, new { OpType = "Init", InitCallback = "onInit", TcpInitParam = init });
+            Assert.Contains("\"success\":true", r[0]);
+            r = await Run(plugin, new { OpType = "IsConnected", ConnectCallback = "onConn", TcpInitParam = init });
+            Assert.Contains("\"data\":true", r[0]);
+            await Run(plugin, new { OpType = "Close", TcpInitParam = init });
+            listener.Stop();
+        }
+
+        [Fact]
         public async Task SendOnUnknownConnectionAnswersError()
         {
             var r = await Run(new TcpClientPlugin(), new { OpType = "Send", SendCallback = "cb",
