@@ -64,6 +64,8 @@ namespace IxraNia
         /// without the magic are only appended while this is set.
         /// </summary>
         private Boolean HasHead = false;
+        //不足以判断包头的残留数据，等待与下一次数据拼接
+        private byte[] pendingHead = new byte[0];
 
         public delegate void GetCalibFileHandler(byte[] data, WZ_DATACHAN_CMD fileCmd);
 
@@ -412,6 +414,17 @@ namespace IxraNia
             // message, or the end of one message followed by the start of the next.
             try
             {
+                if (!HasHead && pendingHead.Length > 0)
+                {
+                    data = pendingHead.Concat(data.Take((int)len)).ToArray();
+                    len = (uint)data.Length;
+                    pendingHead = new byte[0];
+                }
+                if (!HasHead && len < 8)
+                {
+                    pendingHead = data.Take((int)len).ToArray();
+                    return;
+                }
                 // These are the ASCII codes of "WZIP". A chunk that starts with the magic always
                 // starts a new message and discards any partial one.
                 if (data[0] == 87 && data[1] == 90 && data[2] == 73 && data[3] == 80)
