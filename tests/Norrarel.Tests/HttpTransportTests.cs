@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using System.Threading;
 using BizEntity;
 using Gateway;
 using HttpTransport;
+using HttpTransport.DataService;
 using NORRAREL.Automation.Model.HttpModel;
 using Xunit;
 
@@ -148,6 +152,19 @@ namespace Norrarel.Tests
             Assert.True(string.IsNullOrEmpty(data.respMessage)); // the screens show 服务器掉线
             Assert.Equal("-999", response.respcode);
             Assert.StartsWith("请求出现错误:", response.respMessage);
+        }
+
+        [Fact]
+        public void AsyncGetWithNoGatewayStillAnswersTheCallback()
+        {
+            var client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + FreePort() + "/") };
+            var answered = new ManualResetEvent(false);
+            object result = "none";
+
+            HttpHelp.GetAsync(client, "Norrarel_BusiGateway/api/searchBusiness", new Dictionary<string, object>(), r => { result = r; answered.Set(); });
+
+            Assert.True(answered.WaitOne(10000));
+            Assert.Null(result);
         }
     }
 }

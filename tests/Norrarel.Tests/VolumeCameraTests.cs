@@ -1,5 +1,8 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using IxraNia;
 using PritaRel;
 using VolumeCamera3D;
 using Xunit;
@@ -44,6 +47,40 @@ namespace Norrarel.Tests
                 vc.GetVolumeMeasureData -= onVolume;
                 vc.CloseVolumeCamera();
                 camera.Stop();
+            }
+        }
+
+        // The data channel reads a result frame whose header comes in two TCP reads.
+        [Fact]
+        public void AResultFrameWhoseHeaderArrivesInTwoPiecesIsStillRead()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var channel = new DataChanel("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "standin-1.0");
+            byte[] got = null;
+            var arrived = new ManualResetEvent(false);
+            channel.DetectResultHandler += (s, d) => { got = d; arrived.Set(); };
+            channel.Start();
+            try
+            {
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    var stream = peer.GetStream();
+                    // "WZIP", body length 5 (big-endian), command 1 (measure result), then status 0, reserved, 7 7 7.
+                    var frame = new byte[] { 0x57, 0x5A, 0x49, 0x50, 0, 0, 0, 5, 1, 0, 0, 0, 0, 0, 7, 7, 7 };
+                    stream.Write(frame, 0, 6);
+                    stream.Flush();
+                    Thread.Sleep(500);
+                    stream.Write(frame, 6, frame.Length - 6);
+
+                    Assert.True(arrived.WaitOne(5000));
+                    Assert.Equal(new byte[] { 7, 7, 7 }, got);
+                }
+            }
+            finally
+            {
+                channel.Close(false);
+                listener.Stop();
             }
         }
     }
