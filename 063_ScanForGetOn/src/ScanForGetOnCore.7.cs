@@ -334,15 +334,16 @@ namespace ScanForGetOn
                                         // duplicate key, which the clear prevents.
                                         checkWantedCode.Add(scanAreaContent, checkWantedResponse.Msg);
                                         // The abnormal-part upload runs in the background so the
-                                        // scan does not wait on it; SCANOBJECT is read when the
-                                        // task runs, so it may already reflect a later scan.
+                                        // scan does not wait on it; the request is built from
+                                        // SCANOBJECT now, before the enqueue below resets it.
+                                        NORRAREL.Automation.Model.HttpModel.BaseRequest<AbnormalMovingPartRequest> abnormalRequest = BuildAbnormalMovingPartRequest(
+                                        scanAreaContent,
+                                        checkWantedResponse.Msg,
+                                        SCANOBJECT.input_RecvType,
+                                        checkWantedResponse.Code);
                                         Task.Run(() =>
                                         {
-                                            AbnormalMovingPartUpload(
-                                            scanAreaContent,
-                                            checkWantedResponse.Msg,
-                                            SCANOBJECT.input_RecvType,
-                                            checkWantedResponse.Code);
+                                            SendAbnormalMovingPart(abnormalRequest);
                                         });
                                         // On device type 4 a wanted parcel is not loaded; on other
                                         // devices it is still enqueued after the warning.
