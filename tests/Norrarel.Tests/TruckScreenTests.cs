@@ -191,6 +191,22 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void WithTheSiteLockedTheSiteAndLineStayOnTheFormAfterADeparture()
+        {
+            var form = new JObject { { "input_ScanCode", "9000000002" }, { "checked_NextOrgCode", true }, { "input_LineNo", "L310000320100" },
+                { "input_LineName", "L310000320100" }, { "input_OrgName", "南京" }, { "input_NextOrgCode", "320100" } };
+            screen.Page(Core, "scanAreaClick", new JArray(form).ToString());
+
+            var departure = Assert.Single(screen.Operations("9000000002", 140));
+            Assert.Equal("320100", (string)departure["nextOrgCode"]);
+            // The page's form for the next scan.
+            form = (JObject)JArray.Parse(screen.PageCalls("updateformdata").Last())[0];
+            Assert.Equal("", (string)form["input_CarSignNum"]);
+            Assert.Equal("320100", (string)form["input_NextOrgCode"]);
+            Assert.Equal("L310000320100", (string)form["input_LineNo"]);
+        }
+
+        [Fact]
         public void ThePageGetsALinesNextOrg()
         {
             screen.Page(Core, "getNextOrg", "[\"L310000320100\", \"\", \"onNextOrg\"]");
