@@ -123,12 +123,14 @@ namespace TorviVan
                 {
                     IsBackground = true
                 };
+                // Keys are the remote endpoint text; a repeated endpoint replaces the old entry.
+                lock (clientLock)
+                {
+                    dic_ClientThread[clientIp] = thread;
+                    dic_ClientSocket[clientIp] = client.Client;
+                    LogHelper.SerialPortInfo.LogDebug($"第{dic_ClientSocket.Count}个客户端连接：{clientIp}");
+                }
                 thread.Start(client.Client);
-                // Add throws on a duplicate key, and that exception would end the accept loop, so
-                // each remote endpoint string must be unique while connected.
-                dic_ClientThread.Add(clientIp, thread);
-                dic_ClientSocket.Add(clientIp, client.Client);
-                LogHelper.SerialPortInfo.LogDebug($"第{dic_ClientSocket.Count}个客户端连接：{clientIp}");
                 // The 200 ms pause limits how fast new connections are accepted, at most about
                 // five per second.
                 Thread.Sleep(200);
@@ -144,6 +146,8 @@ namespace TorviVan
         /// 连接存储器，存储连接客户端的IP地址和Thread
         /// </summary>
         public static Dictionary<string, Thread> dic_ClientThread = new();
+
+        static readonly object clientLock = new object();
 
         /// <summary>
         /// 数据接收
@@ -212,9 +216,15 @@ namespace TorviVan
                                 // Entries are keyed by the remote "ip:port" text, so removal
                                 // relies on RemoteEndPoint giving the same string as when the
                                 // client was added.
-                                dic_ClientSocket.Remove(clientIp);
-                                dic_ClientThread.Remove(clientIp);
-                                LogHelper.SerialPortInfo.LogDebug("当前在线客户端个数: " + dic_ClientSocket.Count);
+                                lock (clientLock)
+                                {
+                                    if (dic_ClientSocket.TryGetValue(clientIp, out Socket current) && current == client)
+                                    {
+                                        dic_ClientSocket.Remove(clientIp);
+                                        dic_ClientThread.Remove(clientIp);
+                                    }
+                                    LogHelper.SerialPortInfo.LogDebug("当前在线客户端个数: " + dic_ClientSocket.Count);
+                                }
                                 // Close releases the socket handle; the thread then ends through
                                 // the break, and its dictionary entries are already gone.
                                 client.Close(); // 手动关闭不能少
@@ -258,27 +268,31 @@ namespace TorviVan
         /// <param name="code">单号</param>
         private static void PlayZalraDorWeightRuning(string code)
         {
+            List<KeyValuePair<string, Socket>> clients;
+            lock (clientLock)
+            {
+                clients = dic_ClientSocket.ToList();
+            }
             // With no clients, the loop below runs zero times, so only this log line records that
             // nothing was sent.
-            if (dic_ClientSocket.Count < 1)
+            if (clients.Count < 1)
             {
                 LogHelper.SerialPortInfo.LogDebug($"当前无客户端连接！");
             }
-            try
+            // Each client is sent to separately, so one failing Send does not stop the others.
+            foreach (var kvp in clients)
             {
-                // One failing Send jumps to the catch, and the remaining clients in that pass get
-                // no command.
-                foreach (var kvp in dic_ClientSocket)
+                try
                 {
                     // Each char of the command string is cast to one byte, so only characters up
                     // to 0xFF survive intact; for example "AB" becomes 0x41 0x42.
                     kvp.Value.Send(_fsConfig.ZalraDorControlCmd.Select(f => (byte)f).ToArray());
                     LogHelper.SerialPortInfo.LogDebug($"发送数据成功,当前单号: {code}； 客户端信息: {kvp.Key}");
                 }
-            }
-            catch (Exception ex)
-            {
-                LogHelper.SerialPortInfo.LogDebug($"发送数据失败,当前单号: {code} 异常详情: {ex.Message}");
+                catch (Exception ex)
+                {
+                    LogHelper.SerialPortInfo.LogDebug($"发送数据失败,当前单号: {code} 异常详情: {ex.Message}");
+                }
             }
         }
 
