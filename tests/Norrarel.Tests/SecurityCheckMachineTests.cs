@@ -65,5 +65,19 @@ namespace Norrarel.Tests
                 }
             }
         }
+
+        [Fact]
+        public void AResultAfterAReplySplitInTwoReadsIsReadOnItsOwn()
+        {
+            byte[] Frame(string text) => new byte[] { 0x02 }.Concat(System.Text.Encoding.ASCII.GetBytes(text)).Concat(new byte[] { 0x03 }).ToArray();
+            byte[] first = Frame("16,YT1000000011(OK)");
+            // The machine's reply comes in a short read and then the rest; the next reply in one read.
+            SecurityCheckMachineService.OnDataReceive(first.Take(8).ToArray(), 0);
+            SecurityCheckMachineService.OnDataReceive(first.Skip(8).Concat(Frame("16,YT1000000012(OK)")).ToArray(), 0);
+            SecurityCheckMachineService.OnDataReceive(Frame("16,YT1000000013(OK)"), 0);
+
+            Assert.True(SecurityCheckMachineService.SecurityCheckResult.ContainsKey("YT1000000011"));
+            Assert.True(SecurityCheckMachineService.SecurityCheckResult.ContainsKey("YT1000000013"));
+        }
     }
 }
