@@ -254,6 +254,16 @@ namespace Norrarel.Tests
             Assert.Contains("条码不存在:8000000009", screen.PageCalls("errormsgcallback").Last());
             Assert.Empty(screen.Operations("8000000009", 169));
         }
+
+        [Fact]
+        public void TheServersResultForAnUnsealedCarIsShownInItsHistory()
+        {
+            screen.Page(Core, "scanAreaClick", "[{\"input_ScanCode\":\"9000000001\",\"input_SignatureStatue\":\"正常\"}]");
+
+            ((ScanForResolveCar.Form_ScanForResolveCar)screen.Form).OutboundGetoffCallBack(new Return_Data_Websocket { wayBillNo = "9000000001", message = "解封车完成" });
+
+            Assert.Contains("解封车完成", screen.PageCalls("datahistorycallback").Last());
+        }
     }
 
     [Collection("Station state")]
