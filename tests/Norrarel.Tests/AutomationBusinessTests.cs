@@ -189,6 +189,17 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void ADeviceStatusIsStoredAtTheTimeItWasTaken()
+        {
+            long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
+            string saveTime = new DateTime(1970, 1, 1).AddMilliseconds(now).ToString("yyyy-MM-dd HH:mm:ss");
+
+            DeviceStatusUploadBLL.InsertDeviceStatusToSqlite(new MyWebSocket.CameraInfoRequest { mac = "AA-05", type = "1", body = new MyWebSocket.CameraInfo { compMac = "AA-05", devType = "1", curTime = now } });
+
+            Assert.Equal(1, SQLiteHelper.SearchResult("select count(*) from t_exp_device_status where SaveTime = '" + saveTime + "'"));
+        }
+
+        [Fact]
         public void TheWantedCheckFindsAWantedParcelAndPassesAnother()
         {
             var hit = new HttpBLL().CheckWanted("YT1000000009");

@@ -95,6 +95,25 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void EachCheckRowOfAWaybillCountsItsOwnRetries()
+        {
+            string waybillNo = DateTime.Now.Ticks + "3";
+            var loading = Row(waybillNo, 171, 0, DateTime.Now);
+            var unloading = Row(waybillNo, 172, 0, DateTime.Now);
+            Assert.Equal(1, ExpWayBillCheckDAL.InsertExpWayBillCheck(loading));
+            Assert.Equal(1, ExpWayBillCheckDAL.InsertExpWayBillCheck(unloading));
+
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(1, ExpWayBillCheckDAL.UpdateExpWayBillCheck(unloading));
+            }
+
+            string retries = "select retryCount from t_exp_waybill_check_3 where Id = '{0}'";
+            Assert.Equal(3, SQLiteHelper.SearchResult(string.Format(retries, unloading.Id)));
+            Assert.Equal(0, SQLiteHelper.SearchResult(string.Format(retries, loading.Id)));
+        }
+
+        [Fact]
         public void ADeviceStatusWaitsForUploadUntilMarkedSent()
         {
             string saveTime = DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd HH:mm:ss");
