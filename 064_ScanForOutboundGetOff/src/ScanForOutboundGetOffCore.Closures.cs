@@ -266,9 +266,9 @@ namespace ScanForOutbound_GetOff
 						owner.SetErrorMsg("成功提示音不存在");
 					}
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					common.LogHelper.WriteLog("PlayLayerVoice error" + ex2);
+					common.LogHelper.WriteLog("PlayLayerVoice error" + ex);
 				}
 			}
 		}

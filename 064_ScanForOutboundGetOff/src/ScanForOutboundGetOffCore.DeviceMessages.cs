@@ -271,12 +271,12 @@ namespace ScanForOutbound_GetOff
                     }
                     // Each start command adds an open entry. Entries are closed and pruned only
                     // when a timeType 3 message arrives in ExceptionTimeInfo.
-                    var temp = new ScanForOutbound_GetOff.Vo.OneProcessStatus //创建新流程
+                    var newProcess = new ScanForOutbound_GetOff.Vo.OneProcessStatus //创建新流程
                     {
                         pullBatStartTime = temTime,
                         isStart = true
                     };
-                    processList.Add(temp);
+                    processList.Add(newProcess);
 
 
                 }

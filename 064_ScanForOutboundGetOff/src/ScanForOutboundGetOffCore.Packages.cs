@@ -645,9 +645,9 @@ namespace ScanForOutbound_GetOff
             JavaScriptSerializer myJss = new JavaScriptSerializer();
             Camera_State stCameraState = myJss.Deserialize<Camera_State>(strCameraState);
 
-            // If _deviceItemsCore is null, arr is null and arr.ToArray() throws.
-            List<DeviceItem> arr = _deviceItemsCore?.RefreshState(stCameraState);
-            _deviceItemsCore?.SetDeviceItems(arr.ToArray());
+            // If _deviceItemsCore is null, deviceItems is null and deviceItems.ToArray() throws.
+            List<DeviceItem> deviceItems = _deviceItemsCore?.RefreshState(stCameraState);
+            _deviceItemsCore?.SetDeviceItems(deviceItems.ToArray());
 
             //初始化推单保存数据
             if (m_bFirstGet)

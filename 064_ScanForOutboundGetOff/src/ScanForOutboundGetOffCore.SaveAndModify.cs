@@ -634,11 +634,11 @@ namespace ScanForOutbound_GetOff
         /// </summary>
         public void ShowPicImage(object sender, PaintEventArgs e)
         {
-            PictureBox pictureBox1 = (PictureBox)sender;
-            Image image = pictureBox1.Image;
+            PictureBox pictureBox = (PictureBox)sender;
+            Image image = pictureBox.Image;
 
             LogHelper.WriteLog(string.Format("收到Dws图片:pic image is null {0}", image == null));
-            WebUtils.SetNorrarelImage(_norrarelWebView, pictureBox1.Image);
+            WebUtils.SetNorrarelImage(_norrarelWebView, pictureBox.Image);
         }
 
         public void FromLoad()

@@ -80,13 +80,13 @@ namespace ScanForOutbound_GetOff
                 // also change the next station.
                 if (scanAreaContent.Length >= 10)
                 {
-                    CheckResult resultResponse2 = NORRARELHttpTransport.CheckCodesAndType(new List<string>() { scanAreaContent }.ToArray(), "171",GetCarSignNumValue(), false);
+                    CheckResult checkResult = NORRARELHttpTransport.CheckCodesAndType(new List<string>() { scanAreaContent }.ToArray(), "171",GetCarSignNumValue(), false);
 
                     string oldcarNo = "";
-                    if (resultResponse2.ResultCode == "200")
+                    if (checkResult.ResultCode == "200")
                     {
                         bool madecar = false;
-                        if (resultResponse2.Type == "CODE0018")
+                        if (checkResult.Type == "CODE0018")
                         {   
                             ///2022-01-12 高优先级：如果已勾选自动生成车签功能，那么就不允许手动扫描车签号
                             if (GetAutoCreateCarCodeState())
@@ -119,7 +119,7 @@ namespace ScanForOutbound_GetOff
                         }
                         // A tag resolved to a cart code (madecar) is handled like a direct cart
                         // code scan (CODE0004).
-                        if (resultResponse2.Type == "CODE0004" || madecar)
+                        if (checkResult.Type == "CODE0004" || madecar)
                         {
                             // A code that starts with "CQ" and is exactly 20 characters long is
                             // treated as system generated, and it may not be entered by hand.
@@ -178,15 +178,15 @@ namespace ScanForOutbound_GetOff
                         {
                             // For a big bag, group 2 of bigbagRegex is sent with the server info
                             // for label printing and is stored in Str10 of the queued record.
-                            Match Bigbag = bigbagRegex.Match(scanAreaContent);
-                            if (Bigbag.Success)
+                            Match bigbagMatch = bigbagRegex.Match(scanAreaContent);
+                            if (bigbagMatch.Success)
                             {
                                 
                                 //当前只有公布链这里在使用
-                                HKSocket.SynSendDataCallBack(SendDataType.BigbagLablePrint, resultResponse2.Info + "|" + Bigbag.Groups[2].Value);
+                                HKSocket.SynSendDataCallBack(SendDataType.BigbagLablePrint, checkResult.Info + "|" + bigbagMatch.Groups[2].Value);
 
-                                QueueGetOffEntity data = GetUnUpEntity(resultResponse2.Info);
-                                data.Str10 = Bigbag.Groups[2].Value;
+                                QueueGetOffEntity data = GetUnUpEntity(checkResult.Info);
+                                data.Str10 = bigbagMatch.Groups[2].Value;
 
                                 InsertDataToList(data);
 
@@ -209,7 +209,7 @@ namespace ScanForOutbound_GetOff
                             // CODE0002 is passed as the trial flag, which skips the cart tag check
                             // in HandleScannedCode. A true return means that call has fully handled
                             // the scan.
-                            if (resultResponse2.Type == "CODE0002")
+                            if (checkResult.Type == "CODE0002")
                             {
                                 IsTryUs = true;
                             }
@@ -239,7 +239,7 @@ namespace ScanForOutbound_GetOff
                                     // one tick is 100 ns. So a UTC time of 1970-01-01 00:00:01
                                     // gives (621355978000000000 - 621355968000000000) / 10000 =
                                     // 1000 ms.
-                                    ExceptionEntity form = new ExceptionEntity()
+                                    ExceptionEntity exceptionEntity = new ExceptionEntity()
                                     {
                                         OpCodeEnum = OpCodeEnum.ReadInBarCode_1,
                                         bussinessType = string.IsNullOrEmpty(GlobalConfig.InOutFlag) ? 1 : int.Parse(GlobalConfig.InOutFlag),
@@ -252,7 +252,7 @@ namespace ScanForOutbound_GetOff
                                         opCode = (int)OpCodeEnum.ReadInBarCode_1,
                                         Extend2 = currentDestOrgCode
                                     };
-                                    myQueueException.Enqueue(form);
+                                    myQueueException.Enqueue(exceptionEntity);
                                     return;
                                 }
                                 // Weighing, the overweight limits and the optional code check
@@ -445,25 +445,25 @@ namespace ScanForOutbound_GetOff
                                 bool beCQ = false;
 
                                 //如果是大包，进行特殊处理
-                                if (resultResponse2.Type == "CODE0002")
+                                if (checkResult.Type == "CODE0002")
                                 {
                                     beCQ = true;
-                                    Match Bigbag2 = bigbagRegex.Match(resultResponse2.Info);
-                                    if (Bigbag2.Success)
+                                    Match infoBigbagMatch = bigbagRegex.Match(checkResult.Info);
+                                    if (infoBigbagMatch.Success)
                                     {
                                         //当前只有公布链这里在使用
-                                        HKSocket.SynSendDataCallBack(SendDataType.BigbagLablePrint, resultResponse2.Info + "|" + Bigbag2.Groups[2].Value);
+                                        HKSocket.SynSendDataCallBack(SendDataType.BigbagLablePrint, checkResult.Info + "|" + infoBigbagMatch.Groups[2].Value);
 
-                                        QueueGetOffEntity data = GetUnUpEntity(resultResponse2.Info);
-                                        data.Str10 = Bigbag2.Groups[2].Value;
+                                        QueueGetOffEntity data = GetUnUpEntity(checkResult.Info);
+                                        data.Str10 = infoBigbagMatch.Groups[2].Value;
                                         InsertDataToList(data);
                                         return;
                                     }
                                 }
 
-                                OnCodeGetReqVo core = currentForm;
+                                OnCodeGetReqVo formInput = currentForm;
 
-                                if (core == null)
+                                if (formInput == null)
                                 {
                                     NorrarelControl.MessageFrm.NoticeFrmShow("无法获取页面数据", "", "", false);
                                     return;
@@ -482,9 +482,9 @@ namespace ScanForOutbound_GetOff
                                 // whatever was typed.
                                 if (GlobalConfig.IsBackLine == "1" && GlobalConfig.RequiredWeight == 0)
                                 {
-                                    core.PackageSize.Height = "0";
-                                    core.PackageSize.Length = "0";
-                                    core.PackageSize.Width = "0";
+                                    formInput.PackageSize.Height = "0";
+                                    formInput.PackageSize.Length = "0";
+                                    formInput.PackageSize.Width = "0";
                                 }
 
                                 // An empty weight is sent as "0.0", so the queued record always
@@ -492,11 +492,11 @@ namespace ScanForOutbound_GetOff
                                 Package_Data package = new Package_Data()
                                 {
                                     code = scanAreaContent,
-                                    height = core.PackageSize.Height + string.Empty,
-                                    length = core.PackageSize.Length + string.Empty,
+                                    height = formInput.PackageSize.Height + string.Empty,
+                                    length = formInput.PackageSize.Length + string.Empty,
                                     mac = "",
                                     weight = string.IsNullOrEmpty(weight) ? "0.0" : weight,
-                                    width = core.PackageSize.Width + string.Empty,
+                                    width = formInput.PackageSize.Width + string.Empty,
                                     DataType = ""
                                 };
 
@@ -560,16 +560,16 @@ namespace ScanForOutbound_GetOff
                     }
                     else
                     {
-                        common.LogHelper.WriteLog("输入条码非法，条码：" + scanAreaContent + "返回条码类型为：" + resultResponse2.Type.ToString(), "");
+                        common.LogHelper.WriteLog("输入条码非法，条码：" + scanAreaContent + "返回条码类型为：" + checkResult.Type.ToString(), "");
 
-                        SetErrorMsg(resultResponse2.Info);
+                        SetErrorMsg(checkResult.Info);
                         SelectScanArea?.ExecuteAsync();
                         // Result code 407 is shown and sounded but not uploaded as an abnormal
                         // part. All other failure codes are uploaded.
-                        if (resultResponse2.ResultCode != "407")
+                        if (checkResult.ResultCode != "407")
                         {
                             NewAbnormalMovingPartUpload(scanAreaContent,
-                                                            resultResponse2.Info,
+                                                            checkResult.Info,
                                                                GetRecvTypeValue(), null, null, GetCarSignNumValue());
                         }
                         //报错提示音

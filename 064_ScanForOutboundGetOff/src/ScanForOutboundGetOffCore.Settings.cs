@@ -110,7 +110,7 @@ namespace ScanForOutbound_GetOff
                         SetErrorMsg(mes);
                         common.LogHelper.WriteLog("*****" + mes, "");
                         QueueHelp<ExceptionEntity> inQueue = ExceptionBLL.QueueException;
-                        ExceptionEntity q = new ExceptionEntity
+                        ExceptionEntity exceptionEntity = new ExceptionEntity
                         {
                             OpCodeEnum = NORRAREL.Automation.Model.HttpModel.OpCodeEnum.SendException,
                             bussinessType = string.IsNullOrEmpty(Global.GlobalConfig.InOutFlag) ? 1 : int.Parse(Global.GlobalConfig.InOutFlag),
@@ -123,7 +123,7 @@ namespace ScanForOutbound_GetOff
                             opCode = 171,
                             Extend2 = currentDestOrgCode
                         };
-                        inQueue.Enqueue(q);
+                        inQueue.Enqueue(exceptionEntity);
                     }
 
                     // Only waybills already tracked get their level raised to 2; an untracked
@@ -335,36 +335,36 @@ namespace ScanForOutbound_GetOff
         //封装包的实体信息
         private common.QueueGetOffEntity SetPackageQueueModel(Package_Data package_Data, bool bIsBagCode)
         {
-            common.QueueGetOffEntity q = new common.QueueGetOffEntity();
-            q.code = package_Data.code;
+            common.QueueGetOffEntity entity = new common.QueueGetOffEntity();
+            entity.code = package_Data.code;
             // Dimensions are normalised to two decimals, e.g. "12.5" becomes "12.50"; a null or
             // non-numeric value throws, because this method has no catch.
-            q.height = Decimal.Parse(package_Data.height).ToString("0.00");
-            q.weight = package_Data.weight;
-            q.length = Decimal.Parse(package_Data.length).ToString("0.00");
-            q.width = Decimal.Parse(package_Data.width).ToString("0.00");
-            q.mac = package_Data.mac;
-            q.DataType = package_Data.DataType;
-            q.PreviousWebPointName = "";
+            entity.height = Decimal.Parse(package_Data.height).ToString("0.00");
+            entity.weight = package_Data.weight;
+            entity.length = Decimal.Parse(package_Data.length).ToString("0.00");
+            entity.width = Decimal.Parse(package_Data.width).ToString("0.00");
+            entity.mac = package_Data.mac;
+            entity.DataType = package_Data.DataType;
+            entity.PreviousWebPointName = "";
             // The next point's name is only filled in when the next org code is auto-fetched; the
             // code itself is always copied.
             if (!GetIsAutoGetNextOrgCode())
             {
-                q.NextWebPointName = "";
+                entity.NextWebPointName = "";
             }
             else
             {
-                q.NextWebPointName = GetNextWebPointNameValue();
+                entity.NextWebPointName = GetNextWebPointNameValue();
             }
-            q.CarSignNum = GetCarSignNumValue();
-            q.PreviousWebPoint = "";
-            q.NextWebPoint = GetNextWebPointValue();
+            entity.CarSignNum = GetCarSignNumValue();
+            entity.PreviousWebPoint = "";
+            entity.NextWebPoint = GetNextWebPointValue();
 
 
 
-            q.PutinWeight = GetPutinWeightValue();
-            q.VolumnWeight = "0";
-            q.cbxFee = "";
+            entity.PutinWeight = GetPutinWeightValue();
+            entity.VolumnWeight = "0";
+            entity.cbxFee = "";
             DateTime dtime = DateTime.Now;
             // The server time for this waybill is used only when it is present; otherwise the
             // local clock is used and the difference below is zero.
@@ -376,51 +376,51 @@ namespace ScanForOutbound_GetOff
             {
                 // Convert.ToDateTime throws on a malformed serverTime, and nothing here catches
                 // it, so the caller sees the exception.
-                q.createTime = (cisTime.ToUniversalTime().Ticks - 621355968000000000L) / 10000L;
+                entity.createTime = (cisTime.ToUniversalTime().Ticks - 621355968000000000L) / 10000L;
             }
             else
             {
-                q.createTime = (dtime.ToUniversalTime().Ticks - 621355968000000000L) / 10000L;
+                entity.createTime = (dtime.ToUniversalTime().Ticks - 621355968000000000L) / 10000L;
             }
             // Modify and upload times start equal to the create time.
-            q.modifyTime = q.createTime;
-            q.uploadTime = q.createTime;
-            q.EffectiveTypeCode = "";
+            entity.modifyTime = entity.createTime;
+            entity.uploadTime = entity.createTime;
+            entity.EffectiveTypeCode = "";
             // Waybills with these prefixes take the matching receive type if the dictionary has
             // one, otherwise the selected type; the prefix match is case-sensitive.
             if (package_Data.code.StartsWith("R02T"))
             {
                 if (this.dicIoType.ContainsValue("退回"))
                 {
-                    q.RecvType = this.dicIoType.FirstOrDefault(q1 => q1.Value == "退回").Key;
+                    entity.RecvType = this.dicIoType.FirstOrDefault(ioType => ioType.Value == "退回").Key;
                 }
                 else
                 {
-                    q.RecvType = GetRecvTypeValue();
+                    entity.RecvType = GetRecvTypeValue();
                 }
             }
             else if (package_Data.code.StartsWith("R02Z"))
             {
                 if (this.dicIoType.ContainsValue("更址"))
                 {
-                    q.RecvType = this.dicIoType.FirstOrDefault(q1 => q1.Value == "更址").Key;
+                    entity.RecvType = this.dicIoType.FirstOrDefault(ioType => ioType.Value == "更址").Key;
                 }
                 else
                 {
-                    q.RecvType = GetRecvTypeValue();
+                    entity.RecvType = GetRecvTypeValue();
                 }
             }
             else
             {
-                q.RecvType = GetRecvTypeValue();
+                entity.RecvType = GetRecvTypeValue();
             }
 
-            q.ScanTime = common.Clock.GetNow();
-            q.UploadStateCode = Convert.ToInt32(common.UploadStateEnum.NotUpload);
-            q.IsPackage = bIsBagCode;
-            q.optArea = "";
+            entity.ScanTime = common.Clock.GetNow();
+            entity.UploadStateCode = Convert.ToInt32(common.UploadStateEnum.NotUpload);
+            entity.IsPackage = bIsBagCode;
+            entity.optArea = "";
 
-            return q;
+            return entity;
         }
 
         /// <summary>
