@@ -67,7 +67,7 @@ namespace ScanForOutbound_GetOff
             // mode 4 for EAngle and EFormer only. Every other mode leaves it off.
             int mode = (int)systemConfig.ModeInfo.Mode_Type;
             nCurrentMode =  (int)systemConfig.ModeInfo.ModeAdd_Type;
-            common.LogHelper.WriteLog("***当前系统模式为：mode = " + ((int)mode).ToString(), "");
+            common.LogHelper.WriteLog("***当前系统模式为：mode = " + mode.ToString(), "");
             bool isNeedVoiceLayer = false;
             switch (mode)
             {

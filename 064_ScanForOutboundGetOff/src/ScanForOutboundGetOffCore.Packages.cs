@@ -661,7 +661,7 @@ namespace ScanForOutbound_GetOff
                 Thread.Sleep(200);
                 //发送客户端类型，处理对应的业务
                 HKSocket.SynSendDataCallBack(SendDataType.Logining_8, m_stLoginReturn.orgCode + "|" + m_stLoginReturn.orgName + "|" + "171" + "|" + "下车");
-                HKSocket.SynSendDataCallBack(SendDataType.CurrentEquipmentType, JsonConvert.SerializeObject(new { name = "deviceType", value = (int)Global.GlobalConfig.CurrentDeviceType }));
+                HKSocket.SynSendDataCallBack(SendDataType.CurrentEquipmentType, JsonConvert.SerializeObject(new { name = "deviceType", value = Global.GlobalConfig.CurrentDeviceType }));
                 Thread.Sleep(10);
                 bool exist = false;
                 if (Global.GlobalConfig.ClientConfigData != null)
