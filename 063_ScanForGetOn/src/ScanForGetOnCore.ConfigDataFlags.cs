@@ -17,17 +17,13 @@ namespace ScanForGetOn
             {
                 get
                 {
-                    return isWeightShow2;
+                    return weightShowFlag;
                 }
                 set
                 {
-                    isWeightShow2=value;
+                    weightShowFlag=value;
                 }
             }
-            /// <summary>
-            /// Backed by checkBagWeightShowFlag, not an isCheckBagWeightShow2 field as the pattern
-            /// of the other names suggests.
-            /// </summary>
             public bool isCheckBagWeightShow
             {
                 get
@@ -43,11 +39,11 @@ namespace ScanForGetOn
             {
                 get
                 {
-                    return isSumWeightChecked2;
+                    return sumWeightCheckedFlag;
                 }
                 set
                 {
-                    isSumWeightChecked2=value;
+                    sumWeightCheckedFlag=value;
                 }
             }
             /// <summary>

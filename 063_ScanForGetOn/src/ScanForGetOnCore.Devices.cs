@@ -300,13 +300,13 @@ namespace ScanForGetOn
 
             // Each setter sends all three statistics together. The field it owns carries the new
             // value, and the other two come from their label properties.
-            keyValuePairs1.Clear();
-            keyValuePairs1.Add(new KeyValuePair<string, string>("totalScanCount", totalscannum));
-            keyValuePairs1.Add(new KeyValuePair<string, string>("piecesCountInCar", label_PackageNumInCar));
-            keyValuePairs1.Add(new KeyValuePair<string, string>("totalWeight", label_SumWeight));
+            totalScanNumStatistics.Clear();
+            totalScanNumStatistics.Add(new KeyValuePair<string, string>("totalScanCount", totalscannum));
+            totalScanNumStatistics.Add(new KeyValuePair<string, string>("piecesCountInCar", label_PackageNumInCar));
+            totalScanNumStatistics.Add(new KeyValuePair<string, string>("totalWeight", label_SumWeight));
             try
             {
-                callbackdic["statisticaldatacallback"]?.ExecuteAsync(new object[] { keyValuePairs1 });
+                callbackdic["statisticaldatacallback"]?.ExecuteAsync(new object[] { totalScanNumStatistics });
             }
             catch (Exception ex)
             {
@@ -324,14 +324,14 @@ namespace ScanForGetOn
         {
             packagenumincar = value;
 
-            keyValuePairs2.Clear();
-            keyValuePairs2.Add(new KeyValuePair<string, string>("totalScanCount", label_totalScanNum));
-            keyValuePairs2.Add(new KeyValuePair<string, string>("piecesCountInCar", packagenumincar));
-            keyValuePairs2.Add(new KeyValuePair<string, string>("totalWeight", label_SumWeight));
+            packageNumStatistics.Clear();
+            packageNumStatistics.Add(new KeyValuePair<string, string>("totalScanCount", label_totalScanNum));
+            packageNumStatistics.Add(new KeyValuePair<string, string>("piecesCountInCar", packagenumincar));
+            packageNumStatistics.Add(new KeyValuePair<string, string>("totalWeight", label_SumWeight));
 
             try
             {
-                callbackdic["statisticaldatacallback"]?.ExecuteAsync(new object[] { keyValuePairs2 });
+                callbackdic["statisticaldatacallback"]?.ExecuteAsync(new object[] { packageNumStatistics });
             }
             catch (Exception ex)
             {
@@ -353,14 +353,14 @@ namespace ScanForGetOn
         {
             sumweight = value;
 
-            keyValuePairs3.Clear();
-            keyValuePairs3.Add(new KeyValuePair<string, string>("totalScanCount", label_totalScanNum));
-            keyValuePairs3.Add(new KeyValuePair<string, string>("piecesCountInCar", label_PackageNumInCar));
-            keyValuePairs3.Add(new KeyValuePair<string, string>("totalWeight", sumweight));
+            sumWeightStatistics.Clear();
+            sumWeightStatistics.Add(new KeyValuePair<string, string>("totalScanCount", label_totalScanNum));
+            sumWeightStatistics.Add(new KeyValuePair<string, string>("piecesCountInCar", label_PackageNumInCar));
+            sumWeightStatistics.Add(new KeyValuePair<string, string>("totalWeight", sumweight));
 
             try
             {
-                callbackdic["statisticaldatacallback"]?.ExecuteAsync(new object[] { keyValuePairs3 });
+                callbackdic["statisticaldatacallback"]?.ExecuteAsync(new object[] { sumWeightStatistics });
             }
             catch (Exception ex)
             {
@@ -578,10 +578,10 @@ namespace ScanForGetOn
             // option is on.
             if (string.IsNullOrEmpty(carCode) || (!SCANOBJECT.checked_IsSumWeight)) return;
 
-            string temp = CheckAgainForPackage("130", carCode);
-            if (!string.IsNullOrEmpty(temp))
+            string carWeight = CheckAgainForPackage("130", carCode);
+            if (!string.IsNullOrEmpty(carWeight))
             {
-                label_SumWeight = temp;
+                label_SumWeight = carWeight;
             }
         }
 

@@ -198,7 +198,7 @@ namespace ScanForGetOn
                         {
                             isGlb = true;
                         }
-                        bool isStart = false;
+                        bool hasLinePrefix = false;
                         // Only codes of ten or more characters, or GLB codes, are checked against
                         // the server by type; shorter input falls through to the dictionary lookup
                         // below, which handles stations and lines.
@@ -210,15 +210,15 @@ namespace ScanForGetOn
                             // the dictionary lookup.
                             if (LineCodePrefix.LineCodePreFixCollect.Count == 0)
                             {
-                                isStart = linePrefixRuleIds.Where(t => scanAreaContent.StartsWith(t)).Any();
+                                hasLinePrefix = linePrefixRuleIds.Where(t => scanAreaContent.StartsWith(t)).Any();
                             }
                             else
                             {
-                                isStart = LineCodePrefix.LineCodePreFixCollect.Where(t => scanAreaContent.StartsWith(t)).Any();
+                                hasLinePrefix = LineCodePrefix.LineCodePreFixCollect.Where(t => scanAreaContent.StartsWith(t)).Any();
                             }
                             // Codes with a line prefix are resolved by the dictionary lookup
                             // further down rather than by the typed check.
-                            if (!isStart)
+                            if (!hasLinePrefix)
                             {
                                 var result = NORRARELHttpTransport.CheckCodesAndType(new List<string>() { scanAreaContent }.ToArray(), "131", SCANOBJECT.input_CarLabel,false);
                                 if (isGlb)
@@ -461,8 +461,8 @@ namespace ScanForGetOn
                                     if (routeNextOrgCode == "1")
                                     {
                                         //查询网点信息
-                                        string str = CheckNextOrgCode(data.data.queryNo);
-                                        HttpTransport.Code_Check_Return_Data resData = JsonConvert.DeserializeObject<HttpTransport.Code_Check_Return_Data>(str);
+                                        string nextOrgJson = CheckNextOrgCode(data.data.queryNo);
+                                        HttpTransport.Code_Check_Return_Data resData = JsonConvert.DeserializeObject<HttpTransport.Code_Check_Return_Data>(nextOrgJson);
                                         if (resData.respcode == "000")
                                         {
                                             SCANOBJECT.input_NextorgSelect = resData.data.nextOrgCodeName;
@@ -617,18 +617,18 @@ namespace ScanForGetOn
         {
             // Rows are matched by both code and index, since the same code can appear more than
             // once in the history.
-            QueueGetOnEntity ss = DataHistory.Where(a => a.code == queueGetOnEntity.code && a.index == queueGetOnEntity.index).FirstOrDefault();
+            QueueGetOnEntity historyEntry = DataHistory.Where(a => a.code == queueGetOnEntity.code && a.index == queueGetOnEntity.index).FirstOrDefault();
             //  删除指定数据,并上传到服务器 0成功，1失败
-            if (UploadDataFromDgvToServer(ss) == 0)
+            if (UploadDataFromDgvToServer(historyEntry) == 0)
             {
                 //删除行
-                DataHistory.Remove(ss);
+                DataHistory.Remove(historyEntry);
                 callbackdic["datahistorycallback"]?.ExecuteAsync(DataHistory);
                 //重新统计数据
                 clearData();
 
                 label_scanReturnError = "删除成功！";
-                LogHelper.WriteLog("下车页面删除数据成功，单号: " + ss?.code);
+                LogHelper.WriteLog("下车页面删除数据成功，单号: " + historyEntry?.code);
 
                 if (nTotalScanNum > 0)
                 {
@@ -647,18 +647,18 @@ namespace ScanForGetOn
 
         private bool ValidateCarCode(string id)
         {
-            bool isStart;
+            bool hasLinePrefix;
             // Same prefix rule as in ProcessScanInput: prefixed codes are accepted without asking
             // the server.
             if (LineCodePrefix.LineCodePreFixCollect.Count == 0)
             {
-                isStart = linePrefixRuleIds.Where(t => id.StartsWith(t)).Any();
+                hasLinePrefix = linePrefixRuleIds.Where(t => id.StartsWith(t)).Any();
             }
             else
             {
-                isStart = LineCodePrefix.LineCodePreFixCollect.Where(t => id.StartsWith(t)).Any();
+                hasLinePrefix = LineCodePrefix.LineCodePreFixCollect.Where(t => id.StartsWith(t)).Any();
             }
-            if (!isStart)
+            if (!hasLinePrefix)
             {
                 Dictionary<string, string> checkResult = NORRARELHttpTransport.CheckCodes(new List<string>() { id }.ToArray());
                 // The first key of the check result is the result code; an empty result counts as
@@ -981,9 +981,9 @@ namespace ScanForGetOn
 
         public partial class ConfigData
         {
-            bool isWeightShow2;
+            bool weightShowFlag;
             bool checkBagWeightShowFlag;
-            bool isSumWeightChecked2;
+            bool sumWeightCheckedFlag;
             bool autoCreateCarCodeShowFlag;
         }
     }

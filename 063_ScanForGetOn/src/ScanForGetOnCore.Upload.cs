@@ -53,31 +53,31 @@ namespace ScanForGetOn
 
 		private bool ValidateScanInput()
 		{
-			bool flag = false;
-			string text = "";
+			bool hasError = false;
+			string message = "";
 			// The car label may be empty only when routeNextOrgCode is "1" and auto car-code
 			// creation is on, because the server then supplies the label.
 			if (routeNextOrgCode != "1" || !SCANOBJECT.checked_AutoCreateCarCode)
 			{
 				if (string.IsNullOrEmpty(SCANOBJECT.input_CarLabel))
 				{
-					text = "车签不能为空";
-					flag = true;
+					message = "车签不能为空";
+					hasError = true;
 				}
 			}
 			// Line and receive-type messages overwrite a car-label message. Only the last failed
 			// rule is shown.
 			if (string.IsNullOrEmpty(SCANOBJECT.input_PanelLine))
 			{
-				text = "线路不能为空";
-				flag = true;
+				message = "线路不能为空";
+				hasError = true;
 			}
 			else if (string.IsNullOrEmpty(SCANOBJECT.input_RecvType))
 			{
-				text = "收发类型不能为空";
-				flag = true;
+				message = "收发类型不能为空";
+				hasError = true;
 			}
-			if (flag)
+			if (hasError)
 			{
 				try
 				{
@@ -93,7 +93,7 @@ namespace ScanForGetOn
 				}
 				// The flag marks that the current error text comes from input validation.
 				m_bNoNesseryMsg = true;
-				label_scanReturnError = text;
+				label_scanReturnError = message;
 				return false;
 			}
 			m_bNoNesseryMsg = false;
@@ -442,10 +442,10 @@ namespace ScanForGetOn
 				}
 				if (data.Property("carNumberExtend") != null)
 				{
-					string text = data.Value<string>("carNumberExtend");
-					if (!string.IsNullOrEmpty(text))
+					string carNumberExtend = data.Value<string>("carNumberExtend");
+					if (!string.IsNullOrEmpty(carNumberExtend))
 					{
-						SCANOBJECT.input_CarNumInfo = text;
+						SCANOBJECT.input_CarNumInfo = carNumberExtend;
 						return;
 					}
 				}
@@ -516,17 +516,17 @@ namespace ScanForGetOn
 				MessageFrm.NoticeFrmShow("还未连接电子秤，请关闭包重量\r\n复核哦");
 				return false;
 			}
-			string text = CheckAgainPackageWeight("110", code);
+			string serverWeightText = CheckAgainPackageWeight("110", code);
 			// An empty server weight or an empty tolerance becomes -1, which disables the
 			// comparison. Non-numeric text makes double.Parse throw.
-			double num = string.IsNullOrEmpty(text) ? (-1.0) : double.Parse(text);
-			double num2 = Math.Abs(num - weight);
-			double num3 = string.IsNullOrEmpty(SCANOBJECT.input_TempWeight.Trim()) ? (-1.0) : double.Parse(SCANOBJECT.input_TempWeight.Trim());
+			double serverWeight = string.IsNullOrEmpty(serverWeightText) ? (-1.0) : double.Parse(serverWeightText);
+			double difference = Math.Abs(serverWeight - weight);
+			double tolerance = string.IsNullOrEmpty(SCANOBJECT.input_TempWeight.Trim()) ? (-1.0) : double.Parse(SCANOBJECT.input_TempWeight.Trim());
 			// Fails only when the difference exceeds the tolerance. For example, server 5.0 kg,
 			// scale 4.2 kg and tolerance 0.5 give a difference of 0.8, which fails.
-			if (-1.0 != num && num3 != -1.0 && num2 > num3)
+			if (-1.0 != serverWeight && tolerance != -1.0 && difference > tolerance)
 			{
-				MessageFrm.NoticeFrmShow("重量差异 " + num2 + " KG，请核实");
+				MessageFrm.NoticeFrmShow("重量差异 " + difference + " KG，请核实");
 				return false;
 			}
 			return true;
@@ -764,7 +764,7 @@ namespace ScanForGetOn
 			// 1970-01-01, and dividing by 10000 turns 100 ns ticks into ms. For example,
 			// 621355968000000000 + 10000000 ticks gives 1000. The same value is stored in
 			// createTime, modifyTime and uploadTime.
-			long num = (Clock.GetNow().ToUniversalTime().Ticks - 621355968000000000L) / 10000L;
+			long nowMillis = (Clock.GetNow().ToUniversalTime().Ticks - 621355968000000000L) / 10000L;
 			return new QueueGetOnEntity
 			{
 				CarSignNum = query.CarSignNum,
@@ -784,9 +784,9 @@ namespace ScanForGetOn
 				VolumnWeight = query.VolumnWeight,
 				weight = query.weight,
 				width = query.width,
-				createTime = num,
-				modifyTime = num,
-				uploadTime = num,
+				createTime = nowMillis,
+				modifyTime = nowMillis,
+				uploadTime = nowMillis,
 				ScanTime = Clock.GetNow(),
 				IsPackage = bIsBagCode,
 				Line = SCANOBJECT.input_PanelLineName,

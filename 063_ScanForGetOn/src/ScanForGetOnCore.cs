@@ -39,10 +39,10 @@ namespace ScanForGetOn
         /// A list of pairs rather than a dictionary, so keys may repeat and insertion order is
         /// kept.
         /// </summary>
-        List<KeyValuePair<string, string>> keyValuePairs1 = new List<KeyValuePair<string, string>>();
+        List<KeyValuePair<string, string>> totalScanNumStatistics = new List<KeyValuePair<string, string>>();
 
-        List<KeyValuePair<string, string>> keyValuePairs2 = new List<KeyValuePair<string, string>>();
-        List<KeyValuePair<string, string>> keyValuePairs3 = new List<KeyValuePair<string, string>>();
+        List<KeyValuePair<string, string>> packageNumStatistics = new List<KeyValuePair<string, string>>();
+        List<KeyValuePair<string, string>> sumWeightStatistics = new List<KeyValuePair<string, string>>();
 
 
 
