@@ -151,7 +151,6 @@ namespace ScanForGetOn
                 }
                 catch (Exception ex)
                 {
-                    string err = ex.Message.ToString();
                     label_scanReturnError = "输入为空,警告提示音不存在";
                 }
                 return;

@@ -411,19 +411,17 @@ namespace ScanForGetOn
 		/// <param name="carcode"></param>
 		private void LoadCarNumInfo(string carcode)
 		{
-			string empty = string.Empty;
 			try
 			{
 				JObject jObject = new JObject();
 				jObject.Add("viewType", "1");
 				jObject.Add("queryValue", carcode);
 				jObject.Add("queryType", "17");
-				JObject op = jObject;
 				NORRAREL.Automation.Model.HttpModel.BaseRequest<JObject> request = new NORRAREL.Automation.Model.HttpModel.BaseRequest<JObject>
 				{
 					devMac = GlobalConfig.LocalMac,
 					devType = GlobalConfig.CurrentDeviceType.ToString(),
-					body = op
+					body = jObject
 				};
 				NORRAREL.Automation.Model.HttpModel.BaseResponse<JObject> response = new HttpFacade().NewGetCQInfoByCode(request);
 				// A failed response is only logged. Its data is still checked below, and null data
@@ -476,12 +474,11 @@ namespace ScanForGetOn
 			jObject.Add("extend1", null);
 			jObject.Add("extend2", null);
 			jObject.Add("extend3", null);
-			JObject op = jObject;
 			NORRAREL.Automation.Model.HttpModel.BaseRequest<JObject> baseRequest = new NORRAREL.Automation.Model.HttpModel.BaseRequest<JObject>
 			{
 				devMac = GlobalConfig.LocalMac,
 				devType = GlobalConfig.CurrentDeviceType.ToString(),
-				body = op
+				body = jObject
 			};
 			NORRAREL.Automation.Model.HttpModel.BaseResponse<JObject> baseResponse = new HttpFacade().CheckAgainForPackage(baseRequest);
 			if (baseResponse.isSuccess)
@@ -836,7 +833,7 @@ namespace ScanForGetOn
 			QueueGetOnEntity queueGetOnEntity = DataHistory.FirstOrDefault((QueueGetOnEntity x) => x.code == strCode);
 			if (queueGetOnEntity != null)
 			{
-				if (!string.IsNullOrEmpty((string)(return_Common?.data?.opRecord?.PDA_NO)))
+				if (!string.IsNullOrEmpty(return_Common?.data?.opRecord?.PDA_NO))
 				{
 					queueGetOnEntity.NextWebPoint = return_Common.data.opRecord.PDA_NO;
 				}
