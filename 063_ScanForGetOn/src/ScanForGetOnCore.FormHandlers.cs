@@ -120,7 +120,7 @@ namespace ScanForGetOn
         private void dataGridView1_CellMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             // Header-row double-clicks arrive with RowIndex -1, and indexing Rows with it would
-            // throw, so only data rows reach Deal.
+            // throw, so only data rows reach OnDataGridCellMouseEvent.
             if (e.RowIndex > -1)
             {
                 OnDataGridCellMouseEvent(sender, e);

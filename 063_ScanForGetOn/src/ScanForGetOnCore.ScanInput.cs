@@ -237,7 +237,7 @@ namespace ScanForGetOn
                                         isCarInfoCode = true;
                                         scanAreaContent = QueryCarPlateByCarInfo(scanAreaContent);
                                         // An empty result here means the lookup failed or threw,
-                                        // since DoWithCarInfoCode's result is the only source; the
+                                        // since QueryCarPlateByCarInfo's result is the only source; the
                                         // scan stops and the operator is asked to rescan.
                                         if (string.IsNullOrEmpty(scanAreaContent))
                                         {

@@ -37,7 +37,7 @@ namespace ScanForGetOn
         [UserOperateAspect(OperateType.Waybill | OperateType.SackCode | OperateType.FocusCode, "存放配置信息", false, UploadDataType.MonitorInforUpload, UploadDataType.Onboardvehicleoperation, UploadDataType.Voiceoverlog, UploadDataType.Loadingandunloading, UploadDataType.Scanaccountcheck)]
         public bool SetConfigData(SoundPath stSoundPath, int iSysType, string strSystemType)
         {
-            // Only forwards to ScanForGetOn_bll101; this wrapper exists so the exception and
+            // Only forwards to LoadSoundConfig; this wrapper exists so the exception and
             // user-operation aspects run around the call, and the bool from the helper comes back
             // unchanged.
             return LoadSoundConfig(stSoundPath, iSysType, strSystemType);
@@ -51,7 +51,7 @@ namespace ScanForGetOn
         [UserOperateAspect(OperateType.Waybill | OperateType.SackCode | OperateType.FocusCode, "检验主界面数据", false, UploadDataType.Loadingandunloading)]
         private bool CheckMainData()
         {
-            // Private check that forwards to ScanForGetOn_bll102; its aspect lists only the
+            // Private check that forwards to ValidateScanInput; its aspect lists only the
             // loading and unloading upload type.
             return ValidateScanInput();
         }
@@ -65,7 +65,7 @@ namespace ScanForGetOn
         [UserOperateAspect(OperateType.Waybill | OperateType.SackCode | OperateType.FocusCode, "构造接口的入参", false)]
         private ScanForGetOn_Input GetDataUploadRequest(QueueGetOnEntity package_Data)
         {
-            // Builds the server request through ScanForGetOn_bll103; the entity is passed on as
+            // Builds the server request through BuildGetOnRequest; the entity is passed on as
             // given.
             return BuildGetOnRequest(package_Data);
         }
@@ -79,7 +79,7 @@ namespace ScanForGetOn
         [UserOperateAspect(OperateType.Waybill | OperateType.SackCode | OperateType.FocusCode, "和服务器通讯 进行数据上传", false)]
         private int UploadDataFromDgvToServer(QueueGetOnEntity entity)
         {
-            // The int result comes straight from ScanForGetOn_bll104 without any change.
+            // The int result comes straight from DeleteGetOnRecord without any change.
             return DeleteGetOnRecord(entity);
         }
 
@@ -90,7 +90,7 @@ namespace ScanForGetOn
         [UserOperateAspect(OperateType.Waybill | OperateType.SackCode | OperateType.FocusCode, "清空相关数据", false)]
         private void clearData()
         {
-            // Forwards to ScanForGetOn_bll105, so this wrapper only adds the aspects around the
+            // Clears checkWantedCode itself, so this wrapper only adds the aspects around the
             // clearing.
             checkWantedCode.Clear();
         }
@@ -127,7 +127,7 @@ namespace ScanForGetOn
         private void GetCarNumInfoByCQ(string carcode)
         {
             // This is the only wrapper whose aspect names just the waybill operation type, and it
-            // forwards to ScanForGetOn_blib108 rather than a bll helper.
+            // forwards to LoadCarNumInfo.
             LoadCarNumInfo(carcode);
         }
 
@@ -224,7 +224,7 @@ namespace ScanForGetOn
         [UserOperateAspect(OperateType.Waybill | OperateType.SackCode | OperateType.FocusCode, "数据上传异步返回的回调处理", false)]
         public void DataUploadCallBack(ExpWayBillCheckCallBackEntity callBackEntity)
         {
-            // Reply handling for uploads lives in ScanForGetOn_bll115; the aspect here tags every
+            // Reply handling for uploads lives in HandleUploadCallBack; the aspect here tags every
             // reply with the waybill, sack-code and focus-code operation types, whatever kind of
             // record it answers.
             HandleUploadCallBack(callBackEntity);
