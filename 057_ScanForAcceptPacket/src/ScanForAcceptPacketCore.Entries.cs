@@ -16,7 +16,7 @@ namespace ScanForAcceptPacket
     /// </summary>
     public partial class ScanForAcceptPacketCore
     {
-        // The handlers the forwarders of ScanForAcceptPacketCore.2.cs call.
+        // The handlers the forwarders of ScanForAcceptPacketCore.Forwarders.cs call.
         private Action<IJavascriptCallback> _regist_successmsgshowcallback => SetSuccessMsgShowCallback;
         private Action<string, object> _setForm => ParseAssignInfo;
         private Action<InputDataModel, IJavascriptCallback> _scanArea_Click => ProcessScanInput;
@@ -34,7 +34,7 @@ namespace ScanForAcceptPacket
         private Func<Package_Data, QueueAcceptPacketEntity> _SetPackageQueueModel => CreateQueueEntity;
         private Func<Camera_State, bool> _RefreshState => OnCameraStateReceived;
 
-        // The entries of ScanForAcceptPacketCore.3.cs (another product's code, left out of the build).
+        // The entries of ScanForAcceptPacketCore.OtherProduct.cs (another product's code, left out of the build).
         public bool setPackageData(Package_Data stPackageData) => ProcessScannedPackage(stPackageData);
         public bool SetPackageData2(Package_Data stPackageData) => ProcessNewAcceptPackage(stPackageData);
         public void NewAbnormalMovingPartUpload(string strCode, string strInfo, string strIoTypeName = null, string strWeight = null, string DaTouBi = null, string containNo = null, string weightKey = null) => NewAbnormalMovingPartUpload2(strCode, strInfo, strIoTypeName, strWeight, DaTouBi, containNo, weightKey);
