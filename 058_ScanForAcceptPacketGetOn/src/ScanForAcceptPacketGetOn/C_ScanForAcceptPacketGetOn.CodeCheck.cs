@@ -336,10 +336,10 @@ namespace ScanForAcceptPacketGetOn
                             }
                         }
                         //如果界面没有收派员和目的网点信息，用三段码返回的,msg
-                        string destState2 = ((dynamic)SCANOBJECT)["input_PersonNow"];
-                        if (!(string.IsNullOrEmpty(destState2)) && destState2.Contains("|"))
+                        string personState = ((dynamic)SCANOBJECT)["input_PersonNow"];
+                        if (!(string.IsNullOrEmpty(personState)) && personState.Contains("|"))
                         {
-                            string[] tmp = destState2.Split('|');
+                            string[] tmp = personState.Split('|');
                             stAcceptPacketReturnData.data.busiData.employeeId = tmp[0];
                             stAcceptPacketReturnData.data.busiData.employeeName = tmp[1];
                             common.LogHelper.WriteLog($"界面收派员有值,{tmp[0]},{tmp[1] }" , "");

@@ -120,13 +120,13 @@ namespace ScanForAcceptPacketGetOn
                             // queryType changes to "1"; the MAC, device type and upper-cased code
                             // stay as sent to the code check.
                             inputinfo.body.queryType = "1";
-                            string retcode2 = myHttpTransport.ChecklineFrequencys(inputinfo, ref LineFrequencys_returninfo);
+                            string frequencyRetcode = myHttpTransport.ChecklineFrequencys(inputinfo, ref LineFrequencys_returninfo);
                             callbackdic["errormsgcallback"]?.ExecuteAsync(returninfo.respMessage);
-                            if (retcode2 != "OK")
+                            if (frequencyRetcode != "OK")
                             {
                                 bpass = false;
                                 callbackdic["errormsgcallback"]?.ExecuteAsync( returninfo.respMessage);
-                                LogHelper.WriteLog("ScnForGetOn:" + retcode2, "");
+                                LogHelper.WriteLog("ScnForGetOn:" + frequencyRetcode, "");
                             }
                             // 上级线路
                             else

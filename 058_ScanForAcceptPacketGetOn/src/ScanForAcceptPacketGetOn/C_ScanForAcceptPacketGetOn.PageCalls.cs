@@ -220,24 +220,24 @@ namespace ScanForAcceptPacketGetOn
                         {
                             // The raw line detail string is passed through untouched as the result
                             // field of the response.
-                            string res2 = myHttpTransport.GetLineDetail(id);
-                            LineFrequencys_Return_Data ddd = new HttpTransport.LineFrequencys_Return_Data();
+                            string lineDetail = myHttpTransport.GetLineDetail(id);
+                            LineFrequencys_Return_Data lineFrequencies = new HttpTransport.LineFrequencys_Return_Data();
                             // The same input object is reused for the frequency query, with only
                             // queryType switched to "1". queryValue stays the upper-cased id.
                             code_check_input.body.queryType = "1";
-                            String result2 = myHttpTransport.ChecklineFrequencys(code_check_input, ref ddd);
+                            String frequencyResult = myHttpTransport.ChecklineFrequencys(code_check_input, ref lineFrequencies);
                             //所有错误信息提示
                             callbackdic["errormsgcallback"]?.ExecuteAsync(code_check_return_data.respMessage);
-                            if (result2 != "OK")
+                            if (frequencyResult != "OK")
                             {                                
-                                callbackdic["errormsgcallback"]?.ExecuteAsync(ddd.respMessage);
-                                LogHelper.WriteLog("【揽发合一】:" + result2);                                
+                                callbackdic["errormsgcallback"]?.ExecuteAsync(lineFrequencies.respMessage);
+                                LogHelper.WriteLog("【揽发合一】:" + frequencyResult);                                
                             }
                             else
                             {
                                 // The page receives this object's property names as field names:
                                 // result, nextOrgCode and nextOrgName.
-                                callback?.ExecuteAsync(new nextorgresponsemodel { result = res2, nextOrgCode = ddd.data.nextOrgCode, nextOrgName= ddd.data.nextOrgCodeName });
+                                callback?.ExecuteAsync(new nextorgresponsemodel { result = lineDetail, nextOrgCode = lineFrequencies.data.nextOrgCode, nextOrgName= lineFrequencies.data.nextOrgCodeName });
                             }
                         }
                     }

@@ -113,7 +113,7 @@ namespace ScanForAcceptPacketGetOn
 
                                 // A missing success sound must not stop the tag from being
                                 // accepted.
-                                try { ToolsPlayVoice.CreateSingleInstance().PlayAsycSound(strOperSuccessVoice); } catch (Exception e1) { }
+                                try { ToolsPlayVoice.CreateSingleInstance().PlayAsycSound(strOperSuccessVoice); } catch (Exception ex) { }
                                 callback?.ExecuteAsync(SCANOBJECT);
                                 LogHelper.WriteLog("揽发合一界面扫描到车签,动作结束", "");
                             }
@@ -128,7 +128,7 @@ namespace ScanForAcceptPacketGetOn
                                         soundPlayer.Load();
                                         soundPlayer.Play();
                                     }
-                                    catch (Exception e1)
+                                    catch (Exception ex)
                                     {
                                         callbackdic["errormsgcallback"]?.ExecuteAsync("失败提示音不存在");
                                     }
@@ -147,7 +147,7 @@ namespace ScanForAcceptPacketGetOn
                                         soundPlayer.Load();
                                         soundPlayer.Play();
                                     }
-                                    catch (Exception e1)
+                                    catch (Exception ex)
                                     {
                                         callbackdic["errormsgcallback"]?.ExecuteAsync("失败提示音不存在");
                                     }
@@ -165,7 +165,7 @@ namespace ScanForAcceptPacketGetOn
                                         soundPlayer.Load();
                                         soundPlayer.Play();
                                     }
-                                    catch (Exception e1)
+                                    catch (Exception ex)
                                     {
                                         callbackdic["errormsgcallback"]?.ExecuteAsync("失败提示音不存在");
                                     }
@@ -183,39 +183,39 @@ namespace ScanForAcceptPacketGetOn
                                     SetCodeCheckNew(new CodeCheck_Data() { code = scanAreaContent }, "");
                                     m_bNeedSuppleCode = false;
                                     SCANOBJECT["input_scancode"] = "";
-                                    IJavascriptCallback callback2 = callbackdic["scanareacallback"];
-                                    callback2?.ExecuteAsync(SCANOBJECT);
+                                    IJavascriptCallback scanAreaCallback = callbackdic["scanareacallback"];
+                                    scanAreaCallback?.ExecuteAsync(SCANOBJECT);
                                     return;
                                 }
                                 // Only scan systems 1 and 4 read the scale. Any other value is
                                 // treated as manual weighing.
                                 if (m_iScanSystem == 1 || m_iScanSystem == 4)
                                 {   //读取称重 
-                                    double iWeight = 0;
+                                    double scaleWeight = 0;
                                     try
                                     {
                                         // A read error is only logged. The weight stays 0 and is
                                         // handled by the check below.
-                                        iWeight = GetWeight(scanAreaContent);
+                                        scaleWeight = GetWeight(scanAreaContent);
                                     }
-                                    catch (Exception e1)
+                                    catch (Exception ex)
                                     {
-                                        LogHelper.WriteLog("揽发合一取重失败：" + e1.ToString(), "");
+                                        LogHelper.WriteLog("揽发合一取重失败：" + ex.ToString(), "");
                                     }
-                                    if (iWeight <= 0)
+                                    if (scaleWeight <= 0)
                                     {
                                         LogHelper.WriteLog("揽发合一重量：读串口数据异常", "");
-                                        LogHelper.WriteLog("揽发合一重量：" + iWeight.ToString(), "");
-                                        iWeight = 0;
-                                        LogHelper.WriteLog("输入重已覆盖成:" + iWeight.ToString(), "");
+                                        LogHelper.WriteLog("揽发合一重量：" + scaleWeight.ToString(), "");
+                                        scaleWeight = 0;
+                                        LogHelper.WriteLog("输入重已覆盖成:" + scaleWeight.ToString(), "");
                                     }
                                     // The page gets one decimal place, while the code check gets
                                     // two. For example, 1.256 becomes "1.3" here and "1.26" in the
                                     // check.
-                                    SCANOBJECT["input_weighweight"] = iWeight.ToString("0.0");
-                                    LogHelper.WriteLog("揽发合一重量：" + iWeight.ToString(), "");
+                                    SCANOBJECT["input_weighweight"] = scaleWeight.ToString("0.0");
+                                    LogHelper.WriteLog("揽发合一重量：" + scaleWeight.ToString(), "");
                                     // When the weighed check is refused, the parcel is not queued.
-                                    if (!SetCodeCheckNew(new CodeCheck_Data() { code = scanAreaContent }, iWeight.ToString("0.00")))
+                                    if (!SetCodeCheckNew(new CodeCheck_Data() { code = scanAreaContent }, scaleWeight.ToString("0.00")))
                                     {
                                         return;
                                     }
@@ -355,23 +355,23 @@ namespace ScanForAcceptPacketGetOn
                             }
                             else if (returnData.data.queryNoType == "CODE0021")
                             {
-                                LineFrequencys_Return_Data checkOutput1 = new LineFrequencys_Return_Data();
+                                LineFrequencys_Return_Data frequencyOutput = new LineFrequencys_Return_Data();
                                 // The same request object is reused, with queryType switched to 1,
                                 // to ask for the line's frequencies.
                                 checkInput.body.queryType = "1";
-                                string res1 = myHttpTransport.ChecklineFrequencys(checkInput, ref checkOutput1);
+                                string frequencyResult = myHttpTransport.ChecklineFrequencys(checkInput, ref frequencyOutput);
                                 callbackdic["errormsgcallback"]?.ExecuteAsync(returnData.respMessage);
-                                if (res1 != "OK")
+                                if (frequencyResult != "OK")
                                 {
                                     try
                                     {
                                         ToolsPlayVoice.CreateSingleInstance().PlayAsycSound(strOperFailVoice);
                                     }
-                                    catch (Exception e1)
+                                    catch (Exception ex)
                                     {
                                         callbackdic["errormsgcallback"]?.ExecuteAsync("失败提示音不存在");
                                     }
-                                    callbackdic["errormsgcallback"]?.ExecuteAsync(checkOutput1.respMessage);
+                                    callbackdic["errormsgcallback"]?.ExecuteAsync(frequencyOutput.respMessage);
                                     LogHelper.WriteLog("ScnForGetOn:" + res, "");
                                 }
                                 else
@@ -380,12 +380,12 @@ namespace ScanForAcceptPacketGetOn
                                     {
                                         ToolsPlayVoice.CreateSingleInstance().PlayAsycSound(strOperSuccessVoice);
                                     }
-                                    catch (Exception e1)
+                                    catch (Exception ex)
                                     {
                                         callbackdic["errormsgcallback"]?.ExecuteAsync("成功提示音不存在");
                                     }
                                     // Sets the route only when the frequency lookup succeeds.
-                                    panel_line_ValueChanged(checkOutput1.data.queryNo, checkOutput1.data.extend1);
+                                    panel_line_ValueChanged(frequencyOutput.data.queryNo, frequencyOutput.data.extend1);
                                 }
                             }
                             // The page callback runs only after a successful lookup, including for
