@@ -218,7 +218,7 @@ namespace ScanForAcceptPacketGetOn
                     // value, no chute message is sent for this waybill.
                     if (dwsQueryResponseNew.data.EXTEND1 == "1")
                     {
-                        bool flag = false;
+                        bool noChute = false;
                         //网关接口返回的是空格口号，直接到153
                         if (string.IsNullOrEmpty(dwsQueryResponseNew.data.LATTICE_NO))
                         {
@@ -238,10 +238,10 @@ namespace ScanForAcceptPacketGetOn
                                     unusualMsg = "无格口号"
                                 });
                             }
-                            flag = true;
+                            noChute = true;
                             LogHelper.WriteLog("无格口号 " + dwsQueryResponseNew.data.DA_TOU_BI + " " + dwsQueryResponseNew.data.WAYBILL_NO, "");
                             // An empty chute number is replaced with "153", so the parcel still
-                            // gets a chute when it goes on to HKSocket. flag stays true, which
+                            // gets a chute when it goes on to HKSocket. noChute stays true, which
                             // stops the "格口号" prompt from showing this substitute as if the
                             // gateway had sent it.
                             dwsQueryResponseNew.data.LATTICE_NO = "153";//让运单走到153号格口
@@ -253,7 +253,7 @@ namespace ScanForAcceptPacketGetOn
                         //网关返回超过400ms时，把格口强制改为0
                         if (ed - bg <= 400)
                         {
-                            if (!flag)
+                            if (!noChute)
                             {
                                 callbackdic["errormsgcallback"]?.ExecuteAsync("格口号：" + dwsQueryResponseNew.data.LATTICE_NO);
                             }

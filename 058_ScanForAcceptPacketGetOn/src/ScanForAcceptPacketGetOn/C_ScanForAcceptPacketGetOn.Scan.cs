@@ -78,15 +78,15 @@ namespace ScanForAcceptPacketGetOn
                     //如果获取产品前缀失败 使用旧方法
                     if (LineCodePrefix.LineCodePreFixCollect.Count == 0)
                     {
-                        flag = linePrefixRuleIds.Where(t => scanAreaContent.StartsWith(t)).Any();
+                        matchesLinePrefix = linePrefixRuleIds.Where(t => scanAreaContent.StartsWith(t)).Any();
                     }
                     else
                     {
-                        flag = LineCodePrefix.LineCodePreFixCollect.Where(t => scanAreaContent.StartsWith(t)).Any();
+                        matchesLinePrefix = LineCodePrefix.LineCodePreFixCollect.Where(t => scanAreaContent.StartsWith(t)).Any();
                     }
                     // Only codes that match no prefix are type-checked. Every one of them ends at
                     // the return below and never reaches the generic lookup.
-                    if (flag == false)
+                    if (matchesLinePrefix == false)
                     {
                         CheckResult checkResult = NORRARELHttpTransport.CheckCodesAndType(new List<string> { scanAreaContent }.ToArray(), "310", null, false);
                         if (checkResult.ResultCode == "200")

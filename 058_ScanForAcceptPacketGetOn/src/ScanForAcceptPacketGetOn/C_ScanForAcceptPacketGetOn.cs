@@ -86,7 +86,7 @@ namespace ScanForAcceptPacketGetOn
         private string currentGeKou = "";
         private string currentDaTouBi = string.Empty;
         private string beforeDestOrgCode = string.Empty;
-        bool flag = true;
+        bool matchesLinePrefix = true;
         int itemIndex = 1;
         private CallbackDictionary callbackdic = new CallbackDictionary();
         public CodeReaderCore codeReaderCore = new CodeReaderCore();
