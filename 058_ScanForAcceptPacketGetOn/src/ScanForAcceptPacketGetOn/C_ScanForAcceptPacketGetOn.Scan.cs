@@ -60,7 +60,7 @@ namespace ScanForAcceptPacketGetOn
                 NORRAREL.Automation.Model.BusinessModel.CameraPrintCodeEntity mCameraEntity = new NORRAREL.Automation.Model.BusinessModel.CameraPrintCodeEntity()
                 {
                     WayBillNo = scanAreaContent,
-                    OpCodeEnum = (OpCodeEnum)310131,
+                    OpCodeEnum = OpCodeEnum.OWL_CODE_310131,
                     UserName = m_stLoginReturn.employeeName,
                     NextOrgCode = scanAreaContent,
                     OpName = "揽发合一"
