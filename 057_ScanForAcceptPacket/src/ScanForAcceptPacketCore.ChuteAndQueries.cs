@@ -194,7 +194,7 @@ namespace ScanForAcceptPacket
                 //打印格口
                 if (dwsQueryResponseNew.data.EXTEND1 == "1")
                 {
-                    bool flag = false;
+                    bool noChute = false;
                     if (dwsQueryResponseNew.data.LATTICE_NO == "" || dwsQueryResponseNew.data.LATTICE_NO == null)
                     {
                         // The no-chute notice is raised only when this parcel was not already
@@ -222,10 +222,10 @@ namespace ScanForAcceptPacket
                         {
                             UploadAbnormalMovingPart(codeCheckData.code, "无格口号", strWeight);
                         });
-                        flag = true;
+                        noChute = true;
                         common.LogHelper.WriteLog(scanReturnError);
                         // A fixed chute number replaces the empty LATTICE_NO. The device message
-                        // below therefore always carries a chute. flag stays true, so the screen
+                        // below therefore always carries a chute. noChute stays true, so the screen
                         // keeps the no-chute text instead of showing this number.
                         dwsQueryResponseNew.data.LATTICE_NO = "153";
 
@@ -239,7 +239,7 @@ namespace ScanForAcceptPacket
                     // block decision above has already read it.
                     dwsQueryResponseNew.data.UPLOAD_OPT_FLAG = "0";
 
-                    if (flag == false)
+                    if (noChute == false)
                     {
                         scanReturnError = "格口号：" + dwsQueryResponseNew.data.LATTICE_NO;
                         callbackdic["errormsgcallback"]?.ExecuteAsync(scanReturnError);
