@@ -104,7 +104,6 @@ namespace ScanForAcceptPacket
                         createUserName = GlobalConfig.LoginInfoData.userName,
                     }
                 };
-                var q1 = Environment.TickCount;
 
                 // These are cleared before the request. After a failed call they stay empty and do
                 // not show the previous parcel's values.
@@ -112,7 +111,6 @@ namespace ScanForAcceptPacket
                 currentGeKou = "";
 
                 var dwsQueryResponseNew = new HttpFacade().DwsSortQueryNew(baseRequest);
-                var q2 = Environment.TickCount;
                 if (!dwsQueryResponseNew.isSuccess)
                 {
                     PlayFailSound();

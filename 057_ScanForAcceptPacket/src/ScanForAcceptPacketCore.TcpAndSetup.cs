@@ -146,7 +146,7 @@ namespace ScanForAcceptPacket
         private bool IsSupportedDeviceType()
         {
             // Only the regional pickup and ordinary pickup device types are supported here.
-            if (Global.GlobalConfig.CurrentDeviceType == (int)DeviceType.区域揽件.GetHashCode() || Global.GlobalConfig.CurrentDeviceType == (int)DeviceType.普通揽收.GetHashCode())
+            if (Global.GlobalConfig.CurrentDeviceType == DeviceType.区域揽件.GetHashCode() || Global.GlobalConfig.CurrentDeviceType == DeviceType.普通揽收.GetHashCode())
             {
                 return true;
             }
