@@ -90,7 +90,7 @@ namespace IxraNia
         private volatile bool sizeState = false;
 
         private string AlgErrorSavePath = Environment.CurrentDirectory + "\\AlgErrorPic";
-        private bool flag = true;
+        private bool running = true;
         private volatile int openGeneration = 0;
 
         private MultiVelocityCalibChanel MultiVelocityCalibChanel = null;
@@ -109,7 +109,7 @@ namespace IxraNia
         {
             if (cameraData != null && cameraControl != null)
                 Close();
-            flag = true;
+            running = true;
             openGeneration++;
             cameraData = new DataChanel(CameraInfo.IpAddress, CameraInfo.DataChanelPort, CameraInfo.SoftVersion);
             cameraData.CameraImageHandler += GetCameraImage;
@@ -291,7 +291,7 @@ namespace IxraNia
         {
             cameraData.Close(flag);
             cameraControl.Close(flag);
-            this.flag = false;
+            this.running = false;
             //控制通道，数据通道，参数都会改变，所以置为空，重新创建
             cameraData = null;
             cameraControl = null;
@@ -352,7 +352,7 @@ namespace IxraNia
             int generation = openGeneration;
             Task.Factory.StartNew(() =>
             {
-                while (flag && generation == openGeneration)
+                while (running && generation == openGeneration)
                 {
                     if (ControlConnected)
                     {
@@ -377,7 +377,7 @@ namespace IxraNia
             Task.Factory.StartNew(() =>
             {
                 Tools.Log3DCamera.LogInfo("开始每五秒发送一次同步时间");
-                while (flag && generation == openGeneration)
+                while (running && generation == openGeneration)
                 {
                     try
                     {
@@ -425,7 +425,7 @@ namespace IxraNia
             int generation = openGeneration;
             Task.Factory.StartNew(() =>
             {
-                while (flag && generation == openGeneration)
+                while (running && generation == openGeneration)
                 {
                     if (IsRefreshState && ControlConnected)
                     {
@@ -521,7 +521,7 @@ namespace IxraNia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="result"></param>
-        private void GetDetectResult(object sender, byte[] result1)
+        private void GetDetectResult(object sender, byte[] result)
         {
             // The algorithm version picks the parser: "v_bulky" gets the layout with no header,
             // everything else gets the layout with a type byte and a car id. With an empty
@@ -530,11 +530,11 @@ namespace IxraNia
             {
                 if (this.CameraInfo.AlgVersion.Contains("v_bulky"))
                 {
-                    GetDetectResultSDS(sender, result1);
+                    GetDetectResultSDS(sender, result);
                 }
                 else
                 {
-                    GetDetectResultWCS(sender, result1);
+                    GetDetectResultWCS(sender, result);
                 }
                 Tools.Log3DCamera.LogInfo("this.CameraInfo.AlgVersion is " + this.CameraInfo.AlgVersion);
             }
@@ -549,9 +549,9 @@ namespace IxraNia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="queue"></param>
-        private void GetDetectResultSDS(object sender, byte[] result1)
+        private void GetDetectResultSDS(object sender, byte[] result)
         {
-            if (result1 != null)
+            if (result != null)
             {
                 //理论测量结果（本车点云）
                 List<CloudPoint> pointList = new List<CloudPoint>();
@@ -559,10 +559,10 @@ namespace IxraNia
                 //固定值
                 int i = 0;
                 //tm_usec
-                long boxSec = BitConverter.ToInt64(result1, i);
+                long boxSec = BitConverter.ToInt64(result, i);
                 i += 8;
                 //tv_nsec
-                long boxNsec = BitConverter.ToInt64(result1, i);
+                long boxNsec = BitConverter.ToInt64(result, i);
                 i += 8;
 
                 // The camera sends Unix seconds plus nanoseconds. A fixed 8 hour offset is added
@@ -577,27 +577,27 @@ namespace IxraNia
                 DateTime cameraTime = time.AddMilliseconds(boxNsec / 1000000);
                 // The first 16 bytes are the two 64-bit time fields. Whatever follows decides
                 // which layout is parsed.
-                int structLength = result1.Length - 16;
+                int structLength = result.Length - 16;
                 if (structLength == Marshal.SizeOf(typeof(Alg3d.MeasurePara1)))
                 {
-                    measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result1.Skip(16).ToArray());
+                    measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result.Skip(16).ToArray());
                 }
                 else if (structLength > Marshal.SizeOf(typeof(Alg3d.MeasurePara1)))
                 {
-                    measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result1.Skip(16).ToArray());
+                    measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result.Skip(16).ToArray());
                     i = Marshal.SizeOf(typeof(Alg3d.MeasurePara1)) + 16;
                     // Full layout: the payload is exactly 16 + struct size + cloudNum * 12. For
                     // example, with cloudNum 100 the cloud takes 1200 bytes after the struct.
-                    if (result1.Length == i + measure.cloudNum * 3 * 4)
+                    if (result.Length == i + measure.cloudNum * 3 * 4)
                     {
                         for (int j = 0; j < measure.cloudNum; j++)
                         {
-                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result1, i + j * 3 * 4),
-                                BitConverter.ToSingle(result1, i + j * 3 * 4 + 4),
-                                BitConverter.ToSingle(result1, i + j * 3 * 4 + 8)));
+                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result, i + j * 3 * 4),
+                                BitConverter.ToSingle(result, i + j * 3 * 4 + 4),
+                                BitConverter.ToSingle(result, i + j * 3 * 4 + 8)));
                         }
                     }
-                    else if (result1.Length == i + measure.cloudNum * 3 * 4 - 8)
+                    else if (result.Length == i + measure.cloudNum * 3 * 4 - 8)
                     {
                         measure.d_toLedge = 0;
                         measure.d_toRedge = 0;
@@ -606,26 +606,26 @@ namespace IxraNia
                         i = i - 8;
                         for (int j = 0; j < measure.cloudNum; j++)
                         {
-                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result1, i + j * 3 * 4),
-                                BitConverter.ToSingle(result1, i + j * 3 * 4 + 4),
-                                BitConverter.ToSingle(result1, i + j * 3 * 4 + 8)));
+                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result, i + j * 3 * 4),
+                                BitConverter.ToSingle(result, i + j * 3 * 4 + 4),
+                                BitConverter.ToSingle(result, i + j * 3 * 4 + 8)));
                         }
                     }
                     else
                     {
-                        Tools.Log3DCamera.LogInfo($"data length error1,length:{result1.Length}");
+                        Tools.Log3DCamera.LogInfo($"data length error1,length:{result.Length}");
                         return;
                     }
                 }
                 else if (structLength == Marshal.SizeOf(typeof(Alg3d.MeasurePara1)) - 8)
                 {
-                    byte[] data = new byte[result1.Length + 8];
-                    Array.Copy(result1, 0, data, 0, result1.Length);
+                    byte[] data = new byte[result.Length + 8];
+                    Array.Copy(result, 0, data, 0, result.Length);
                     measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(data.Skip(16).ToArray());
                 }
                 else
                 {
-                    Tools.Log3DCamera.LogInfo($"data length error2,length:{result1.Length},length1:{structLength},length:{Marshal.SizeOf(typeof(Alg3d.MeasurePara1))}");
+                    Tools.Log3DCamera.LogInfo($"data length error2,length:{result.Length},length1:{structLength},length:{Marshal.SizeOf(typeof(Alg3d.MeasurePara1))}");
                     return;
                 }
                 var measureResult = new Measure3dResult();
@@ -642,26 +642,26 @@ namespace IxraNia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="queue"></param>
-        private void GetDetectResultWCS(object sender, byte[] result1)
+        private void GetDetectResultWCS(object sender, byte[] result)
         {
-            if (result1 != null)
+            if (result != null)
             {
                 // Byte 0 selects the record type: 0 is a measurement, 8 is a measurement error,
                 // and any other value is ignored.
-                if (result1[0] == 0)
+                if (result[0] == 0)
                 {
                     //理论测量结果（本车点云）
                     List<CloudPoint> pointList = new List<CloudPoint>();
                     // Byte 1 is skipped. The car id at offset 2 is big-endian, while the time
                     // fields are read in host order.
                     int i = 2;
-                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result1, i));
+                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result, i));
                     i += 2;
                     //tm_usec
-                    long boxSec = BitConverter.ToInt64(result1, i);
+                    long boxSec = BitConverter.ToInt64(result, i);
                     i += 8;
                     //tv_nsec
-                    long boxNsec = BitConverter.ToInt64(result1, i);
+                    long boxNsec = BitConverter.ToInt64(result, i);
                     i += 8;
 
                     DateTime time = new DateTime(1970, 1, 1);
@@ -670,23 +670,23 @@ namespace IxraNia
 
                     DateTime cameraTime = time.AddMilliseconds(boxNsec / 1000000);
 
-                    var measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result1.Skip(i).ToArray());
+                    var measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result.Skip(i).ToArray());
                     i += Marshal.SizeOf(typeof(Alg3d.MeasurePara1));
 
                     // When the length does not match the cloud count, the result is still raised
                     // as successful, with an empty point list.
-                    int num = i;
-                    if (result1.Length == num + measure.cloudNum * 3 * 4)
+                    int pointStart = i;
+                    if (result.Length == pointStart + measure.cloudNum * 3 * 4)
                     {
                         for (int j = 0; j < measure.cloudNum; j++)
                         {
-                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result1, num + j * 12),
-                              BitConverter.ToSingle(result1, num + j * 12 + 4),
-                              BitConverter.ToSingle(result1, num + j * 12 + 8)));
+                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result, pointStart + j * 12),
+                              BitConverter.ToSingle(result, pointStart + j * 12 + 4),
+                              BitConverter.ToSingle(result, pointStart + j * 12 + 8)));
                         }
                     }
                     else
-                        Tools.Log3DCamera.LogInfo($"data length error,length:{result1.Length},right length:{num + measure.cloudNum * 3 * 4}");
+                        Tools.Log3DCamera.LogInfo($"data length error,length:{result.Length},right length:{pointStart + measure.cloudNum * 3 * 4}");
                     var measureResult = new Measure3dResult();
                     measureResult.MeasurePara = measure;
                     measureResult.PointList = pointList;
@@ -696,17 +696,17 @@ namespace IxraNia
                     measureResult.ErrorCode = 0;
                     MeasureDataReturnHandler?.Invoke(this, measureResult);
                 }
-                else if (result1[0] == 8)
+                else if (result[0] == 8)
                 {
                     int i = 2;
 
-                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result1, i));
+                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result, i));
                     i += 2;
                     //tm_usec
-                    long boxSec = BitConverter.ToInt64(result1, i);
+                    long boxSec = BitConverter.ToInt64(result, i);
                     i += 8;
                     //tv_nsec
-                    long boxNsec = BitConverter.ToInt64(result1, i);
+                    long boxNsec = BitConverter.ToInt64(result, i);
                     i += 8;
 
                     DateTime time = new DateTime(1970, 1, 1);
@@ -716,7 +716,7 @@ namespace IxraNia
                     DateTime cameraTime = time.AddMilliseconds(boxNsec / 1000000);
 
                     // The error code after the timestamps is a big-endian 32-bit value.
-                    int code = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(result1, i));
+                    int code = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(result, i));
                     Tools.Log3DCamera.LogError($"测量错误 车号:{carId},ErrorCode:{code}");
                     var measureResult = new Measure3dResult();
                     measureResult.MeasurePara = new Alg3d.MeasurePara1();
@@ -735,23 +735,23 @@ namespace IxraNia
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="queue"></param>
-        private void GetDBGDetectResultWCS(object sender, byte[] result1)
+        private void GetDBGDetectResultWCS(object sender, byte[] result)
         {
-            if (result1 != null)
+            if (result != null)
             {
                 Measure3dResult measureResult = null;
-                if (result1[0] == 0)
+                if (result[0] == 0)
                 {
                     //理论测量结果（本车点云）
                     List<CloudPoint> pointList = new List<CloudPoint>();
                     int i = 2;
-                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result1, i));
+                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result, i));
                     i += 2;
                     //tm_usec
-                    long boxSec = BitConverter.ToInt64(result1, i);
+                    long boxSec = BitConverter.ToInt64(result, i);
                     i += 8;
                     //tv_nsec
-                    long boxNsec = BitConverter.ToInt64(result1, i);
+                    long boxNsec = BitConverter.ToInt64(result, i);
                     i += 8;
 
                     DateTime time = new DateTime(1970, 1, 1);
@@ -760,21 +760,21 @@ namespace IxraNia
 
                     DateTime cameraTime = time.AddMilliseconds(boxNsec / 1000000);
 
-                    var measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result1.Skip(i).ToArray());
+                    var measure = Tools.StructHelper.ByteToStruct<Alg3d.MeasurePara1>(result.Skip(i).ToArray());
                     i += Marshal.SizeOf(typeof(Alg3d.MeasurePara1));
 
-                    int num = i;
-                    if (result1.Length == num + measure.cloudNum * 3 * 4)
+                    int pointStart = i;
+                    if (result.Length == pointStart + measure.cloudNum * 3 * 4)
                     {
                         for (int j = 0; j < measure.cloudNum; j++)
                         {
-                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result1, num + j * 12),
-                              BitConverter.ToSingle(result1, num + j * 12 + 4),
-                              BitConverter.ToSingle(result1, num + j * 12 + 8)));
+                            pointList.Add(new CloudPoint(BitConverter.ToSingle(result, pointStart + j * 12),
+                              BitConverter.ToSingle(result, pointStart + j * 12 + 4),
+                              BitConverter.ToSingle(result, pointStart + j * 12 + 8)));
                         }
                     }
                     else
-                        Tools.Log3DCamera.LogInfo($"data length error,length:{result1.Length},right length:{num + measure.cloudNum * 3 * 4}");
+                        Tools.Log3DCamera.LogInfo($"data length error,length:{result.Length},right length:{pointStart + measure.cloudNum * 3 * 4}");
                     measureResult = new Measure3dResult();
                     measureResult.MeasurePara = measure;
                     measureResult.PointList = pointList;
@@ -783,17 +783,17 @@ namespace IxraNia
                     measureResult.IsDectionSuccess = true;
                     measureResult.ErrorCode = 0;
                 }
-                else if (result1[0] == 8)
+                else if (result[0] == 8)
                 {
                     int i = 2;
 
-                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result1, i));
+                    ushort carId = (ushort)IPAddress.NetworkToHostOrder((short)BitConverter.ToUInt16(result, i));
                     i += 2;
                     //tm_usec
-                    long boxSec = BitConverter.ToInt64(result1, i);
+                    long boxSec = BitConverter.ToInt64(result, i);
                     i += 8;
                     //tv_nsec
-                    long boxNsec = BitConverter.ToInt64(result1, i);
+                    long boxNsec = BitConverter.ToInt64(result, i);
                     i += 8;
 
                     DateTime time = new DateTime(1970, 1, 1);
@@ -802,7 +802,7 @@ namespace IxraNia
 
                     DateTime cameraTime = time.AddMilliseconds(boxNsec / 1000000);
 
-                    int code = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(result1, i));
+                    int code = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(result, i));
                     Tools.Log3DCamera.LogError($"测量错误 车号:{carId},ErrorCode:{code}");
                     measureResult = new Measure3dResult();
                     measureResult.MeasurePara = new Alg3d.MeasurePara1();
