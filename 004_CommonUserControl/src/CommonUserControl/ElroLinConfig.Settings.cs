@@ -264,22 +264,22 @@ namespace CommonUserControl
                         dic2dt.Rows.Add("ISRUNDOUBLECONTROL", doublecontrol_autorun_cb.Checked ? 1 : 0);
                         #endregion
                         #region 称重下载规则配置
-                        int rule2 = 0;
+                        int dwsRule = 0;
                         // The checks run in order and the later ones win. If no radio is checked
                         // the rule stays 0, the same as "all".
                         if (rb_all.Checked)
                         {
-                            rule2 = 0;
+                            dwsRule = 0;
                         }
                         if (rb_notall.Checked)
                         {
-                            rule2 = 1;
+                            dwsRule = 1;
                         }
                         if (rb_changenumber.Checked)
                         {
-                            rule2 = 2;
+                            dwsRule = 2;
                         }
-                        dic2dt.Rows.Add("CONFIGDWSRULE", rule2);
+                        dic2dt.Rows.Add("CONFIGDWSRULE", dwsRule);
                         #endregion
 
                         #region //下拉框设置

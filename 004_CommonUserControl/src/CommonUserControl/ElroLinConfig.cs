@@ -244,15 +244,15 @@ namespace CommonUserControl
         {
             // The text is read and discarded, so this only fails when PVer.txt is missing or
             // unreadable.
-            var a = File.ReadAllText(basePath + "\\PVer.txt").Trim();
+            var pVer = File.ReadAllText(basePath + "\\PVer.txt").Trim();
         }
         ///获取8803的指令
         private void Get8803Cmd(string basePath)
         {
-            var a = File.ReadAllText(basePath + "\\8803.txt").Trim();
+            var cmd8803 = File.ReadAllText(basePath + "\\8803.txt").Trim();
             // Text, not SelectedItem, so a template that is not among the combo's items is still
             // shown.
-            cb_cmd_8803.Text = a;
+            cb_cmd_8803.Text = cmd8803;
         }
         /// <summary>
         /// 读取是否存在SortingConfig.json文件，并加载配置

@@ -70,9 +70,9 @@ namespace ElroLin.Aspects
                 if (args.Location.LocationType == typeof(int))
                 {
                     int
-                    value1 = Convert.ToInt32(value);
-                    args.SetNewValue(value1);
-                    configDictionary[GetKey()] = value1;
+                    intValue = Convert.ToInt32(value);
+                    args.SetNewValue(intValue);
+                    configDictionary[GetKey()] = intValue;
                     args.ProceedGetValue();
                 }
                 if (args.Location.LocationType == typeof(string))
@@ -84,9 +84,9 @@ namespace ElroLin.Aspects
                 if (args.Location.LocationType == typeof(bool))
                 {
                     // Only the exact text "1" is true.
-                    bool value1 = value == "1";
-                    args.SetNewValue(value1);
-                    configDictionary[GetKey()] = value1;
+                    bool boolValue = value == "1";
+                    args.SetNewValue(boolValue);
+                    configDictionary[GetKey()] = boolValue;
                     args.ProceedGetValue();
                 }
             }

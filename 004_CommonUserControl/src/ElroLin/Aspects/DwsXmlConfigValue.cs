@@ -46,8 +46,8 @@ namespace ElroLin.Aspects
         {
             // Plain concatenation: the path must carry its own separator after the local folder. A
             // missing or malformed file throws to the property reader.
-            var path1 = GlobalDefine.ConfigLocalPath + path;
-            var file = File.ReadAllText(path1);
+            var fullPath = GlobalDefine.ConfigLocalPath + path;
+            var file = File.ReadAllText(fullPath);
             XmlSerializer serializer = new XmlSerializer(type);
             using (StringReader sr = new StringReader(file))
             {
