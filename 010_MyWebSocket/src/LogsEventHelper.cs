@@ -106,23 +106,23 @@ namespace MyWebSocket
         }
         private static string[] GetLogFiles()
         {
-                var paths1 = new List<string>();
-                TryAddLogPath(paths1, @"Logs");
-                TryAddLogPath(paths1, @"Module\MelnonexLib\log");
-                TryAddLogPath(paths1, @"Module\MelnonexLib\logs");
-                TryAddLogPath(paths1, @"api\elrolin\logs");
-                TryAddElroLinLogPath(paths1, @"api\elrolin");
+                var logPaths = new List<string>();
+                TryAddLogPath(logPaths, @"Logs");
+                TryAddLogPath(logPaths, @"Module\MelnonexLib\log");
+                TryAddLogPath(logPaths, @"Module\MelnonexLib\logs");
+                TryAddLogPath(logPaths, @"api\elrolin\logs");
+                TryAddElroLinLogPath(logPaths, @"api\elrolin");
                 // If the settings file cannot be read, the directory name is null and this becomes
                 // just "\logs".
                 string serverPath =Path.GetDirectoryName( GetElroLinLogsPath()) + @"\logs";
-                TryAddElroLinLogPath(paths1, serverPath);
+                TryAddElroLinLogPath(logPaths, serverPath);
                 // Same folder reached by two routes with different case collapses to one entry.
-                paths1 = paths1.Distinct(_stringEq).ToList();
+                logPaths = logPaths.Distinct(_stringEq).ToList();
                 var tempFiles = new List<string>();
                 LogHelper.WriteLog("程序跟目录：" + AppRootPath);
-                for (var i = 0; i < paths1.Count; i++)
+                for (var i = 0; i < logPaths.Count; i++)
                 {
-                    var path = paths1[i];
+                    var path = logPaths[i];
                     LogHelper.WriteLog("处理日志上传路径：" + path);
                     if (!string.IsNullOrEmpty(path) && Directory.Exists(path))
                     {
@@ -170,16 +170,16 @@ namespace MyWebSocket
         /// </summary>
         private static void AddFiles(string[] tempFiles, List<object> files, string path)
         {
-            var ff = tempFiles.GroupBy(Path.GetDirectoryName);
-            foreach (var f in ff)
+            var filesByFolder = tempFiles.GroupBy(Path.GetDirectoryName);
+            foreach (var folder in filesByFolder)
             {
                 files.Add(new
                 {
-                    path = f.Key,
-                    fileNames = f.Select(f1 => new
+                    path = folder.Key,
+                    fileNames = folder.Select(file => new
                     {
-                        name = f1,
-                        lastWriteTime = Utils.GetLongTimeStamp(File.GetLastWriteTime(f1))
+                        name = file,
+                        lastWriteTime = Utils.GetLongTimeStamp(File.GetLastWriteTime(file))
                     })
                 });
             }

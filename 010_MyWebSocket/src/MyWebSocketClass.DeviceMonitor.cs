@@ -436,16 +436,16 @@ namespace MyWebSocket
                     {
                         case "8613":
                         {
-                            var s = data["data"]["extend1"]?.Value<string>();
+                            var extend1 = data["data"]["extend1"]?.Value<string>();
                             // A missing or empty extend1 counts as connected. Only "1" counts as
                             // connected when present; any other value gives state 1.
-                            if (string.IsNullOrEmpty(s))
+                            if (string.IsNullOrEmpty(extend1))
                             {
                                 monitorTcpChannelStateAction?.Invoke(0);
                             }
                             else
                             {
-                                monitorTcpChannelStateAction?.Invoke(s == "1" ? 0 : 1);
+                                monitorTcpChannelStateAction?.Invoke(extend1 == "1" ? 0 : 1);
                             }
                         }
                             break;
