@@ -1015,10 +1015,10 @@ namespace PritaRel
         /// <summary>
         /// 回调信息，判断是否发送相机初始化命令
         /// </summary>
-        /// <param name="obj"></param>
-        private void ZynqCamera_CallBackCamSate(bool obj)
+        /// <param name="controlConnected"></param>
+        private void ZynqCamera_CallBackCamSate(bool controlConnected)
         {
-            if (IsRebootCamera && obj)
+            if (IsRebootCamera && controlConnected)
             {
                 IsRebootCamera = false;
                 CameraInit();
