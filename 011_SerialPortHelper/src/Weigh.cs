@@ -51,7 +51,7 @@ namespace SerialPortHelper
         {
             // One weigh at a time: the port, the shared buffer and the reader thread state are all
             // static.
-            lock (weightLook)
+            lock (weightLock)
             {
                 var startMs = Environment.TickCount;
                 // A positive count trims the buffer collected between weighs down to its latest
@@ -121,12 +121,12 @@ namespace SerialPortHelper
 
 
                 DateTime dt = DateTime.Now;
-                int num2 = 0;
+                int readCount = 0;
                 // If the previous weigh finished more than 30 seconds ago, the first read is
                 // discarded and the wait clock restarts, so a stale reading is not reported.
-                bool flag = lastExecutionTime != null && DateTime.Now >= lastExecutionTime.Value.AddSeconds(30);
+                bool discardFirstRead = lastExecutionTime != null && DateTime.Now >= lastExecutionTime.Value.AddSeconds(30);
                 string s;
-                decimal[] array;
+                decimal[] samples;
                 while (true)
                 {
                     // Another parcel code has been set while waiting, so -3 is returned and this
@@ -140,7 +140,7 @@ namespace SerialPortHelper
                         return -3.0;
                     }
 
-                    num2++;
+                    readCount++;
                     // Timing out returns -1. WaitTime is capped at 2000 ms only when the port is
                     // opened.
                     if ((DateTime.Now - dt).TotalMilliseconds >= (double)GlobalConfig.WeighConfig
@@ -151,17 +151,17 @@ namespace SerialPortHelper
                     }
 
                     s = _mySerialPort.ReadExisting();
-                    if (flag)
+                    if (discardFirstRead)
                     {
                         LogHelper.WeighWriteLog("30S超时，重新获取重量，废弃数据：" + s);
-                        num2 = 0;
-                        flag = false;
+                        readCount = 0;
+                        discardFirstRead = false;
                         dt = DateTime.Now;
                     }
                     else
                     {
                         // With SkipFirst set to "1", the first read of each weigh is ignored.
-                        if (WeightConfig.Default.SkipFirst == "1" && num2 == 1)
+                        if (WeightConfig.Default.SkipFirst == "1" && readCount == 1)
                         {
                             s = string.Empty;
                         }
@@ -183,16 +183,16 @@ namespace SerialPortHelper
                             // Reversing puts the newest reading first, so the window always holds
                             // the latest count samples; readings at or below minWeight are dropped
                             // before the count check.
-                            array = ParseWeight(s).AsEnumerable().Reverse().Take(count).Skip(0)
+                            samples = ParseWeight(s).AsEnumerable().Reverse().Take(count).Skip(0)
                                 .Where(f => f > minWeight && f <= decimal.MaxValue)
                                 .ToArray();
 
-                            LogHelper.WeighWriteLog("重量样本：" + string.Join<decimal>(",", array));
+                            LogHelper.WeighWriteLog("重量样本：" + string.Join<decimal>(",", samples));
                             // Stable only when at least count samples remain and the newest
-                            // (array[0]) and the count-th newest differ by no more than threshold.
+                            // (samples[0]) and the count-th newest differ by no more than threshold.
                             // Example: count 3, threshold 0.02, samples 1.235,1.240,1.250 differ
                             // by 0.015 and pass.
-                            if (array.Count() >= count && Math.Abs(array[count - 1] - array[0]) <= threshold)
+                            if (samples.Count() >= count && Math.Abs(samples[count - 1] - samples[0]) <= threshold)
                             {
                                 break;
                             }
@@ -201,13 +201,13 @@ namespace SerialPortHelper
                 }
 
                 lastExecutionTime = DateTime.Now;
-                var num6 = Convert.ToDouble(array[count - 1]);
+                var weight = Convert.ToDouble(samples[count - 1]);
                 var endMs = Environment.TickCount;
-                LogHelper.WeighWriteLog($"取重结果：({key}):{num6}，耗时：{endMs - startMs} ms+");
-                CommonData.SetWeight(key, num6);
+                LogHelper.WeighWriteLog($"取重结果：({key}):{weight}，耗时：{endMs - startMs} ms+");
+                CommonData.SetWeight(key, weight);
                 CommonData.SafeTaskWeight = true;
                 manualResetEvent.Set();
-                return num6;
+                return weight;
             }
         }
 
@@ -239,7 +239,7 @@ namespace SerialPortHelper
                     // The thread blocks here while a weigh is in progress, and reads only while
                     // the event is set.
                     manualResetEvent.WaitOne();
-                    lock (weightLook)
+                    lock (weightLock)
                     {
                         if (_mySerialPort?.IsOpen == true)
                         {
@@ -312,16 +312,16 @@ namespace SerialPortHelper
 
             LogHelper.WeighWriteLog("称重新算法：单次获得样本重量：" + strWeight);
 
-            decimal num4 = Convert.ToDecimal(strWeight);
-            if (num4 < minWeight)
+            decimal weight = Convert.ToDecimal(strWeight);
+            if (weight < minWeight)
             {
-                LogHelper.WeighWriteLog($"当前重量{num4}小于设置的最小重量{minWeight}");
+                LogHelper.WeighWriteLog($"当前重量{weight}小于设置的最小重量{minWeight}");
                 return (null, false);
             }
             else
             {
-                LogHelper.WeighWriteLog($"最终重量：{key}-{num4}");
-                return (new[] { num4 }, false);
+                LogHelper.WeighWriteLog($"最终重量：{key}-{weight}");
+                return (new[] { weight }, false);
             }
         }
 
@@ -360,13 +360,13 @@ namespace SerialPortHelper
             // Each reading arrives with its digits reversed, so "=0054.21" becomes "12.4500" after
             // trimming and reversing. A value that fails to parse yields 0, which the minWeight
             // filter later removes.
-            var abc = new string(str.TrimStart('=').Reverse().ToArray());
+            var reversed = new string(str.TrimStart('=').Reverse().ToArray());
             var result = default(decimal);
-            decimal.TryParse(abc, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
+            decimal.TryParse(reversed, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
             return result;
         }
 
-        private static readonly object weightLook = new object();
+        private static readonly object weightLock = new object();
 
         private static decimal maxWeight;
     }
