@@ -143,7 +143,7 @@ namespace SerialPortHelper
                     readCount++;
                     // Timing out returns -1. WaitTime is capped at 2000 ms only when the port is
                     // opened.
-                    if ((DateTime.Now - dt).TotalMilliseconds >= (double)GlobalConfig.WeighConfig
+                    if ((DateTime.Now - dt).TotalMilliseconds >= GlobalConfig.WeighConfig
                          .WaitTime)
                     {
                         manualResetEvent.Set();
