@@ -234,11 +234,11 @@ namespace WeighPlugin
         /// </summary>
         public string GetWeigh()
         {
-            decimal num1 = this.lastWeight2 - this.lastWeight1;
-            decimal num2 = this.lastWeight3 - this.lastWeight1;
+            decimal secondDiff = this.lastWeight2 - this.lastWeight1;
+            decimal thirdDiff = this.lastWeight3 - this.lastWeight1;
             // lastWeight1 > 0 guards the divisions against zero and excludes negatives and the
             // initial -1.
-            if (this.lastWeight1 > 0 && Math.Abs(num1 / this.lastWeight1) <= 0.01M && Math.Abs(num2 / this.lastWeight1) <= 0.01M)
+            if (this.lastWeight1 > 0 && Math.Abs(secondDiff / this.lastWeight1) <= 0.01M && Math.Abs(thirdDiff / this.lastWeight1) <= 0.01M)
             {
                 this.txtRead.Text = this.txtWeigh.Text;
                 WeighLog.WriteLog(this.txtWeigh.Text, "取值");
