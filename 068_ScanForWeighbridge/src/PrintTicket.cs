@@ -159,7 +159,7 @@ namespace ScanForWeighbridge
             // The on-screen sample uses fixed values; field_1 "3" exercises the unloading-weight
             // branch.
             string field_1 = "3";
-            string text1 = "串行回磅";
+            string inOutState = "串行回磅";
             int tOP = 8;
             int startX = 10 - tOP;
             int startY = 13 - tOP;
@@ -183,7 +183,7 @@ namespace ScanForWeighbridge
             pen2.DashStyle = DashStyle.Dash;
             pen2.DashPattern = new float[] { 4, 2 };
             graphics.DrawLine(pen2, startX, 72, ModelY, 72);
-            graphics.DrawString("进出状态：" + text1, font1, brushes, startY, 85);
+            graphics.DrawString("进出状态：" + inOutState, font1, brushes, startY, 85);
             graphics.DrawString("流水号：29090120190903112423760", font1, brushes, startY, 105);
             graphics.DrawString("车牌号：浙A12345", font1, brushes, startY, 125);
             graphics.DrawString("车签号：CQ123456789", font1, brushes, startY, 145);

@@ -88,27 +88,27 @@ namespace ScanForWeighbridge
                 MessageBox.Show("条码不能为空", "警告", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            bool flag = false;
+            bool isTag = false;
             // Split() with no arguments splits on whitespace. Only a successful check of type
             // CODE0004 counts as a vehicle tag.
             CheckResult checkResult = NORRARELHttpTransport.CheckCodesAndType(SCANOBJECT.input_ScanCode.Split(), null, null, false);
             if (checkResult.ResultCode == "200" && checkResult.Type == "CODE0004")
             {
-                flag = true;
+                isTag = true;
             }
             // The plate-pattern check runs even when the code is already a tag. If both match, the
             // tag path wins.
-            bool flag2 = WeighbridgeBLL.RegularByCP(SCANOBJECT.input_ScanCode);
-            if (!flag && !flag2)
+            bool isPlate = WeighbridgeBLL.RegularByCP(SCANOBJECT.input_ScanCode);
+            if (!isTag && !isPlate)
             {
                 MessageBox.Show("条码错误", "警告", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
-            if (flag)
+            if (isTag)
             {
                 CQQuery(SCANOBJECT.input_ScanCode);
             }
-            else if (flag2)
+            else if (isPlate)
             {
                 CPQuery(SCANOBJECT.input_ScanCode);
             }
