@@ -9,9 +9,8 @@ namespace Push.Export
     {
         public static object GetCellValue(ICell cell, bool isFormula = true)
         {
-            bool flag = cell == null;
             object result;
-            if (flag)
+            if (cell == null)
             {
                 result = DBNull.Value;
             }
@@ -22,8 +21,7 @@ namespace Push.Export
                 {
                     case CellType.Numeric:
                         {
-                            bool flag2 = DateUtil.IsCellDateFormatted(cell);
-                            if (flag2)
+                            if (DateUtil.IsCellDateFormatted(cell))
                             {
                                 result = cell.DateCellValue;
                             }
@@ -38,28 +36,24 @@ namespace Push.Export
                         break;
                     case CellType.Formula:
                         {
-                            bool flag3 = isFormula;
-                            if (flag3)
+                            if (isFormula)
                             {
                                 try
                                 {
                                     IWorkbook workbook = cell.Sheet.Workbook;
                                     IFormulaEvaluator formulaEvaluator = null;
-                                    bool flag4 = workbook is HSSFWorkbook;
-                                    if (flag4)
+                                    if (workbook is HSSFWorkbook)
                                     {
                                         formulaEvaluator = new HSSFFormulaEvaluator(workbook);
                                     }
                                     else
                                     {
-                                        bool flag5 = workbook is XSSFWorkbook;
-                                        if (flag5)
+                                        if (workbook is XSSFWorkbook)
                                         {
                                             formulaEvaluator = new XSSFFormulaEvaluator(workbook);
                                         }
                                     }
-                                    bool flag6 = formulaEvaluator != null;
-                                    if (flag6)
+                                    if (formulaEvaluator != null)
                                     {
                                         formulaEvaluator.EvaluateInCell(cell);
                                         result = NPOIHelper.GetCellValue(cell, true);
