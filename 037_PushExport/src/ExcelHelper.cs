@@ -61,20 +61,20 @@ namespace Push.Export
 
         protected void WriteDataTableToSheet(ISheet sheet, SingleExcelSheetData singleData)
         {
-            int num = singleData.FirstRowIndex - 1;
-            IRow row = sheet.GetRow(num - 1);
-            short lastCellNum = row.LastCellNum;
+            int firstDataRow = singleData.FirstRowIndex - 1;
+            IRow templateRow = sheet.GetRow(firstDataRow - 1);
+            short lastCellNum = templateRow.LastCellNum;
             for (int i = 0; i < singleData.Data.Rows.Count; i++)
             {
                 DataRow dataRow = singleData.Data.Rows[i];
-                IRow row2 = sheet.CreateRow(num + i);
-                int num2 = 0;
+                IRow newRow = sheet.CreateRow(firstDataRow + i);
+                int dataColumn = 0;
                 for (int j = singleData.FirstColumnIndex; j < (int)lastCellNum; j++)
                 {
-                    if (row.GetCell(j).StringCellValue.IsNotEmpty() || row.GetCell(j).NumericCellValue.IsNotNull())
+                    if (templateRow.GetCell(j).StringCellValue.IsNotEmpty() || templateRow.GetCell(j).NumericCellValue.IsNotNull())
                     {
-                        ICell cell = row2.CreateCell(j);
-                        this.SetCellValue(cell, dataRow[num2++]);
+                        ICell cell = newRow.CreateCell(j);
+                        this.SetCellValue(cell, dataRow[dataColumn++]);
                     }
                 }
             }
@@ -84,24 +84,24 @@ namespace Push.Export
         {
             if (value is double)
             {
-                double value2 = (double)value;
-                cell.SetCellValue(value2);
+                double number = (double)value;
+                cell.SetCellValue(number);
                 return;
             }
             if (value is int)
             {
-                int value3 = (int)value;
-                cell.SetCellValue((double)value3);
+                int integer = (int)value;
+                cell.SetCellValue((double)integer);
                 return;
             }
             if (value is DateTime)
             {
-                DateTime value4 = (DateTime)value;
-                cell.SetCellValue(value4);
+                DateTime date = (DateTime)value;
+                cell.SetCellValue(date);
                 return;
             }
-            string value5 = Push.Data.VHelper.ToString(value);
-            cell.SetCellValue(value5);
+            string text = Push.Data.VHelper.ToString(value);
+            cell.SetCellValue(text);
         }
 
         protected ExcelSheet ReadStream(string fileName, Stream fileStream)
@@ -122,37 +122,37 @@ namespace Push.Export
             ISheet sheet = workbook.GetSheetAt(0);
             if (sheet != null)
             {
-                int num = sheet.LastRowNum - sheet.FirstRowNum + 1;
-                if (num > 0)
+                int rowCount = sheet.LastRowNum - sheet.FirstRowNum + 1;
+                if (rowCount > 0)
                 {
-                    excelSheet.NumRows = num;
+                    excelSheet.NumRows = rowCount;
                     excelSheet.Title = sheet.SheetName;
                     excelSheet.Cells = new ExcelCell[excelSheet.NumRows][];
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < rowCount; i++)
                     {
                         IRow row = sheet.GetRow(i);
                         if (row != null)
                         {
-                            short num2 = row.LastCellNum;
-                            if (excelSheet.NumColumns < (int)num2)
+                            short lastCellNum = row.LastCellNum;
+                            if (excelSheet.NumColumns < (int)lastCellNum)
                             {
-                                excelSheet.NumColumns = (int)num2;
+                                excelSheet.NumColumns = (int)lastCellNum;
                             }
-                            if (num2 <= -1)
+                            if (lastCellNum <= -1)
                             {
-                                num2 = 0;
+                                lastCellNum = 0;
                             }
-                            excelSheet.Cells[i] = new ExcelCell[(int)num2];
-                            short num3;
+                            excelSheet.Cells[i] = new ExcelCell[(int)lastCellNum];
+                            short firstCellNum;
                             if (row.FirstCellNum > -1)
                             {
-                                num3 = row.FirstCellNum;
+                                firstCellNum = row.FirstCellNum;
                             }
                             else
                             {
-                                num3 = 0;
+                                firstCellNum = 0;
                             }
-                            for (int j = (int)num3; j < (int)num2; j++)
+                            for (int j = (int)firstCellNum; j < (int)lastCellNum; j++)
                             {
                                 ICell cell = row.GetCell(j);
                                 if (cell != null)
@@ -222,13 +222,13 @@ namespace Push.Export
                     }
                     else if (DateUtil.IsCellDateFormatted(iCell))
                     {
-                        double num = Math.Floor(iCell.NumericCellValue);
-                        double num2 = (iCell.NumericCellValue - num) * 86400000.0;
-                        DateTime dateTime = new DateTime(1900, 1, 1);
-                        dateTime = dateTime.AddDays(num - 2.0);
-                        DateTime dateTime2 = dateTime.AddMilliseconds(num2);
+                        double days = Math.Floor(iCell.NumericCellValue);
+                        double millis = (iCell.NumericCellValue - days) * 86400000.0;
+                        DateTime baseDate = new DateTime(1900, 1, 1);
+                        baseDate = baseDate.AddDays(days - 2.0);
+                        DateTime dateValue = baseDate.AddMilliseconds(millis);
                         newCell.Type = ExcelCellType.DATETIME;
-                        newCell.Value = dateTime2;
+                        newCell.Value = dateValue;
                     }
                     else
                     {
@@ -301,10 +301,10 @@ namespace Push.Export
                     throw new Core.WarnException(1720001, string.Format(Core.R.G(172001001), filePath));
                 workbook = new HSSFWorkbook();
             }
-            ISheet sheet2 = workbook.CreateSheet(sheet.Title);
+            ISheet newSheet = workbook.CreateSheet(sheet.Title);
             Hashtable hashStyles = new Hashtable();
             ICellStyle cStyle = this.CreateDefStyle(workbook);
-            sheet2.DefaultRowHeightInPoints = 16f;
+            newSheet.DefaultRowHeightInPoints = 16f;
             if (sheet.Columns != null)
             {
                 for (int i = 0; i < sheet.Columns.Length; i++)
@@ -316,18 +316,18 @@ namespace Push.Export
                         {
                             if (workbook is XSSFWorkbook)
                             {
-                                sheet2.SetColumnWidth(i, (int)excelColumn.Width.Value * 32);
+                                newSheet.SetColumnWidth(i, (int)excelColumn.Width.Value * 32);
                             }
                             if (workbook is HSSFWorkbook)
                             {
-                                sheet2.SetColumnWidth(i, (int)((decimal)(int)excelColumn.Width.Value * 36.7m));
+                                newSheet.SetColumnWidth(i, (int)((decimal)(int)excelColumn.Width.Value * 36.7m));
                             }
                         }
-                        sheet2.SetDefaultColumnStyle(i, this.CreateColumnStyle(hashStyles, workbook, excelColumn));
+                        newSheet.SetDefaultColumnStyle(i, this.CreateColumnStyle(hashStyles, workbook, excelColumn));
                     }
                     else
                     {
-                        sheet2.SetDefaultColumnStyle(i, cStyle);
+                        newSheet.SetDefaultColumnStyle(i, cStyle);
                     }
                 }
             }
@@ -335,18 +335,18 @@ namespace Push.Export
             {
                 for (int j = 0; j < sheet.NumColumns; j++)
                 {
-                    sheet2.SetDefaultColumnStyle(j, cStyle);
+                    newSheet.SetDefaultColumnStyle(j, cStyle);
                 }
             }
             for (int k = 0; k < sheet.NumRows; k++)
             {
-                IRow row = sheet2.CreateRow(k);
-                ExcelCell[] array = sheet.Cells[k];
-                if (array != null)
+                IRow row = newSheet.CreateRow(k);
+                ExcelCell[] rowCells = sheet.Cells[k];
+                if (rowCells != null)
                 {
-                    for (int l = 0; l < array.Length; l++)
+                    for (int l = 0; l < rowCells.Length; l++)
                     {
-                        ExcelCell excelCell = array[l];
+                        ExcelCell excelCell = rowCells[l];
                         if (excelCell != null)
                         {
                             ICell cell = row.CreateCell(l);
@@ -393,10 +393,10 @@ namespace Push.Export
             }
             sheets.ForEach(delegate (ExcelSheet sheet)
             {
-                ISheet sheet2 = iWorkbook.CreateSheet(sheet.Title);
+                ISheet newSheet = iWorkbook.CreateSheet(sheet.Title);
                 Hashtable hashStyles = new Hashtable();
                 ICellStyle cStyle = this.CreateDefStyle(iWorkbook);
-                sheet2.DefaultRowHeightInPoints = 16f;
+                newSheet.DefaultRowHeightInPoints = 16f;
                 if (sheet.Columns != null)
                 {
                     for (int i = 0; i < sheet.Columns.Length; i++)
@@ -408,18 +408,18 @@ namespace Push.Export
                             {
                                 if (iWorkbook is XSSFWorkbook)
                                 {
-                                    sheet2.SetColumnWidth(i, (int)excelColumn.Width.Value * 32);
+                                    newSheet.SetColumnWidth(i, (int)excelColumn.Width.Value * 32);
                                 }
                                 if (iWorkbook is HSSFWorkbook)
                                 {
-                                    sheet2.SetColumnWidth(i, (int)((decimal)(int)excelColumn.Width.Value * 36.7m));
+                                    newSheet.SetColumnWidth(i, (int)((decimal)(int)excelColumn.Width.Value * 36.7m));
                                 }
                             }
-                            sheet2.SetDefaultColumnStyle(i, this.CreateColumnStyle(hashStyles, iWorkbook, excelColumn));
+                            newSheet.SetDefaultColumnStyle(i, this.CreateColumnStyle(hashStyles, iWorkbook, excelColumn));
                         }
                         else
                         {
-                            sheet2.SetDefaultColumnStyle(i, cStyle);
+                            newSheet.SetDefaultColumnStyle(i, cStyle);
                         }
                     }
                 }
@@ -427,18 +427,18 @@ namespace Push.Export
                 {
                     for (int j = 0; j < sheet.NumColumns; j++)
                     {
-                        sheet2.SetDefaultColumnStyle(j, cStyle);
+                        newSheet.SetDefaultColumnStyle(j, cStyle);
                     }
                 }
                 for (int k = 0; k < sheet.NumRows; k++)
                 {
-                    IRow row = sheet2.CreateRow(k);
-                    ExcelCell[] array = sheet.Cells[k];
-                    if (array != null)
+                    IRow row = newSheet.CreateRow(k);
+                    ExcelCell[] rowCells = sheet.Cells[k];
+                    if (rowCells != null)
                     {
-                        for (int l = 0; l < array.Length; l++)
+                        for (int l = 0; l < rowCells.Length; l++)
                         {
-                            ExcelCell excelCell = array[l];
+                            ExcelCell excelCell = rowCells[l];
                             if (excelCell != null)
                             {
                                 ICell cell = row.CreateCell(l);
@@ -467,7 +467,7 @@ namespace Push.Export
                         }
                     }
                 }
-                this.MergeCells(sheet2, sheet.Merges);
+                this.MergeCells(newSheet, sheet.Merges);
             });
             return iWorkbook;
         }
@@ -482,20 +482,20 @@ namespace Push.Export
 
         protected IFont CreateFont(IWorkbook iWorkbook)
         {
-            IFont obj = iWorkbook.CreateFont();
-            obj.FontHeightInPoints = 9.0;
-            obj.FontName = "宋体";
-            return obj;
+            IFont font = iWorkbook.CreateFont();
+            font.FontHeightInPoints = 9.0;
+            font.FontName = "宋体";
+            return font;
         }
 
         protected ICellStyle CreateDefStyle(IWorkbook iWorkbook)
         {
-            IFont obj = this.CreateFont(iWorkbook);
-            ICellStyle obj2 = iWorkbook.CreateCellStyle();
-            obj2.Alignment = HorizontalAlignment.Left;
-            obj2.VerticalAlignment = VerticalAlignment.Center;
-            obj2.SetFont(obj);
-            return obj2;
+            IFont font = this.CreateFont(iWorkbook);
+            ICellStyle style = iWorkbook.CreateCellStyle();
+            style.Alignment = HorizontalAlignment.Left;
+            style.VerticalAlignment = VerticalAlignment.Center;
+            style.SetFont(font);
+            return style;
         }
 
         protected ICellStyle CreateColumnStyle(Hashtable hashStyles, IWorkbook iWorkbook, ExcelColumn column)
@@ -503,25 +503,25 @@ namespace Push.Export
             string key = $"Column|{column.BackColor}|{column.ForeColor}|{column.Format}";
             if (!hashStyles.ContainsKey(key))
             {
-                IFont obj = this.CreateFont(iWorkbook);
-                ICellStyle obj2 = iWorkbook.CreateCellStyle();
-                obj2.Alignment = HorizontalAlignment.Left;
-                obj2.VerticalAlignment = VerticalAlignment.Center;
+                IFont font = this.CreateFont(iWorkbook);
+                ICellStyle style = iWorkbook.CreateCellStyle();
+                style.Alignment = HorizontalAlignment.Left;
+                style.VerticalAlignment = VerticalAlignment.Center;
                 if (column.Format == ExcelFormat.CURRENCY || column.Format == ExcelFormat.PERCENT)
-                    obj2.Alignment = HorizontalAlignment.Right;
+                    style.Alignment = HorizontalAlignment.Right;
                 if (column.BackColor != ExcelColor.Automatic)
                 {
-                    obj2.FillPattern = FillPattern.SolidForeground;
-                    obj2.FillBackgroundColor = this.ToHSSFColor(column.BackColor);
+                    style.FillPattern = FillPattern.SolidForeground;
+                    style.FillBackgroundColor = this.ToHSSFColor(column.BackColor);
                 }
                 if (column.ForeColor != ExcelColor.Automatic)
                 {
-                    obj.Color = this.ToHSSFColor(column.ForeColor);
+                    font.Color = this.ToHSSFColor(column.ForeColor);
                 }
-                obj2.SetFont(obj);
+                style.SetFont(font);
                 IDataFormat iFormat = iWorkbook.CreateDataFormat();
-                obj2.DataFormat = this.GetDataFormat(iFormat, column);
-                hashStyles.Add(key, obj2);
+                style.DataFormat = this.GetDataFormat(iFormat, column);
+                hashStyles.Add(key, style);
             }
             return (ICellStyle)hashStyles[key];
         }
@@ -531,26 +531,26 @@ namespace Push.Export
             string key = $"Cell|{cell.BackColor}|{cell.ForeColor}|{cell.Style}";
             if (!hashStyles.ContainsKey(key))
             {
-                IFont obj = this.CreateFont(iWorkbook);
-                ICellStyle obj2 = iWorkbook.CreateCellStyle();
-                obj2.Alignment = HorizontalAlignment.Left;
-                obj2.VerticalAlignment = VerticalAlignment.Center;
+                IFont font = this.CreateFont(iWorkbook);
+                ICellStyle style = iWorkbook.CreateCellStyle();
+                style.Alignment = HorizontalAlignment.Left;
+                style.VerticalAlignment = VerticalAlignment.Center;
                 if (cell.BackColor != ExcelColor.Automatic)
                 {
-                    obj2.FillPattern = FillPattern.SolidForeground;
-                    obj2.FillForegroundColor = this.ToHSSFColor(cell.BackColor);
+                    style.FillPattern = FillPattern.SolidForeground;
+                    style.FillForegroundColor = this.ToHSSFColor(cell.BackColor);
                 }
                 if (cell.ForeColor != ExcelColor.Automatic)
                 {
-                    obj.Color = this.ToHSSFColor(cell.ForeColor);
+                    font.Color = this.ToHSSFColor(cell.ForeColor);
                 }
-                obj2.SetFont(obj);
+                style.SetFont(font);
                 if (cell.Style == ExcelCellStyle.Sum || cell.Style == ExcelCellStyle.TDHDSum)
                 {
-                    obj2.FillForegroundColor = 22;
-                    obj2.FillPattern = FillPattern.SolidForeground;
+                    style.FillForegroundColor = 22;
+                    style.FillPattern = FillPattern.SolidForeground;
                 }
-                hashStyles.Add(key, obj2);
+                hashStyles.Add(key, style);
             }
             return (ICellStyle)hashStyles[key];
         }
@@ -629,10 +629,10 @@ namespace Push.Export
                 }
                 if (fmt.IsNotEmpty())
                 {
-                    short num = iFormat.GetFormat(fmt);
-                    if (num == -1)
-                        num = HSSFDataFormat.GetBuiltinFormat(fmt);
-                    return num;
+                    short formatIndex = iFormat.GetFormat(fmt);
+                    if (formatIndex == -1)
+                        formatIndex = HSSFDataFormat.GetBuiltinFormat(fmt);
+                    return formatIndex;
                 }
             }
             return -1;
@@ -671,7 +671,7 @@ namespace Push.Export
                 if (row != null)
                 {
                     DataRow dataRow = dataTable.NewRow();
-                    bool flag = false;
+                    bool hasValue = false;
                     foreach (DataColumn dataColumn in dataTable.Columns)
                     {
                         int colNum = colMapping[dataColumn.ColumnName];
@@ -680,13 +680,13 @@ namespace Push.Export
                         {
                             object cellValue = NPOIHelper.GetCellValue(cell, true);
                             dataRow[dataColumn.ColumnName] = cellValue;
-                            if (!flag)
+                            if (!hasValue)
                             {
-                                flag = (cellValue != null && cellValue != System.DBNull.Value);
+                                hasValue = (cellValue != null && cellValue != System.DBNull.Value);
                             }
                         }
                     }
-                    if (!flag)
+                    if (!hasValue)
                     {
                         continue;
                     }
@@ -751,15 +751,15 @@ namespace Push.Export
 
         protected int GetPrefixIgnore(string paramValue)
         {
-            string[] array = paramValue.Split(new string[]
+            string[] lines = paramValue.Split(new string[]
             {
                 "\n",
                 "\r\n"
             }, StringSplitOptions.RemoveEmptyEntries);
-            foreach (string text in array)
+            foreach (string line in lines)
             {
                 int result;
-                if (text.StartsWith("[忽略标题]=") && int.TryParse(text.Substring(7), out result))
+                if (line.StartsWith("[忽略标题]=") && int.TryParse(line.Substring(7), out result))
                 {
                     return result;
                 }
