@@ -52,7 +52,7 @@ namespace Push.Export
                 byte[] result;
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
-                    ((XSSFWorkbook)iWorkbook).Write(memoryStream);
+                    iWorkbook.Write(memoryStream);
                     result = memoryStream.ToArray();
                 }
                 return result;
@@ -69,7 +69,7 @@ namespace Push.Export
                 DataRow dataRow = singleData.Data.Rows[i];
                 IRow newRow = sheet.CreateRow(firstDataRow + i);
                 int dataColumn = 0;
-                for (int j = singleData.FirstColumnIndex; j < (int)lastCellNum; j++)
+                for (int j = singleData.FirstColumnIndex; j < lastCellNum; j++)
                 {
                     if (templateRow.GetCell(j).StringCellValue.IsNotEmpty() || templateRow.GetCell(j).NumericCellValue.IsNotNull())
                     {
@@ -134,15 +134,15 @@ namespace Push.Export
                         if (row != null)
                         {
                             short lastCellNum = row.LastCellNum;
-                            if (excelSheet.NumColumns < (int)lastCellNum)
+                            if (excelSheet.NumColumns < lastCellNum)
                             {
-                                excelSheet.NumColumns = (int)lastCellNum;
+                                excelSheet.NumColumns = lastCellNum;
                             }
                             if (lastCellNum <= -1)
                             {
                                 lastCellNum = 0;
                             }
-                            excelSheet.Cells[i] = new ExcelCell[(int)lastCellNum];
+                            excelSheet.Cells[i] = new ExcelCell[lastCellNum];
                             short firstCellNum;
                             if (row.FirstCellNum > -1)
                             {
@@ -152,7 +152,7 @@ namespace Push.Export
                             {
                                 firstCellNum = 0;
                             }
-                            for (int j = (int)firstCellNum; j < (int)lastCellNum; j++)
+                            for (int j = firstCellNum; j < lastCellNum; j++)
                             {
                                 ICell cell = row.GetCell(j);
                                 if (cell != null)
@@ -702,7 +702,7 @@ namespace Push.Export
             IRow row = sheet.GetRow(0);
             string text = string.Empty;
             List<string> list;
-            for (int i = row.FirstCellNum; i <= (int)row.LastCellNum; i++)
+            for (int i = row.FirstCellNum; i <= row.LastCellNum; i++)
             {
                 ICell cell = row.GetCell(i);
                 if (cell != null)
