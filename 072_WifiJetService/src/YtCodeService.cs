@@ -58,12 +58,12 @@ namespace WifiJet.Service
         /// each parser below takes at most one frame of its kind per call. A frame that is still
         /// incomplete stays buffered until more bytes arrive.
         /// </summary>
-        public static void WifiJetService_ReceiveData(byte[] obj)
+        public static void WifiJetService_ReceiveData(byte[] bytes)
         {
-            YtCodeService._log.Info((object)("收到原始数据：" + BitConverter.ToString(obj)));
+            YtCodeService._log.Info((object)("收到原始数据：" + BitConverter.ToString(bytes)));
             try
             {
-                YtCodeService._receiveBytes.AddRange((IEnumerable<byte>)obj);
+                YtCodeService._receiveBytes.AddRange((IEnumerable<byte>)bytes);
                 YtCodeService.TpcHealthCheck();
                 YtCodeService._log.Info((object)("缓存大小：" + (object)YtCodeService._receiveBytes.Count + " byte"));
                 Tuple<string, string, DateTime> norrarelCode = YtCodeService.GetNorrarelCode();
@@ -74,9 +74,9 @@ namespace WifiJet.Service
                     // print record.
                     if (norrarelCode.Item1 != "TY0000000000")
                         SqlHelper.ReceiveData(norrarelCode.Item1, norrarelCode.Item3.ToString("yyyy-MM-dd HH:mm:ss"));
-                    string str = string.Format("获得喷码单号返回结果：{0}----{1}----{2}", (object)norrarelCode.Item1, (object)norrarelCode.Item2, (object)norrarelCode.Item3);
-                    YtCodeService._log.Info((object)str);
-                    MyDebug.WriteLine(str);
+                    string message = string.Format("获得喷码单号返回结果：{0}----{1}----{2}", (object)norrarelCode.Item1, (object)norrarelCode.Item2, (object)norrarelCode.Item3);
+                    YtCodeService._log.Info((object)message);
+                    MyDebug.WriteLine(message);
                 }
                 // The config is parsed after the print code so that it is cached before the
                 // consumables and fault uploads in this call read it.
@@ -128,7 +128,7 @@ namespace WifiJet.Service
         {
             // The heartbeat is a fixed 9-byte frame and is removed wherever it occurs in the
             // buffer.
-            int num = ByteMore.IndexOf(YtCodeService._receiveBytes.ToArray(), new byte[9]
+            int heartbeatIndex = ByteMore.IndexOf(YtCodeService._receiveBytes.ToArray(), new byte[9]
             {
         (byte) 22,
         (byte) 42,
@@ -140,10 +140,10 @@ namespace WifiJet.Service
         (byte) 9,
         (byte) 13
             }, 0);
-            if (num != -1)
+            if (heartbeatIndex != -1)
             {
                 YtCodeService._log.Info((object)"TCP心跳");
-                YtCodeService._receiveBytes.RemoveRange(num, 9);
+                YtCodeService._receiveBytes.RemoveRange(heartbeatIndex, 9);
                 return true;
             }
             return false;
@@ -201,10 +201,10 @@ namespace WifiJet.Service
 
         private static void PostData(string url, object value)
         {
-            string str1 = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
-            string str2 = JsonConvert.SerializeObject(value);
+            string baseUrl = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
+            string body = JsonConvert.SerializeObject(value);
             // The post result is not used, so a failed consumables or fault post is not retried.
-            int num = HttpHelper.HttpPost<object>(str1 + url, str2, 10000).isSuccess ? 1 : 0;
+            int num = HttpHelper.HttpPost<object>(baseUrl + url, body, 10000).isSuccess ? 1 : 0;
         }
 
         private static void Timer_Tick(object sender, ElapsedEventArgs e)
@@ -233,7 +233,7 @@ namespace WifiJet.Service
                     List<object> objectList = new List<object>();
                     foreach (DataRow dataRow in (InternalDataCollectionBase)upEntity.Rows)
                     {
-                        string str = string.Empty + dataRow["ReceiveTIme"];
+                        string receiveTime = string.Empty + dataRow["ReceiveTIme"];
                         dynamic expando = (dynamic)new ExpandoObject();
                         expando.waybillNo = (string.Empty + dataRow["NorrarelCode"]);
                         expando.sendTime = (string.Empty + dataRow["SendTime"]);
@@ -241,7 +241,7 @@ namespace WifiJet.Service
                         expando.realNo = (string.Empty + dataRow["RealCode"]);
                         // A row with no receive time is uploaded as not printed ("0"), and
                         // otherwise as printed ("1").
-                        expando.printStatus = (string.IsNullOrEmpty(str) ? "0" : "1");
+                        expando.printStatus = (string.IsNullOrEmpty(receiveTime) ? "0" : "1");
                         expando.compMac = GlobalConfig.LocalMac;
                         expando.serialNo = YtCodeService._penmaConfig.Item3;
                         expando.brand = YtCodeService._penmaConfig.Item1;
@@ -250,9 +250,9 @@ namespace WifiJet.Service
                         objectList.Add((object)expando);
                     }
                     string url = "/Norrarel_MonitorGateway/inkJetPrinter/addPrinter";
-                    string str1 = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
+                    string baseUrl = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
                     string content = JsonConvert.SerializeObject((object)objectList);
-                    BaseResponse<object> baseResponse = HttpHelper.HttpPost<object>(str1 + url, content, 10000);
+                    BaseResponse<object> baseResponse = HttpHelper.HttpPost<object>(baseUrl + url, content, 10000);
                     YtCodeService._log.Info((object)("上传结果：" + JsonConvert.SerializeObject((object)baseResponse)));
                     // The id list is built before the post result is checked, so exactly the rows
                     // that were sent are deleted or marked.
@@ -279,8 +279,8 @@ namespace WifiJet.Service
 
         private static Tuple<string, string, DateTime> GetNorrarelCode()
         {
-            byte[] array = YtCodeService._receiveBytes.ToArray();
-            int num1 = ByteMore.IndexOf(array, new byte[6]
+            byte[] buffer = YtCodeService._receiveBytes.ToArray();
+            int start = ByteMore.IndexOf(buffer, new byte[6]
             {
         (byte) 22,
         (byte) 42,
@@ -289,69 +289,69 @@ namespace WifiJet.Service
         (byte) 80,
         (byte) 86
             }, 0);
-            if (num1 == -1)
+            if (start == -1)
             {
                 YtCodeService._log.Info((object)"wifijet start not found");
                 return (Tuple<string, string, DateTime>)null;
             }
-            int num2 = ByteMore.IndexOf(array, new byte[1]
+            int end = ByteMore.IndexOf(buffer, new byte[1]
             {
         (byte) 13
-            }, num1);
-            if (num2 == -1)
+            }, start);
+            if (end == -1)
             {
                 YtCodeService._log.Info((object)"wifijet end not found");
                 return (Tuple<string, string, DateTime>)null;
             }
-            int num3 = ByteMore.IndexOf(array, new byte[1]
+            int nextEnd = ByteMore.IndexOf(buffer, new byte[1]
             {
         (byte) 13
-            }, num2 + 1);
+            }, end + 1);
             // If a second terminator sits exactly two bytes after the first, the later one is
             // taken as the frame end. The byte just before the chosen terminator is the frame
             // length, counted from the header. For example, with terminators at 40 and 42, the
             // length is read from index 41.
-            if (num3 - num2 == 2)
-                num2 = num3;
-            byte count = array[num2 - 1];
-            byte[] sourceArray1 = new byte[(int)count];
+            if (nextEnd - end == 2)
+                end = nextEnd;
+            byte length = buffer[end - 1];
+            byte[] frame = new byte[(int)length];
             // The frame is copied from the header start for that many bytes, so every offset below
             // is relative to the header.
-            Array.Copy((Array)array, num1, (Array)sourceArray1, 0, (int)count);
+            Array.Copy((Array)buffer, start, (Array)frame, 0, (int)length);
             // The code length is two bytes read as decimal digits, so bytes 1 and 2 give 12. The
             // code text starts at offset 10.
-            int length1 = (int)sourceArray1[8] * 10 + (int)sourceArray1[9];
-            byte[] destinationArray1 = new byte[length1];
-            Array.Copy((Array)sourceArray1, 10, (Array)destinationArray1, 0, length1);
-            string str1 = Encoding.ASCII.GetString(destinationArray1);
+            int codeLength = (int)frame[8] * 10 + (int)frame[9];
+            byte[] codeBytes = new byte[codeLength];
+            Array.Copy((Array)frame, 10, (Array)codeBytes, 0, codeLength);
+            string code = Encoding.ASCII.GetString(codeBytes);
             // After marker 241 come a two-digit length, that many ASCII bytes, and then 10 ASCII
             // digits holding the timestamp. If the marker is missing, the frame is removed from
             // the buffer.
-            int num4 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            int markerIndex = ByteMore.IndexOf(frame, new byte[1]
             {
         (byte) 241
             }, 0);
-            if (num4 == -1)
+            if (markerIndex == -1)
             {
-                YtCodeService._receiveBytes.RemoveRange(num1, (int)count);
+                YtCodeService._receiveBytes.RemoveRange(start, (int)length);
                 return (Tuple<string, string, DateTime>)null;
             }
-            int length2 = (int)sourceArray1[num4 + 1] * 10 + (int)sourceArray1[num4 + 2];
-            byte[] destinationArray2 = new byte[length2];
-            Array.Copy((Array)sourceArray1, num4 + 3, (Array)destinationArray2, 0, length2);
-            string str2 = Encoding.ASCII.GetString(destinationArray2);
-            byte[] destinationArray3 = new byte[10];
-            Array.Copy((Array)sourceArray1, num4 + 3 + length2, (Array)destinationArray3, 0, destinationArray3.Length);
-            DateTime dateTime = Convert.ToInt64(Encoding.ASCII.GetString(destinationArray3)).GetDateTime();
+            int markedLength = (int)frame[markerIndex + 1] * 10 + (int)frame[markerIndex + 2];
+            byte[] markedBytes = new byte[markedLength];
+            Array.Copy((Array)frame, markerIndex + 3, (Array)markedBytes, 0, markedLength);
+            string markedText = Encoding.ASCII.GetString(markedBytes);
+            byte[] timeBytes = new byte[10];
+            Array.Copy((Array)frame, markerIndex + 3 + markedLength, (Array)timeBytes, 0, timeBytes.Length);
+            DateTime dateTime = Convert.ToInt64(Encoding.ASCII.GetString(timeBytes)).GetDateTime();
             // Only the parsed frame is removed. Any bytes before the header stay in the buffer.
-            YtCodeService._receiveBytes.RemoveRange(num1, (int)count);
-            return Tuple.Create<string, string, DateTime>(str1, str2, dateTime);
+            YtCodeService._receiveBytes.RemoveRange(start, (int)length);
+            return Tuple.Create<string, string, DateTime>(code, markedText, dateTime);
         }
 
         public static Tuple<string, string, string, string> GetConfig()
         {
-            byte[] array = YtCodeService._receiveBytes.ToArray();
-            int num1 = ByteMore.IndexOf(array, new byte[6]
+            byte[] buffer = YtCodeService._receiveBytes.ToArray();
+            int start = ByteMore.IndexOf(buffer, new byte[6]
             {
         (byte) 22,
         (byte) 42,
@@ -360,64 +360,64 @@ namespace WifiJet.Service
         (byte) 80,
         (byte) 83
             }, 0);
-            if (num1 == -1)
+            if (start == -1)
                 return (Tuple<string, string, string, string>)null;
-            int num2 = ByteMore.IndexOf(array, new byte[1]
+            int end = ByteMore.IndexOf(buffer, new byte[1]
             {
         (byte) 13
-            }, num1);
-            if (num2 == -1 && num2 < num1)
+            }, start);
+            if (end == -1 && end < start)
                 return (Tuple<string, string, string, string>)null;
             // When the byte at header + 53 is a terminator, it is taken as the frame end in place
             // of the first one found.
-            if (array.Length > num1 + 53 && array[num1 + 53] == (byte)13)
-                num2 = num1 + 53;
-            byte count1 = array[num2 - 1];
+            if (buffer.Length > start + 53 && buffer[start + 53] == (byte)13)
+                end = start + 53;
+            byte length = buffer[end - 1];
             // A frame whose length byte is 9 carries no settings. It is dropped and the search
             // repeats, and the recursion stops once no config header is left.
-            if ((int)count1 == 9)
+            if ((int)length == 9)
             {
-                YtCodeService._receiveBytes.RemoveRange(num1, (int)count1);
+                YtCodeService._receiveBytes.RemoveRange(start, (int)length);
                 return YtCodeService.GetConfig();
             }
-            byte[] sourceArray1 = new byte[(int)count1];
-            Array.Copy((Array)array, num1, (Array)sourceArray1, 0, (int)count1);
-            int num3 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            byte[] frame = new byte[(int)length];
+            Array.Copy((Array)buffer, start, (Array)frame, 0, (int)length);
+            int brandIndex = ByteMore.IndexOf(frame, new byte[1]
             {
         (byte) 241
             }, 0);
             // Markers 241, 243 and 245 each precede a two-digit decimal length and then ASCII
             // text: brand, model and serial.
-            int length1 = (int)sourceArray1[num3 + 1] * 10 + (int)sourceArray1[num3 + 2];
-            byte[] destinationArray1 = new byte[length1];
-            Array.Copy((Array)sourceArray1, num3 + 3, (Array)destinationArray1, 0, length1);
-            int num4 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            int brandLength = (int)frame[brandIndex + 1] * 10 + (int)frame[brandIndex + 2];
+            byte[] brandBytes = new byte[brandLength];
+            Array.Copy((Array)frame, brandIndex + 3, (Array)brandBytes, 0, brandLength);
+            int modelIndex = ByteMore.IndexOf(frame, new byte[1]
             {
         (byte) 243
             }, 0);
-            int length2 = (int)sourceArray1[num4 + 1] * 10 + (int)sourceArray1[num4 + 2];
-            byte[] destinationArray2 = new byte[length2];
-            Array.Copy((Array)sourceArray1, num4 + 3, (Array)destinationArray2, 0, length2);
-            int num5 = ByteMore.IndexOf(sourceArray1, new byte[1]
+            int modelLength = (int)frame[modelIndex + 1] * 10 + (int)frame[modelIndex + 2];
+            byte[] modelBytes = new byte[modelLength];
+            Array.Copy((Array)frame, modelIndex + 3, (Array)modelBytes, 0, modelLength);
+            int serialIndex = ByteMore.IndexOf(frame, new byte[1]
             {
         (byte) 245
             }, 0);
-            int length3 = (int)sourceArray1[num5 + 1] * 10 + (int)sourceArray1[num5 + 2];
-            byte[] destinationArray3 = new byte[length3];
-            Array.Copy((Array)sourceArray1, num5 + 3, (Array)destinationArray3, 0, length3);
-            int index = ByteMore.IndexOf(sourceArray1, new byte[1]
+            int serialLength = (int)frame[serialIndex + 1] * 10 + (int)frame[serialIndex + 2];
+            byte[] serialBytes = new byte[serialLength];
+            Array.Copy((Array)frame, serialIndex + 3, (Array)serialBytes, 0, serialLength);
+            int ipIndex = ByteMore.IndexOf(frame, new byte[1]
             {
         (byte) 247
             }, 0);
-            int length4 = 4;
-            byte[] destinationArray4 = new byte[length4];
-            Array.Copy((Array)sourceArray1, index + 1, (Array)destinationArray4, 0, length4);
-            string str1 = Encoding.ASCII.GetString(destinationArray1);
-            string str2 = Encoding.ASCII.GetString(destinationArray2);
-            string str3 = Encoding.ASCII.GetString(destinationArray3);
-            string str4 = string.Join<byte>(".", (IEnumerable<byte>)destinationArray4);
-            YtCodeService._receiveBytes.RemoveRange(num1, (int)count1);
-            return Tuple.Create<string, string, string, string>(str1, str2, str3, str4);
+            int ipLength = 4;
+            byte[] ipBytes = new byte[ipLength];
+            Array.Copy((Array)frame, ipIndex + 1, (Array)ipBytes, 0, ipLength);
+            string brand = Encoding.ASCII.GetString(brandBytes);
+            string model = Encoding.ASCII.GetString(modelBytes);
+            string serial = Encoding.ASCII.GetString(serialBytes);
+            string ip = string.Join<byte>(".", (IEnumerable<byte>)ipBytes);
+            YtCodeService._receiveBytes.RemoveRange(start, (int)length);
+            return Tuple.Create<string, string, string, string>(brand, model, serial, ip);
         }
 
         /// <summary>
@@ -435,9 +435,9 @@ namespace WifiJet.Service
 
         public static ConsumablesUpload GetConsumables()
         {
-            ConsumablesUpload consumablesUpload1 = new ConsumablesUpload();
-            byte[] array = YtCodeService._receiveBytes.ToArray();
-            int num1 = ByteMore.IndexOf(array, new byte[6]
+            ConsumablesUpload consumables = new ConsumablesUpload();
+            byte[] buffer = YtCodeService._receiveBytes.ToArray();
+            int start = ByteMore.IndexOf(buffer, new byte[6]
             {
         (byte) 22,
         (byte) 42,
@@ -446,85 +446,85 @@ namespace WifiJet.Service
         (byte) 80,
         (byte) 84
             }, 0);
-            if (num1 == -1)
+            if (start == -1)
                 return (ConsumablesUpload)null;
-            int num2 = ByteMore.IndexOf(array, new byte[1]
+            int end = ByteMore.IndexOf(buffer, new byte[1]
             {
         (byte) 13
-            }, num1);
-            if (num2 == -1 && num2 < num1)
+            }, start);
+            if (end == -1 && end < start)
                 return (ConsumablesUpload)null;
-            int count1 = num2 - num1;
-            byte[] destinationArray1 = new byte[10];
-            int sourceIndex1 = num1 + 7;
-            Array.Copy((Array)array, sourceIndex1, (Array)destinationArray1, 0, destinationArray1.Length);
+            int frameLength = end - start;
+            byte[] startTimeBytes = new byte[10];
+            int startTimeIndex = start + 7;
+            Array.Copy((Array)buffer, startTimeIndex, (Array)startTimeBytes, 0, startTimeBytes.Length);
             // Each of the ten bytes holds one digit value, and they are joined as a decimal
             // number. Multiplying by 1000 turns seconds into milliseconds.
-            long num3 = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)destinationArray1)) * 1000L;
-            byte[] destinationArray2 = new byte[10];
-            Array.Copy((Array)array, num1 + 18, (Array)destinationArray2, 0, destinationArray2.Length);
-            long num4 = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)destinationArray2)) * 1000L;
+            long startTime = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)startTimeBytes)) * 1000L;
+            byte[] downTimeBytes = new byte[10];
+            Array.Copy((Array)buffer, start + 18, (Array)downTimeBytes, 0, downTimeBytes.Length);
+            long downTime = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)downTimeBytes)) * 1000L;
             // Four two-byte remaining-level values start at header offsets 29, 32, 35 and 38, with
             // one byte skipped between each pair.
-            int num5 = YtCodeService.Bytes2Int(array[num1 + 29], array[num1 + 30]);
-            int num6 = YtCodeService.Bytes2Int(array[num1 + 32], array[num1 + 33]);
-            int num7 = YtCodeService.Bytes2Int(array[num1 + 35], array[num1 + 36]);
-            int num8 = YtCodeService.Bytes2Int(array[num1 + 38], array[num1 + 39]);
-            consumablesUpload1.InkSupplyStartTime = num3;
-            consumablesUpload1.DownTime = num4;
-            consumablesUpload1.StartSolventRemaining = num5;
-            consumablesUpload1.DownSolventRemaining = num6;
-            consumablesUpload1.StartInkRemaining = num7;
-            consumablesUpload1.DownInkRemaining = num8;
+            int startSolvent = YtCodeService.Bytes2Int(buffer[start + 29], buffer[start + 30]);
+            int downSolvent = YtCodeService.Bytes2Int(buffer[start + 32], buffer[start + 33]);
+            int startInk = YtCodeService.Bytes2Int(buffer[start + 35], buffer[start + 36]);
+            int downInk = YtCodeService.Bytes2Int(buffer[start + 38], buffer[start + 39]);
+            consumables.InkSupplyStartTime = startTime;
+            consumables.DownTime = downTime;
+            consumables.StartSolventRemaining = startSolvent;
+            consumables.DownSolventRemaining = downSolvent;
+            consumables.StartInkRemaining = startInk;
+            consumables.DownInkRemaining = downInk;
             // The solvent change count is at offset 41. Each record is 15 bytes: an index, before
             // (2 bytes), after (2 bytes), then 10 time-digit bytes.
-            byte num9 = array[num1 + 41];
-            consumablesUpload1.SolventItems = new List<ConsumablesItem>();
-            if (num9 != (byte)0)
+            byte solventCount = buffer[start + 41];
+            consumables.SolventItems = new List<ConsumablesItem>();
+            if (solventCount != (byte)0)
             {
-                for (int index1 = 0; index1 < (int)num9; ++index1)
+                for (int i = 0; i < (int)solventCount; ++i)
                 {
                     ConsumablesItem consumablesItem = new ConsumablesItem();
-                    byte[] destinationArray3 = new byte[15];
-                    Array.Copy((Array)array, num1 + 42 + index1 * destinationArray3.Length, (Array)destinationArray3, 0, destinationArray3.Length);
-                    consumablesItem.Index = destinationArray3[0];
-                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(destinationArray3[1], destinationArray3[2]);
-                    consumablesItem.After = (int)YtCodeService.Bytes2Int(destinationArray3[3], destinationArray3[4]);
-                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)destinationArray3).Skip<byte>(5))).GetDateTime();
-                    consumablesUpload1.SolventItems.Add(consumablesItem);
+                    byte[] record = new byte[15];
+                    Array.Copy((Array)buffer, start + 42 + i * record.Length, (Array)record, 0, record.Length);
+                    consumablesItem.Index = record[0];
+                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(record[1], record[2]);
+                    consumablesItem.After = (int)YtCodeService.Bytes2Int(record[3], record[4]);
+                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)record).Skip<byte>(5))).GetDateTime();
+                    consumables.SolventItems.Add(consumablesItem);
                 }
             }
             // The ink change count follows the solvent records, at offset 42 + 15 × solvent count.
             // For example, 2 solvent records put it at offset 72.
-            byte num11 = array[num1 + (int)num9 * 15 + 42];
-            consumablesUpload1.InkItems = new List<ConsumablesItem>();
-            if (num11 != (byte)0)
+            byte inkCount = buffer[start + (int)solventCount * 15 + 42];
+            consumables.InkItems = new List<ConsumablesItem>();
+            if (inkCount != (byte)0)
             {
-                for (int index1 = 0; index1 < (int)num11; ++index1)
+                for (int i = 0; i < (int)inkCount; ++i)
                 {
                     ConsumablesItem consumablesItem = new ConsumablesItem();
-                    byte[] destinationArray3 = new byte[15];
+                    byte[] record = new byte[15];
                     // Ink records start one byte after the ink count, at offset 43 + 15 × solvent
                     // count.
-                    Array.Copy((Array)array, num1 + 43 + index1 * destinationArray3.Length + (int)num9 * 15, (Array)destinationArray3, 0, destinationArray3.Length);
-                    consumablesItem.Index = destinationArray3[0];
-                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(destinationArray3[1], destinationArray3[2]);
-                    consumablesItem.After = (int)YtCodeService.Bytes2Int(destinationArray3[3], destinationArray3[4]);
-                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)destinationArray3).Skip<byte>(5))).GetDateTime();
-                    consumablesUpload1.InkItems.Add(consumablesItem);
+                    Array.Copy((Array)buffer, start + 43 + i * record.Length + (int)solventCount * 15, (Array)record, 0, record.Length);
+                    consumablesItem.Index = record[0];
+                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(record[1], record[2]);
+                    consumablesItem.After = (int)YtCodeService.Bytes2Int(record[3], record[4]);
+                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)record).Skip<byte>(5))).GetDateTime();
+                    consumables.InkItems.Add(consumablesItem);
                 }
             }
             // The removal covers the terminator as well as the frame.
-            int count2 = count1 + 1;
-            YtCodeService._receiveBytes.RemoveRange(num1, count2);
-            return consumablesUpload1;
+            int removeCount = frameLength + 1;
+            YtCodeService._receiveBytes.RemoveRange(start, removeCount);
+            return consumables;
         }
 
         public static ErrorUpload GetErrorUpload()
         {
-            ErrorUpload errorUpload1 = new ErrorUpload();
-            byte[] array = YtCodeService._receiveBytes.ToArray();
-            int num1 = ByteMore.IndexOf(array, new byte[6]
+            ErrorUpload errorUpload = new ErrorUpload();
+            byte[] buffer = YtCodeService._receiveBytes.ToArray();
+            int start = ByteMore.IndexOf(buffer, new byte[6]
             {
         (byte) 22,
         (byte) 42,
@@ -533,21 +533,21 @@ namespace WifiJet.Service
         (byte) 80,
         (byte) 69
             }, 0);
-            if (num1 == -1)
+            if (start == -1)
                 return (ErrorUpload)null;
-            int num2 = ByteMore.IndexOf(array, new byte[1]
+            int end = ByteMore.IndexOf(buffer, new byte[1]
             {
         (byte) 13
-            }, num1);
-            if (num2 == -1 && num2 < num1)
+            }, start);
+            if (end == -1 && end < start)
                 return (ErrorUpload)null;
-            int count = num2 - num1 + 1;
+            int count = end - start + 1;
             // The fault code is the single byte at header offset 6. The frame is removed through
             // its terminator.
-            byte num3 = array[num1 + 6];
-            errorUpload1.ErrorCode = num3;
-            YtCodeService._receiveBytes.RemoveRange(num1, count);
-            return errorUpload1;
+            byte errorCode = buffer[start + 6];
+            errorUpload.ErrorCode = errorCode;
+            YtCodeService._receiveBytes.RemoveRange(start, count);
+            return errorUpload;
         }
 
         static YtCodeService()
