@@ -60,12 +60,12 @@ namespace WifiJet.Service
         /// </summary>
         public static void WifiJetService_ReceiveData(byte[] bytes)
         {
-            YtCodeService._log.Info((object)("收到原始数据：" + BitConverter.ToString(bytes)));
+            YtCodeService._log.Info("收到原始数据：" + BitConverter.ToString(bytes));
             try
             {
-                YtCodeService._receiveBytes.AddRange((IEnumerable<byte>)bytes);
+                YtCodeService._receiveBytes.AddRange(bytes);
                 YtCodeService.TpcHealthCheck();
-                YtCodeService._log.Info((object)("缓存大小：" + (object)YtCodeService._receiveBytes.Count + " byte"));
+                YtCodeService._log.Info("缓存大小：" + YtCodeService._receiveBytes.Count + " byte");
                 Tuple<string, string, DateTime> norrarelCode = YtCodeService.GetNorrarelCode();
                 if (norrarelCode != null)
                 {
@@ -74,8 +74,8 @@ namespace WifiJet.Service
                     // print record.
                     if (norrarelCode.Item1 != "TY0000000000")
                         SqlHelper.ReceiveData(norrarelCode.Item1, norrarelCode.Item3.ToString("yyyy-MM-dd HH:mm:ss"));
-                    string message = string.Format("获得喷码单号返回结果：{0}----{1}----{2}", (object)norrarelCode.Item1, (object)norrarelCode.Item2, (object)norrarelCode.Item3);
-                    YtCodeService._log.Info((object)message);
+                    string message = string.Format("获得喷码单号返回结果：{0}----{1}----{2}", norrarelCode.Item1, norrarelCode.Item2, norrarelCode.Item3);
+                    YtCodeService._log.Info(message);
                     MyDebug.WriteLine(message);
                 }
                 // The config is parsed after the print code so that it is cached before the
@@ -84,12 +84,12 @@ namespace WifiJet.Service
                 if (config != null)
                 {
                     YtCodeService._penmaConfig = config;
-                    YtCodeService._log.Info((object)("获得喷码机配置：" + config.Item1 + "----" + config.Item2 + "----" + config.Item3 + "----" + config.Item4));
+                    YtCodeService._log.Info("获得喷码机配置：" + config.Item1 + "----" + config.Item2 + "----" + config.Item3 + "----" + config.Item4);
                 }
                 ConsumablesUpload consumables = YtCodeService.GetConsumables();
                 if (consumables != null)
                 {
-                    YtCodeService._log.Info((object)("喷码机耗材上传" + JsonConvert.SerializeObject((object)consumables)));
+                    YtCodeService._log.Info("喷码机耗材上传" + JsonConvert.SerializeObject(consumables));
                     YtCodeService.PostConsumables(consumables);
                 }
                 ErrorUpload errorUpload = YtCodeService.GetErrorUpload();
@@ -108,11 +108,11 @@ namespace WifiJet.Service
                         serialNo = YtCodeService._penmaConfig.Item3,
                         brand = YtCodeService._penmaConfig.Item1
                     };
-                    YtCodeService.PostData("/Norrarel_MonitorGateway/inkJetPrinter/addFaultCode", (object)new[]
+                    YtCodeService.PostData("/Norrarel_MonitorGateway/inkJetPrinter/addFaultCode", new[]
                     {
             data
                     });
-                    YtCodeService._log.Info((object)string.Format("喷码机错误编号上传{0}", (object)errorUpload.ErrorCode));
+                    YtCodeService._log.Info(string.Format("喷码机错误编号上传{0}", errorUpload.ErrorCode));
                 }
             }
             catch (Exception ex)
@@ -120,7 +120,7 @@ namespace WifiJet.Service
                 // The whole buffer is dropped on any parse error, so one malformed frame cannot
                 // make every later call fail. Any partial frames held with it are lost too.
                 YtCodeService._receiveBytes.Clear();
-                YtCodeService._log.Error((object)"喷码机 WifiJetService_ReceiveData error", ex);
+                YtCodeService._log.Error("喷码机 WifiJetService_ReceiveData error", ex);
             }
         }
 
@@ -130,19 +130,19 @@ namespace WifiJet.Service
             // buffer.
             int heartbeatIndex = ByteMore.IndexOf(YtCodeService._receiveBytes.ToArray(), new byte[9]
             {
-        (byte) 22,
-        (byte) 42,
-        (byte) 1,
-        (byte) 2,
-        (byte) 80,
-        (byte) 83,
-        (byte) 83,
-        (byte) 9,
-        (byte) 13
+        22,
+        42,
+        1,
+        2,
+        80,
+        83,
+        83,
+        9,
+        13
             }, 0);
             if (heartbeatIndex != -1)
             {
-                YtCodeService._log.Info((object)"TCP心跳");
+                YtCodeService._log.Info("TCP心跳");
                 YtCodeService._receiveBytes.RemoveRange(heartbeatIndex, 9);
                 return true;
             }
@@ -155,7 +155,7 @@ namespace WifiJet.Service
             // TaskInterval is in milliseconds. If it does not parse as an integer, the upload runs
             // every 60000 ms (one minute).
             if (int.TryParse(YtCodeServiceConfig.Default.TaskInterval, out result))
-                YtCodeService._timer = new Timer((double)result);
+                YtCodeService._timer = new Timer(result);
             else
                 YtCodeService._timer = new Timer(60000.0);
             YtCodeService._timer.Elapsed += new ElapsedEventHandler(YtCodeService.Timer_Tick);
@@ -169,18 +169,18 @@ namespace WifiJet.Service
                 return;
             ConsumablesReq data = new ConsumablesReq()
             {
-                ChangeInk = consumables.InkItems.Select<ConsumablesItem, ChangeItem>((Func<ConsumablesItem, ChangeItem>)(sourceItem => new ChangeItem()
+                ChangeInk = consumables.InkItems.Select<ConsumablesItem, ChangeItem>(sourceItem => new ChangeItem()
                 {
                     ChangeBeforeLeft = sourceItem.Before.ToString() + (string)null,
                     ChangeAfterLeft = sourceItem.After.ToString() + (string)null,
                     ChangeTime = sourceItem.TimeMap.GetTimeStamp()
-                })).ToArray<ChangeItem>(),
-                ChangeSolution = consumables.SolventItems.Select<ConsumablesItem, ChangeItem>((Func<ConsumablesItem, ChangeItem>)(sourceItem => new ChangeItem()
+                }).ToArray<ChangeItem>(),
+                ChangeSolution = consumables.SolventItems.Select<ConsumablesItem, ChangeItem>(sourceItem => new ChangeItem()
                 {
                     ChangeBeforeLeft = sourceItem.Before.ToString() + (string)null,
                     ChangeAfterLeft = sourceItem.After.ToString() + (string)null,
                     ChangeTime = sourceItem.TimeMap.GetTimeStamp()
-                })).ToArray<ChangeItem>(),
+                }).ToArray<ChangeItem>(),
                 CompMac = GlobalConfig.LocalMac,
                 Ip = YtCodeService._penmaConfig.Item4,
                 ModelNo = YtCodeService._penmaConfig.Item2,
@@ -193,7 +193,7 @@ namespace WifiJet.Service
                 PowerOnTime = consumables.InkSupplyStartTime,
                 PowerOffTime = consumables.DownTime
             };
-            YtCodeService.PostData("/Norrarel_MonitorGateway/inkJetPrinter/addConsumables", (object)new ConsumablesReq[1]
+            YtCodeService.PostData("/Norrarel_MonitorGateway/inkJetPrinter/addConsumables", new ConsumablesReq[1]
             {
         data
             });
@@ -209,17 +209,17 @@ namespace WifiJet.Service
 
         private static void Timer_Tick(object sender, ElapsedEventArgs e)
         {
-            YtCodeService._log.Info((object)"Timer_Tick启动");
+            YtCodeService._log.Info("Timer_Tick启动");
             // Elapsed fires on pool threads while AutoReset is on, so ticks can overlap. TryEnter
             // skips a tick while the previous one still holds the timer lock.
-            if (!System.Threading.Monitor.TryEnter((object)YtCodeService._timer))
+            if (!System.Threading.Monitor.TryEnter(YtCodeService._timer))
                 return;
             try
             {
-                YtCodeService._log.Info((object)"后台开始处理任务 Timer_Tick");
+                YtCodeService._log.Info("后台开始处理任务 Timer_Tick");
                 if (YtCodeService._penmaConfig == null)
                 {
-                    YtCodeService._log.Info((object)"没有上传配置，无法后续操作");
+                    YtCodeService._log.Info("没有上传配置，无法后续操作");
                 }
                 else
                 {
@@ -231,7 +231,7 @@ namespace WifiJet.Service
                     if (YtCodeServiceConfig.Default.CloseUpValue == "1")
                         return;
                     List<object> objectList = new List<object>();
-                    foreach (DataRow dataRow in (InternalDataCollectionBase)upEntity.Rows)
+                    foreach (DataRow dataRow in upEntity.Rows)
                     {
                         string receiveTime = string.Empty + dataRow["ReceiveTIme"];
                         dynamic expando = (dynamic)new ExpandoObject();
@@ -251,29 +251,29 @@ namespace WifiJet.Service
                     }
                     string url = "/Norrarel_MonitorGateway/inkJetPrinter/addPrinter";
                     string baseUrl = "http://" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorIP + ":" + ToolsSystemConfig.GetConfig((string)null).MonitorConfig.MonitorPort;
-                    string content = JsonConvert.SerializeObject((object)objectList);
+                    string content = JsonConvert.SerializeObject(objectList);
                     BaseResponse<object> baseResponse = HttpHelper.HttpPost<object>(baseUrl + url, content, 10000);
-                    YtCodeService._log.Info((object)("上传结果：" + JsonConvert.SerializeObject((object)baseResponse)));
+                    YtCodeService._log.Info("上传结果：" + JsonConvert.SerializeObject(baseResponse));
                     // The id list is built before the post result is checked, so exactly the rows
                     // that were sent are deleted or marked.
-                    EnumerableRowCollection<int> ids = upEntity.AsEnumerable().Select<DataRow, int>((Func<DataRow, int>)(row => Convert.ToInt32(row["id"])));
+                    EnumerableRowCollection<int> ids = upEntity.AsEnumerable().Select<DataRow, int>(row => Convert.ToInt32(row["id"]));
                     // Rows are deleted only after the gateway reports success. On failure they are
                     // marked instead of deleted.
                     if (baseResponse.isSuccess)
                         SqlHelper.DeleteById(ids.ToArray<int>());
                     else
-                        SqlHelper.SetError((IEnumerable<int>)ids);
+                        SqlHelper.SetError(ids);
                 }
             }
             catch (Exception ex)
             {
-                YtCodeService._log.Error((object)"Timer_Tick error", ex);
-                YtCodeService._log.Info((object)"Timer_Tick Exception");
+                YtCodeService._log.Error("Timer_Tick error", ex);
+                YtCodeService._log.Info("Timer_Tick Exception");
             }
             finally
             {
-                System.Threading.Monitor.Exit((object)YtCodeService._timer);
-                YtCodeService._log.Info((object)"Timer_Tick finally");
+                System.Threading.Monitor.Exit(YtCodeService._timer);
+                YtCodeService._log.Info("Timer_Tick finally");
             }
         }
 
@@ -282,30 +282,30 @@ namespace WifiJet.Service
             byte[] buffer = YtCodeService._receiveBytes.ToArray();
             int start = ByteMore.IndexOf(buffer, new byte[6]
             {
-        (byte) 22,
-        (byte) 42,
-        (byte) 1,
-        (byte) 2,
-        (byte) 80,
-        (byte) 86
+        22,
+        42,
+        1,
+        2,
+        80,
+        86
             }, 0);
             if (start == -1)
             {
-                YtCodeService._log.Info((object)"wifijet start not found");
-                return (Tuple<string, string, DateTime>)null;
+                YtCodeService._log.Info("wifijet start not found");
+                return null;
             }
             int end = ByteMore.IndexOf(buffer, new byte[1]
             {
-        (byte) 13
+        13
             }, start);
             if (end == -1)
             {
-                YtCodeService._log.Info((object)"wifijet end not found");
-                return (Tuple<string, string, DateTime>)null;
+                YtCodeService._log.Info("wifijet end not found");
+                return null;
             }
             int nextEnd = ByteMore.IndexOf(buffer, new byte[1]
             {
-        (byte) 13
+        13
             }, end + 1);
             // If a second terminator sits exactly two bytes after the first, the later one is
             // taken as the frame end. The byte just before the chosen terminator is the frame
@@ -314,37 +314,37 @@ namespace WifiJet.Service
             if (nextEnd - end == 2)
                 end = nextEnd;
             byte length = buffer[end - 1];
-            byte[] frame = new byte[(int)length];
+            byte[] frame = new byte[length];
             // The frame is copied from the header start for that many bytes, so every offset below
             // is relative to the header.
-            Array.Copy((Array)buffer, start, (Array)frame, 0, (int)length);
+            Array.Copy(buffer, start, frame, 0, length);
             // The code length is two bytes read as decimal digits, so bytes 1 and 2 give 12. The
             // code text starts at offset 10.
-            int codeLength = (int)frame[8] * 10 + (int)frame[9];
+            int codeLength = frame[8] * 10 + frame[9];
             byte[] codeBytes = new byte[codeLength];
-            Array.Copy((Array)frame, 10, (Array)codeBytes, 0, codeLength);
+            Array.Copy(frame, 10, codeBytes, 0, codeLength);
             string code = Encoding.ASCII.GetString(codeBytes);
             // After marker 241 come a two-digit length, that many ASCII bytes, and then 10 ASCII
             // digits holding the timestamp. If the marker is missing, the frame is removed from
             // the buffer.
             int markerIndex = ByteMore.IndexOf(frame, new byte[1]
             {
-        (byte) 241
+        241
             }, 0);
             if (markerIndex == -1)
             {
-                YtCodeService._receiveBytes.RemoveRange(start, (int)length);
-                return (Tuple<string, string, DateTime>)null;
+                YtCodeService._receiveBytes.RemoveRange(start, length);
+                return null;
             }
-            int markedLength = (int)frame[markerIndex + 1] * 10 + (int)frame[markerIndex + 2];
+            int markedLength = frame[markerIndex + 1] * 10 + frame[markerIndex + 2];
             byte[] markedBytes = new byte[markedLength];
-            Array.Copy((Array)frame, markerIndex + 3, (Array)markedBytes, 0, markedLength);
+            Array.Copy(frame, markerIndex + 3, markedBytes, 0, markedLength);
             string markedText = Encoding.ASCII.GetString(markedBytes);
             byte[] timeBytes = new byte[10];
-            Array.Copy((Array)frame, markerIndex + 3 + markedLength, (Array)timeBytes, 0, timeBytes.Length);
+            Array.Copy(frame, markerIndex + 3 + markedLength, timeBytes, 0, timeBytes.Length);
             DateTime dateTime = Convert.ToInt64(Encoding.ASCII.GetString(timeBytes)).GetDateTime();
             // Only the parsed frame is removed. Any bytes before the header stay in the buffer.
-            YtCodeService._receiveBytes.RemoveRange(start, (int)length);
+            YtCodeService._receiveBytes.RemoveRange(start, length);
             return Tuple.Create<string, string, DateTime>(code, markedText, dateTime);
         }
 
@@ -353,70 +353,70 @@ namespace WifiJet.Service
             byte[] buffer = YtCodeService._receiveBytes.ToArray();
             int start = ByteMore.IndexOf(buffer, new byte[6]
             {
-        (byte) 22,
-        (byte) 42,
-        (byte) 1,
-        (byte) 2,
-        (byte) 80,
-        (byte) 83
+        22,
+        42,
+        1,
+        2,
+        80,
+        83
             }, 0);
             if (start == -1)
-                return (Tuple<string, string, string, string>)null;
+                return null;
             int end = ByteMore.IndexOf(buffer, new byte[1]
             {
-        (byte) 13
+        13
             }, start);
             if (end == -1 && end < start)
-                return (Tuple<string, string, string, string>)null;
+                return null;
             // When the byte at header + 53 is a terminator, it is taken as the frame end in place
             // of the first one found.
-            if (buffer.Length > start + 53 && buffer[start + 53] == (byte)13)
+            if (buffer.Length > start + 53 && buffer[start + 53] == 13)
                 end = start + 53;
             byte length = buffer[end - 1];
             // A frame whose length byte is 9 carries no settings. It is dropped and the search
             // repeats, and the recursion stops once no config header is left.
-            if ((int)length == 9)
+            if (length == 9)
             {
-                YtCodeService._receiveBytes.RemoveRange(start, (int)length);
+                YtCodeService._receiveBytes.RemoveRange(start, length);
                 return YtCodeService.GetConfig();
             }
-            byte[] frame = new byte[(int)length];
-            Array.Copy((Array)buffer, start, (Array)frame, 0, (int)length);
+            byte[] frame = new byte[length];
+            Array.Copy(buffer, start, frame, 0, length);
             int brandIndex = ByteMore.IndexOf(frame, new byte[1]
             {
-        (byte) 241
+        241
             }, 0);
             // Markers 241, 243 and 245 each precede a two-digit decimal length and then ASCII
             // text: brand, model and serial.
-            int brandLength = (int)frame[brandIndex + 1] * 10 + (int)frame[brandIndex + 2];
+            int brandLength = frame[brandIndex + 1] * 10 + frame[brandIndex + 2];
             byte[] brandBytes = new byte[brandLength];
-            Array.Copy((Array)frame, brandIndex + 3, (Array)brandBytes, 0, brandLength);
+            Array.Copy(frame, brandIndex + 3, brandBytes, 0, brandLength);
             int modelIndex = ByteMore.IndexOf(frame, new byte[1]
             {
-        (byte) 243
+        243
             }, 0);
-            int modelLength = (int)frame[modelIndex + 1] * 10 + (int)frame[modelIndex + 2];
+            int modelLength = frame[modelIndex + 1] * 10 + frame[modelIndex + 2];
             byte[] modelBytes = new byte[modelLength];
-            Array.Copy((Array)frame, modelIndex + 3, (Array)modelBytes, 0, modelLength);
+            Array.Copy(frame, modelIndex + 3, modelBytes, 0, modelLength);
             int serialIndex = ByteMore.IndexOf(frame, new byte[1]
             {
-        (byte) 245
+        245
             }, 0);
-            int serialLength = (int)frame[serialIndex + 1] * 10 + (int)frame[serialIndex + 2];
+            int serialLength = frame[serialIndex + 1] * 10 + frame[serialIndex + 2];
             byte[] serialBytes = new byte[serialLength];
-            Array.Copy((Array)frame, serialIndex + 3, (Array)serialBytes, 0, serialLength);
+            Array.Copy(frame, serialIndex + 3, serialBytes, 0, serialLength);
             int ipIndex = ByteMore.IndexOf(frame, new byte[1]
             {
-        (byte) 247
+        247
             }, 0);
             int ipLength = 4;
             byte[] ipBytes = new byte[ipLength];
-            Array.Copy((Array)frame, ipIndex + 1, (Array)ipBytes, 0, ipLength);
+            Array.Copy(frame, ipIndex + 1, ipBytes, 0, ipLength);
             string brand = Encoding.ASCII.GetString(brandBytes);
             string model = Encoding.ASCII.GetString(modelBytes);
             string serial = Encoding.ASCII.GetString(serialBytes);
-            string ip = string.Join<byte>(".", (IEnumerable<byte>)ipBytes);
-            YtCodeService._receiveBytes.RemoveRange(start, (int)length);
+            string ip = string.Join<byte>(".", ipBytes);
+            YtCodeService._receiveBytes.RemoveRange(start, length);
             return Tuple.Create<string, string, string, string>(brand, model, serial, ip);
         }
 
@@ -428,9 +428,9 @@ namespace WifiJet.Service
         {
             if (bs.Length != 2)
                 return 0;
-            if ((int)bs[0] == 0 && (int)bs[1] == 0)
+            if (bs[0] == 0 && bs[1] == 0)
                 return 0;
-            return (int)bs[0] == 0 && (int)bs[1] == 0 ? 0 : Convert.ToInt32("0x" + string.Join("", ((IEnumerable<byte>)bs).Select<byte, string>((Func<byte, string>)(fx => fx.ToString("X2")))).TrimStart('0'), 16);
+            return bs[0] == 0 && bs[1] == 0 ? 0 : Convert.ToInt32("0x" + string.Join("", bs.Select<byte, string>(fx => fx.ToString("X2"))).TrimStart('0'), 16);
         }
 
         public static ConsumablesUpload GetConsumables()
@@ -439,31 +439,30 @@ namespace WifiJet.Service
             byte[] buffer = YtCodeService._receiveBytes.ToArray();
             int start = ByteMore.IndexOf(buffer, new byte[6]
             {
-        (byte) 22,
-        (byte) 42,
-        (byte) 1,
-        (byte) 2,
-        (byte) 80,
-        (byte) 84
+        22,
+        42,
+        1,
+        2,
+        80,
+        84
             }, 0);
             if (start == -1)
-                return (ConsumablesUpload)null;
+                return null;
             int end = ByteMore.IndexOf(buffer, new byte[1]
             {
-        (byte) 13
+        13
             }, start);
             if (end == -1 && end < start)
-                return (ConsumablesUpload)null;
+                return null;
             int frameLength = end - start;
             byte[] startTimeBytes = new byte[10];
-            int startTimeIndex = start + 7;
-            Array.Copy((Array)buffer, startTimeIndex, (Array)startTimeBytes, 0, startTimeBytes.Length);
+            Array.Copy(buffer, start + 7, startTimeBytes, 0, startTimeBytes.Length);
             // Each of the ten bytes holds one digit value, and they are joined as a decimal
             // number. Multiplying by 1000 turns seconds into milliseconds.
-            long startTime = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)startTimeBytes)) * 1000L;
+            long startTime = Convert.ToInt64(string.Join<byte>("", startTimeBytes)) * 1000L;
             byte[] downTimeBytes = new byte[10];
-            Array.Copy((Array)buffer, start + 18, (Array)downTimeBytes, 0, downTimeBytes.Length);
-            long downTime = Convert.ToInt64(string.Join<byte>("", (IEnumerable<byte>)downTimeBytes)) * 1000L;
+            Array.Copy(buffer, start + 18, downTimeBytes, 0, downTimeBytes.Length);
+            long downTime = Convert.ToInt64(string.Join<byte>("", downTimeBytes)) * 1000L;
             // Four two-byte remaining-level values start at header offsets 29, 32, 35 and 38, with
             // one byte skipped between each pair.
             int startSolvent = YtCodeService.Bytes2Int(buffer[start + 29], buffer[start + 30]);
@@ -480,37 +479,37 @@ namespace WifiJet.Service
             // (2 bytes), after (2 bytes), then 10 time-digit bytes.
             byte solventCount = buffer[start + 41];
             consumables.SolventItems = new List<ConsumablesItem>();
-            if (solventCount != (byte)0)
+            if (solventCount != 0)
             {
-                for (int i = 0; i < (int)solventCount; ++i)
+                for (int i = 0; i < solventCount; ++i)
                 {
                     ConsumablesItem consumablesItem = new ConsumablesItem();
                     byte[] record = new byte[15];
-                    Array.Copy((Array)buffer, start + 42 + i * record.Length, (Array)record, 0, record.Length);
+                    Array.Copy(buffer, start + 42 + i * record.Length, record, 0, record.Length);
                     consumablesItem.Index = record[0];
-                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(record[1], record[2]);
-                    consumablesItem.After = (int)YtCodeService.Bytes2Int(record[3], record[4]);
-                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)record).Skip<byte>(5))).GetDateTime();
+                    consumablesItem.Before = YtCodeService.Bytes2Int(record[1], record[2]);
+                    consumablesItem.After = YtCodeService.Bytes2Int(record[3], record[4]);
+                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", record.Skip<byte>(5))).GetDateTime();
                     consumables.SolventItems.Add(consumablesItem);
                 }
             }
             // The ink change count follows the solvent records, at offset 42 + 15 × solvent count.
             // For example, 2 solvent records put it at offset 72.
-            byte inkCount = buffer[start + (int)solventCount * 15 + 42];
+            byte inkCount = buffer[start + solventCount * 15 + 42];
             consumables.InkItems = new List<ConsumablesItem>();
-            if (inkCount != (byte)0)
+            if (inkCount != 0)
             {
-                for (int i = 0; i < (int)inkCount; ++i)
+                for (int i = 0; i < inkCount; ++i)
                 {
                     ConsumablesItem consumablesItem = new ConsumablesItem();
                     byte[] record = new byte[15];
                     // Ink records start one byte after the ink count, at offset 43 + 15 × solvent
                     // count.
-                    Array.Copy((Array)buffer, start + 43 + i * record.Length + (int)solventCount * 15, (Array)record, 0, record.Length);
+                    Array.Copy(buffer, start + 43 + i * record.Length + solventCount * 15, record, 0, record.Length);
                     consumablesItem.Index = record[0];
-                    consumablesItem.Before = (int)YtCodeService.Bytes2Int(record[1], record[2]);
-                    consumablesItem.After = (int)YtCodeService.Bytes2Int(record[3], record[4]);
-                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", ((IEnumerable<byte>)record).Skip<byte>(5))).GetDateTime();
+                    consumablesItem.Before = YtCodeService.Bytes2Int(record[1], record[2]);
+                    consumablesItem.After = YtCodeService.Bytes2Int(record[3], record[4]);
+                    consumablesItem.TimeMap = Convert.ToInt64(string.Join<byte>("", record.Skip<byte>(5))).GetDateTime();
                     consumables.InkItems.Add(consumablesItem);
                 }
             }
@@ -526,26 +525,25 @@ namespace WifiJet.Service
             byte[] buffer = YtCodeService._receiveBytes.ToArray();
             int start = ByteMore.IndexOf(buffer, new byte[6]
             {
-        (byte) 22,
-        (byte) 42,
-        (byte) 1,
-        (byte) 2,
-        (byte) 80,
-        (byte) 69
+        22,
+        42,
+        1,
+        2,
+        80,
+        69
             }, 0);
             if (start == -1)
-                return (ErrorUpload)null;
+                return null;
             int end = ByteMore.IndexOf(buffer, new byte[1]
             {
-        (byte) 13
+        13
             }, start);
             if (end == -1 && end < start)
-                return (ErrorUpload)null;
+                return null;
             int count = end - start + 1;
             // The fault code is the single byte at header offset 6. The frame is removed through
             // its terminator.
-            byte errorCode = buffer[start + 6];
-            errorUpload.ErrorCode = errorCode;
+            errorUpload.ErrorCode = buffer[start + 6];
             YtCodeService._receiveBytes.RemoveRange(start, count);
             return errorUpload;
         }
