@@ -47,10 +47,10 @@ namespace SyraZo {
                 var val1 = int.Parse(str.Substring(lroCount, 1));
 
                 //拿到当前数字
-                var cnum = str1.Substring(val1, 1);
+                var cnum = chineseDigits.Substring(val1, 1);
 
                 //从右向左递增单位
-                var digit = str2.Substring(startIndex - lroCount - 1, 1);
+                var digit = chineseUnits.Substring(startIndex - lroCount - 1, 1);
 
                 if (cnum != R.G(5015703, "零")) {
                     result += cnum + digit;
@@ -96,8 +96,8 @@ namespace SyraZo {
         }
 
 
-        private static readonly string str1 = R.G(5019314, "零壹贰叁肆伍陆柒捌玖");
-        private static readonly string str2 = R.G(5019315, "分角元拾佰仟万拾佰仟亿拾佰仟万");
+        private static readonly string chineseDigits = R.G(5019314, "零壹贰叁肆伍陆柒捌玖");
+        private static readonly string chineseUnits = R.G(5019315, "分角元拾佰仟万拾佰仟亿拾佰仟万");
 
         public static string DateToChinese(DateTime date, string format) {
             var temp1 = new string[] { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
