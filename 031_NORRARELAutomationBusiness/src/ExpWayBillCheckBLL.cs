@@ -334,27 +334,27 @@ namespace NORRAREL.Automation.Business
                         model.Response = resultC;
                         break;
                     case OpCodeEnum.ScaleRecord:
-                        string str0 = dataUploadQueueEntity.Request.ToString();
-                        dynamic listDy0 = JObject.Parse(str0);
-                        if (string.IsNullOrEmpty(listDy0.requestId))
+                        string scaleJson = dataUploadQueueEntity.Request.ToString();
+                        dynamic scaleRecord = JObject.Parse(scaleJson);
+                        if (string.IsNullOrEmpty(scaleRecord.requestId))
                         {
-                            listDy0.requestId = Guid.NewGuid().ToString("N");
-                            str0 = JsonConvert.SerializeObject(listDy0);
+                            scaleRecord.requestId = Guid.NewGuid().ToString("N");
+                            scaleJson = JsonConvert.SerializeObject(scaleRecord);
                         }
 
                         #region 经验方
 
-                        BaseResponse<object> resultModel0 =
+                        BaseResponse<object> scaleResult =
                             HttpHelper.HttpPost<object>(
                                 "http://" + ServiceConfigHelper.ServerMonitorIP +
                                 "/Norrarel_MonitorGateway/device/saveCalibrateScaleRecord",
-                                str0);
+                                scaleJson);
 
                         #endregion
 
-                        model.Response = JsonConvert.SerializeObject(resultModel0);
-                        model.Code = resultModel0.respcode;
-                        model.IsSuccess = resultModel0.isSuccess;
+                        model.Response = JsonConvert.SerializeObject(scaleResult);
+                        model.Code = scaleResult.respcode;
+                        model.IsSuccess = scaleResult.isSuccess;
                         break;
                     case OpCodeEnum.TransportCardExpWayBillCheck:
                         {
