@@ -434,13 +434,13 @@ namespace FENBEVIA.Services
 					return;
 				case "selectSupplier":
 					string scode = json.value?.value;
-					LabelValue result2 = null;
+					LabelValue supplier = null;
 					if (!string.IsNullOrEmpty(scode))
 					{
-						result2 = new LabelValue {Value = scode, Label = json.value.label};
+						supplier = new LabelValue {Value = scode, Label = json.value.label};
 					}
 
-					Global.SelectedSupplier = result2;
+					Global.SelectedSupplier = supplier;
 					try
 					{
 						pending = true;
