@@ -65,10 +65,10 @@ namespace Push.BRAVEREN.Common
                 key.Key = new PrimaryKey();
                 foreach (DbKeyColumn keyCol in dbTable.DbKeys)
                 {
-                    JValue value1 = jobj[keyCol.Name] as JValue;
-                    if (value1 != null && string.Format("{0}",value1.Value).IsNotEmpty())
+                    JValue keyValue = jobj[keyCol.Name] as JValue;
+                    if (keyValue != null && string.Format("{0}",keyValue.Value).IsNotEmpty())
                     {//给复合主键赋值
-                        key.Key[keyCol.Name] = value1.Value;
+                        key.Key[keyCol.Name] = keyValue.Value;
                     }
                     else
                     {//记录缺少哪个键

@@ -60,10 +60,10 @@ namespace Push.BRAVEREN.Common
                 PrimaryKey byKey = new PrimaryKey();
                 foreach (DbKeyColumn keyCol in dbTable.DbKeys)
                 {
-                    JValue value1 = jobj[keyCol.Name] as JValue;
-                    if (value1 != null && string.Format("{0}", value1.Value).IsNotEmpty())
+                    JValue keyValue = jobj[keyCol.Name] as JValue;
+                    if (keyValue != null && string.Format("{0}", keyValue.Value).IsNotEmpty())
                     {//给复合主键赋值
-                        byKey[keyCol.Name] = value1.Value;
+                        byKey[keyCol.Name] = keyValue.Value;
                     }
                     else
                     {//记录缺少哪个键
