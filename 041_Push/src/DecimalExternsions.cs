@@ -86,7 +86,7 @@ namespace Push
                 String s1 = String.Format(CultureInfo.InvariantCulture, "{0:0.0000000000}", value);
                 Int32 s1LenDec = s1.IndexOf(".");
 
-                Decimal value0 = default(decimal);
+                Decimal increment = default(decimal);
 
                 if (digits > 9)
                     digits = 9;
@@ -104,19 +104,19 @@ namespace Push
                         // Any non-zero discarded digit adds one unit in the last kept place, e.g.
                         // 1.201 with 2 digits gives 1.21.
                         if (s1[i] > '0')
-                            value0 = (decimal)Math.Pow(10, -digits);
+                            increment = (decimal)Math.Pow(10, -digits);
                     }
                 }
                 if (roundType.IsEqual("Y"))
                 {
                     //四舍五入
                     if (s1[s1LenDec + digits + 1] > '4')
-                        value0 = (decimal)Math.Pow(10, -digits);
+                        increment = (decimal)Math.Pow(10, -digits);
                 }
 
                 // The increment follows the sign, so negative values move away from zero, e.g.
                 // -1.205 with "Y" and 2 digits gives -1.21.
-                return beiShu * (Convert.ToDecimal(result, CultureInfo.InvariantCulture) + value0 * Math.Sign(value));
+                return beiShu * (Convert.ToDecimal(result, CultureInfo.InvariantCulture) + increment * Math.Sign(value));
             }
             return value;
         }
