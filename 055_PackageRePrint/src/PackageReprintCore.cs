@@ -213,16 +213,16 @@ namespace PackageRePrint
                         }
                     }
                     LogHelper.PrintWriteLog("包签补打为普通包签，" + codeObject.waybillNo + "，即将开始打印");
-                    var result1 = rePrint.PacketPrint(codeObject);
-                    if (result1.Result == true)
+                    var packetResult = rePrint.PacketPrint(codeObject);
+                    if (packetResult.Result == true)
                     {
                         AddDataHistory(codeObject);
                         LogHelper.PrintWriteLog("包签补打" + codeObject.waybillNo + "打印结束");
                     }
                     else
                     {
-                        errorMessageCallback?.ExecuteAsync(new object[] { "包签补打" + codeObject.waybillNo + "未打印,原因是:" + result1.Message });
-                        LogHelper.PrintWriteLog("包签补打" + codeObject.waybillNo + "未打印,原因是:" + result1.Message);
+                        errorMessageCallback?.ExecuteAsync(new object[] { "包签补打" + codeObject.waybillNo + "未打印,原因是:" + packetResult.Message });
+                        LogHelper.PrintWriteLog("包签补打" + codeObject.waybillNo + "未打印,原因是:" + packetResult.Message);
                     }
                 }
                 return "";
