@@ -203,5 +203,18 @@ namespace Norrarel.Tests
                 File.Delete(file);
             }
         }
+
+        // A batch none of whose items names a printer has no pool: the page gets "no printer", and a start of it still runs.
+        [Fact]
+        public void ABatchWithNoPrinterIsAnsweredNoPrinterAndCanStillBeStarted()
+        {
+            var printer = new PrinterCore();
+            Assert.Equal("no printer", printer.PrintMultiple(new object[0], "empty" + Guid.NewGuid().ToString("N")));
+
+            string key = "unknown" + Guid.NewGuid().ToString("N");
+            var item = new Dictionary<string, object> { { "printData", "[{\"a\":\"1\"}]" }, { "templatePath", "NoSuchTemplate.frx" }, { "printerName", "NoSuchPrinter" + key } };
+            Assert.Equal("no printer", printer.PrintMultiple(new object[] { item }, key));
+            Assert.Equal("", printer.StartPrint(key));
+        }
     }
 }
