@@ -625,9 +625,8 @@ namespace NORRAREL.Automation.DAL
                         return false;
                     }
                 }
-                // The write is already marked in progress by TryEnterGate, so other writers spin
-                // above until the finally block in ExecuteNonQuery removes it.
-                insertCheck.TryAdd("insert", true);
+                // TryEnterGate has marked the write in progress, so other writers spin above until
+                // the finally block in ExecuteNonQuery removes it.
             }
             // Non-writes also add a key, so while any ExecuteNonQuery is running, a write entering
             // LockCheck waits. Only ExecuteNonQuery calls this.
