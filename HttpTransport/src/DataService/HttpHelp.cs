@@ -273,22 +273,10 @@ namespace HttpTransport.DataService
                 }
 
                 // Only errors thrown while building the query are caught here. A network failure
-                // or bad JSON surfaces inside the continuation through result.Result and never
-                // reaches the callback.
+                // or bad JSON surfaces inside the continuation, where ReadJObject logs it and the
+                // callback gets null.
                 client.GetAsync(path)
-                    .ContinueWith((result) =>
-                    {
-                        JObject data = null;
-                        try
-                        {
-                            data = JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result);
-                        }
-                        catch (Exception ex)
-                        {
-                            LogHelper.PrintWriteLog($"{path}接口请求报错：{ex}");
-                        }
-                        callBack(data);
-                    });
+                    .ContinueWith((result) => callBack(ReadJObject(result, path)));
             }
             catch (Exception ex)
             {
@@ -308,19 +296,23 @@ namespace HttpTransport.DataService
         {
             var jsonContent = new StringContent(JsonConvert.SerializeObject(parameters), Encoding.UTF8, "application/json");
             client.PostAsync(path, jsonContent)
-                .ContinueWith((result) =>
-                {
-                    JObject data = null;
-                    try
-                    {
-                        data = JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result);
-                    }
-                    catch (Exception ex)
-                    {
-                        LogHelper.PrintWriteLog($"{path}接口请求报错：{ex}");
-                    }
-                    callBack(data);
-                });
+                .ContinueWith((result) => callBack(ReadJObject(result, path)));
+        }
+
+        /// <summary>
+        /// The answer of an async request as JSON; a network failure or bad JSON is logged and gives null.
+        /// </summary>
+        private static JObject ReadJObject(System.Threading.Tasks.Task<HttpResponseMessage> result, string path)
+        {
+            try
+            {
+                return JsonConvert.DeserializeObject<JObject>(result.Result.Content.ReadAsStringAsync().Result);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.PrintWriteLog($"{path}接口请求报错：{ex}");
+                return null;
+            }
         }
     }
 }
