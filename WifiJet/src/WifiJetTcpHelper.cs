@@ -120,12 +120,7 @@ namespace WifiJet
                     receiveBufferCallback.Invoke(client, stream, resultBytes);
                     #endregion
                 }
-                catch (System.IO.IOException ex)
-                {
-                    common.LogHelper.Error("喷码机连接读取错误，异常详情: ", ex);
-                    break;
-                }
-                catch (ObjectDisposedException ex)
+                catch (Exception ex) when (ex is System.IO.IOException || ex is ObjectDisposedException)
                 {
                     common.LogHelper.Error("喷码机连接读取错误，异常详情: ", ex);
                     break;
