@@ -75,11 +75,7 @@ namespace LannoZo
 
                     // The item is printed here rather than through Print, so a template result
                     // other than "OK" or an exception in this block gives a PrintResult of 2.
-                    var dt = JsonConvert.DeserializeObject<DataTable>(i.data);
-                    dt.TableName = "data";
-                    var ds = new DataSet();
-                    ds.Tables.Add(dt);
-                    i.PrintResult = PrintByTemplate(ds, i.templateName, i.printer) == "OK" ? 1 : 2;
+                    i.PrintResult = PrintByTemplate(ToDataSet(i.data), i.templateName, i.printer) == "OK" ? 1 : 2;
                 }
                 catch (Exception exception)
                 {
@@ -105,9 +101,7 @@ namespace LannoZo
             cb = GetJavascriptCallback("PrintMultipleItem");
             cb?.ExecuteAsync(printReqList.Key, "IsComplete", true);
 
-            PrinterTask pool = null;
-            if (printReqList.PrinterKey != null)
-                printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out pool);
+            PrinterTask pool = FindPrinterTask(printReqList);
             if (pool == null)
             {
                 return;
@@ -216,9 +210,7 @@ namespace LannoZo
             // "no printer" can still be found by key.
             printRequestPrintList[key] = printReqList;
 
-            PrinterTask pool = null;
-            if (printReqList.PrinterKey != null)
-                printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out pool);
+            PrinterTask pool = FindPrinterTask(printReqList);
 
             if (pool == null)
             {
@@ -283,9 +275,7 @@ namespace LannoZo
                     return "打印机正在打印中，请稍后再试";
                 }
 
-                PrinterTask task = null;
-                if (printReqList.PrinterKey != null)
-                    printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out task);
+                PrinterTask task = FindPrinterTask(printReqList);
                 if (task != null && task.IsRunning())
                 {
                     return "打印机正在打印中，请稍后再试";
@@ -321,9 +311,7 @@ namespace LannoZo
             PrintReqList printReqList = FindPrintTask(key);
             if (printReqList != null)
             {
-                PrinterTask task = null;
-                if (printReqList.PrinterKey != null)
-                    printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out task);
+                PrinterTask task = FindPrinterTask(printReqList);
                 // Refused while the printer's pool reports it is running, which keeps to one batch
                 // at a time per printer.
                 if (task != null && task.IsRunning())
@@ -341,6 +329,23 @@ namespace LannoZo
         {
             printRequestPrintList.TryGetValue(key, out PrintReqList reqList);
             return reqList;
+        }
+        private static PrinterTask FindPrinterTask(PrintReqList printReqList)
+        {
+            // A batch that names no printer has no pool.
+            if (printReqList.PrinterKey == null)
+                return null;
+            printerRequestPrintList.TryGetValue(printReqList.PrinterKey, out PrinterTask task);
+            return task;
+        }
+        private static DataSet ToDataSet(string data)
+        {
+            var dt = JsonConvert.DeserializeObject<DataTable>(data);
+            // RegisterData exposes the table to the template under this name.
+            dt.TableName = "data";
+            var ds = new DataSet();
+            ds.Tables.Add(dt);
+            return ds;
         }
 
         /// <summary>
@@ -406,12 +411,7 @@ namespace LannoZo
 
                 string printer = WebUtils.GetStrValue(values, 2);
 
-                var dt = JsonConvert.DeserializeObject<DataTable>(data);
-                // RegisterData exposes the table to the template under this name.
-                dt.TableName = "data";
-                var ds = new System.Data.DataSet();
-                ds.Tables.Add(dt);
-                PrintByTemplate(ds, templateName, printer);
+                PrintByTemplate(ToDataSet(data), templateName, printer);
 
                 return "";
             }
