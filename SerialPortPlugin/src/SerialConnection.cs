@@ -17,7 +17,6 @@ namespace SerialPortPlugin
         private SerialPort _port;
         public bool IsOpen => _port != null && _port.IsOpen;
         private readonly StringBuilder _buffer = new StringBuilder();
-        private readonly object _lock = new object();
         private readonly SemaphoreSlim _sendGate = new SemaphoreSlim(1, 1);
 
         public SerialConnection(Models.SerialInitParam p)
@@ -50,19 +49,16 @@ namespace SerialPortPlugin
             if (!IsOpen)
                 throw new Exception("串口未打开");
 
-            // Clearing the input and writing run under the lock; the whole exchange, including
-            // the read that follows, runs one at a time.
+            // The whole exchange, clearing the input, writing and the read that follows, runs one
+            // at a time.
             await _sendGate.WaitAsync();
             try
             {
-                lock (_lock)
-                {
-                    // Drops stale bytes so that only data arriving after this write counts as the
-                    // reply.
-                    _port.DiscardInBuffer();
-                    _buffer.Clear();
-                    Write(param);
-                }
+                // Drops stale bytes so that only data arriving after this write counts as the
+                // reply.
+                _port.DiscardInBuffer();
+                _buffer.Clear();
+                Write(param);
 
                 return await ReadAsync(param.EndSym, param.WaitMs, param.Encoding);
             }

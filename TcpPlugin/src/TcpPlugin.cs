@@ -252,7 +252,6 @@ namespace TcpPlugin
     {
         private TcpClient _client;
         private NetworkStream _stream;
-        private readonly object _lock = new object();
         private readonly SemaphoreSlim _sendLock = new SemaphoreSlim(1, 1);
         private readonly StringBuilder _buffer = new StringBuilder();
 
@@ -317,11 +316,8 @@ namespace TcpPlugin
             await _sendLock.WaitAsync();
             try
             {
-                lock (_lock)
-                {
-                    byte[] bytes = BuildBytes(param);
-                    _stream.Write(bytes, 0, bytes.Length);
-                }
+                byte[] bytes = BuildBytes(param);
+                _stream.Write(bytes, 0, bytes.Length);
 
                 return await ReadAsync(param.EndSym, param.WaitMs, param.Encoding);
             }
