@@ -20,10 +20,10 @@ namespace ScanForAcceptPacketGetOn
             common.LogHelper.WriteLog("揽发合一:执行删除动作：车签：" + _dynamic["carlabel"] + "，条码为：" + _dynamic["scancode"], "");
             //根据车签和凭证查找数据
             var dataHistoryEntity = DataHistory.Where(dh => (dh.CarSignNum == _dynamic["carlabel"])
-              && (dh.code.ToUpper().Replace("R02T", "").Replace("R02Z", "") == _dynamic["scancode"])
+              && (DisplayCode(dh.code) == _dynamic["scancode"])
               ).FirstOrDefault();
-            // The page sends the display code, so the stored code is stripped of R02T/R02Z the same way
-            // as in InsertDataToList and then matched exactly.
+            // The page sends the display code, so the stored code goes through DisplayCode, as in
+            // InsertDataToList, and is then matched exactly.
             if (dataHistoryEntity == null)
             {
                 common.LogHelper.WriteLog("揽发合一:没有找到要删除的记录", "");
@@ -132,7 +132,7 @@ namespace ScanForAcceptPacketGetOn
             dataHistoryOnForms.Remove(dataHistoryonjob);
             //从后台的DataHistorylist中去掉该条数据
             var dataHistorylistein = DataHistory.Where(obj => (obj.CarSignNum == _dynamic["carlabel"])
-               && (obj.code.ToUpper().Replace("R02T", "").Replace("R02Z", "") == _dynamic["scancode"])
+               && (DisplayCode(obj.code) == _dynamic["scancode"])
                ).FirstOrDefault();
             DataHistory.Remove(dataHistorylistein);
 

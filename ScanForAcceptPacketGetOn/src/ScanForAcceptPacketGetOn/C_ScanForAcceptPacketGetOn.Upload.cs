@@ -24,6 +24,14 @@ namespace ScanForAcceptPacketGetOn
 {
 	public partial class C_ScanForAcceptPacketGetOn
 	{
+        /// <summary>
+        /// The code as the page shows it: upper case, without the R02T/R02Z markers.
+        /// </summary>
+        private static string DisplayCode(string code)
+        {
+            return code.ToUpper().Replace("R02T", "").Replace("R02Z", "");
+        }
+
         public void InsertDataToList(QueueAcceptPacketAndGetOnEntity package_DataByQueue)
         {
             PassOrder?.Invoke(package_DataByQueue.code, Convert.ToDouble(package_DataByQueue.weight));
@@ -39,9 +47,9 @@ namespace ScanForAcceptPacketGetOn
             DataHistoryOnForm dataHistoryOnForm = new DataHistoryOnForm();
             dataHistoryOnForm.index = itemIndex.ToString();
             // The display code drops the R02T/R02Z markers so the screen shows the bare waybill
-            // number; DataUploadCallBack strips them the same way to find this row again, so both
-            // must change together.
-            dataHistoryOnForm.scancode = package_DataByQueue.code.ToUpper().Replace("R02T", "").Replace("R02Z", "");        
+            // number; DataUploadCallBack and the delete lookups find this row again through the
+            // same DisplayCode.
+            dataHistoryOnForm.scancode = DisplayCode(package_DataByQueue.code);        
             dataHistoryOnForm.carlabel = package_DataByQueue.CarSignNum;
             dataHistoryOnForm.nextorg = package_DataByQueue.NextOrgName;
             dataHistoryOnForm.destnation = string.IsNullOrEmpty(package_DataByQueue.strDestOrgName) ? "" : package_DataByQueue.strDestOrgName;
@@ -245,7 +253,7 @@ namespace ScanForAcceptPacketGetOn
 
             if (strCode.ToUpper().StartsWith("R02T") || strCode.ToUpper().StartsWith("R02Z"))
             {
-                strCode = strCode.ToUpper().Replace("R02T", "").Replace("R02Z", "");
+                strCode = DisplayCode(strCode);
             }
             // Rows are matched on the stripped code, so the lookup must apply the same R02T/R02Z
             // removal as InsertDataToList or the screen row is never updated.
