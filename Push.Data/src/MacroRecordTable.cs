@@ -101,7 +101,7 @@ namespace Push.Data
                     if (notNull > 0)
                     {
                         VType type = Schema[field].Type;
-                        decimal avgValue = sumValue / GetCount();
+                        decimal avgValue = sumValue / notNull;
                         return VHelper.ToVal(type, avgValue);
                     }
                 }

@@ -88,6 +88,20 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void MacroAverageSkipsNullRows()
+        {
+            var schema = OrderInfo.NewSchema();
+            var table = new MacroRecordTable("Order", schema);
+            foreach (var qty in new object[] { 1m, 3m, null })
+            {
+                var info = new OrderInfo(schema);
+                info["Qty"] = qty;
+                table.AddInfo(info);
+            }
+            Assert.Equal(2m, Convert.ToDecimal(table.Avg("Qty")));
+        }
+
+        [Fact]
         public void LoadWithDefaultSettingsCopiesValues()
         {
             var target = new OrderInfo(OrderInfo.NewSchema()) { DocEntry = 1, CardName = "Old" };
