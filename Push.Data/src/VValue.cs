@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Push.Utils;
 using Push.Core;
 
@@ -89,7 +90,7 @@ namespace Push.Data
         {
             if (this.Value.IsNotNull())
             {
-                return this.Value.Equals(this.ChangeType(value));
+                return StructuralComparisons.StructuralEqualityComparer.Equals(this.Value, this.ChangeType(value));
             }
             else
             {

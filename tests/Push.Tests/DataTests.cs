@@ -102,6 +102,16 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void BinaryValueEqualsSameBytes()
+        {
+            var bytes = new byte[] { 1, 2, 3 };
+            var v = VHelper.NewVal(VType.Binary, bytes);
+            Assert.True(v.IsEqual(new byte[] { 1, 2, 3 }));
+            Assert.True(v.IsEqual(Convert.ToBase64String(bytes)));
+            Assert.False(v.IsEqual(new byte[] { 1, 2 }));
+        }
+
+        [Fact]
         public void LoadWithDefaultSettingsCopiesValues()
         {
             var target = new OrderInfo(OrderInfo.NewSchema()) { DocEntry = 1, CardName = "Old" };
