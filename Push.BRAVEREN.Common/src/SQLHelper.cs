@@ -128,21 +128,40 @@ namespace Push.BRAVEREN.Common
             sql = Reconfigure(sql);
             if (sql.Syntax == SQLSyntax.MSSQL)
             {
-                return ParseMSSql(sql).Query.ExecuteScalar(sql.ConfigKey, intention);
+                return ExecuteScalar(dbConn, ParseMSSql(sql).Query);
             }
             else if (sql.Syntax == SQLSyntax.MYSQL)
             {
-                return ParseMySql(sql).Query.ExecuteScalar(sql.ConfigKey, intention);
+                return ExecuteScalar(dbConn, ParseMySql(sql).Query);
             }
             else if (sql.Syntax == SQLSyntax.ADO)
             {
                 DbCommand command = ParseADO(sql);
-                return DbManager.ExecuteScalar(sql.ConfigKey, command, intention);
+                object result = null;
+                DbManager.Execute(dbConn, () =>
+                {
+                    result = dbConn.ExecuteScalar(command);
+                });
+                return result;
             }
             else
             {
                 throw new WarnException(1150011, string.Format(R.G(115014001, "不明确的语法类型：{0}"), sql.Syntax));
             }
+        }
+
+        private static object ExecuteScalar(IDbConnection dbConn, SelectQuery query)
+        {
+            object result = null;
+            var fmt = DbHelper.BuildFormatter(dbConn.Provider);
+            var dbParams = new DbParameterCollection();
+            var sqlText = query.ToSqlString(dbParams, fmt);
+            var dbCommand = new DbCommand(sqlText, dbParams.ToArray());
+            DbManager.Execute(dbConn, () =>
+            {
+                result = dbConn.ExecuteScalar(dbCommand);
+            });
+            return result;
         }
 
         /// <summary>

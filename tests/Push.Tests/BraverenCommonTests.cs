@@ -419,5 +419,22 @@ namespace Push.Tests
             Assert.Same(Encoding.UTF8, PlatFileHelper.GetEncoding(Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes("箱子")).ToArray()));
             Assert.Same(Encoding.Unicode, PlatFileHelper.GetEncoding(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("箱子")).ToArray()));
         }
+
+        // J19: a scalar asked on the caller's open connection sees what its transaction wrote.
+        [Fact]
+        public void ScalarRunsOnTheCallersConnectionInItsTransaction()
+        {
+            NewParcelTable((1, "A", 1m));
+            using (var conn = DbHelper.BuildConnection("Default", DbIntention.ReadWrite))
+            {
+                conn.Open();
+                conn.BeginTransaction(DbTransactionOptions.Default);
+                conn.ExecuteNonQuery(new DbCommand("insert into T_Parcel (ParcelId, BarCode, Weight) values (2, 'B', 2)"));
+                var my = SQLHelper.ExecuteScalar(conn, new SQLSettings { Syntax = SQLSyntax.MYSQL, SqlText = "Select Count(*) From T_Parcel" });
+                var ado = SQLHelper.ExecuteScalar(conn, new SQLSettings { Syntax = SQLSyntax.ADO, SqlText = "select count(*) from T_Parcel" });
+                conn.Rollback();
+                Assert.Equal(new[] { 2, 2 }, new[] { Convert.ToInt32(my), Convert.ToInt32(ado) });
+            }
+        }
     }
 }
