@@ -69,7 +69,7 @@ namespace Push.BRAVEREN.Common
 							mapParameter.Fmt.IgnoreInvalid = false;
 							var query = dbInsertBuilder.Build(info);
 							var command = mapParameter.BuildCommand(query);
-							command.CommandText = command.CommandText.Replace(string.Format("Insert Into {0}", tb.Name), string.Format("Insert Into {0}", sqlBuilder.CalcTableName("#" + tb.Name)));
+							command.CommandText = command.CommandText.Replace(string.Format("Insert Into {0}", tb.Name), string.Format("Insert Into {0}", sqlBuilder.CalcTableName("#" + table.TableID)));
 							dbConn.ExecuteNonQuery(command);
 						}
 					});

@@ -131,6 +131,29 @@ namespace Push.Tests
         }
     }
 
+    /// <summary>A model table kept under an id of its own (ParcelDraft) with T_Parcel's name and columns.</summary>
+    public class ParcelDraft : DbTable
+    {
+        public ParcelDraft() : base("T_Parcel", "Default")
+        {
+            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.Customer);
+            AddDbCol("BarCode", DType.NVarChar, 50);
+            AddDbCol("Weight", DType.Money, 16);
+        }
+    }
+
+    [Table("ParcelDraft")]
+    public class ParcelDraftInfo : RecordInfo
+    {
+        public ParcelDraftInfo(RecordSchema schema) : base(schema) { }
+        [KeyProperty]
+        public int ParcelId { get { return this["ParcelId"].ToInt(); } set { this["ParcelId"] = value; } }
+        [Property]
+        public string BarCode { get { return VHelper.ToString(this["BarCode"]); } set { this["BarCode"] = value; } }
+        [Property]
+        public decimal Weight { get { return this["Weight"].ToDecimal(); } set { this["Weight"] = value; } }
+    }
+
     /// <summary>An ERP service built on a common contract, as the ERP server declares it.</summary>
     [ApiService("ParcelSync", "1.0")]
     public interface IApiParcelSync : IApiSyncData
@@ -435,6 +458,26 @@ namespace Push.Tests
                 conn.Rollback();
                 Assert.Equal(new[] { 2, 2 }, new[] { Convert.ToInt32(my), Convert.ToInt32(ado) });
             }
+        }
+
+        // J20: records of a table whose name is not its id go into the temp table made for that id.
+        [Fact]
+        public void TempTableTakesRecordsOfATableNamedApartFromItsId()
+        {
+            DbModel.InitTables(typeof(ParcelDraft));
+            var draft = InfoCreater.NewInfo<ParcelDraftInfo>();
+            draft.ParcelId = 7; draft.BarCode = "JT7"; draft.Weight = 1m;
+            object count = null;
+            DbManager.Execute(dbConn =>
+            {
+                using (var temp = new SQLTemp())
+                {
+                    temp.NewTable("ParcelDraft");
+                    temp.Insert(draft);
+                    count = dbConn.ExecuteScalar(new DbCommand("select count(*) from Tmp_ParcelDraft"));
+                }
+            });
+            Assert.Equal(1, Convert.ToInt32(count));
         }
     }
 }
