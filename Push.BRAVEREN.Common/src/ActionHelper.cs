@@ -26,7 +26,7 @@ namespace Push.BRAVEREN.Common
             }
             else if ((string.Format("{0}", p)).IsMatch("[\\{]{1}[\\s\\S]*[\\}]{1}"))
             {//如果json格式的动作参数
-                param = SString.Deserialize<ActionParams>((string)p);
+                param = SString.Deserialize<ActionParams>(string.Format("{0}", p));
             }
             else
             {

@@ -443,6 +443,14 @@ namespace Push.Tests
             Assert.Same(Encoding.Unicode, PlatFileHelper.GetEncoding(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("箱子")).ToArray()));
         }
 
+        // J16: action parameters handed in as parsed JSON, not as its text.
+        [Fact]
+        public void ActionParamsAreReadFromParsedJson()
+        {
+            var p = ActionHelper.AsParams(Newtonsoft.Json.Linq.JObject.Parse("{\"$values\":[{\"Key\":\"Mode\",\"Value\":\"Copy\"}]}"));
+            Assert.Equal("Copy", p["Mode"]);
+        }
+
         // J19: a scalar asked on the caller's open connection sees what its transaction wrote.
         [Fact]
         public void ScalarRunsOnTheCallersConnectionInItsTransaction()
