@@ -66,7 +66,7 @@ namespace Push.BRAVEREN.Common
                 }
                 else
                 {
-                    this.color = System.Drawing.Color.FromName(strC);
+                    this.color = System.Drawing.Color.FromName(strC.Trim());
                 }
             }
         }

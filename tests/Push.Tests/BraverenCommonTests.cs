@@ -451,6 +451,13 @@ namespace Push.Tests
             Assert.Equal("Copy", p["Mode"]);
         }
 
+        // J17: a named colour written with a space after its colon.
+        [Fact]
+        public void FontStyleReadsANamedColourAfterASpace()
+        {
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), new FontDefined("Family:Arial;Color: Red").Color.ToArgb());
+        }
+
         // J19: a scalar asked on the caller's open connection sees what its transaction wrote.
         [Fact]
         public void ScalarRunsOnTheCallersConnectionInItsTransaction()
