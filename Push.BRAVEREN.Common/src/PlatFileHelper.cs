@@ -36,7 +36,7 @@ namespace Push.BRAVEREN.Common
         /// <returns></returns>
         public static string GetContent(byte[] fileStream)
         {
-            return GetEncoding(fileStream).GetString(fileStream);
+            return GetEncoding(fileStream).GetString(fileStream).TrimStart('\uFEFF');
         }
     }
 }

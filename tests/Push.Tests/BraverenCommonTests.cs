@@ -458,6 +458,14 @@ namespace Push.Tests
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), new FontDefined("Family:Arial;Color: Red").Color.ToArgb());
         }
 
+        // J18: a text file's content without its byte-order mark.
+        [Fact]
+        public void FileContentIsReadWithoutItsByteOrderMark()
+        {
+            Assert.Equal("箱子", PlatFileHelper.GetContent(Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes("箱子")).ToArray()));
+            Assert.Equal("箱子", PlatFileHelper.GetContent(Encoding.Unicode.GetPreamble().Concat(Encoding.Unicode.GetBytes("箱子")).ToArray()));
+        }
+
         // J19: a scalar asked on the caller's open connection sees what its transaction wrote.
         [Fact]
         public void ScalarRunsOnTheCallersConnectionInItsTransaction()
