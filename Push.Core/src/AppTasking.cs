@@ -71,8 +71,14 @@ namespace Push.Core
         {
             if (exists != null)
             {
-                TaskStop(exists.UniqueID);
-                listHandles.Remove(exists);
+                lock (lockObj)
+                {
+                    TaskStop(exists.UniqueID);
+                    listHandles.Remove(exists);
+                    hashIndex.Clear();
+                    for (int i = 0; i < listHandles.Count; i++)
+                        hashIndex.Add(listHandles[i].UniqueID, i);
+                }
             }
         }
 

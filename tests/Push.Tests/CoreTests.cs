@@ -12,6 +12,14 @@ namespace Push.Tests
         public string Name { get; set; }
     }
 
+    public class IdleTask : IAppTask
+    {
+        public int Interval => 3600;
+        public bool AutoReset => true;
+        public void TimeUp() { }
+        public string GetDisp() => "idle";
+    }
+
     [Collection("AppEnvironment")]
     public class CoreTests
     {
@@ -50,6 +58,20 @@ namespace Push.Tests
             Assert.True(found);
             Assert.Equal(42, value);
             Assert.False(store.Get<int>("other").Item1);
+        }
+
+        [Fact]
+        public void AppTaskingStopsTheRightTaskAfterUnRegister()
+        {
+            IdleTask a = new IdleTask(), b = new IdleTask(), c = new IdleTask();
+            AppTasking.Register(a); AppTasking.Register(b); AppTasking.Register(c);
+            var handles = AppTasking.GetHandlers();
+            AppTaskHandle hb = System.Array.Find(handles, h => h.Task == b), hc = System.Array.Find(handles, h => h.Task == c);
+
+            AppTasking.UnRegister(hb);
+            AppTasking.TaskStop(hc.UniqueID);
+            Assert.False(hc.IsRunning);
+            Assert.True(System.Array.Find(handles, h => h.Task == a).IsRunning);
         }
     }
 }
