@@ -149,7 +149,7 @@ namespace Push.Core
             var start = this.Date.CalcStart();
             var end = this.Date.CalcEnd();
 
-            var dateNext = start.AddSeconds(Math.Ceiling((now - start).TotalSeconds / this.TimeSpan) * this.TimeSpan);
+            var dateNext = start.AddSeconds(Math.Max(0, Math.Ceiling((now - start).TotalSeconds / this.TimeSpan)) * this.TimeSpan);
             for (int i = 0; i <= 6; i++)
             {
                 if (i != 0)
@@ -177,7 +177,7 @@ namespace Push.Core
             var start = this.Date.CalcStart();
             var end = this.Date.CalcEnd();
 
-            var dateNext = start.AddMinutes(Math.Ceiling((now - start).TotalMinutes / this.TimeSpan) * this.TimeSpan);
+            var dateNext = start.AddMinutes(Math.Max(0, Math.Ceiling((now - start).TotalMinutes / this.TimeSpan)) * this.TimeSpan);
             for (int i = 0; i <= 6; i++)
             {
                 if (i != 0)
@@ -205,7 +205,7 @@ namespace Push.Core
             var start = this.Date.CalcStart();
             var end = this.Date.CalcEnd();
 
-            var dateNext = start.AddHours(Math.Ceiling((now - start).TotalHours / this.TimeSpan) * this.TimeSpan);
+            var dateNext = start.AddHours(Math.Max(0, Math.Ceiling((now - start).TotalHours / this.TimeSpan)) * this.TimeSpan);
             for (int i = 0; i <= 6; i++)
             {
                 if (i != 0)
@@ -233,7 +233,7 @@ namespace Push.Core
             var start = this.Date.CalcStart();
             var end = this.Date.CalcEnd();
 
-            var dateNext = start.AddDays(Math.Ceiling((now.Date - start.Date).TotalDays / this.TimeSpan) * this.TimeSpan);
+            var dateNext = start.AddDays(Math.Max(0, Math.Ceiling((now.Date - start.Date).TotalDays / this.TimeSpan)) * this.TimeSpan);
 
             return FitWeekDay(dateNext, start, end, now);
         }
@@ -244,7 +244,7 @@ namespace Push.Core
             var end = this.Date.CalcEnd();
 
             var days = this.TimeSpan * 7;
-            var dateNext = start.AddDays(Math.Ceiling((now.Date - start.Date).TotalDays / days) * days);
+            var dateNext = start.AddDays(Math.Max(0, Math.Ceiling((now.Date - start.Date).TotalDays / days)) * days);
 
             return FitWeekDay(dateNext, start, end, now);
         }

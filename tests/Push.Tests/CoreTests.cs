@@ -73,5 +73,15 @@ namespace Push.Tests
             Assert.False(hc.IsRunning);
             Assert.True(System.Array.Find(handles, h => h.Task == a).IsRunning);
         }
+
+        [Fact]
+        public void DatedTaskStartingWeeksAheadRunsFirstAtItsStart()
+        {
+            var date = new TaskDateInfo { StartDate = new System.DateTime(2024, 1, 20), StartTime = 800, EndDate = new System.DateTime(2024, 3, 1),
+                Monday = true, Tuesday = true, Wednesday = true, Thursday = true, Friday = true, Saturday = true, Sunday = true };
+            var now = new System.DateTime(2024, 1, 1, 12, 0, 0);
+            foreach (var kind in new[] { TimeKind.Day, TimeKind.Week, TimeKind.Hour })
+                Assert.Equal(new System.DateTime(2024, 1, 20, 8, 0, 0), new TaskInfo { UseDate = true, Date = date, TimeKind = kind, TimeSpan = 1 }.CalcNext(now));
+        }
     }
 }
