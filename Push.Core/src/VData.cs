@@ -107,14 +107,17 @@ namespace Push.Core
         {
             if (IsUpdate()) return;
 
+            bool done = false;
             try
             {
                 BeginUpdate();
                 action?.Invoke();
+                done = true;
             }
             finally
             {
-                EndUpdate();
+                if (done) EndUpdate();
+                else Interlocked.Decrement(ref update); //a failed reload keeps the current data
             }
         }
 

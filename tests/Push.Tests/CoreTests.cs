@@ -83,5 +83,16 @@ namespace Push.Tests
             foreach (var kind in new[] { TimeKind.Day, TimeKind.Week, TimeKind.Hour })
                 Assert.Equal(new System.DateTime(2024, 1, 20, 8, 0, 0), new TaskInfo { UseDate = true, Date = date, TimeKind = kind, TimeSpan = 1 }.CalcNext(now));
         }
+
+        [Fact]
+        public void FailedConfigReloadKeepsTheLoadedConfigs()
+        {
+            var cfgs = new VConfig<SampleConfig>(NothingVDataProvider.Default);
+            cfgs.Add("a", new SampleConfig { Name = "main" });
+
+            Assert.Throws<System.InvalidOperationException>(() => cfgs.Update(() => { cfgs.Add("b", new SampleConfig()); throw new System.InvalidOperationException(); }));
+            Assert.Equal("main", cfgs.Get("a").Name);
+            Assert.False(cfgs.Exists("b"));
+        }
     }
 }
