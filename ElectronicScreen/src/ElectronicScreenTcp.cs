@@ -58,6 +58,11 @@ namespace ElectronicScreen
             tcpClient = new System.Net.Sockets.TcpClient();
             try
             {
+                // This is the initial frame for the one-shot protocol; EncodeMelnonexScreen later
+                // changes it in place, so it must stay 211 bytes long and keep the same
+                // layout. It is loaded before the connect, so a first connect that fails still
+                // leaves later sends a whole frame to change.
+                sendMelnonexData = Utils.StrToHexByte("55 aa 00 00 01 00 00 db 00 00 bb 00 00 00 00 00 bb 00 00 00 01 01 bd 00 00 00 03 01 00 00 00 00 00 00 00 00 00 00 00 00 00 00 01 00 00 01 36 00 00 00 0e 00 00 04 00 7f 00 13 00 01 00 00 01 00 0a 0a 10 1c 00 00 00 2f 40 43 52 b2 d9 d7 f7 c5 c5 c3 fb 2f 40 43 47 20 20 20 30 2f 40 43 52 20 c3 fb 20 02 36 00 00 00 0e 00 00 18 00 7f 00 27 00 01 00 00 01 00 0a 0a 10 1c 00 00 00 2f 40 43 52 ca b5 ca b1 d0 a7 c2 ca 2f 40 43 47 20 20 20 30 2f 40 43 52 bc fe 2f 48 03 36 00 00 00 0e 00 00 2c 00 7f 00 3b 00 01 00 00 01 00 0a 0a 10 1c 00 00 00 2f 40 43 52 c6 bd be f9 d0 a7 c2 ca 2f 40 43 47 20 20 20 30 2f 40 43 52 bc fe 2f 48 00 00 0d 0a");
                 // The ip and port arguments are not used; the address always comes from
                 // NorrarelCommonConfig.
                 tcpClient.Connect(NorrarelCommonConfig.Default.ElectronicScreenIp, NorrarelCommonConfig.Default.ElectronicScreenPort);
@@ -89,10 +94,6 @@ namespace ElectronicScreen
                 }
                 else
                 {
-                    // This is the initial frame for the one-shot protocol; EncodeMelnonexScreen later
-                    // changes it in place, so it must stay 211 bytes long and keep the same
-                    // layout.
-                    sendMelnonexData = Utils.StrToHexByte("55 aa 00 00 01 00 00 db 00 00 bb 00 00 00 00 00 bb 00 00 00 01 01 bd 00 00 00 03 01 00 00 00 00 00 00 00 00 00 00 00 00 00 00 01 00 00 01 36 00 00 00 0e 00 00 04 00 7f 00 13 00 01 00 00 01 00 0a 0a 10 1c 00 00 00 2f 40 43 52 b2 d9 d7 f7 c5 c5 c3 fb 2f 40 43 47 20 20 20 30 2f 40 43 52 20 c3 fb 20 02 36 00 00 00 0e 00 00 18 00 7f 00 27 00 01 00 00 01 00 0a 0a 10 1c 00 00 00 2f 40 43 52 ca b5 ca b1 d0 a7 c2 ca 2f 40 43 47 20 20 20 30 2f 40 43 52 bc fe 2f 48 03 36 00 00 00 0e 00 00 2c 00 7f 00 3b 00 01 00 00 01 00 0a 0a 10 1c 00 00 00 2f 40 43 52 c6 bd be f9 d0 a7 c2 ca 2f 40 43 47 20 20 20 30 2f 40 43 52 bc fe 2f 48 00 00 0d 0a");
                     if (tcpClient.Client.Connected)
                     {
                         tcpClient.Client.Send(sendMelnonexData);

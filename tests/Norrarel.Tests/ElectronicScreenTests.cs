@@ -84,6 +84,28 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void TemplateBoardUnreachableAtStartGetsTheWholeTemplateOnceItAnswers()
+        {
+            var board = Board(1, 1);
+            try
+            {
+                // As in a new process, and the first connect goes to a port nobody listens on.
+                ElectronicScreenTcp.sendMelnonexData = new byte[211];
+                var gone = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                gone.Start();
+                NorrarelCommonConfig.Default.ElectronicScreenPort = ((System.Net.IPEndPoint)gone.LocalEndpoint).Port;
+                gone.Stop();
+                ElectronicScreenTcp.Init("", 0);
+                Assert.Equal(2, ElectronicScreenTcp.ElectronicScreenTCPUDPState);
+
+                NorrarelCommonConfig.Default.ElectronicScreenPort = board.Port;
+                MyWebSocketClass.DisplayOrder("KLB0001000000570010011000  57KLE00");
+                Assert.Equal("template: line 0 /@CG 0 | line 1 /@CR 57 | line 2 /@CG 0", board.WaitFor("template"));
+            }
+            finally { board.Stop(); }
+        }
+
+        [Fact]
         public void TextObjectThatNoLongerFitsTheRowStartsTheNextRow()
         {
             // 21 characters take 126 of the 128 dots, so "BB" goes to a second row at the left edge.
