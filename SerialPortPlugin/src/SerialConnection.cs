@@ -93,8 +93,9 @@ namespace SerialPortPlugin
         }
 
         /// <summary>
-        /// Polls every 5 ms until the terminator shows up or the timeout runs out. With no
-        /// terminator it always waits the full timeout and then returns everything buffered.
+        /// Polls every 5 ms until the terminator shows up or the timeout runs out, which then
+        /// throws. With no terminator it always waits the full timeout and then returns
+        /// everything buffered.
         /// </summary>
         private async Task<string> ReadAsync(string end, int timeout, string encoding)
         {
@@ -130,7 +131,11 @@ namespace SerialPortPlugin
                 await Task.Delay(5);
             }
 
-            // On timeout the buffer is returned but not cleared.
+            // With a terminator set, a reply that has not shown it by the timeout is a timeout,
+            // so the caller retries or reports TIMEOUT; without one the buffer is returned but
+            // not cleared.
+            if (!string.IsNullOrEmpty(end))
+                throw new TimeoutException("等待结束符超时");
             return _buffer.ToString();
         }
 

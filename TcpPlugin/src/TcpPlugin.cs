@@ -129,8 +129,8 @@ namespace TcpPlugin
                 try
                 {
                     string response = await conn.SendAsync(exec);
-                    // Only an exception counts as failure. A read that times out returns partial
-                    // or empty data and is still reported as success.
+                    // Only an exception counts as failure. A read that times out before its
+                    // end marker throws; with no end marker it returns what came, as success.
                     await CallJs(param.SendCallback, callback,
                         new
                         {
@@ -399,6 +399,9 @@ namespace TcpPlugin
             // 超时，尽量返回已接收数据
             string rest = _buffer.ToString();
             _buffer.Clear();
+            // With an end marker set, a reply that has not shown it by the deadline is a
+            // timeout, so the caller retries or reports TIMEOUT.
+            if (!string.IsNullOrEmpty(end)) throw new TimeoutException("等待结束符超时");
             return rest;
         }
 

@@ -49,6 +49,21 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void ReplyWithoutItsTerminatorIsATimeout()
+        {
+            var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");
+            try
+            {
+                var r = DeviceStandIns.RunPluginHost("SerialPortPlugin.dll", "SerialPortPlugin.SerialPlugin",
+                    "{\"OpType\":\"Init\",\"InitCallback\":\"onInit\"," + Init + "}",
+                    "{\"OpType\":\"Send\",\"SendCallback\":\"onSend\"," + Init + ",\"SerialExecParam\":{\"Data\":\"W12.50\",\"EndSym\":\"#\",\"WaitMs\":300,\"Retry\":1}}");
+                Assert.Equal(2, r.Count);
+                Assert.Contains("{\"Success\":false,\"ErrorCode\":\"TIMEOUT\"", r[1]);
+            }
+            finally { DeviceStandIns.Stop(dev); }
+        }
+
+        [Fact]
         public void OddHexFrameAndUnlistedPortAreRefused()
         {
             var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");

@@ -77,6 +77,34 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public async Task ReplyWithoutItsEndSymIsATimeout()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var device = Task.Run(async () =>
+            {
+                using (var c = await listener.AcceptTcpClientAsync())
+                {
+                    var reply = Encoding.ASCII.GetBytes("ACK");
+                    await c.GetStream().WriteAsync(reply, 0, reply.Length);
+                    await Task.Delay(1500);
+                }
+            });
+            var init = new { Host = "127.0.0.1", Port = port, TimeoutMs = 10000, Retry = 1 };
+            var plugin = new TcpClientPlugin();
+            await Run(plugin, new { OpType = "Init", TcpInitParam = init });
+
+            var r = await Run(plugin, new { OpType = "Send", SendCallback = "onSend", TcpInitParam = init,
+                TcpExecParam = new { Data = "PING", EndSym = "#", WaitMs = 300 } });
+            Assert.Contains("\"success\":false", r[0]);
+            Assert.Contains("\"code\":\"TIMEOUT\"", r[0]);
+            await Run(plugin, new { OpType = "Close", TcpInitParam = init });
+            await device;
+            listener.Stop();
+        }
+
+        [Fact]
         public async Task SendOnUnknownConnectionAnswersError()
         {
             var r = await Run(new TcpClientPlugin(), new { OpType = "Send", SendCallback = "cb",
