@@ -147,6 +147,18 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void AliasedVirtualTableKeepsItsColumnsOnTheAlias()
+        {
+            var v = new VirtualTable("V_Order");
+            _ = v["Qty"];
+            var a = v.As("A");
+            var query = new SelectQuery().From(a).Select(a["Qty"]);
+            string sql = query.ToSqlString(new DbParameterCollection(), new Push.Data.MySql.MySqlFormatter());
+            output.WriteLine(sql);
+            Assert.Equal("Select A.Qty From V_Order A", sql.Replace(Environment.NewLine, " "), ignoreCase: true);
+        }
+
+        [Fact]
         public void TableRegistryReturnsMappedColumns()
         {
             DbModel.ClearTables();

@@ -26,7 +26,7 @@ namespace Push.Data.Query
             VirtualTable nv = new VirtualTable(this.Name);
             foreach (ViewColumn col in this.listColumns)
             {
-                nv.listColumns.Add(col.ToViewColumn(this));
+                nv.listColumns.Add(col.ToViewColumn(nv));
             }
             return nv;
         }
