@@ -136,6 +136,7 @@ namespace Push.Data.Server
                         data.TableID = tableId;
                         data.HashKey = hashKey;
                         data.KeyString = info.PrimaryKey.KeyString;
+                        data.Locked = true;
                         this.hashTable.Add(hashKey, data);
                     }
                     return info;
@@ -143,6 +144,11 @@ namespace Push.Data.Server
                 else
                 {
                     var data = this.hashTable[hashKey] as DbAccessData;
+                    if (!data.Locked)
+                    {
+                        data.Info = DbFactory.FindForUpdate<TInfo>(pKey);
+                        data.Locked = true;
+                    }
                     return data.Info as TInfo;
                 }
             }
@@ -272,5 +278,9 @@ namespace Push.Data.Server
         /// Hash键
         /// </summary>
         public string HashKey { get; set; }
+        /// <summary>
+        /// 已行锁定
+        /// </summary>
+        public bool Locked { get; set; }
     }
 }

@@ -130,6 +130,24 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void FindForUpdateAfterFindByKeyInATransactionRunsItsOwnRead()
+        {
+            // A query transaction (ReadUncommitted) takes no row lock: MariaDB refuses the dialect's "For Update OF" (README).
+            if (!AppRoot.IsRegister<IStringSerializer>()) AppRoot.Register<IStringSerializer>(new NewtonsoftSerializer());
+            DbFactory.Create(NewParcel(1, "JT0001", 1m));
+            DbManager.TransactionQuery(dbConn =>
+            {
+                Assert.Equal(1m, dbConn.Access.FindByKey<ParcelInfo>(FindOptions.Default, 1).Weight);
+                using (var other = new MySqlConnection(DbConfig.Default.ConnectionString))
+                {
+                    other.Open();
+                    other.ExecuteNonQuery(new DbCommand("UPDATE T_Parcel SET Weight = 2 WHERE ParcelId = 1"));
+                }
+                Assert.Equal(2m, dbConn.Access.FindForUpdate<ParcelInfo>(1).Weight);
+            });
+        }
+
+        [Fact]
         public void PagingReturnsTheRequestedPage()
         {
             for (int i = 1; i <= 5; i++) DbFactory.Create(NewParcel(i, "JT000" + i, i));
