@@ -146,8 +146,8 @@ namespace Push.Data.Server
         void IDbConnection.Rollback()
         {
             tranRollback = true;
-            tranTimes--;
-            if (tranTimes == 0)
+            if (tranTimes > 0) tranTimes--;
+            if (tranTimes == 0 && Connection.InTransaction)
             {
                 Connection.Rollback();
                 Access.Clear();

@@ -147,6 +147,28 @@ namespace Push.Tests
             });
         }
 
+        private class FailingOnce : IDbOnceHandle
+        {
+            public int Priority => 0;
+            public void Execute(object obj) => throw new InvalidOperationException("buffer");
+        }
+
+        [Fact]
+        public void FailedBufferCommitIsRolledBackAndTheNextTransactionCommits()
+        {
+            DbManager.Execute(conn =>
+            {
+                Assert.Throws<ShellException>(() => DbManager.Transaction(c =>
+                {
+                    DbFactory.Create(NewParcel(8, "JT0008", 1m));
+                    c.Buffer.AddOnce<FailingOnce>(1);
+                }));
+                DbManager.Transaction(c => DbFactory.Create(NewParcel(9, "JT0009", 1m)));
+            });
+            Assert.False(DbFactory.Exists<ParcelInfo>(8));
+            Assert.True(DbFactory.Exists<ParcelInfo>(9));
+        }
+
         [Fact]
         public void PagingReturnsTheRequestedPage()
         {
