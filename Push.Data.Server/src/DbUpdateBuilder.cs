@@ -377,6 +377,7 @@ namespace Push.Data.Server
                 dbQuery.Set(dbColumn, values.Exec(vals => vals[mapIndex]));
             }
 
+            UpdateTimeStamp(recordTable, dbQuery);
              return dbQuery; 
         }
 

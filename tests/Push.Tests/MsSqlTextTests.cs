@@ -8,6 +8,28 @@ using Xunit.Abstractions;
 
 namespace Push.Tests
 {
+    [Table("T_StampParcel")]
+    [TimeStamp]
+    public class StampParcelInfo : RecordInfo, ITimeStamp
+    {
+        public StampParcelInfo(RecordSchema schema) : base(schema) { }
+        [KeyProperty]
+        public int ParcelId { get { return this["ParcelId"].ToInt(); } set { this["ParcelId"] = value; } }
+        [Property]
+        public decimal Weight { get { return this["Weight"].ToDecimal(); } set { this["Weight"] = value; } }
+        public long TimeStamp { get; set; }
+    }
+
+    public class T_StampParcel : DbTable
+    {
+        public T_StampParcel() : base("T_StampParcel", "Default")
+        {
+            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.Customer);
+            AddDbCol("Weight", DType.Money, 16);
+            AddDbCol("DateTimeStamp", DType.BigInt, 8);
+        }
+    }
+
     /// <summary>
     /// The SQL Server dialect (044): no server runs here, so its jobs are checked on the T-SQL that
     /// Push.Data.Server's builders produce with it.
@@ -59,6 +81,21 @@ namespace Push.Tests
             pu.Fmt.TableRenamed = false;
             string update = Text(pu, new DbUpdateBuilder(pu.Schema, pu.Parameters, pu.Fmt).BuildByColumns(info, "Weight"));
             Assert.Equal("Update [T_Parcel] Set [Weight] = @Weight Where [ParcelId] = @ParcelId", update);
+        }
+
+        [Fact]
+        public void ColumnUpdateOfARecordTableSetsTheTimeStamp()
+        {
+            DbModel.InitTables(typeof(T_StampParcel));
+            var sp = new MapParameter(typeof(StampParcelInfo));
+            sp.Fmt.TableRenamed = false;
+            var info = InfoCreater.NewInfo<StampParcelInfo>();
+            info.ParcelId = 2;
+            info.Weight = 3.5m;
+            var table = new RecordTable<StampParcelInfo>(info.Schema) { info };
+            string update = Text(sp, new DbUpdateBuilder(sp.Schema, sp.Parameters, sp.Fmt).BuildByColumns(table, "Weight"));
+            Assert.Contains("[DateTimeStamp]", update);
+            Assert.NotEqual(0L, info.TimeStamp);
         }
 
         [Fact]
