@@ -109,7 +109,7 @@ namespace Push.Data.Server
                 foreach (IMapKey mapKey in pa.Schema.Keys)
                 {
                     DbKeyColumn dbKeyColumn = pa.DbTable.GetDbKey(mapKey.DbColumn);
-                    if (dbKeyColumn.KeyRule == DbKeyRule.Identity)
+                    if (dbKeyColumn.KeyRule == DbKeyRule.IdentityRead)
                     {
                         int nIndex = schema.MappingIndex(mapKey.MapName);
                         if (nIndex == -1)
@@ -124,7 +124,7 @@ namespace Push.Data.Server
                 foreach (IMapKey mapKey in pa.Schema.Keys)
                 {
                     DbKeyColumn dbKeyColumn = pa.DbTable.GetDbKey(mapKey.DbColumn);
-                    if (dbKeyColumn.KeyRule == DbKeyRule.Identity)
+                    if (dbKeyColumn.KeyRule == DbKeyRule.IdentityRead)
                     {
                         mapKey.SetValue(info, idValue);
                     }

@@ -14,6 +14,25 @@ using Xunit.Abstractions;
 
 namespace Push.Tests
 {
+    [Table("T_AutoParcel")]
+    public class AutoParcelInfo : RecordInfo
+    {
+        public AutoParcelInfo(RecordSchema schema) : base(schema) { }
+        [KeyProperty]
+        public int ParcelId { get { return this["ParcelId"].ToInt(); } set { this["ParcelId"] = value; } }
+        [Property]
+        public string BarCode { get { return VHelper.ToString(this["BarCode"]); } set { this["BarCode"] = value; } }
+    }
+
+    public class T_AutoParcel : DbTable
+    {
+        public T_AutoParcel() : base("T_AutoParcel", "Default")
+        {
+            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.IdentityRead);
+            AddDbCol("BarCode", DType.NVarChar, 50);
+        }
+    }
+
     /// <summary>
     /// Push.Data.Server with the MySQL dialect against the MariaDB that .ci/run starts on 127.0.0.1
     /// (connection string in PUSH_TEST_MYSQL).
@@ -167,6 +186,21 @@ namespace Push.Tests
             });
             Assert.False(DbFactory.Exists<ParcelInfo>(8));
             Assert.True(DbFactory.Exists<ParcelInfo>(9));
+        }
+
+        [Fact]
+        public void CreateReadsTheIdentityKeyBack()
+        {
+            DbModel.InitTables(typeof(T_AutoParcel));
+            DbManager.Execute(dbConn =>
+            {
+                dbConn.ExecuteNonQuery(new DbCommand("DROP TABLE IF EXISTS T_AutoParcel"));
+                dbConn.ExecuteNonQuery(new DbCommand("CREATE TABLE T_AutoParcel (ParcelId INT AUTO_INCREMENT PRIMARY KEY, BarCode VARCHAR(50) NOT NULL) AUTO_INCREMENT = 5"));
+            });
+            var p = InfoCreater.NewInfo<AutoParcelInfo>();
+            p.BarCode = "JT0005";
+            Assert.Equal(1, DbFactory.Create(p));
+            Assert.Equal(5, p.ParcelId);
         }
 
         [Fact]
