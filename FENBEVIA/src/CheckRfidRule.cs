@@ -118,11 +118,6 @@ namespace FENBEVIA
                                     (iRfidArray[13] * FBillCheckCodesDB[13])) + (iRfidArray[14] * FBillCheckCodesDB[14])) % 10);
                 if (iChecks[0] == 10)
                 {
-                    iChecks[0] = 7;
-                }
-
-                if (iChecks[0] == 7)
-                {
                     iChecks[0] = 0;
                 }
 

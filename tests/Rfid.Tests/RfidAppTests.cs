@@ -112,6 +112,14 @@ namespace Rfid.Tests
         }
 
         [Fact]
+        public void TagsWhoseCheckDigitIsSevenOrZeroPass()
+        {
+            Assert.True(CheckRfidRule.CheckRfId("9820190000100007"));
+            Assert.True(CheckRfidRule.CheckRfId("9820190000000010"));
+            Assert.False(CheckRfidRule.CheckRfId("9820190000100000"));
+        }
+
+        [Fact]
         public void TagReadIsStoredAsScanRecord()
         {
             var listener = Reader(out int port);
