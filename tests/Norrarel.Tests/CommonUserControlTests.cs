@@ -123,6 +123,38 @@ namespace Norrarel.Tests
             Assert.Contains("2026年 04 月 08 日", text);
         }
 
+        [Fact]
+        public void SerialTestFormShowsAHighSpeedWeightReadOffItsOwnThread()
+        {
+            var frame = new byte[23];
+            frame[0] = 2;
+            frame[8] = 1;
+            frame[9] = 128;
+            System.Text.Encoding.ASCII.GetBytes("0012.5 kg").CopyTo(frame, 12);
+            string shown = null;
+            bool checks = Control.CheckForIllegalCrossThreadCalls;
+            Control.CheckForIllegalCrossThreadCalls = true;
+            var thread = new Thread(() =>
+            {
+                using (var form = new SerialComTestForm("", "9600"))
+                {
+                    form.Shown += (s, e) => new Thread(() =>
+                    {
+                        SerialComTestForm.HighSpeedWeightReceive(frame);
+                        form.BeginInvoke(new Action(form.Close));
+                    }).Start();
+                    form.FormClosing += (s, e) => shown = All(form).OfType<TextBox>().Single(b => b.Name == "texTestWeight").Text;
+                    form.ShowDialog();
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            bool closed = thread.Join(20000);
+            Control.CheckForIllegalCrossThreadCalls = checks;
+            Assert.True(closed, "the serial test form did not close");
+            Assert.Equal("0012.5 kg", shown);
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)

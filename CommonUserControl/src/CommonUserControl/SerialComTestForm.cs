@@ -243,7 +243,7 @@ namespace CommonUserControl
                 while (isStartReadWeight)
                 {
                     //------------普通称-------------
-                    if (SerialComIntance.cbx_weghtType.SelectedIndex == 0)
+                    if ((int)SerialComIntance.Invoke(new Func<int>(() => SerialComIntance.cbx_weghtType.SelectedIndex)) == 0)
                     {
                         try
                         {
@@ -271,7 +271,7 @@ namespace CommonUserControl
                             var ws = allMatchValues.Split("=".ToCharArray(), StringSplitOptions.RemoveEmptyEntries).ToList().Select(SerialComIntance.ItemToWeight);
                             if (ws.Count() > 0)
                             {
-                                SerialComIntance.texTestWeight.Text = Convert.ToString(ws.Max());
+                                SerialComIntance.Invoke(new Action(() => SerialComIntance.texTestWeight.Text = Convert.ToString(ws.Max())));
                             }
                         }
                         catch (Exception)
@@ -350,7 +350,7 @@ namespace CommonUserControl
                         weightBuffers.Clear();
                         string returnValue = Encoding.ASCII.GetString(weightBuffer);
                         Console.WriteLine("收到重量:" + returnValue);
-                        SerialComIntance.texTestWeight.Text = returnValue;
+                        SerialComIntance.Invoke(new Action(() => SerialComIntance.texTestWeight.Text = returnValue));
                         return;
                     }
                     else
@@ -429,10 +429,16 @@ namespace CommonUserControl
 
         /// <summary>
         /// Pass isNeedEnter false to append raw chunks without a line break. The caret is then
-        /// moved to the end so the log scrolls to the newest text.
+        /// moved to the end so the log scrolls to the newest text. Called from the reader thread,
+        /// it runs on the form's thread while the form has its window.
         /// </summary>
         private void AddLog(string message, bool isNeedEnter = true)
         {
+            if (InvokeRequired && IsHandleCreated)
+            {
+                Invoke(new Action(() => AddLog(message, isNeedEnter)));
+                return;
+            }
             txtDetail.AppendText(message);
             if (isNeedEnter)
             {
