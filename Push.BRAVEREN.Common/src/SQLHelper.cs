@@ -136,13 +136,7 @@ namespace Push.BRAVEREN.Common
             }
             else if (sql.Syntax == SQLSyntax.ADO)
             {
-                DbCommand command = ParseADO(sql);
-                object result = null;
-                DbManager.Execute(dbConn, () =>
-                {
-                    result = dbConn.ExecuteScalar(command);
-                });
-                return result;
+                return ExecuteScalar(dbConn, ParseADO(sql));
             }
             else
             {
@@ -152,14 +146,18 @@ namespace Push.BRAVEREN.Common
 
         private static object ExecuteScalar(IDbConnection dbConn, SelectQuery query)
         {
-            object result = null;
             var fmt = DbHelper.BuildFormatter(dbConn.Provider);
             var dbParams = new DbParameterCollection();
             var sqlText = query.ToSqlString(dbParams, fmt);
-            var dbCommand = new DbCommand(sqlText, dbParams.ToArray());
+            return ExecuteScalar(dbConn, new DbCommand(sqlText, dbParams.ToArray()));
+        }
+
+        private static object ExecuteScalar(IDbConnection dbConn, DbCommand command)
+        {
+            object result = null;
             DbManager.Execute(dbConn, () =>
             {
-                result = dbConn.ExecuteScalar(dbCommand);
+                result = dbConn.ExecuteScalar(command);
             });
             return result;
         }
