@@ -132,26 +132,12 @@ namespace Push.Tests
     }
 
     /// <summary>A model table kept under an id of its own (ParcelDraft) with T_Parcel's name and columns.</summary>
-    public class ParcelDraft : DbTable
-    {
-        public ParcelDraft() : base("T_Parcel", "Default")
-        {
-            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.Customer);
-            AddDbCol("BarCode", DType.NVarChar, 50);
-            AddDbCol("Weight", DType.Money, 16);
-        }
-    }
+    public class ParcelDraft : T_Parcel { }
 
     [Table("ParcelDraft")]
-    public class ParcelDraftInfo : RecordInfo
+    public class ParcelDraftInfo : ParcelInfo
     {
         public ParcelDraftInfo(RecordSchema schema) : base(schema) { }
-        [KeyProperty]
-        public int ParcelId { get { return this["ParcelId"].ToInt(); } set { this["ParcelId"] = value; } }
-        [Property]
-        public string BarCode { get { return VHelper.ToString(this["BarCode"]); } set { this["BarCode"] = value; } }
-        [Property]
-        public decimal Weight { get { return this["Weight"].ToDecimal(); } set { this["Weight"] = value; } }
     }
 
     /// <summary>An ERP service built on a common contract, as the ERP server declares it.</summary>
