@@ -254,5 +254,26 @@ namespace Push.Tests
             Assert.Equal(3m, Convert.ToDecimal(row["A"]));
             Assert.Equal(-6m, Convert.ToDecimal(row["B"]));
         }
+    
+
+        [Fact]
+        public void RecordsCreatedOnACommaCultureKeepTheirWeights()
+        {
+            var table = InfoCreater.NewTable<ParcelInfo>();
+            table.FitAdd(NewParcel(1, "JT0001", 1.25m));
+            table.FitAdd(NewParcel(2, "JT0002", 3.5m));
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(2, DbFactory.Create(table));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            var t = DbModel.GetTable("T_Parcel");
+            Assert.Equal(new[] { "1 JT0001 1.25", "2 JT0002 3.5" }, DbFactory.FindAll<ParcelInfo>(new[] { Order.Asc(t["ParcelId"]) }).Select(Show).ToArray());
+        }
     }
 }
