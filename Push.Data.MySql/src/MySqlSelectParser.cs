@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Push.Core;
 using Push.Data.Mapping;
 using Push.Data.MySql;
@@ -33,7 +34,7 @@ namespace Push.Data.MySql
             {
                 if(par is InsteadParameter instead)
                 {
-                    sql = sql.Replace($"@{par.Name}", $"{instead.Value}");
+                    sql = Regex.Replace(sql, $@"@{Regex.Escape(par.Name)}(?!\w)", m => $"{instead.Value}");
                 }
             }
 

@@ -256,6 +256,29 @@ namespace Push.Tests
         }
     
 
+        private DataTable ParseAndRun(string text, SqlParserInput input)
+        {
+            var parser = DbHelper.BuildSelectParser(DbProvider.MySql);
+            parser.Inject(text, input);
+            parser.Resolve();
+            var dbParams = new DbParameterCollection();
+            string sql = parser.Query.ToSqlString(dbParams, DbHelper.BuildFormatter(DbProvider.MySql));
+            output.WriteLine(sql);
+            return DbManager.ExecuteDataTable(new DbCommand(sql, dbParams.ToArray()));
+        }
+
+        private static int[] Ids(DataTable dt) => dt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ParcelId"])).ToArray();
+
+        [Fact]
+        public void ParserSubstitutesAParameterOnlyWhereItsWholeNameStands()
+        {
+            for (int i = 1; i <= 3; i++) DbFactory.Create(NewParcel(i, "JT000" + i, i));
+            var input = new SqlParserInput();
+            input.Parameters.Add(new InsteadParameter("Id") { Value = "ParcelId" });
+            input.Parameters.Add(new ValueParameter("IdMin", VType.Int) { Value = 1 });
+            Assert.Equal(new[] { 2, 3 }, Ids(ParseAndRun("Select @Id From T_Parcel Where ParcelId > @IdMin Order By ParcelId", input)));
+        }
+
         [Fact]
         public void RecordsCreatedOnACommaCultureKeepTheirWeights()
         {
