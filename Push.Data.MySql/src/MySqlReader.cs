@@ -221,7 +221,7 @@ namespace Push.Data.MySql
                 if (value.Length >= 3 && value[0] == 'N' && value[1] == '\'' && value[value.Length - 1] == '\'')
                 {
                     value = value.Substring(2, value.Length - 3);
-                    value = $"N\"{value.Replace("''", "'")}\"";
+                    value = $"N\"{value.Replace("''", "'").Replace("\\\"", "\"").Replace("\\\\", "\\")}\"";
                 }
             }
             else
@@ -229,7 +229,7 @@ namespace Push.Data.MySql
                 if (value.Length >= 2 && value[0] == '\'' && value[value.Length - 1] == '\'')
                 {
                     value = value.Substring(1, value.Length - 2);
-                    value = $"\"{value.Replace("''", "'")}\"";
+                    value = $"\"{value.Replace("''", "'").Replace("\\\"", "\"").Replace("\\\\", "\\")}\"";
                 }
             }
 

@@ -270,6 +270,16 @@ namespace Push.Tests
         private static int[] Ids(DataTable dt) => dt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ParcelId"])).ToArray();
 
         [Fact]
+        public void ParserReadsBackslashEscapesInStringLiteralsAsMySqlDoes()
+        {
+            DbFactory.Create(NewParcel(1, @"JT\01", 1m));
+            DbFactory.Create(NewParcel(2, "JT\"02", 2m));
+            string text = @"Select ParcelId From T_Parcel Where BarCode = 'JT\\01' Or BarCode = 'JT\""02' Order By ParcelId";
+            Assert.Equal(new[] { 1, 2 }, Ids(DbManager.ExecuteDataTable(new DbCommand(text))));
+            Assert.Equal(new[] { 1, 2 }, Ids(ParseAndRun(text, new SqlParserInput())));
+        }
+
+        [Fact]
         public void ParserSubstitutesAParameterOnlyWhereItsWholeNameStands()
         {
             for (int i = 1; i <= 3; i++) DbFactory.Create(NewParcel(i, "JT000" + i, i));
