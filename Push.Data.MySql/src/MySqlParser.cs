@@ -419,12 +419,21 @@ namespace Push.Data.MySql
                 reader.SavePoint();
                 while (
                     !reader.KeyEquals("Option")
+                    && !reader.KeyEquals("Limit")
                     && !reader.ReadWord().IsEmpty()
                     )
                 {
                 }
                 string order = reader.GetPointSql();
                 sql.OrderBy.AddRange(ReadElements(order));
+            }
+
+            if (reader.KeyEquals("Limit"))
+            {
+                reader.WipeWords(1);
+                SqlLimit limit = new SqlLimit();
+                limit.Value = reader.ReadWord();
+                sql.Limit = limit;
             }
 
             //Option

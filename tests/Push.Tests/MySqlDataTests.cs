@@ -270,6 +270,13 @@ namespace Push.Tests
         private static int[] Ids(DataTable dt) => dt.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ParcelId"])).ToArray();
 
         [Fact]
+        public void ParserReadsALimitAfterOrderBy()
+        {
+            for (int i = 1; i <= 3; i++) DbFactory.Create(NewParcel(i, "JT000" + i, i));
+            Assert.Equal(new[] { 3, 2 }, Ids(ParseAndRun("Select ParcelId From T_Parcel Order By ParcelId Desc Limit 2", new SqlParserInput())));
+        }
+
+        [Fact]
         public void ParserReadsBackslashEscapesInStringLiteralsAsMySqlDoes()
         {
             DbFactory.Create(NewParcel(1, @"JT\01", 1m));
