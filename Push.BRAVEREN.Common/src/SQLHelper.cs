@@ -472,17 +472,17 @@ namespace Push.BRAVEREN.Common
                     var sqlValue = param.ToSqlString(dbCommand.Parameters, fmt);
                     if (param is InsteadParameter insteadParameter)
                     {
-                        sqlText = sqlText.Replace(string.Format("@{0}", param.Name), string.Format("{0}", insteadParameter.Value));
+                        sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => string.Format("{0}", insteadParameter.Value));
                     }
                     else if (param is MultiParameter multiParameter)
                     {
                         if (multiParameter.MultiValues.IsNotEmpty())
                         {
-                            sqlText = sqlText.Replace(string.Format("@{0}", param.Name), string.Format("({0})", sqlValue));
+                            sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => string.Format("({0})", sqlValue));
                         }
                         else
                         {
-                            sqlText = sqlText.Replace(string.Format("@{0}", param.Name), "(NULL) OR 1 = 1");
+                            sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => "(NULL) OR 1 = 1");
                         }
                     }
                 }
@@ -497,7 +497,7 @@ namespace Push.BRAVEREN.Common
                         param.ToSqlString(dbCommand.Parameters, fmt);
                         if (param is InsteadParameter insteadParameter)
                         {
-                            sqlText = sqlText.Replace(string.Format("@{0}", param.Name), string.Format("{0}", insteadParameter.Value));
+                            sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => string.Format("{0}", insteadParameter.Value));
                         }
                     }
                 }

@@ -303,6 +303,17 @@ namespace Push.Tests
             Assert.Equal("JT0002", SQLHelper.ExecuteScalar(ado));
         }
 
+        // J1: in the ADO form a substitution parameter replaces only its own whole name, not the start of a longer one.
+        [Fact]
+        public void AdoSqlSubstitutesAParameterOnlyWhereItsWholeNameStands()
+        {
+            NewParcelTable((1, "JT0001", 1m), (2, "JT0002", 2m), (3, "JT0003", 3m));
+            var ado = new SQLSettings { Syntax = SQLSyntax.ADO, SqlText = "select count(*) from T_Parcel where @Id > @IdMin" };
+            ado.Parameters.Add(new InsteadParameter("Id") { Value = "ParcelId" });
+            ado.Parameters.Add(new ValueParameter("IdMin", VType.Int) { Value = 1 });
+            Assert.Equal(2, Convert.ToInt32(SQLHelper.ExecuteScalar(ado)));
+        }
+
         // J7: a code table read as a dropdown lookup (value, text) in its line order.
         [Fact]
         public void CodeTableLookupListsItsValuesInLineOrder()
