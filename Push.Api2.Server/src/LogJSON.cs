@@ -6,6 +6,7 @@ using Push.Data;
 using System;
 using System.Data;
 using System.IO;
+using System.Text;
 
 namespace Push.Api2.Server
 {
@@ -173,7 +174,7 @@ namespace Push.Api2.Server
         {
             // 创建一个MemoryStream来帮助JsonTextWriter。
             using (LimitedMemoryStream limitedStream = new LimitedMemoryStream(x))
-            using (StreamWriter sw = new StreamWriter(limitedStream, null, -1, true)) // leaveOpen: true因为内存流关闭时已处理
+            using (StreamWriter sw = new StreamWriter(limitedStream, new UTF8Encoding(false), 1024, true)) // leaveOpen: true因为内存流关闭时已处理
             using (JsonTextWriter jsonTextWriter = new JsonTextWriter(sw))
             {
                 JsonSerializer serializer = JsonSerializer.Create(LogJSON.Settings);
@@ -205,7 +206,7 @@ namespace Push.Api2.Server
         {
             if (Length + count > _maxSize)
             {
-                throw new InvalidOperationException($"MemoryStream 超过了最大限制 {_maxSize} 字节。");
+                count = (int)(_maxSize - Length);
             }
             base.Write(buffer, offset, count);
         }
@@ -214,7 +215,7 @@ namespace Push.Api2.Server
         {
             if (Length + 1 > _maxSize)
             {
-                throw new InvalidOperationException($"MemoryStream 超过了最大限制 {_maxSize} 字节。");
+                return;
             }
             base.WriteByte(value);
         }

@@ -253,6 +253,15 @@ namespace Push.Tests
             Assert.Equal("application/octet-stream", file.ContentType);
             Assert.Equal(new byte[] { 255, 0, 2, 1 }, file.FileBytes);
         }
+
+        [Fact]
+        public void SerializeWithLimitGivesTheJsonCutAtTheLimit()
+        {
+            var obj = new { Text = new string('a', 100) };
+
+            Assert.Equal("{\"Text\":\"" + new string('a', 100) + "\"}", LogJSON.SerializeWithLimit(obj, 200));
+            Assert.Equal("{\"Text\":\"" + new string('a', 11), LogJSON.SerializeWithLimit(obj, 20));
+        }
     }
 
     internal class NewtonsoftSerializer : IStringSerializer
