@@ -71,7 +71,7 @@ namespace Push.Export
                 int dataColumn = 0;
                 for (int j = singleData.FirstColumnIndex; j < lastCellNum; j++)
                 {
-                    if (templateRow.GetCell(j).StringCellValue.IsNotEmpty() || templateRow.GetCell(j).NumericCellValue.IsNotNull())
+                    if (Convert.ToString(templateRow.GetCell(j)).IsNotEmpty())
                     {
                         ICell cell = newRow.CreateCell(j);
                         this.SetCellValue(cell, dataRow[dataColumn++]);

@@ -185,6 +185,33 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void FillSheetsWritesTheDataUnderTheTemplatesTextAndNumberHeadersOnly()
+        {
+            var template = new XSSFWorkbook();
+            var header = template.CreateSheet("站点").CreateRow(0);
+            header.CreateCell(0).SetCellValue("站点名称");
+            header.CreateCell(1).SetCellValue(2024);
+            header.CreateCell(3).SetCellValue("");
+            header.CreateCell(4).SetCellValue("Weight");
+            byte[] bytes;
+            using (var stream = new MemoryStream()) { template.Write(stream); bytes = stream.ToArray(); }
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Name"); table.Columns.Add("Year", typeof(int)); table.Columns.Add("Weight", typeof(double));
+            table.Rows.Add("北京", 7, 12.5);
+
+            var filled = new ExcelHelper().FillSheets(new SyraZo.ExcelSheetData { Templete = bytes, Datas = new List<SyraZo.SingleExcelSheetData> { new SyraZo.SingleExcelSheetData { Title = "站点", FirstRowIndex = 2, FirstColumnIndex = 0, Data = table } } });
+
+            XSSFWorkbook book;
+            using (var stream = new MemoryStream(filled)) book = new XSSFWorkbook(stream);
+            var row = book.GetSheet("站点").GetRow(1);
+            Assert.Equal("北京", row.GetCell(0).StringCellValue);
+            Assert.Equal(7.0, row.GetCell(1).NumericCellValue);
+            Assert.Null(row.GetCell(2));
+            Assert.Null(row.GetCell(3));
+            Assert.Equal(12.5, row.GetCell(4).NumericCellValue);
+        }
+
+        [Fact]
         public void AFailedApiCallThrowsTheServersCodeAndMessage()
         {
             NewForm("Excel", null, "x").Dispose();
