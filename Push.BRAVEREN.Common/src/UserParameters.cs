@@ -97,22 +97,22 @@ namespace Push.BRAVEREN.Common
                 {
                     int dayTarget = this.DayValue;
 
-                    int daysOfMonth = this.GetDaysCountOfMonth();
+                    int daysOfMonth = this.GetDaysCountOfMonth(result);
 
                     monthOffset = 0;
 
                     if (dayTarget >= daysOfMonth)
                     {
                         monthOffset += 1;
-                        dayOffset = -1 * DateTime.Today.Day;
+                        dayOffset = -1 * result.AddMonths(monthOffset).Day;
                     }
                     else if (dayTarget <= 0)
                     {
-                        dayOffset = (1 - DateTime.Today.Day);
+                        dayOffset = (1 - result.Day);
                     }
                     else
                     {
-                        dayOffset = dayTarget - DateTime.Today.Day;
+                        dayOffset = dayTarget - result.Day;
                     }
 
                     var res = result.AddMonths(monthOffset);
@@ -129,7 +129,7 @@ namespace Push.BRAVEREN.Common
                     else
                         weekOfMonth = this.WeekValue;
 
-                    dayOffset = (1 - DateTime.Today.Day);
+                    dayOffset = (1 - result.Day);
                     dayOffset += 7 * (weekOfMonth - 1);
                 }
                 else
@@ -187,10 +187,8 @@ namespace Push.BRAVEREN.Common
                 return 1;
         }
 
-        private int GetDaysCountOfMonth()
+        private int GetDaysCountOfMonth(DateTime dateNow)
         {
-            DateTime dateNow = DateTime.Today;
-
             int dayOffset = 1 - dateNow.Day;
 
             var resDate = dateNow.AddDays(dayOffset);
