@@ -81,6 +81,12 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void EvalBindsAndTighterThanOr()
+        {
+            Assert.Equal(true, Calculator.Eval("true || false && false"));
+        }
+
+        [Fact]
         public void EvalCallsSystemFunctions()
         {
             Assert.Equal("abcx", Calculator.Eval("Left(\"abcdef\", 3) + \"x\""));

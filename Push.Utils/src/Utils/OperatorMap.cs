@@ -34,8 +34,8 @@ namespace Push.Utils {
             operators.Add(new Operator("==", 20));
             operators.Add(new Operator("=", 20));
             operators.Add(new Operator("!", 41));
-            operators.Add(new Operator("||", 42));
-            operators.Add(new Operator("&&", 43));
+            operators.Add(new Operator("||", 43));
+            operators.Add(new Operator("&&", 42));
             operators.Add(new Operator("&", 40));
             operators.Add(new Operator("|", 40));
             operators.Add(new Operator("(", 2));
