@@ -44,6 +44,19 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void ZipPathOfFolderEndingInSeparatorKeepsEntryNames()
+        {
+            string src = Path.Combine(dir, "src");
+            Directory.CreateDirectory(src);
+            File.WriteAllText(Path.Combine(src, "a.txt"), "alpha");
+
+            var zipped = new List<string>();
+            ZipHelper.ZipPath(src + Path.DirectorySeparatorChar, Path.Combine(dir, "out.zip"), (index, total, name) => zipped.Add(name));
+
+            Assert.Equal(new[] { "a.txt" }, zipped);
+        }
+
+        [Fact]
         public void InMemoryZipAndGZipRoundTrip()
         {
             var zip = ZipHelper.BinaryZip(new[] { new BinaryFile { FileName = "x/one.txt", FileBytes = Encoding.UTF8.GetBytes("one") } }, "a.zip");

@@ -96,7 +96,7 @@ namespace Push.Utils
                 FileInfo[] files = di.GetFiles("*.*", System.IO.SearchOption.AllDirectories);
                 foreach (FileInfo file in files)
                 {
-                    string fileName = file.FullName.Substring(di.FullName.Length + 1);
+                    string fileName = file.FullName.Substring(di.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1);
                     ZipEntry entery = new ZipEntry(fileName);
                     entery.DateTime = file.LastWriteTime;
                     zipOutput.PutNextEntry(entery);
