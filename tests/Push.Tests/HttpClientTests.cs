@@ -73,6 +73,32 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void GetDecodesABodyInTheCharsetTheServerNames()
+        {
+            string url = $"http://127.0.0.1:{FreePort()}/";
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            try
+            {
+                var served = Task.Run(() =>
+                {
+                    var ctx = listener.GetContext();
+                    byte[] bytes = Encoding.GetEncoding("gb2312").GetBytes("上海转运中心");
+                    ctx.Response.ContentType = "text/plain; charset=gb2312";
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                });
+                Assert.Equal("上海转运中心", HttpClient.DoGet(url + "site", null).AsText());
+                served.Wait(5000);
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
+        [Fact]
         public void ConnectionFailureRaisesWarnException()
         {
             var ex = Assert.Throws<WarnException>(() => HttpClient.DoGet($"http://127.0.0.1:{FreePort()}/none", null));

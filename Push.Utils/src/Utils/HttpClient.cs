@@ -74,7 +74,7 @@ namespace Push.Utils
 
             string text = string.Empty;
 
-            using (var reader = new StreamReader(webResponse.GetResponseStream()))
+            using (var reader = new StreamReader(webResponse.GetResponseStream(), contentEnc))
             {
                 text = reader.ReadToEnd();
             }
