@@ -180,7 +180,11 @@ namespace Push.Api2.Core
 				}
 				else if(paType.IsGenericType && paType.GetGenericTypeDefinition() == typeof(Nullable<>))
 				{
-					return Convert.ChangeType(pText, paType.GetGenericArguments()[0]);
+					return ToPaValue(pText, paType.GetGenericArguments()[0]);
+				}
+				else if(paType.IsEnum)
+				{
+					return Enum.Parse(paType, pText);
 				}
 				else if(paType.IsValueType)
 				{

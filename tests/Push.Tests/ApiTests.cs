@@ -243,6 +243,13 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void EnumParameterTextBindsToItsValue()
+        {
+            Assert.Equal(DayOfWeek.Friday, ApiUtils.ToPaValue(ApiUtils.ToPaText(DayOfWeek.Friday), typeof(DayOfWeek)));
+            Assert.Equal(DayOfWeek.Monday, ApiUtils.ToPaValue("Monday", typeof(DayOfWeek?)));
+        }
+
+        [Fact]
         public void FileGoesUpAsMultipartAndComesBackAsFileResult()
         {
             Assert.NotNull(BaseUrl);
