@@ -261,6 +261,10 @@ namespace Push.Data.SqlServer
         public string AlterColumn(string table, SqlColumn column)
         {
             var sql = new StringBuilder();
+            sql.AppendLine("IF EXISTS (SELECT * FROM sys.objects WHERE object_id = OBJECT_ID(N'[DF_" + table + "_" + column.Name + "]') AND type = 'D')");
+            sql.AppendLine("ALTER TABLE [" + table + "] DROP CONSTRAINT [DF_" + table + "_" + column.Name + "]");
+            sql.AppendLine("GO");
+            sql.AppendLine();
             sql.AppendLine("ALTER TABLE [" + table + "] ALTER COLUMN " + ToSql(column));
             sql.AppendLine("GO");
             sql.AppendLine();
@@ -268,11 +272,6 @@ namespace Push.Data.SqlServer
             sql.AppendLine("EXEC sys.sp_dropextendedproperty @name=N'MS_Description', @level0type=N'SCHEMA', @level0name=N'dbo', @level1type=N'TABLE', @level1name=N'" + table + "', @level2type=N'COLUMN', @level2name=N'" + column.Name + "'");
 
             AppendComments(sql, table, column);
-
-            sql.AppendLine("GO");
-            sql.AppendLine();
-            sql.AppendLine("IF EXISTS (SELECT * FROM sys.objects WHERE object_id = OBJECT_ID(N'[DF_" + table + "_" + column.Name + "]') AND type = 'D')");
-            sql.AppendLine("ALTER TABLE [" + table + "] DROP CONSTRAINT [DF_" + table + "_" + column.Name + "]");
             AppendDefaults(sql, table, column);
 
             return sql.ToString();

@@ -116,6 +116,17 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void AlterColumnDropsTheDefaultConstraintFirst()
+        {
+            string sql = DbHelper.GetSqlBuilder(DbProvider.MsSql).AlterColumn("T_Parcel",
+                new SqlColumn { Name = "BarCode", Type = DType.NVarChar, Size = 50, DefValue = "-" });
+            output.WriteLine(sql);
+            int drop = sql.IndexOf("DROP CONSTRAINT [DF_T_Parcel_BarCode]");
+            Assert.True(drop >= 0 && drop < sql.IndexOf("ALTER COLUMN [BarCode]"), sql);
+            Assert.True(sql.IndexOf("ADD  CONSTRAINT [DF_T_Parcel_BarCode]") > sql.IndexOf("ALTER COLUMN [BarCode]"), sql);
+        }
+
+        [Fact]
         public void LockingReadTakesAnUpdateLock()
         {
             pa.Fmt.TableRenamed = true;
