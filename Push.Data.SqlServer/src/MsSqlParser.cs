@@ -40,7 +40,7 @@ namespace Push.Data.SqlServer
             }
             var readHints = ReadTableHints(sql, reader);
             sql.Alias = reader.ReadWord('[', ']');
-            if (sql.Alias.IsEmpty())
+            if (sql.Alias.IsEmpty() && !reader.KeyEquals("on"))
             {
                 if (reader.KeyEquals("as"))
                 {

@@ -126,6 +126,23 @@ namespace Push.Tests
             Assert.True(sql.IndexOf("ADD  CONSTRAINT [DF_T_Parcel_BarCode]") > sql.IndexOf("ALTER COLUMN [BarCode]"), sql);
         }
 
+        private string Parsed(string sqlText, SqlParserInput input)
+        {
+            var parser = DbHelper.BuildSelectParser(DbProvider.MsSql);
+            parser.Inject(sqlText, input);
+            parser.Resolve();
+            return OneLine(parser.Query.ToSqlString(new DbParameterCollection(), DbHelper.BuildFormatter(DbProvider.MsSql)));
+        }
+
+        [Fact]
+        public void ParserKeepsTheConditionsOfAJoinWithoutAlias()
+        {
+            DbModel.InitTables(typeof(T_StampParcel));
+            string sql = Parsed("Select T0.BarCode From T_Parcel T0 Left Join T_StampParcel On T0.ParcelId = T_StampParcel.ParcelId", new SqlParserInput());
+            output.WriteLine(sql);
+            Assert.Contains("Left Join [T_StampParcel] On [T0].[ParcelId] = [T_StampParcel].[ParcelId]", sql);
+        }
+
         [Fact]
         public void LockingReadTakesAnUpdateLock()
         {
