@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Push.Core;
 using Push.Data.Query;
 using Push.Data.Mapping;
@@ -69,7 +70,7 @@ namespace Push.Data.SqlServer
             foreach (var parameter in Input.Parameters)
             {
                 if (parameter is InsteadParameter objParam)
-                    sql = sql.Replace($"@{parameter.Name}", $"{objParam.Value}");
+                    sql = Regex.Replace(sql, $@"@{Regex.Escape(parameter.Name)}(?!\w)", m => $"{objParam.Value}");
             }
             var objSelect = MsSqlParser.ReadSelect(sql);
             #region Top

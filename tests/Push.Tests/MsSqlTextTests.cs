@@ -144,6 +144,17 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void ParserSubstitutesOnlyTheWholeParameterName()
+        {
+            var input = new SqlParserInput();
+            input.Parameters.Add(new InsteadParameter("W") { Value = "Weight" });
+            input.Parameters.Add(new ValueParameter("WMin", VType.Decimal) { Value = 1m });
+            string sql = Parsed("Select BarCode From T_Parcel Where @W > @WMin", input);
+            output.WriteLine(sql);
+            Assert.Equal("Select [BarCode] From [T_Parcel] Where [Weight] > @WMin", sql);
+        }
+
+        [Fact]
         public void LockingReadTakesAnUpdateLock()
         {
             pa.Fmt.TableRenamed = true;
