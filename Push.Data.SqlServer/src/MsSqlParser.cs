@@ -252,12 +252,14 @@ namespace Push.Data.SqlServer
                     selectSql.From.Add(ReadTable(tableSql));
                 }
             }
-            while (reader.KeyEquals("Left", "Join") || reader.KeyEquals("Right", "Join") || reader.KeyEquals("Inner", "Join") || reader.KeyEquals("Full", "Join"))
+            while (reader.KeyEquals("Left", "Join") || reader.KeyEquals("Right", "Join") || reader.KeyEquals("Inner", "Join") || reader.KeyEquals("Full", "Join")
+              || reader.KeyEquals("Left", "Outer", "Join") || reader.KeyEquals("Right", "Outer", "Join") || reader.KeyEquals("Full", "Outer", "Join"))
             {
                 reader.WipeBlank();
                 reader.SavePoint();
                 reader.WipeWords(1);
                 while (!reader.KeyEquals("Left", "Join") && !reader.KeyEquals("Right", "Join") && !reader.KeyEquals("Inner", "Join") && !reader.KeyEquals("Full", "Join")
+                  && !reader.KeyEquals("Left", "Outer", "Join") && !reader.KeyEquals("Right", "Outer", "Join") && !reader.KeyEquals("Full", "Outer", "Join")
                   && !reader.KeyEquals("Where") && !reader.KeyEquals("Group", "By") && !reader.KeyEquals("Order", "By") && !reader.KeyEquals("Option") && !reader.KeyEquals("Union")
                   && !reader.ReadWord().IsEmpty()) ;
                 var joinPhrase = reader.GetPointSql();

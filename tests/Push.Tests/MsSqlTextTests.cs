@@ -135,12 +135,16 @@ namespace Push.Tests
         }
 
         [Fact]
-        public void ParserKeepsTheConditionsOfAJoinWithoutAlias()
+        public void ParserKeepsTheJoinsAndTheirConditions()
         {
             DbModel.InitTables(typeof(T_StampParcel));
             string sql = Parsed("Select T0.BarCode From T_Parcel T0 Left Join T_StampParcel On T0.ParcelId = T_StampParcel.ParcelId", new SqlParserInput());
             output.WriteLine(sql);
             Assert.Contains("Left Join [T_StampParcel] On [T0].[ParcelId] = [T_StampParcel].[ParcelId]", sql);
+
+            sql = Parsed("Select T0.BarCode From T_Parcel T0 Left Outer Join T_StampParcel S On T0.ParcelId = S.ParcelId Where T0.Weight > 1", new SqlParserInput());
+            output.WriteLine(sql);
+            Assert.Equal("Select [T0].[BarCode] From [T_Parcel] [T0] Left Join [T_StampParcel] [S] On [T0].[ParcelId] = [S].[ParcelId] Where [T0].[Weight] > @P0", sql);
         }
 
         [Fact]
