@@ -311,7 +311,7 @@ namespace Push.Data.SqlServer
             }
             else if (value is Single || value is Double || value is decimal)
             {
-                return String.Format("{0:0.#########}", value);
+                return String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.#########}", value);
             }
             else if (value is byte[])
             {

@@ -148,6 +148,21 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void LiteralNumberKeepsItsPointOnACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("1.25", DbHelper.BuildFormatter(DbProvider.MsSql).ValueFormat(1.25m));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ParserSubstitutesOnlyTheWholeParameterName()
         {
             var input = new SqlParserInput();
