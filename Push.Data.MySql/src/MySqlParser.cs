@@ -91,7 +91,7 @@ namespace Push.Data.MySql
             }
 
             sql.Alias = reader.ReadWord('[', ']');
-            if (sql.Alias.IsEmpty())
+            if (sql.Alias.IsEmpty() && !reader.KeyEquals("on"))
             {
                 if (reader.KeyEquals("as")) reader.WipeWords(1);
                 sql.Alias = reader.ReadWord('[', ']');
@@ -302,7 +302,10 @@ namespace Push.Data.MySql
             while (reader.KeyEquals("Left", "Join") ||
                    reader.KeyEquals("Right", "Join") ||
                    reader.KeyEquals("Inner", "Join") ||
-                   reader.KeyEquals("Full", "Join"))
+                   reader.KeyEquals("Full", "Join") ||
+                   reader.KeyEquals("Left", "Outer", "Join") ||
+                   reader.KeyEquals("Right", "Outer", "Join") ||
+                   reader.KeyEquals("Full", "Outer", "Join"))
             {
                 reader.WipeBlank();
                 reader.SavePoint();
@@ -311,6 +314,9 @@ namespace Push.Data.MySql
                     && !reader.KeyEquals("Right", "Join") 
                     && !reader.KeyEquals("Inner", "Join") 
                     && !reader.KeyEquals("Full", "Join") 
+                    && !reader.KeyEquals("Left", "Outer", "Join")
+                    && !reader.KeyEquals("Right", "Outer", "Join")
+                    && !reader.KeyEquals("Full", "Outer", "Join")
                     && !reader.KeyEquals("Where") 
                     && !reader.KeyEquals("Group", "By") 
                     && !reader.KeyEquals("Order", "By") 

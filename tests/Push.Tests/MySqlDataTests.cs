@@ -277,6 +277,14 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void ParserKeepsTheJoinsAndTheirConditions()
+        {
+            for (int i = 1; i <= 3; i++) DbFactory.Create(NewParcel(i, "JT000" + i, i));
+            Assert.Equal(new[] { 1, 2, 3 }, Ids(ParseAndRun("Select T0.ParcelId From T_Parcel T0 Inner Join T_Parcel On T0.ParcelId = T_Parcel.ParcelId Order By T0.ParcelId", new SqlParserInput())));
+            Assert.Equal(new[] { 2, 3 }, Ids(ParseAndRun("Select T0.ParcelId From T_Parcel T0 Left Outer Join T_Parcel S On T0.ParcelId = S.ParcelId Where T0.ParcelId > 1 Order By T0.ParcelId", new SqlParserInput())));
+        }
+
+        [Fact]
         public void ParserReadsBackslashEscapesInStringLiteralsAsMySqlDoes()
         {
             DbFactory.Create(NewParcel(1, @"JT\01", 1m));
