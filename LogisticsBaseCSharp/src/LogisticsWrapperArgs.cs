@@ -301,8 +301,7 @@ namespace LogisticsBaseCSharp
             // Encoding.Default is the system ANSI code page, unlike the UTF-8 used elsewhere in
             // this wrapper.
             barCode = System.Text.Encoding.Default.GetString(codeInfo.barCode).TrimEnd('\0');
-            // picKey is decoded from the barCode buffer, so it holds the same text as barCode.
-            picKey = System.Text.Encoding.Default.GetString(codeInfo.barCode).TrimEnd('\0');
+            picKey = System.Text.Encoding.Default.GetString(codeInfo.picKey).TrimEnd('\0');
             totalSn = codeInfo.totalSn;
             fsartSn = codeInfo.fsartSn;
             remainSn = codeInfo.remainSn;
