@@ -806,7 +806,7 @@ namespace ScanForDepart
 
                     destCode = strPackageData.ToString().Substring(10 - 6, 6);//真实的目的网点编码
 
-                    waybillCode = strPackageData.ToString().Substring(24 - 16, 16);
+                    waybillCode = strPackageData.ToString().Substring(0, 16);
 
                     // For a 19-character label, the package code is likewise the last three
                     // characters.
