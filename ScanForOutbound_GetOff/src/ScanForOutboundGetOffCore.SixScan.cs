@@ -117,8 +117,7 @@ namespace ScanForOutbound_GetOff
                     BaseResponse<DwsSortQueryResponseNew> resp = _http.DwsSortQueryNew(request);
 
                     // A failed response ends the method, so nothing is enqueued. An exception
-                    // anywhere in the try block is swallowed instead, and processing goes on to
-                    // the code check and enqueue below.
+                    // anywhere in the try block is logged and ends the method the same way.
                     if (!resp.isSuccess)
                     {
                         SetErrorMsg(resp.respMessage);
@@ -187,7 +186,11 @@ namespace ScanForOutbound_GetOff
                     }
 
                 }
-                catch (Exception ex) { }
+                catch (Exception ex)
+                {
+                    LogHelper.WriteLog("SetCodeCheckNewForSixScan exception " + ex, "");
+                    return;
+                }
 
                 bool isNoCode = false;
                 // The code is upper-cased and trimmed only after the query, so the query and the

@@ -197,6 +197,36 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void ASixSideCodeWhoseChuteQueryFailsIsNeitherListedNorUploaded()
+        {
+            Assert.True(WaitFor(() => screen.Device.ClientCount == 1), "HKSocket is not connected");
+            string waybillNo = NewWaybill();
+            const string path = "/dws/transferDwsInfo";
+            var handlers = (Dictionary<string, Func<JToken, JObject>>)typeof(GatewayServer).GetField("handlers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen.Gateway);
+            var sortQuery = handlers[path];
+            // The chute query answers success without its data.
+            screen.Gateway.Handle(path, request => GatewayServer.Ok(null));
+            var core = typeof(ScanForOutboundGetOffForm).GetField("_scanForOutboundGetOffCore", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen.Form);
+            try
+            {
+                screen.Device.Send(901, new JObject { { "DataType", "SixCodeData" }, { "code", waybillNo }, { "weight", "0.80" } });
+                // A NOREAD after it is listed without a query: the code's own listing would have come before it.
+                screen.Device.Send(901, new JObject { { "DataType", "SixCodeData" }, { "code", "NOREAD" }, { "weight", "0.80" } });
+
+                Assert.True(WaitFor(() => PageSocketMessage("InsertDataToListFun", "NOREAD") != null), "the NOREAD was not listed");
+                Thread.Sleep(500);
+                Assert.Null(PageSocketMessage("InsertDataToListFun", waybillNo));
+                Assert.Null(UnloadOf(waybillNo));
+            }
+            finally
+            {
+                screen.Gateway.Handle(path, sortQuery);
+                // The other cases scan as the screen does before a six-side code.
+                typeof(ScanForOutboundGetOffCore).GetField("isSixScanMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(core, false);
+            }
+        }
+
+        [Fact]
         public void ThePeelAnomalyTheDeviceServiceReportsReachesTheMonitorGateway()
         {
             Assert.True(WaitFor(() => screen.Device.ClientCount == 1), "HKSocket is not connected");
