@@ -413,7 +413,7 @@ namespace Gateway
                 { "CUSTOMER_NO", waybill["customerCode"] }, { "EXTEND2", customer?["customerName"] },
                 { "EMPLOYEE_NO", waybill["employeeCode"] }, { "EXTEND3", employee?["employeeName"] },
                 { "WIGHT", waybill["weight"] }, { "SCHEME_ID", "1" }, { "UPLOAD_OPT_FLAG", "0" }, { "UPLOAD_ERROR_FLAG", "0" },
-                { "IN_OUT_FLAG", body.Value<string>("inOutFlag") }, { "CURRENT_TIME", Now().ToString() }
+                { "IN_OUT_FLAG", body.Value<string>("inOutFlag") }, { "CURRENT_TIME", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }
             }, wanted != null ? wanted.Value<string>("respMessage") : "成功");
         }
 
