@@ -155,6 +155,38 @@ namespace Norrarel.Tests
             Assert.Equal("0012.5 kg", shown);
         }
 
+        // An open that fails (stop bits 无) leaves no port behind: the next click opens again instead of calling it open.
+        [Fact]
+        public void SerialTestFormOpensAgainAfterAFailedOpen()
+        {
+            string log = null;
+            var thread = new Thread(() =>
+            {
+                using (var form = new SerialComTestForm("/dev/ttyS0", "9600"))
+                {
+                    var controls = All(form).ToList();
+                    var com = (ComboBox)controls.Single(c => c.Name == "cbx_com");
+                    if (!com.Items.Contains("/dev/ttyS0")) com.Items.Add("/dev/ttyS0");
+                    com.SelectedItem = "/dev/ttyS0";
+                    ((ComboBox)controls.Single(c => c.Name == "cbx_stopBit")).SelectedItem = "无";
+                    var open = (Button)controls.Single(c => c.Name == "WeightTestBtn");
+                    form.Shown += (s, e) =>
+                    {
+                        open.PerformClick();
+                        open.PerformClick();
+                        log = controls.Single(c => c.Name == "txtDetail").Text;
+                        form.Close();
+                    };
+                    form.ShowDialog();
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(20000), "the serial test form did not close");
+            Assert.DoesNotContain("串口已打开", log);
+            Assert.Equal(2, log.Split(new[] { "串口打开失败" }, StringSplitOptions.None).Length - 1);
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)

@@ -163,7 +163,7 @@ namespace CommonUserControl
                     texTestWeight.Text = "";
                     SerialComIntance.AddLog("打开串口");
                     // If the port or baud text is empty or not a number, this throws before
-                    // mySerialPort is set. The field stays null, so the next click tries again.
+                    // mySerialPort is set. A failed open clears the field, so the next click tries again.
                     SerialComIntance.mySerialPort = new SerialPort(SerialComIntance.cbx_com.Text, Convert.ToInt32(SerialComIntance.cbx_Baudrate.Text));
                     SerialComIntance.mySerialPort.DataBits = Convert.ToInt32(SerialComIntance.cbx_dataBit.Text);//数据位
                     SerialComIntance.mySerialPort.StopBits = (System.IO.Ports.StopBits)Convert.ToInt32(SerialComIntance.cbx_stopBit.Text);//停止位
@@ -187,6 +187,8 @@ namespace CommonUserControl
             }
             catch (Exception ex)
             {
+                SerialComIntance.mySerialPort?.Close();
+                SerialComIntance.mySerialPort = null;
                 string errStr = "串口打开失败，异常详情:" + ex.ToString();
                 Console.WriteLine(errStr);
                 AddLog(errStr);
