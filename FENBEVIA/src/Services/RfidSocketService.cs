@@ -205,7 +205,9 @@ namespace FENBEVIA.Services
 					logger.Info("开始关闭隧道机");
 					result = _rfidSocketHub.StopEpc();
 					logger.Info("隧道机关闭：" + result);
-					break;
+					result.action = json.action;
+					SendResult(result);
+					return;
 				case "StartEpc":
 
 					if (Global.ScanType == ScanTypeItem.维修发放)
