@@ -192,7 +192,7 @@ namespace SyraZo.Windows
            
             if (webReport == null)
             {
-                webReport = new WebReport();
+                throw new WarnException(4100012, R.G(410002002, ""));
             }
             webReport.Init(webReport.ReportGuid);
         }

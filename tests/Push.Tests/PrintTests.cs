@@ -173,6 +173,14 @@ namespace Push.Tests
             Assert.Contains("TransToBigChinese", LocalOS.PrintHelper.GetFunctions(guid));
         }
 
+        // A report id no web report is cached under (never made, or dropped from the cache) is refused, not shown blank.
+        [Fact]
+        public void PrintHelperRefusesAReportIdThatIsNotCached()
+        {
+            string guid = Guid.NewGuid().ToString("N");
+            Assert.Throws<WarnException>(() => LocalOS.PrintHelper.GetHtml(guid, "first", "c1", "http://127.0.0.1"));
+        }
+
         [Fact]
         public void ReportDesignerListsAnInheritedTemplateAndItsBase()
         {
