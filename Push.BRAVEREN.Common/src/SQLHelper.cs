@@ -470,19 +470,20 @@ namespace Push.BRAVEREN.Common
                 if (detectParams.ContainsKey(param.Name.ToLower()))
                 {
                     var sqlValue = param.ToSqlString(dbCommand.Parameters, fmt);
+                    var namePattern = string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name));
                     if (param is InsteadParameter insteadParameter)
                     {
-                        sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => string.Format("{0}", insteadParameter.Value));
+                        sqlText = Regex.Replace(sqlText, namePattern, m => string.Format("{0}", insteadParameter.Value));
                     }
                     else if (param is MultiParameter multiParameter)
                     {
                         if (multiParameter.MultiValues.IsNotEmpty())
                         {
-                            sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => string.Format("({0})", sqlValue));
+                            sqlText = Regex.Replace(sqlText, namePattern, m => string.Format("({0})", sqlValue));
                         }
                         else
                         {
-                            sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => "(NULL) OR 1 = 1");
+                            sqlText = Regex.Replace(sqlText, namePattern, m => "(NULL) OR 1 = 1");
                         }
                     }
                 }
