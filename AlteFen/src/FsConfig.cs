@@ -34,11 +34,21 @@ namespace AlteFen
         /// The settings in Config\124.json, or null when the file is absent.
         /// </summary>
         public static FsConfig ReadConfig() {
-            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "124.json");
+            var path = ConfigPath;
             if (!File.Exists(path)) {
                 return null;
             }
             return JsonConvert.DeserializeObject<FsConfig>(File.ReadAllText(path));
         }
+
+        /// <summary>
+        /// Writes the settings back to Config\124.json, in the file's camelCase form.
+        /// </summary>
+        public void SaveConfig() {
+            File.WriteAllText(ConfigPath, JsonConvert.SerializeObject(this, Formatting.Indented,
+                new JsonSerializerSettings { ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver() }));
+        }
+
+        private static string ConfigPath => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "124.json");
     }
 }

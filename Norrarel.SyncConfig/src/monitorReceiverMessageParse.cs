@@ -240,7 +240,7 @@ namespace Norrarel.SyncConfig
                         fsConfig.SupplierType = one2x.Device.Supplier;
                         fsConfig.ConfigItems = one2x.SortChannel;
                         fsConfig.RotationInterval = one2x.Runinterval;
-                        File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", "124.json"), JsonConvert.SerializeObject(fsConfig, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { ContractResolver = new Newtonsoft.Json.Serialization.CamelCasePropertyNamesContractResolver() }));
+                        fsConfig.SaveConfig();
                     }
                 }
             }
