@@ -254,7 +254,6 @@ namespace Push.Tests
             Assert.Equal(3m, Convert.ToDecimal(row["A"]));
             Assert.Equal(-6m, Convert.ToDecimal(row["B"]));
         }
-    
 
         private DataTable ParseAndRun(string text, SqlParserInput input)
         {
