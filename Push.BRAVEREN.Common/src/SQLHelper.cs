@@ -483,6 +483,7 @@ namespace Push.BRAVEREN.Common
                         }
                         else
                         {
+                            sqlText = Regex.Replace(sqlText, @"(?:\[[^\]]*\]|`[^`]*`|[\w.])+\s+(?:not\s+)?in\s*" + namePattern, m => "1 = 1", RegexOptions.IgnoreCase);
                             sqlText = Regex.Replace(sqlText, namePattern, m => "(NULL) OR 1 = 1");
                         }
                     }

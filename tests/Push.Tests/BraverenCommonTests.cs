@@ -314,6 +314,16 @@ namespace Push.Tests
             Assert.Equal(2, Convert.ToInt32(SQLHelper.ExecuteScalar(ado)));
         }
 
+        // J1: an empty multi-value parameter in the ADO form drops its own condition only, not the others before it.
+        [Fact]
+        public void AdoSqlEmptyMultiValueParameterKeepsTheOtherConditions()
+        {
+            NewParcelTable((1, "A", 1m), (2, "B", 2m), (3, "C", 3m));
+            var ado = new SQLSettings { Syntax = SQLSyntax.ADO, SqlText = "select count(*) from T_Parcel where Weight > 1 and BarCode in @Codes" };
+            ado.Parameters.Add(new MultiParameter("Codes", VType.String) { MultiValues = new object[0] });
+            Assert.Equal(2, Convert.ToInt32(SQLHelper.ExecuteScalar(ado)));
+        }
+
         // J7: a code table read as a dropdown lookup (value, text) in its line order.
         [Fact]
         public void CodeTableLookupListsItsValuesInLineOrder()
