@@ -343,7 +343,7 @@ namespace Push.BRAVEREN.Common
                 parse.Query.ClearOrderBy();
                 return new SelectQuery().From(parse.Query.AsTable())
                      .Select(Functions.Count())
-                     .ExecuteScalar(intention).ToInt();
+                     .ExecuteScalar(sql.ConfigKey, intention).ToInt();
             }
             else if (sql.Syntax == SQLSyntax.MYSQL)
             {
@@ -351,12 +351,12 @@ namespace Push.BRAVEREN.Common
                 parse.Query.ClearOrderBy();
                 return new SelectQuery().From(parse.Query.AsTable())
                      .Select(Functions.Count())
-                     .ExecuteScalar(intention).ToInt();
+                     .ExecuteScalar(sql.ConfigKey, intention).ToInt();
             }
             else if (sql.Syntax == SQLSyntax.ADO)
             {
                 var command = ParseADO(sql);
-                var data = DbManager.ExecuteDataTable(command, intention);
+                var data = DbManager.ExecuteDataTable(sql.ConfigKey, command, intention);
                 return data.Rows.Count;
             }
             else

@@ -324,6 +324,17 @@ namespace Push.Tests
             Assert.Equal(2, Convert.ToInt32(SQLHelper.ExecuteScalar(ado)));
         }
 
+        // J1: a row count runs on the connection the SQL text's first line (or the settings) name.
+        [Fact]
+        public void RowCountRunsOnTheConnectionTheSettingsName()
+        {
+            AppConfig.Register<DbConnectionConfig>("Info", new DbConnectionConfig { ConfigKey = "Info", Provider = DbProvider.MySql, Database = "information_schema",
+                ConnectionString = new MySql.Data.MySqlClient.MySqlConnectionStringBuilder(DbConfig.Default.ConnectionString) { Database = "information_schema" }.ConnectionString });
+            string text = "select SCHEMA_NAME from SCHEMATA where SCHEMA_NAME = 'information_schema'";
+            Assert.Equal(new[] { 1, 1 }, new[] { SQLHelper.ExecuteDataRows(new SQLSettings { Syntax = SQLSyntax.MYSQL, SqlText = "--Config:DbConnect=Info\n" + text }),
+                SQLHelper.ExecuteDataRows(new SQLSettings { Syntax = SQLSyntax.ADO, ConfigKey = "Info", SqlText = text }) });
+        }
+
         // J7: a code table read as a dropdown lookup (value, text) in its line order.
         [Fact]
         public void CodeTableLookupListsItsValuesInLineOrder()
