@@ -46,14 +46,14 @@ namespace Push.BRAVEREN.Common
         public static Money operator +(Money money1, Money money2)
         {
             Currency.MustEqual(money1.Currency, money2.Currency);
-            bool isComplex = !money1.Currency.IsEqualRate(money2.Currency);
+            bool isComplex = money1.IsComplex || money2.IsComplex || !money1.Currency.IsEqualRate(money2.Currency);
             return new Money(money1.Amount + money2.Amount, money1.Currency, isComplex);
         }
 
         public static Money operator -(Money money1, Money money2)
         {
             Currency.MustEqual(money1.Currency, money2.Currency);
-            bool isComplex = !money1.Currency.IsEqualRate(money2.Currency);
+            bool isComplex = money1.IsComplex || money2.IsComplex || !money1.Currency.IsEqualRate(money2.Currency);
             return new Money(money1.Amount - money2.Amount, money1.Currency, isComplex);
         }
 

@@ -270,6 +270,16 @@ namespace Push.Tests
             Assert.Throws<WarnException>(() => Currency.Create("USD", 1m));
         }
 
+        // J10: a sum that is already of mixed rates stays so when a plain amount of its rate is added.
+        [Fact]
+        public void MoneyOfMixedRatesStaysMixedWhenAPlainAmountIsAdded()
+        {
+            var mixed = Money.Create(10m, Currency.Create("JPY", 0.05m)) + Money.Create(10m, Currency.Create("JPY", 0.06m));
+            var sum = mixed + Money.Create(1m, Currency.Create("JPY", 0.05m));
+            Assert.True(sum.IsComplex);
+            Assert.Throws<WarnException>(() => sum.ToLocal());
+        }
+
         // J8: system, precision and user values as query parameters and macro values.
         [Fact]
         public void SystemParametersReachQueriesAndMacros()
