@@ -71,6 +71,9 @@ namespace Push.BRAVEREN.Common
 
         public static bool operator ==(Quantity qty1, Quantity qty2)
         {
+            if (qty1 is null || qty2 is null)
+                return qty1 is null && qty2 is null;
+
             Unit.MustEqual(qty1.Unit, qty2.Unit);
 
             return qty1.Qty == qty2.Qty;
@@ -92,6 +95,9 @@ namespace Push.BRAVEREN.Common
 
         public static bool operator !=(Quantity qty1, Quantity qty2)
         {
+            if (qty1 is null || qty2 is null)
+                return !(qty1 is null && qty2 is null);
+
             Unit.MustEqual(qty1.Unit, qty2.Unit);
 
             return qty1.Qty != qty2.Qty;

@@ -280,6 +280,15 @@ namespace Push.Tests
             Assert.Throws<WarnException>(() => sum.ToLocal());
         }
 
+        // J10: quantities compared with null by == and != give a bool.
+        [Fact]
+        public void QuantityComparedWithNullGivesABool()
+        {
+            Quantity none = null;
+            var qty = Quantity.Create(2m);
+            Assert.Equal(new[] { false, true, true, false }, new[] { qty == none, qty != none, none == null, none != null });
+        }
+
         // J8: system, precision and user values as query parameters and macro values.
         [Fact]
         public void SystemParametersReachQueriesAndMacros()
