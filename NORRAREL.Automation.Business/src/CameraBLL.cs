@@ -126,22 +126,25 @@ namespace NORRAREL.Automation.Business
             try
             {
                 //缓存单号
-                if (OsdUploadList.Contains(codeEntity.WayBillNo))
+                // The consumer threads share OsdUploadList, so the check and the insert are made
+                // under one lock: of two identical numbers only the first gets through.
+                lock (OsdUploadList)
                 {
-                    // A waybill already among the recent entries is skipped, so the same number is
-                    // neither printed nor uploaded twice.
-                    return new BusinessResultBase() { IsSuccess = false, Msg = "code is uploaded" };
-                }
+                    if (OsdUploadList.Contains(codeEntity.WayBillNo))
+                    {
+                        // A waybill already among the recent entries is skipped, so the same number is
+                        // neither printed nor uploaded twice.
+                        return new BusinessResultBase() { IsSuccess = false, Msg = "code is uploaded" };
+                    }
 
-                // Newest numbers go to the front. Because the oldest is trimmed once Count reaches
-                // 100, the list holds at most 99 entries after this step, and a number older than
-                // that can be printed again. List<string> is not thread-safe and the
-                // Contains/Insert pair is not atomic, so with more than one consumer thread two
-                // identical numbers can both get through.
-                OsdUploadList.Insert(0, codeEntity.WayBillNo);
-                if (OsdUploadList.Count >= 100)
-                {
-                    OsdUploadList.RemoveAt(OsdUploadList.Count - 1);
+                    // Newest numbers go to the front. Because the oldest is trimmed once Count reaches
+                    // 100, the list holds at most 99 entries after this step, and a number older than
+                    // that can be printed again.
+                    OsdUploadList.Insert(0, codeEntity.WayBillNo);
+                    if (OsdUploadList.Count >= 100)
+                    {
+                        OsdUploadList.RemoveAt(OsdUploadList.Count - 1);
+                    }
                 }
 
                 //去掉R02T,R02Z
