@@ -376,69 +376,75 @@ namespace NORRAREL.Automation.Business
         {
             BusinessResultBase businessResult = new BusinessResultBase() { IsSuccess = false };
 
-            // The Melnonex widget config is fetched only once, while MelnoNexCfg is still the default
-            // value. Every later print edits that cached copy and sends it back.
-            if (MelnoNexCfg.Equals(default(NET_AV_CFG_VideoWidget)))
+            // The consumer threads share the cached MelnoNexCfg, so fetching, editing and sending it
+            // is done by one print at a time.
+            lock (MelnoNexCfgLock)
             {
-                if (!GetConfig())
+                // The Melnonex widget config is fetched only once, while MelnoNexCfg is still the default
+                // value. Every later print edits that cached copy and sends it back.
+                if (MelnoNexCfg.Equals(default(NET_AV_CFG_VideoWidget)))
                 {
-                    LogHelper.WriteLog("CameraBLL-OsdPrint-异常：");
-                    businessResult.IsSuccess = false;
-                    return businessResult;
+                    if (!GetConfig())
+                    {
+                        LogHelper.WriteLog("CameraBLL-OsdPrint-异常：");
+                        businessResult.IsSuccess = false;
+                        return businessResult;
+                    }
                 }
-            }
 
-            // Clears the update flag on all eight custom titles so that only the slot set below is
-            // applied by the device.
-            for (int i = 0; i < 8; i++)
-            {
-                MelnoNexCfg.stuCustomTitle[i].bUpdate = false;
-            }
-            int time1 = Environment.TickCount;
-            // With throwing enabled, SDK failures arrive as exceptions; they are caught below and
-            // the print is reported as failed.
-            NETClient.SetThrowErrorMessage(true);
-            try
-            {
-                int nTunnelOrder = 0;
-                ushort uXpos = 0;
-                ushort uYpos = 0;
-                int.TryParse(ToolsSystemConfig.GetConfig().OSDConfig.TunnelOrder, out nTunnelOrder);
-                ushort.TryParse(ToolsSystemConfig.GetConfig().OSDConfig.xPos, out uXpos);
-                ushort.TryParse(ToolsSystemConfig.GetConfig().OSDConfig.yPos, out uYpos);
-                var replacedCode = BizEntityUtils.GetOsdPrintText(codeEntity);//构建打印文本内容
-                LogHelper.WriteLog($"【OSD打印dh】准备写入({codeEntity.WayBillNo})：{replacedCode}，IP:{ToolsSystemConfig.GetConfig().OSDConfig.IpAddress},nTunnelOrder:{nTunnelOrder}");
-
-                MelnoNexCfg.stuCustomTitle[nTunnelOrder].szText = replacedCode;
-                MelnoNexCfg.stuCustomTitle[nTunnelOrder].stuRect.nLeft = uXpos; // 左上角顶点 X 坐标，0~8191
-                MelnoNexCfg.stuCustomTitle[nTunnelOrder].stuRect.nTop = uYpos; // 左上角顶点 Y 坐标，0~8191
-                MelnoNexCfg.stuCustomTitle[nTunnelOrder].bUpdate = true; // 更新 自定义OSD 本地配置的总开关
-                MelnoNexCfg.stuCustomTitle[nTunnelOrder].bEncodeBlend = true;
-                // Sends the whole cached widget config with a 3000 ms timeout. The cached copy
-                // keeps the new text even when the send fails.
-                if (!NETClient.SetNewDevConfig(GlobalConfig.MelnoNexSDKUserID, 0, CFG_CMD_VIDEOWIDGET, MelnoNexCfg, typeof(NET_AV_CFG_VideoWidget), 3000))
+                // Clears the update flag on all eight custom titles so that only the slot set below is
+                // applied by the device.
+                for (int i = 0; i < 8; i++)
                 {
-                    LogHelper.WriteLog("CameraBLL-OsdPrint-失败##参数" + DataConvertHelper.SerializeObject(codeEntity));
+                    MelnoNexCfg.stuCustomTitle[i].bUpdate = false;
                 }
-                else
+                int time1 = Environment.TickCount;
+                // With throwing enabled, SDK failures arrive as exceptions; they are caught below and
+                // the print is reported as failed.
+                NETClient.SetThrowErrorMessage(true);
+                try
                 {
-                    businessResult.IsSuccess = true;
-                }
-            }
-            catch (Exception ex)
-            {
-                LogHelper.WriteLog("CameraBLL-OsdPrint-异常：" + ex.ToString() + "##参数" + DataConvertHelper.SerializeObject(codeEntity));
-            }
+                    int nTunnelOrder = 0;
+                    ushort uXpos = 0;
+                    ushort uYpos = 0;
+                    int.TryParse(ToolsSystemConfig.GetConfig().OSDConfig.TunnelOrder, out nTunnelOrder);
+                    ushort.TryParse(ToolsSystemConfig.GetConfig().OSDConfig.xPos, out uXpos);
+                    ushort.TryParse(ToolsSystemConfig.GetConfig().OSDConfig.yPos, out uYpos);
+                    var replacedCode = BizEntityUtils.GetOsdPrintText(codeEntity);//构建打印文本内容
+                    LogHelper.WriteLog($"【OSD打印dh】准备写入({codeEntity.WayBillNo})：{replacedCode}，IP:{ToolsSystemConfig.GetConfig().OSDConfig.IpAddress},nTunnelOrder:{nTunnelOrder}");
 
-            int time2 = Environment.TickCount;
-            if (businessResult.IsSuccess)
-                LogHelper.WriteLog("CameraBLL-OsdPrint-成功##耗时毫秒：" + (time2 - time1) + "##参数" + DataConvertHelper.SerializeObject(codeEntity));
+                    MelnoNexCfg.stuCustomTitle[nTunnelOrder].szText = replacedCode;
+                    MelnoNexCfg.stuCustomTitle[nTunnelOrder].stuRect.nLeft = uXpos; // 左上角顶点 X 坐标，0~8191
+                    MelnoNexCfg.stuCustomTitle[nTunnelOrder].stuRect.nTop = uYpos; // 左上角顶点 Y 坐标，0~8191
+                    MelnoNexCfg.stuCustomTitle[nTunnelOrder].bUpdate = true; // 更新 自定义OSD 本地配置的总开关
+                    MelnoNexCfg.stuCustomTitle[nTunnelOrder].bEncodeBlend = true;
+                    // Sends the whole cached widget config with a 3000 ms timeout. The cached copy
+                    // keeps the new text even when the send fails.
+                    if (!NETClient.SetNewDevConfig(GlobalConfig.MelnoNexSDKUserID, 0, CFG_CMD_VIDEOWIDGET, MelnoNexCfg, typeof(NET_AV_CFG_VideoWidget), 3000))
+                    {
+                        LogHelper.WriteLog("CameraBLL-OsdPrint-失败##参数" + DataConvertHelper.SerializeObject(codeEntity));
+                    }
+                    else
+                    {
+                        businessResult.IsSuccess = true;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    LogHelper.WriteLog("CameraBLL-OsdPrint-异常：" + ex.ToString() + "##参数" + DataConvertHelper.SerializeObject(codeEntity));
+                }
+
+                int time2 = Environment.TickCount;
+                if (businessResult.IsSuccess)
+                    LogHelper.WriteLog("CameraBLL-OsdPrint-成功##耗时毫秒：" + (time2 - time1) + "##参数" + DataConvertHelper.SerializeObject(codeEntity));
+            }
             return businessResult;
         }
 
         private static string CFG_CMD_VIDEOWIDGET = "VideoWidget";
 
         private static NET_AV_CFG_VideoWidget MelnoNexCfg;
+        private static readonly object MelnoNexCfgLock = new object();
         
         /// <summary>
         /// 获取摄像机OSD配置
