@@ -310,6 +310,9 @@ namespace ScanForOutbound_GetOff
                     #endregion
                 }
             }
+            // With no item being edited there is nothing to fill in or record.
+            if (null == itemInEditing)
+                return false;
 
             #region 手动录入专用字段设置
             // The form values overwrite the item's size, weight and next point before any code
