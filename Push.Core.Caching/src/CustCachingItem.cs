@@ -95,15 +95,15 @@ namespace Push.Core.Caching
             {
                 Interlocked.Increment(ref update);//标记开始更新
                 //用户获取数据
-                Version = version;
                 Data = funcData();//获取数据
+                Version = version;
                 CheckDate = initDate;
                 Timestamp = initDate;
             }
             finally
             {
-                // The finally block clears the mark even if funcData throws; in that case Version
-                // has already changed while Data and Timestamp keep their old values.
+                // The finally block clears the mark even if funcData throws; in that case Version,
+                // Data and Timestamp keep their old values.
                 Interlocked.Decrement(ref update);//标记更新完成
             }
         }

@@ -85,6 +85,14 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void FailedCacheUpdateKeepsTheOldVersion()
+        {
+            var item = new Push.Core.Caching.CustCachingItem("k", "v1", "old", System.DateTime.Now);
+            Assert.Throws<System.InvalidOperationException>(() => item.Update<string>("v2", () => throw new System.InvalidOperationException(), System.DateTime.Now));
+            Assert.Equal("v1", item.Version);
+        }
+
+        [Fact]
         public void FailedConfigReloadKeepsTheLoadedConfigs()
         {
             var cfgs = new VConfig<SampleConfig>(NothingVDataProvider.Default);
