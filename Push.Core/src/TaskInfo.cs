@@ -154,7 +154,7 @@ namespace Push.Core
             {
                 if (i != 0)
                 {
-                    dateNext = now.Date.AddDays(i);
+                    dateNext = (start > now ? start : now).Date.AddDays(i);
                     dateNext = start.AddSeconds(Math.Ceiling((dateNext - start).TotalSeconds / this.TimeSpan) * this.TimeSpan);
                 }
 
@@ -182,7 +182,7 @@ namespace Push.Core
             {
                 if (i != 0)
                 {
-                    dateNext = now.Date.AddDays(i);
+                    dateNext = (start > now ? start : now).Date.AddDays(i);
                     dateNext = start.AddMinutes(Math.Ceiling((dateNext - start).TotalMinutes / this.TimeSpan) * this.TimeSpan);
                 }
 
@@ -210,7 +210,7 @@ namespace Push.Core
             {
                 if (i != 0)
                 {
-                    dateNext = now.Date.AddDays(i);
+                    dateNext = (start > now ? start : now).Date.AddDays(i);
                     dateNext = start.AddHours(Math.Ceiling((dateNext - start).TotalHours / this.TimeSpan) * this.TimeSpan);
                 }
 

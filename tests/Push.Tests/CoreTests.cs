@@ -85,6 +85,14 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void DatedHourTaskStartingWeeksAheadOnAnUnchosenDayRunsOnTheNextChosenDay()
+        {
+            var date = new TaskDateInfo { StartDate = new System.DateTime(2024, 1, 20), StartTime = 800, EndDate = new System.DateTime(2024, 3, 1),
+                Monday = true, Tuesday = true, Wednesday = true, Thursday = true, Friday = true };
+            Assert.Equal(new System.DateTime(2024, 1, 22), new TaskInfo { UseDate = true, Date = date, TimeKind = TimeKind.Hour, TimeSpan = 1 }.CalcNext(new System.DateTime(2024, 1, 1, 12, 0, 0)));
+        }
+
+        [Fact]
         public void FailedCacheUpdateKeepsTheOldVersion()
         {
             var item = new Push.Core.Caching.CustCachingItem("k", "v1", "old", System.DateTime.Now);
