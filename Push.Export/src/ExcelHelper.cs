@@ -122,7 +122,7 @@ namespace Push.Export
             ISheet sheet = workbook.GetSheetAt(0);
             if (sheet != null)
             {
-                int rowCount = sheet.LastRowNum - sheet.FirstRowNum + 1;
+                int rowCount = sheet.LastRowNum + 1;
                 if (rowCount > 0)
                 {
                     excelSheet.NumRows = rowCount;

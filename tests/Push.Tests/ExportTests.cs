@@ -212,6 +212,20 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void ReadKeepsTheLastRowsOfASheetStartingBelowTheTop()
+        {
+            var book = new XSSFWorkbook();
+            var sheet = book.CreateSheet("站点");
+            sheet.CreateRow(2).CreateCell(0).SetCellValue("站点名称");
+            sheet.CreateRow(3).CreateCell(0).SetCellValue("北京");
+            byte[] bytes;
+            using (var stream = new MemoryStream()) { book.Write(stream); bytes = stream.ToArray(); }
+
+            var read = new ExcelHelper().BinaryRead(new Push.Utils.BinaryFile { FileName = "a.xlsx", FileBytes = bytes });
+            Assert.Equal("北京", read.CellVal(3, 0));
+        }
+
+        [Fact]
         public void AFailedApiCallThrowsTheServersCodeAndMessage()
         {
             NewForm("Excel", null, "x").Dispose();
