@@ -52,6 +52,16 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void AggregatesAColumnWhoseNameHasASpace()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Unit Price", typeof(decimal));
+            table.Rows.Add(10.5m);
+            table.Rows.Add(4m);
+            Assert.Equal(14.5m, new MacroDataTableReader("Order", table).Sum("Unit Price"));
+        }
+
+        [Fact]
         public void SqlFormatterQuotesValues()
         {
             Assert.Equal("where No=N'A1' and Amount=10.5", Macro.InterpretToSql("where No=[Order:No] and Amount=[Order:Amount]", OrderData()));

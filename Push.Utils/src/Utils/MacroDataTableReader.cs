@@ -45,7 +45,7 @@ namespace Push.Utils
         {
             try
             {
-                return DataTable.Compute("Avg(" + field + ")", string.Empty);
+                return DataTable.Compute("Avg([" + field + "])", string.Empty);
             }
             catch (Exception)
             {
@@ -57,7 +57,7 @@ namespace Push.Utils
         {
             try
             {
-                return DataTable.Compute("Max(" + field + ")", string.Empty);
+                return DataTable.Compute("Max([" + field + "])", string.Empty);
             }
             catch (Exception)
             {
@@ -69,7 +69,7 @@ namespace Push.Utils
         {
             try
             {
-                return DataTable.Compute("Min(" + field + ")", string.Empty);
+                return DataTable.Compute("Min([" + field + "])", string.Empty);
             }
             catch (Exception)
             {
@@ -81,7 +81,7 @@ namespace Push.Utils
         {
             try
             {
-                return DataTable.Compute("Sum(" + field + ")", string.Empty);
+                return DataTable.Compute("Sum([" + field + "])", string.Empty);
             }
             catch (Exception)
             {
