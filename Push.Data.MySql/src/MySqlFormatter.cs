@@ -474,6 +474,8 @@ namespace Push.Data.MySql
                 parameters.Add(new DbParameter(parameterName, DType.Decimal, value));
             else if (value is DateTime)
                 parameters.Add(new DbParameter(parameterName, DType.DateTime, value));
+            else if (value is Boolean)
+                parameters.Add(new DbParameter(parameterName, DType.Bool, value));
             else if (value is Byte[])
             {
                 Int32 length = ((Byte[])value).Length;

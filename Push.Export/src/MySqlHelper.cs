@@ -49,6 +49,9 @@ namespace Push.Export
                 // Binary is given as a raw numeric enum value, not a named member.
                 case DType.Binary: return (MySqlDbType)753;
                 case DType.Image: return MySqlDbType.LongBlob;
+                case DType.Bool:
+                case DType.Flag:
+                case DType.Bit: return MySqlDbType.Bit;
                 // Any DType without its own case is sent as VarString.
                 default: return MySqlDbType.VarString;
             }

@@ -33,6 +33,15 @@ namespace Push.Tests
         }
     }
 
+    public class T_FlagParcel : DbTable
+    {
+        public T_FlagParcel() : base("T_FlagParcel", "Default")
+        {
+            AddDbKey("ParcelId", DType.Int, 4, DbKeyRule.Customer);
+            AddDbCol("Done", DType.Bool, 1);
+        }
+    }
+
     /// <summary>
     /// Push.Data.Server with the MySQL dialect against the MariaDB that .ci/run starts on 127.0.0.1
     /// (connection string in PUSH_TEST_MYSQL).
@@ -301,6 +310,18 @@ namespace Push.Tests
             input.Parameters.Add(new InsteadParameter("Id") { Value = "ParcelId" });
             input.Parameters.Add(new ValueParameter("IdMin", VType.Int) { Value = 1 });
             Assert.Equal(new[] { 2, 3 }, Ids(ParseAndRun("Select @Id From T_Parcel Where ParcelId > @IdMin Order By ParcelId", input)));
+        }
+
+        [Fact]
+        public void ABooleanValueSelectsTheRowsWhoseFlagIsSet()
+        {
+            DbModel.InitTables(typeof(T_FlagParcel));
+            CreateTable("T_FlagParcel");
+            DbManager.ExecuteNonQuery(new DbCommand("INSERT INTO T_FlagParcel VALUES (1, 1), (2, 0)"));
+            var t = DbModel.GetTable("T_FlagParcel");
+            var dbParams = new DbParameterCollection();
+            string sql = new SelectQuery().From(t).Select(t["ParcelId"]).Where(t["Done"] == true).ToSqlString(dbParams, DbHelper.BuildFormatter(DbProvider.MySql));
+            Assert.Equal(new[] { 1 }, Ids(DbManager.ExecuteDataTable(new DbCommand(sql, dbParams.ToArray()))));
         }
 
         [Fact]
