@@ -219,6 +219,7 @@ namespace Push.Data.MySql
                     }
                     sql.Else = reader.GetPointSql();
                 }
+                else reader.WipeWords(1);
             }
 
             return sql;

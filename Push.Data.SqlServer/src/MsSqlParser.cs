@@ -184,6 +184,7 @@ namespace Push.Data.SqlServer
                     while (!reader.KeyEquals("End") && !reader.ReadWord().IsEmpty()) ;
                     caseSql.Else = reader.GetPointSql();
                 }
+                else reader.WipeWords(1);
             }
             return caseSql;
         }

@@ -148,6 +148,15 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void ReadCasePassesOverAWordBeforeCase()
+        {
+            var read = System.Threading.Tasks.Task.Run(() => Push.Data.SqlServer.MsSqlParser.ReadCase("(1) Case When Weight > 1 Then 1 Else 0 End"));
+            Assert.True(read.Wait(5000), "ReadCase did not return");
+            Assert.Equal("Weight > 1", Assert.Single(read.Result.When));
+            Assert.Equal("0", read.Result.Else);
+        }
+
+        [Fact]
         public void LiteralNumberKeepsItsPointOnACommaCulture()
         {
             var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
