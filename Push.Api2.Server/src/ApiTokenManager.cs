@@ -61,7 +61,7 @@ namespace Push.Api2.Server
 			var date = DateTime.Now;
 			var config = ApiConfig.Native;
 			var minVersion = config.AppVersion;
-			if (minVersion.CompareTo(appVersion) > 0)
+			if (!Version.TryParse(appVersion, out Version inVersion) || new Version(minVersion) > inVersion)
 				minVersion = appVersion;
 
 			return new ApiTokenInfo()

@@ -22,7 +22,7 @@ namespace Push.Api2.Server
             ApiNativeConfig config = ApiConfig.Native;
             string minVersion = config.MinVersion;
             string version = ApiServer.GetClientVersion(context.Request);
-            if (minVersion.CompareTo(version) > 0)
+            if (!Version.TryParse(version, out Version clientVersion) || new Version(minVersion) > clientVersion)
                 throw new WarnException(1130009, R.G(113006001, "客户端版本过旧，请升级应用"));
         }
 

@@ -206,6 +206,22 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void ClientVersionTenIsNewerThanNine()
+        {
+            Assert.NotNull(BaseUrl);
+            ApiNativeConfig native = ApiConfig.Native;
+            string min = native.MinVersion, app = native.AppVersion;
+            native.MinVersion = native.AppVersion = "9.0";
+            try
+            {
+                var grant = Grant("RAW", "raw-secret", "10.0");
+                Assert.True((bool)grant.Body["Success"]);
+                Assert.Equal("9.0", (string)grant.Body["Data"]["Version"]);
+            }
+            finally { native.MinVersion = min; native.AppVersion = app; }
+        }
+
+        [Fact]
         public void DigestAndAgentAuthorizers()
         {
             string body = "text=d&count=2";
