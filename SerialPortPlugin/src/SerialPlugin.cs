@@ -87,10 +87,9 @@ namespace SerialPortPlugin
                 _connections.TryRemove(key, out _);
             }
 
-            var conn = new SerialConnection(p);
-
             try
             {
+                var conn = new SerialConnection(p);
                 // The connection is stored only after Open succeeds, so a failed open leaves no
                 // entry behind.
                 conn.Open();

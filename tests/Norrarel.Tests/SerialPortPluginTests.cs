@@ -64,6 +64,15 @@ namespace Norrarel.Tests
         }
 
         [Fact]
+        public void UnknownParityNameIsAFailedInit()
+        {
+            var r = DeviceStandIns.RunPluginHost("SerialPortPlugin.dll", "SerialPortPlugin.SerialPlugin",
+                "{\"OpType\":\"Init\",\"InitCallback\":\"onInit\",\"SerialInitParam\":{\"PortName\":\"" + Port + "\",\"BaudRate\":9600,\"Parity\":\"Bogus\"}}");
+            Assert.Single(r);
+            Assert.StartsWith("window['onInit']({\"Success\":false", r[0]);
+        }
+
+        [Fact]
         public void OddHexFrameAndUnlistedPortAreRefused()
         {
             var dev = DeviceStandIns.StartSerialDevice(Port, "EXEC:cat");
