@@ -473,7 +473,7 @@ namespace Push.BRAVEREN.Common
                     var namePattern = string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name));
                     if (param is InsteadParameter insteadParameter)
                     {
-                        sqlText = Regex.Replace(sqlText, namePattern, m => string.Format("{0}", insteadParameter.Value));
+                        sqlText = insteadParameter.ReplaceIn(sqlText);
                     }
                     else if (param is MultiParameter multiParameter)
                     {
@@ -499,7 +499,7 @@ namespace Push.BRAVEREN.Common
                         param.ToSqlString(dbCommand.Parameters, fmt);
                         if (param is InsteadParameter insteadParameter)
                         {
-                            sqlText = Regex.Replace(sqlText, string.Format(@"@{0}(?!\w)", Regex.Escape(param.Name)), m => string.Format("{0}", insteadParameter.Value));
+                            sqlText = insteadParameter.ReplaceIn(sqlText);
                         }
                     }
                 }

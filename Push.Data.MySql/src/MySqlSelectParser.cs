@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Push.Core;
 using Push.Data.Mapping;
 using Push.Data.MySql;
@@ -34,7 +33,7 @@ namespace Push.Data.MySql
             {
                 if(par is InsteadParameter instead)
                 {
-                    sql = Regex.Replace(sql, $@"@{Regex.Escape(par.Name)}(?!\w)", m => $"{instead.Value}");
+                    sql = instead.ReplaceIn(sql);
                 }
             }
 

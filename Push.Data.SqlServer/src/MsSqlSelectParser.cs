@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Push.Core;
 using Push.Data.Query;
 using Push.Data.Mapping;
@@ -70,7 +69,7 @@ namespace Push.Data.SqlServer
             foreach (var parameter in Input.Parameters)
             {
                 if (parameter is InsteadParameter objParam)
-                    sql = Regex.Replace(sql, $@"@{Regex.Escape(parameter.Name)}(?!\w)", m => $"{objParam.Value}");
+                    sql = objParam.ReplaceIn(sql);
             }
             var objSelect = MsSqlParser.ReadSelect(sql);
             #region Top

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Push.Core;
 using Push.Utils;
 
@@ -115,6 +116,15 @@ namespace Push.Data.Query
             }
 
             return parameterName;
+        }
+
+
+        //
+        //  Puts the value in place of @Name in a SQL text, only where the whole name stands
+        //
+        public string ReplaceIn(string sql)
+        {
+            return Regex.Replace(sql, string.Format(@"@{0}(?!\w)", Regex.Escape(this.Name)), m => string.Format("{0}", this.Value));
         }
     }
 
