@@ -364,7 +364,7 @@ namespace Push.Export
                                 {
                                     cell.SetCellValue((excelCell.Value == null) ? null : ((string)excelCell.Value));
                                 }
-                                else if (excelCell.Type == ExcelCellType.DATETIME)
+                                else if (excelCell.Type == ExcelCellType.DATETIME && excelCell.Value != null)
                                 {
                                     cell.SetCellValue((DateTime)excelCell.Value);
                                 }
@@ -456,7 +456,7 @@ namespace Push.Export
                                     {
                                         cell.SetCellValue((excelCell.Value == null) ? null : ((string)excelCell.Value));
                                     }
-                                    else if (excelCell.Type == ExcelCellType.DATETIME)
+                                    else if (excelCell.Type == ExcelCellType.DATETIME && excelCell.Value != null)
                                     {
                                         cell.SetCellValue((DateTime)excelCell.Value);
                                     }

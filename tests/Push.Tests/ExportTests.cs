@@ -226,6 +226,19 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void WriteLeavesADateCellWithoutValueBlank()
+        {
+            var sheet = new SyraZo.ExcelSheet { Title = "站点", NumRows = 1, NumColumns = 1 };
+            sheet.Cells = new[] { new[] { new SyraZo.ExcelCell { Type = SyraZo.ExcelCellType.DATETIME } } };
+
+            var file = new ExcelHelper().BinaryWrite("a.xlsx", sheet);
+
+            XSSFWorkbook book;
+            using (var stream = new MemoryStream(file.FileBytes)) book = new XSSFWorkbook(stream);
+            Assert.Equal(NPOI.SS.UserModel.CellType.Blank, book.GetSheetAt(0).GetRow(0).GetCell(0).CellType);
+        }
+
+        [Fact]
         public void AFailedApiCallThrowsTheServersCodeAndMessage()
         {
             NewForm("Excel", null, "x").Dispose();
