@@ -665,7 +665,7 @@ namespace Push.Export
         {
             int prefixIgnore = this.GetPrefixIgnore(paramValue);
             Dictionary<string, int> colMapping = this.GetColMapping(dataTable, sheet);
-            for (int i = prefixIgnore; i <= sheet.LastRowNum - IgnoreLastRows; i++)
+            for (int i = Math.Max(prefixIgnore, 1); i <= sheet.LastRowNum - IgnoreLastRows; i++)
             {
                 IRow row = sheet.GetRow(i);
                 if (row != null)

@@ -239,6 +239,24 @@ namespace Push.Tests
         }
 
         [Fact]
+        public void FillTableWithoutAnIgnoreTitleLineLeavesOutTheHeaderRow()
+        {
+            var book = new XSSFWorkbook();
+            var sheet = book.CreateSheet("站点");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("站点名称");
+            sheet.CreateRow(1).CreateCell(0).SetCellValue("北京");
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+            using (var stream = File.Create(path)) book.Write(stream);
+            var table = new System.Data.DataTable();
+            table.Columns.Add("StationName").Caption = "站点名称";
+
+            new ExcelHelper().FillTable(path, "", table);
+
+            File.Delete(path);
+            Assert.Equal(new object[] { "北京" }, table.Rows.Cast<System.Data.DataRow>().Select(r => r[0]).ToArray());
+        }
+
+        [Fact]
         public void AFailedApiCallThrowsTheServersCodeAndMessage()
         {
             NewForm("Excel", null, "x").Dispose();
