@@ -274,6 +274,18 @@ namespace Rfid.Tests
         }
 
         [Fact]
+        public void OlderPageClosingAfterANewerOneConnectedLeavesTheNewerAnswered()
+        {
+            var older = new Page();
+            using (var page = new Page())
+            {
+                older.Dispose();
+                Thread.Sleep(500);
+                Assert.Contains("\"data\":\"S001\"", page.Ask("{\"action\":\"initform\"}", "initform"));
+            }
+        }
+
+        [Fact]
         public void ReaderDisconnectIsReportedAndTheSocketReconnects()
         {
             var listener = Reader(out int port);

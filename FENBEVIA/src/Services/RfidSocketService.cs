@@ -98,7 +98,10 @@ namespace FENBEVIA.Services
 
 		public void SessionClosed(WebSocketSession session, SuperSocket.SocketBase.CloseReason value)
 		{
-			_session = null;
+			if (_session == session)
+			{
+				_session = null;
+			}
 		}
 
 		private ReturnMsg TaskList(string msg)
