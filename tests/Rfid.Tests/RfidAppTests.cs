@@ -286,6 +286,16 @@ namespace Rfid.Tests
         }
 
         [Fact]
+        public void ACommandThatFailsIsLogged()
+        {
+            var log = new NLog.Targets.MemoryTarget { Layout = "${message} ${exception}" };
+            NLog.LogManager.Configuration.AddRuleForOneLevel(NLog.LogLevel.Error, log);
+            NLog.LogManager.ReconfigExistingLoggers();
+            Hub.SocketService.NewMessageReceived(null, "not json");
+            Assert.True(WaitFor(() => log.Logs.Any(l => l.StartsWith("handleraction"))));
+        }
+
+        [Fact]
         public void ReaderDisconnectIsReportedAndTheSocketReconnects()
         {
             var listener = Reader(out int port);

@@ -118,7 +118,7 @@ namespace FENBEVIA.Services
 			try
 			{
 				LogHelper.Info("ws receivce msg:" + value);
-				messageAction.BeginInvoke(value, (result) => { }, null);
+				messageAction.BeginInvoke(value, (result) => { try { messageAction.EndInvoke(result); } catch (Exception e) { logger.Error(e, "handleraction"); } }, null);
 			}
 			catch (Exception e)
 			{
