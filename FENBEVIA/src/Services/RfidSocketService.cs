@@ -349,7 +349,10 @@ namespace FENBEVIA.Services
 					var isAddHeap = (bool) json.value.isAddHeap;
 					if (isAddHeap)
 					{
-						_rfidSocketHub.AddHeapDataToTask(heapNames2);
+						result = _rfidSocketHub.AddHeapDataToTask(heapNames2);
+						result.action = json.action;
+						SendResult(result);
+						return;
 					}
 					else
 					{
