@@ -209,9 +209,10 @@ using Newtonsoft.Json;
 
         /// <summary>
         /// This is the view size in bytes used by the fixed-record methods. It is large enough for
-        /// either structure.
+        /// either structure, and it is the 1 MiB of ReadA, WriteA, ReadB and WriteB, so a mapping
+        /// the record writers create first is large enough for their views.
         /// </summary>
-        int lngSize = 4096;
+        int lngSize = 1048576;
 
         public ShareMem()
         {
@@ -552,7 +553,7 @@ using Newtonsoft.Json;
                     Marshal.StructureToPtr(ms, a_intptr, true);
 
                     // Only the record's bytes at offset 0 are overwritten. The rest of the
-                    // 4096-byte view is left unchanged.
+                    // 1 MiB view is left unchanged.
                     ShareMem.CopyMemory(m_a_pwData, a_intptr, lngContentSize);
                     
                 }             
@@ -649,8 +650,7 @@ using Newtonsoft.Json;
             IntPtr semp = System.IntPtr.Zero;
             resultInfo ri = null;       //返回结果
             // Here the mapping is requested at 1048576 bytes. This does not enlarge a mapping
-            // already created at 4096 by the struct writers, so the view fails and the result is
-            // null.
+            // already created smaller, but the struct writers create it at this size too.
             InitA(SharedMemoryNameA, lngSize);
 
             // With lngAddr 0 and lngSize 1048576, this check passes only when m_a_MemSize is at

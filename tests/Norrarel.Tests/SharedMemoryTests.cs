@@ -41,5 +41,16 @@ namespace Norrarel.Tests
             Assert.Equal("ok", read.reason);
             Assert.Null(station.ReadB());
         }
+
+        // The volume record and the JSON message share the A mapping: a record written first leaves room for a message.
+        [Fact]
+        public void MessageWrittenAfterAVolumeRecordIsReadBack()
+        {
+            var json = "{\"ewbNo\":\"YT1000000002\",\"result\":\"1\",\"reason\":\"ok\",\"Time\":\"2026-12-13 18:00:00\"}";
+
+            Assert.Equal(1, station.WriteSharedMemoryA(new SharedMemoryA { ewbNo = 7700002 }));
+            Assert.Equal(0, station.WriteA(Encoding.UTF8.GetBytes(json), 0));
+            Assert.Equal("YT1000000002", nvocc.ReadA().ewbNo);
+        }
     }
 }
