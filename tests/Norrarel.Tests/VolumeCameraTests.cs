@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -81,6 +82,37 @@ namespace Norrarel.Tests
             {
                 channel.Close(false);
                 listener.Stop();
+            }
+        }
+
+        // With multi-velocity calibration on, Close also closes the channel to the camera's port 9020.
+        [Fact]
+        public void CloseAlsoClosesTheMultiVelocityChannel()
+        {
+            var camera = new StandInCamera();
+            camera.Start();
+            var velocity = new TcpListener(IPAddress.Loopback, 9020);
+            velocity.Start();
+            var config = Tools.XmlHelper.XmlPath;
+            Tools.XmlHelper.XmlPath = Path.GetTempFileName();
+            File.WriteAllText(Tools.XmlHelper.XmlPath, "<Config><cameraParam><IsUseMultiVelocityCalib>true</IsUseMultiVelocityCalib></cameraParam></Config>");
+            var zynq = new IxraNia.IxraNia(new CameraInfoKey { IpAddress = "127.0.0.1", DataChanelPort = (ushort)camera.DataPort, ControlChanelPort = (ushort)camera.ControlPort, SoftVersion = camera.SoftVersion });
+            try
+            {
+                zynq.Open();
+                using (var peer = velocity.AcceptTcpClient())
+                {
+                    zynq.Close(false);
+                    peer.ReceiveTimeout = 3000;
+                    Assert.Equal(0, peer.GetStream().Read(new byte[1], 0, 1));
+                }
+            }
+            finally
+            {
+                File.Delete(Tools.XmlHelper.XmlPath);
+                Tools.XmlHelper.XmlPath = config;
+                velocity.Stop();
+                camera.Stop();
             }
         }
     }

@@ -30,6 +30,11 @@ namespace DevServices
             client.AsynConnect(m_HostName, m_Port, false);
         }
 
+        public void Close()
+        {
+            client.Close(false);
+        }
+
         /// <summary>
         /// 下发速度（大端4字节）
         /// </summary>

@@ -291,6 +291,7 @@ namespace IxraNia
         {
             cameraData.Close(flag);
             cameraControl.Close(flag);
+            MultiVelocityCalibChanel?.Close();
             this.running = false;
             //控制通道，数据通道，参数都会改变，所以置为空，重新创建
             cameraData = null;
