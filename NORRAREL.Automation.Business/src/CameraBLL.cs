@@ -306,12 +306,13 @@ namespace NORRAREL.Automation.Business
                 IntPtr ptrSOSDV30 = Marshal.AllocHGlobal((Int32)dwSOSDLen);//分配内存空间
                 Marshal.StructureToPtr(struOSDV30, ptrSOSDV30, false);
                 // Reads the current overlay of channel 1 so that the other text slots are written
-                // back unchanged. If the read fails, the call goes on with an empty struct, and
-                // the set call below then writes empty slots.
+                // back unchanged. If the read fails, nothing is written and the print fails.
                 if (!CHCNetSDK.NET_DVR_GetDVRConfig(GlobalConfig.HCNetSDKUserID, CHCNetSDK.NET_DVR_GET_SHOWSTRING_V30, 1, ptrSOSDV30, dwSOSDLen, ref dwReturned))
                 {
                     uint errorCode = CHCNetSDK.NET_DVR_GetLastError();
                     LogHelper.WriteLog("OSD打印获取信息失败，函数名【NET_DVR_GetDVRConfig】，错误码:= " + errorCode);
+                    Marshal.FreeHGlobal(ptrSOSDV30);
+                    return businessResult;
                 }
                 else
                 {

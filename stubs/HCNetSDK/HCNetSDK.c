@@ -1,5 +1,6 @@
 /* Stand-in for the camera vendor library HCNetSDK.dll (built as libHCNetSDK.so for Mono): the OSD calls only.
- * No camera here: the overlay strings set on a channel are kept (and read back by NET_DVR_GetDVRConfig), and each
+ * No camera here: the overlay strings set on a channel are kept (and read back by NET_DVR_GetDVRConfig, which fails
+ * as a lost connection while $HCNETSDK_GET_FAIL is set), and each
  * shown string is appended to the log file ($HCNETSDK_OSD_LOG, else ./hcnetsdk_osd.txt) as
  *   hik CHANNEL SLOT X Y TEXT
  * The overlay capability query (ISAPI .../overlays/capabilities) answers TextOverlaySize max=$HCNETSDK_TEXT_MAX (44).
@@ -11,6 +12,7 @@
 #define MAX_STRINGNUM_V30 8
 #define NET_DVR_GET_SHOWSTRING_V30 1030
 #define NET_DVR_SET_SHOWSTRING_V30 1031
+#define NET_DVR_NETWORK_FAIL_CONNECT 7
 #define NET_DVR_PARAMETER_ERROR 17
 #define NET_DVR_NOSUPPORT 23
 #define CHANNELS 64
@@ -30,6 +32,7 @@ unsigned int NET_DVR_GetLastError(void) { return lastError; }
 int NET_DVR_GetDVRConfig(int user, unsigned int cmd, int channel, void *out, unsigned int size, unsigned int *returned)
 {
     if (cmd != NET_DVR_GET_SHOWSTRING_V30) return fail(NET_DVR_NOSUPPORT);
+    if (getenv("HCNETSDK_GET_FAIL")) return fail(NET_DVR_NETWORK_FAIL_CONNECT);
     if (channel < 0 || channel >= CHANNELS || !out || size < sizeof(NET_DVR_SHOWSTRING_V30)) return fail(NET_DVR_PARAMETER_ERROR);
     osd[channel].dwSize = sizeof(NET_DVR_SHOWSTRING_V30);
     memcpy(out, &osd[channel], sizeof osd[channel]);

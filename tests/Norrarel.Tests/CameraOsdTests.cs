@@ -81,4 +81,33 @@ namespace Norrarel.Tests
             return null;
         }
     }
+
+    // A camera read that fails while printing: the prints are called directly, so this class starts no OSD consumers.
+    public class CameraOsdReadTests
+    {
+        [Fact]
+        public void AFailedOverlayReadLeavesTheOtherTextsOnTheCamera()
+        {
+            string hik = Path.Combine(Path.GetTempPath(), "hik_osd_" + Guid.NewGuid().ToString("N") + ".txt");
+            Environment.SetEnvironmentVariable("HCNETSDK_OSD_LOG", hik);
+            var osd = ToolsSystemConfig.GetConfig().OSDConfig;
+            string order = osd.TunnelOrder;
+            try
+            {
+                osd.TunnelOrder = "2";
+                CameraBLL.HaiKangOsdPrint(new CameraPrintCodeEntity { WayBillNo = "YT2000000001" });
+                osd.TunnelOrder = "0";
+                Environment.SetEnvironmentVariable("HCNETSDK_GET_FAIL", "1");
+                CameraBLL.HaiKangOsdPrint(new CameraPrintCodeEntity { WayBillNo = "YT2000000002" });
+                Environment.SetEnvironmentVariable("HCNETSDK_GET_FAIL", null);
+                CameraBLL.HaiKangOsdPrint(new CameraPrintCodeEntity { WayBillNo = "YT2000000003" });
+                Assert.EndsWith(" YT2000000001", File.ReadAllLines(hik).Last());
+            }
+            finally
+            {
+                osd.TunnelOrder = order;
+                File.Delete(hik);
+            }
+        }
+    }
 }
