@@ -381,8 +381,8 @@ namespace NORRAREL.Automation.Business
             // is done by one print at a time.
             lock (MelnoNexCfgLock)
             {
-                // The Melnonex widget config is fetched only once, while MelnoNexCfg is still the default
-                // value. Every later print edits that cached copy and sends it back.
+                // The Melnonex widget config is fetched while MelnoNexCfg is still the default value, that
+                // is until a fetch succeeds. Every later print edits that cached copy and sends it back.
                 if (MelnoNexCfg.Equals(default(NET_AV_CFG_VideoWidget)))
                 {
                     if (!GetConfig())
@@ -519,8 +519,8 @@ namespace NORRAREL.Automation.Business
                 MelnoNexCfg.stuCarNoTitle.stuRect.nStructSize = Marshal.SizeOf(typeof(NET_AV_CFG_Rect));// 区域
 
                 object retObject = MelnoNexCfg;
-                // Channel 0 with a 5000 ms timeout. On failure MelnoNexCfg stays as the freshly built
-                // non-default struct, so line 321 will not fetch it again.
+                // Channel 0 with a 5000 ms timeout. On any failure MelnoNexCfg is set back to the
+                // default value below, so the next print fetches it again.
                 bLog = NETClient.GetNewDevConfig(GlobalConfig.MelnoNexSDKUserID, 0, CFG_CMD_VIDEOWIDGET, ref retObject, typeof(NET_AV_CFG_VideoWidget), 5000);
                 if (bLog)
                 {
@@ -542,6 +542,8 @@ namespace NORRAREL.Automation.Business
             {
                 Console.WriteLine(ex.Message);
             }
+            if (!bLog)
+                MelnoNexCfg = default(NET_AV_CFG_VideoWidget);
             return bLog;
         }
         #endregion

@@ -1,6 +1,7 @@
 /* Stand-in for the camera vendor library dhnetsdk.dll (built as libdhnetsdk.so for Mono): the configuration calls only.
  * No camera here: CLIENT_PacketData writes a configuration as hex text, CLIENT_SetNewDevConfig keeps it per command
- * and CLIENT_GetNewDevConfig/CLIENT_ParseData give it back (a VideoWidget never set comes back empty, sizes filled).
+ * and CLIENT_GetNewDevConfig/CLIENT_ParseData give it back (a VideoWidget never set comes back empty, sizes filled;
+ * the get fails as a network error while $DHNETSDK_GET_FAIL is set).
  * Each custom OSD title a VideoWidget set updates is appended to the log file ($DHNETSDK_OSD_LOG, else
  * ./dhnetsdk_osd.txt) as
  *   dahua CHANNEL SLOT LEFT TOP TEXT
@@ -9,6 +10,7 @@
 #include <stdlib.h>
 #include <string.h>
 
+#define NET_NETWORK_ERROR 0x80000002u
 #define NET_ILLEGAL_PARAM 0x80000007u
 #define NET_UNSUPPORTED 0x8000004Fu
 
@@ -98,6 +100,7 @@ int CLIENT_SetNewDevConfig(void *login, const char *command, int channel, const 
 int CLIENT_GetNewDevConfig(void *login, const char *command, int channel, char *out, unsigned int outSize, int *error, int wait, void *reserved)
 {
     if (!command || !out) return fail(NET_ILLEGAL_PARAM);
+    if (getenv("DHNETSDK_GET_FAIL")) return fail(NET_NETWORK_ERROR);
     Stored *s = find(command, channel, 0);
     if (s) return to_hex(s->data, s->size, out, outSize) ? (lastError = 0, 1) : fail(NET_ILLEGAL_PARAM);
     if (strcmp(command, "VideoWidget")) return fail(NET_UNSUPPORTED);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using common;
 using Gateway;
@@ -108,6 +109,17 @@ namespace Norrarel.Tests
                 osd.TunnelOrder = order;
                 File.Delete(hik);
             }
+        }
+
+        [Fact]
+        public void AFailedFirstConfigFetchIsNotSentBlankByTheNextPrint()
+        {
+            Environment.SetEnvironmentVariable("DHNETSDK_GET_FAIL", "1");
+            CameraBLL.MelnoNexOsdPrint(new CameraPrintCodeEntity { WayBillNo = "YT3000000001" });
+            Environment.SetEnvironmentVariable("DHNETSDK_GET_FAIL", null);
+            CameraBLL.MelnoNexOsdPrint(new CameraPrintCodeEntity { WayBillNo = "YT3000000002" });
+            Assert.True(CameraBLL.GetConfig());
+            Assert.Equal(8, ((RenreTro.NET_AV_CFG_VideoWidget)typeof(CameraBLL).GetField("MelnoNexCfg", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).nCustomTitleNum);
         }
     }
 }
