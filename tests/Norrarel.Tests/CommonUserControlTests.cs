@@ -187,6 +187,44 @@ namespace Norrarel.Tests
             Assert.Equal(2, log.Split(new[] { "串口打开失败" }, StringSplitOptions.None).Length - 1);
         }
 
+        // Closed by Close() (not its close picture) with the port open: the port is closed and the reader told to stop.
+        [Fact]
+        public void SerialTestFormClosesItsOpenPortWhenClosedOtherwise()
+        {
+            string link = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ttySerialTest");
+            var device = DeviceStandIns.StartSerialDevice(link, "EXEC:cat");
+            System.IO.Ports.SerialPort port = null;
+            try
+            {
+                var thread = new Thread(() =>
+                {
+                    using (var form = new SerialComTestForm(link, "9600"))
+                    {
+                        var com = (ComboBox)All(form).Single(c => c.Name == "cbx_com");
+                        com.SelectedIndex = com.Items.Add(link);
+                        form.Shown += (s, e) =>
+                        {
+                            ((Button)All(form).Single(c => c.Name == "WeightTestBtn")).PerformClick();
+                            port = (System.IO.Ports.SerialPort)typeof(SerialComTestForm).GetField("mySerialPort", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                            form.Close();
+                        };
+                        form.ShowDialog();
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                Assert.True(thread.Join(20000), "the serial test form did not close");
+                Assert.False(port.IsOpen);
+                Assert.False(SerialComTestForm.isStartReadWeight);
+            }
+            finally
+            {
+                SerialComTestForm.isStartReadWeight = false;
+                port?.Close();
+                DeviceStandIns.Stop(device);
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control parent)
         {
             foreach (Control c in parent.Controls)

@@ -464,6 +464,12 @@ namespace CommonUserControl
             {
                 components.Dispose();
             }
+            if (disposing && mySerialPort != null)
+            {
+                isStartReadWeight = false;
+                mySerialPort.Close();
+                mySerialPort = null;
+            }
             base.Dispose(disposing);
         }
 
