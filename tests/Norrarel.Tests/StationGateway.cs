@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -139,13 +140,26 @@ namespace Norrarel.Tests
             }
         }
 
+        // The system may give a released port again: no port is handed out twice in a process,
+        // so a test's gateway and its TCP channels never get the same one.
+        private static readonly HashSet<int> HandedOut = new HashSet<int>();
+
         public static int FreePort()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            lock (HandedOut)
+            {
+                while (true)
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, 0);
+                    listener.Start();
+                    int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                    listener.Stop();
+                    if (HandedOut.Add(port))
+                    {
+                        return port;
+                    }
+                }
+            }
         }
     }
 }
